@@ -1,0 +1,8 @@
+namespace JaldeMex.Omega.UI.ThirdPartyTool.Models
+{
+    public enum Flags
+    {
+        Input,
+        Output,
+    }
+}

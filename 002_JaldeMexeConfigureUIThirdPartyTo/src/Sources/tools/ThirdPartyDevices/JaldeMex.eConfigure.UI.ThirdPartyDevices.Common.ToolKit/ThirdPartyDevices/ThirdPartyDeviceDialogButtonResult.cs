@@ -1,0 +1,9 @@
+namespace JaldeMex.Omega.UI.ThirdPartyTool.ThirdPartyDevices
+{
+    public enum ThirdPartyDeviceDialogButtonResult
+    {
+        Cancel = 0,
+        Test,
+        Commit,
+    }
+}

@@ -1,0 +1,8 @@
+namespace JaldeMex.Omega.UI.ThirdPartyTool.ThirdPartyParameters.Controls
+{
+    public enum ItemType
+    {
+        Parameter,
+        Datapoint
+    }
+}

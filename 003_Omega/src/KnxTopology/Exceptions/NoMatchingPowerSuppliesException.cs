@@ -1,0 +1,11 @@
+using System;
+
+namespace JaldeMex.Omega.Services.KnxTopology.Exceptions
+{
+    public class NoMatchingPowerSuppliesException : Exception
+    {
+        public NoMatchingPowerSuppliesException()
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace JaldeMex.Omega.Services.Events
+{
+    public class UpdateThirdPartyCatalogEventMessage
+    {
+        public UpdateThirdPartyCatalogEventMessage()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace JaldeMex.Omega.Common.Controls
+{
+    public enum DialogButtonResult
+    {
+        Ok,
+        Cancel,
+        Yes,
+        No,
+        Next,
+        Close,
+        Delete
+    }
+}

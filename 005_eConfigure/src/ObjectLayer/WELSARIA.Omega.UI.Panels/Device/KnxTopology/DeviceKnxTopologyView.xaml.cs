@@ -1,0 +1,7 @@
+namespace JaldeMex.Omega.UI.Panels.KnxTopology
+{
+    public enum DialogResult {
+        Ok,
+        Cancel,
+}
+}

@@ -1,0 +1,8 @@
+namespace JaldeMex.Omega.UI.Commissioning
+{
+    public enum CommissioningStateType
+    {
+        Unconfigured = 1,
+        Localized = 2
+    }
+}

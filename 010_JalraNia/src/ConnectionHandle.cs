@@ -1,0 +1,35 @@
+namespace NativeInterop
+{
+    internal sealed class ConnectionHandle : NativeHandleBase
+    {
+        public ConnectionHandle(IClientContext context, ClientProduct descriptor, string serverAddress, string userName, string passphrase, MessageSender extra) : base(context)
+        {
+            Initialize(descriptor, serverAddress, userName, passphrase, extra);
+        }
+
+
+        private void Initialize(ClientProduct descriptor, string serverAddress, string userName, string passphrase, MessageSender extra)
+        {
+            bool flag = Provider.RunBoolCallback(delegate
+            {
+                return this.Native.OpenSession(out this.handle, HandleConverter.ToNative(this.Resources.Handle), HandleConverter.ToNative(descriptor.Handle), serverAddress, userName, passphrase, (extra != null) ? HandleConverter.ToNative(extra.Handle) : System.IntPtr.Zero, HandleConverter.ToNative(this.Provider.ErrorDetails));
+            }, (object)this);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (this.isDisposed)
+            {
+                return;
+            }
+            if (!base.IsInvalid && !base.IsClosed)
+            {
+                bool flag = Provider.RunBoolCallback(delegate
+                {
+                    return this.Native.CloseSession(ref this.handle, disposing ? this.Provider.ErrorDetails.DangerousGetHandle() : System.IntPtr.Zero);
+                }, (object)this);
+            }
+            SlotHolder049.Invoke(this, disposing);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace NativeInterop
+{
+    internal sealed class ObjectArrayFactory
+    {
+        internal static object[] CreateObjectArray(int length)
+        {
+            return new object[length];
+        }
+    }
+}

@@ -1,0 +1,181 @@
+namespace NativeInterop
+{
+    internal sealed class SlotHolder001
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder001 Default;
+    }
+    internal sealed class SlotHolder002
+    {
+        internal static readonly global::NativeInterop.SlotHolder002 Shared;
+    }
+    internal sealed class SlotHolder003
+    {
+        internal static readonly global::NativeInterop.SlotHolder003 Shared;
+    }
+    internal sealed class SlotHolder004
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder004 Default;
+    }
+    internal sealed class SlotHolder005
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder005 Default;
+    }
+    internal sealed class SlotHolder006
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder006 Default;
+    }
+    internal sealed class SlotHolder007
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder007 Default;
+    }
+    internal sealed class SlotHolder008
+    {
+        internal static global::System.Net.ICredentials Credentials;
+    }
+    internal sealed class SlotHolder009
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder009 Default;
+    }
+    internal sealed class SlotHolder010
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder010 Default;
+    }
+    internal sealed class SlotHolder011
+    {
+        internal static readonly global::NativeInterop.SlotHolder011 Shared;
+    }
+    internal sealed class SlotHolder012
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder012 Default;
+    }
+    internal sealed class SlotHolder013
+    {
+        internal static string Text;
+    }
+    internal sealed class SlotHolder014
+    {
+        internal static readonly global::NativeInterop.SlotHolder014 Shared;
+        protected internal static readonly global::NativeInterop.SlotHolder014 Default;
+    }
+    internal sealed class SlotHolder015
+    {
+        internal static global::NativeInterop.ClientTransport Current;
+    }
+    internal sealed class SlotHolder016
+    {
+        internal static readonly global::NativeInterop.SlotHolder016 Shared;
+    }
+    internal sealed class SlotHolder017
+    {
+        internal static readonly global::NativeInterop.SlotHolder017 Shared;
+    }
+    internal sealed class SlotHolder018
+    {
+        internal static readonly global::NativeInterop.SlotHolder018 Shared;
+    }
+    internal sealed class SlotHolder019
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder019 Default;
+    }
+    internal sealed class SlotHolder020
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder020 Default;
+    }
+    internal sealed class SlotHolder021
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder021 Default;
+    }
+    internal sealed class SlotHolder022
+    {
+        internal static readonly global::NativeInterop.SlotHolder022 Shared;
+    }
+    internal sealed class SlotHolder023
+    {
+        internal static readonly global::NativeInterop.SlotHolder023 Shared;
+    }
+    internal sealed class SlotHolder024
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder024 Default;
+    }
+    internal sealed class SlotHolder025
+    {
+        internal static readonly global::NativeInterop.SlotHolder025 Shared;
+    }
+    internal sealed class SlotHolder026
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder026 Default;
+    }
+    internal sealed class SlotHolder027
+    {
+        internal static global::NativeInterop.StatusQueryClient Active;
+    }
+    internal sealed class SlotHolder028
+    {
+        internal static readonly global::NativeInterop.SlotHolder028 Shared;
+        protected internal static readonly global::NativeInterop.SlotHolder028 Default;
+    }
+    internal sealed class SlotHolder029
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder029 Default;
+    }
+    internal sealed class SlotHolder030
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder030 Default;
+    }
+    internal sealed class SlotHolder031
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder031 Default;
+    }
+    internal sealed class SlotHolder032
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder032 Default;
+    }
+    internal sealed class SlotHolder033
+    {
+        internal static readonly global::NativeInterop.SlotHolder033 Shared;
+    }
+    internal sealed class SlotHolder034
+    {
+        internal static readonly global::NativeInterop.SlotHolder034 Shared;
+    }
+    internal sealed class SlotHolder035
+    {
+        internal static readonly global::NativeInterop.SlotHolder035 Shared;
+    }
+    internal sealed class SlotHolder036
+    {
+        internal static global::System.Collections.Generic.List<global::VelriVia.INotification> Notifications;
+    }
+    internal sealed class SlotHolder037
+    {
+        internal static readonly global::NativeInterop.SlotHolder037 Shared;
+    }
+    internal sealed class SlotHolder038
+    {
+        internal static readonly global::NativeInterop.SlotHolder038 Shared;
+    }
+    internal sealed class SlotHolder039
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder039 Default;
+    }
+    internal sealed class SlotHolder040
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder040 Default;
+    }
+    internal sealed class SlotHolder041
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder041 Default;
+    }
+    internal sealed class SlotHolder042
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder042 Default;
+    }
+    internal sealed class SlotHolder043
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder043 Default;
+    }
+    internal sealed class SlotHolder044
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder044 Default;
+    }
+}

@@ -1,0 +1,94 @@
+namespace NativeInterop
+{
+    internal sealed class SlotHolder045
+    {
+        internal static readonly global::NativeInterop.SlotHolder045 Shared;
+    }
+    internal sealed class SlotHolder046
+    {
+        internal static readonly global::NativeInterop.SlotHolder046 Shared;
+    }
+    internal sealed class SlotHolder047
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder047 Default;
+    }
+    internal sealed class SlotHolder048
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder048 Default;
+    }
+    internal sealed class SlotHolder049
+    {
+        internal static readonly global::NativeInterop.SlotHolder049 Shared;
+    }
+    internal sealed class SlotHolder050
+    {
+        internal static readonly global::NativeInterop.SlotHolder050 Shared;
+    }
+    internal sealed class SlotHolder051
+    {
+        internal static global::System.Type[] SupportedTypes;
+    }
+    internal sealed class SlotHolder052
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder052 Default;
+    }
+    internal sealed class SlotHolder053
+    {
+        internal static global::NativeInterop.ConnectionWrapper Pending;
+    }
+    internal sealed class SlotHolder054
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder054 Default;
+    }
+    internal sealed class SlotHolder055
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder055 Default;
+    }
+    internal sealed class SlotHolder056
+    {
+        internal static global::NativeInterop.ClientConnection Registry;
+    }
+    internal sealed class SlotHolder057
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder057 Default;
+    }
+    internal sealed class SlotHolder058
+    {
+        internal static readonly global::NativeInterop.SlotHolder058 Shared;
+        protected internal static readonly global::NativeInterop.SlotHolder058 Default;
+    }
+    internal sealed class SlotHolder059
+    {
+        internal static global::VelriVia.IComm Channel;
+    }
+    internal sealed class SlotHolder060
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder060 Default;
+    }
+    internal sealed class SlotHolder061
+    {
+        internal static readonly global::NativeInterop.SlotHolder061 Shared;
+    }
+    internal sealed class SlotHolder062
+    {
+        internal static readonly global::NativeInterop.SlotHolder062 Shared;
+        protected internal static readonly global::NativeInterop.SlotHolder062 Default;
+    }
+    internal sealed class SlotHolder063
+    {
+        internal static readonly global::NativeInterop.SlotHolder063 Shared;
+    }
+    internal sealed class SlotHolder064
+    {
+        internal static readonly global::NativeInterop.SlotHolder064 Shared;
+        protected internal static readonly global::NativeInterop.SlotHolder064 Default;
+    }
+    internal sealed class SlotHolder065
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder065 Default;
+    }
+    internal sealed class SlotHolder066
+    {
+        internal static global::JalraNia.Error LastError;
+    }
+}

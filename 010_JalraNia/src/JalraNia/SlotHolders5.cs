@@ -1,0 +1,80 @@
+namespace NativeInterop
+{
+    internal sealed class SlotHolder107
+    {
+        internal static global::NativeInterop.ErrorDispatcher Handler;
+    }
+    internal sealed class SlotHolder108
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder108 Default;
+    }
+    internal sealed class SlotHolder109
+    {
+        internal static readonly global::NativeInterop.SlotHolder109 Shared;
+    }
+    internal sealed class SlotHolder110
+    {
+        internal static readonly global::NativeInterop.SlotHolder110 Shared;
+    }
+    internal sealed class SlotHolder111
+    {
+        internal static readonly global::NativeInterop.SlotHolder111 Shared;
+        protected internal static readonly global::NativeInterop.SlotHolder111 Default;
+    }
+    internal sealed class SlotHolder112
+    {
+        internal static readonly global::NativeInterop.SlotHolder112 Shared;
+    }
+    internal sealed class SlotHolder113
+    {
+        internal static readonly global::NativeInterop.SlotHolder113 Shared;
+    }
+    internal sealed class SlotHolder114
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder114 Default;
+    }
+    internal sealed class SlotHolder115
+    {
+        internal static readonly global::NativeInterop.SlotHolder115 Shared;
+        protected internal static readonly global::NativeInterop.SlotHolder115 Default;
+    }
+    internal sealed class SlotHolder116
+    {
+        internal static readonly global::NativeInterop.SlotHolder116 Shared;
+        protected internal static readonly global::NativeInterop.SlotHolder116 Default;
+    }
+    internal sealed class SlotHolder117
+    {
+        internal static readonly global::NativeInterop.SlotHolder117 Shared;
+        protected internal static readonly global::NativeInterop.SlotHolder117 Default;
+    }
+    internal sealed class SlotHolder118
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder118 Default;
+        internal static readonly global::NativeInterop.SlotHolder118 Shared;
+    }
+    internal sealed class SlotHolder119
+    {
+        protected internal static readonly global::NativeInterop.SlotHolder119 Default;
+    }
+    internal sealed class SlotHolder120
+    {
+        internal static readonly global::NativeInterop.SlotHolder120 Shared;
+        protected internal static readonly global::NativeInterop.SlotHolder120 Default;
+    }
+    internal interface IClientContext
+    {
+        global::VelriVia.IConnect Connection { get; }
+
+        global::NativeInterop.LicenseClient Session { get; }
+
+        global::NativeInterop.TokenClient Settings { get; }
+
+        string Endpoint { get; set; }
+
+        global::NativeInterop.ErrorDispatcher Transport { get; }
+
+        global::NativeInterop.RemoteSession Store { get; }
+
+    }
+}
