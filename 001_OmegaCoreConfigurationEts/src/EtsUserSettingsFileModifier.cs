@@ -118,6 +118,7 @@ namespace Welsaria.Omega.Core.Configuration.Ets
         private void SetIpTunnelingInterface(XmlNode connectionParameters, EtsIpTunnelingBusInterface intf)
         {
             string connectionPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "KNX\\ETS5\\BusConnections.xml");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(connectionPath));
             System.IO.File.WriteAllText(connectionPath, Resources.IpTunnelingParametersGlobal);
 
             // Problem: ETS IP/Tunneling access modifies this file rather then the user settings...

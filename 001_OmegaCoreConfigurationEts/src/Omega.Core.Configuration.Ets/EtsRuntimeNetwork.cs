@@ -90,7 +90,7 @@ namespace Welsaria.Omega.Core.Configuration.Ets
 
         public Task<byte> ReadObjectIndex(int ia, ushort objectType, byte occurence)
         {
-            return ManageDeviceAsync(ia, comm =>
+            return ManageDeviceAsync<byte>(ia, comm =>
             {
                 try
                 {
@@ -122,7 +122,7 @@ namespace Welsaria.Omega.Core.Configuration.Ets
         {
             ManageDeviceAsync(ia, comm =>
             {
-                comm.WriteProperty(objectIndex, propertyId, propertyType, startElement, count, data, mask, verify ? WriteOptions.Verify : WriteOptions.None);
+                comm.WriteProperty(objectIndex, propertyId, (PropType)propertyType, startElement, count, data, mask, verify ? WriteOptions.Verify : WriteOptions.None);
                 return 0;
             });
             return Task.CompletedTask;
@@ -133,7 +133,7 @@ namespace Welsaria.Omega.Core.Configuration.Ets
         {
             return ManageDeviceAsync(ia, comm =>
             {
-                return comm.ReadProperty(objectIndex, propertyId, propertyType, startElement, count, size);
+                return comm.ReadProperty(objectIndex, propertyId, (PropType)propertyType, startElement, count, size);
             });
         }
 

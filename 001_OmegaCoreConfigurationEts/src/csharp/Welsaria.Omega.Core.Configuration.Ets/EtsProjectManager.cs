@@ -104,6 +104,7 @@ namespace Welsaria.Omega.Core.Configuration.Ets
             {
                 m_inst.Buildings.Delete(parts);
             }
+            m_buildingParts.Clear();
 
             //re-add main line
             if (!IsLocalMode)
