@@ -80,7 +80,7 @@ namespace JaldeMex.Omega.Common.Controls.OmegaProduct
                             }
                         }
 
-                        if (param.Definition.Type.Type.Equals(ParameterTypeType.List))
+                        if (param.Definition.Type.Type.Equals(ParameterTypeType.LIST) && !param.Definition.Type.IsCheckBox)
                         {
                             // ComboBox
                             ComboInput inputCombo = new ComboInput(label, LocalizationManager.Description(param.Definition), param.Definition.IsReadOnly);
@@ -137,7 +137,7 @@ namespace JaldeMex.Omega.Common.Controls.OmegaProduct
                             resultParams.Add(resultItem);
                         }
 
-                        if (param.Definition.Type.Type.Equals(ParameterTypeType.Range))
+                        if (param.Definition.Type.Type.Equals(ParameterTypeType.RANGE))
                         {
                             // TextBox
                             TextInput inputText = new TextInput(label, LocalizationManager.Description(param.Definition), param.Definition.IsReadOnly);
@@ -441,7 +441,7 @@ namespace JaldeMex.Omega.Common.Controls.OmegaProduct
                 }
 
                 bool isValid = false;
-                if (textBox.Format != DataFormat.ASCII)
+                if (textBox.Format != Welsaria.Omega.Core.Library.ParameterTypes.DataFormat.STRING)
                 {
                     double parsedValue;
                     isValid = Double.TryParse(textBox.Content, out parsedValue) && parsedValue >= textBox.Min && parsedValue <= textBox.Max;

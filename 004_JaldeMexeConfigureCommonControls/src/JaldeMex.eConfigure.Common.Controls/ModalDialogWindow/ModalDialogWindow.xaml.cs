@@ -81,7 +81,7 @@ namespace JaldeMex.Omega.Common.Controls
                     var da = new DialogAdorner(actualFramework);
                     adornerLayer.Add(da);
 
-                    this.ShowDialog();
+                    base.ShowDialog();
 
                     adornerLayer.Remove(da);
                 }
@@ -131,7 +131,7 @@ namespace JaldeMex.Omega.Common.Controls
                 ShowInTaskbar = true
             };
 
-            modal.ShowDialog();
+            ((Window)modal).ShowDialog();
             return modal.Result;
         }
         /// <summary>
@@ -242,7 +242,7 @@ namespace JaldeMex.Omega.Common.Controls
         {
             viewModel.RequestClose -= OnRequestClose;
             Result = viewModel.DialogResult;
-            this.Loaded -= ModalDialogWindow_ContentRendered;
+            this.ContentRendered -= ModalDialogWindow_ContentRendered;
             this.Close();           
         }
     }

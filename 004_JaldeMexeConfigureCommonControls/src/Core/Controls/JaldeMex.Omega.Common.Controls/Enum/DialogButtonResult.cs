@@ -8,6 +8,7 @@ namespace JaldeMex.Omega.Common.Controls
         No,
         Next,
         Close,
-        Delete
+        Delete,
+        OK = Ok, CANCEL = Cancel, YES = Yes // names the callers use
     }
 }

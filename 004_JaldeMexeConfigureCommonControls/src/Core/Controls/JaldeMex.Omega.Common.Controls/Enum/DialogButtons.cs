@@ -9,6 +9,7 @@ namespace JaldeMex.Omega.Common.Controls
         YesNoCancel,
         Close,
         Stop,
-        OkDelete
+        OkDelete,
+        OK = Ok, OKCancel = OkCancel, OK_CANCEL = OkCancel, YES_NO_CANCEL = YesNoCancel, NoYes = YesNo, YesCancel = YesNo, Yes = Ok // names the callers use
     }
 }

@@ -13,5 +13,6 @@ namespace JaldeMex.Omega.Common.Controls.OmegaProduct
         /// Power product
         /// </summary>
         Power,
+        Device = Bus, Normal = Bus, Load = Power, LOAD = Power, PowerSupply = Power, NonKnxLoad = Power // names the callers use
     }
 }

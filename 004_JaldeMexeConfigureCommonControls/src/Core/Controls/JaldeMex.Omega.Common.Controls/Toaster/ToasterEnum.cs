@@ -6,5 +6,6 @@ namespace JaldeMex.Omega.Common.Controls.Toaster
 		Warning,
 		Information,
 		Checked,
+		ERROR = Critical, Medium = Warning, INFO = Information, Info = Information // names the callers use
 	}
 }

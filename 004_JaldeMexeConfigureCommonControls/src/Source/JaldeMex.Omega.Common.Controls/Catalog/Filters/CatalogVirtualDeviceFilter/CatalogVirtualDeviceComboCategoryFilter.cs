@@ -46,7 +46,7 @@ namespace JaldeMex.Omega.Common.Controls.Catalog.Filters.CatalogVirtualDeviceFil
             if (SelectedItem.Tag != "All")
             {
                 catalog =
-				catalog.Where(p => p.LoadModel.IsInCategory(categories.First(c => c.Id == SelectedItem.Tag)));
+				catalog.Where(p => p.DeviceModel.IsInCategory(categories.First(c => c.Id == SelectedItem.Tag)));
 
                 //Matching filter gather for custom catalog save and restore
                 activatedFiltersList.Add(new FilterActivated<CatalogProductViewModel>() { Filter = this, Label = SelectedItem.Label });

@@ -1,0 +1,79 @@
+using System;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using Microsoft.Win32;
+
+namespace JaldeMex.Omega.Modules.Import
+{
+    /// <summary>
+    /// Asks the user for files to import (catalogs, images) and converts images between their stored and shown forms
+    /// </summary>
+    public static class Import
+    {
+        /// <summary>
+        /// Ask the user for a catalog file (.zip); null when cancelled
+        /// </summary>
+        public static string SelectImportCatalog()
+        {
+            return SelectFile("Catalog (*.zip)|*.zip");
+        }
+
+        /// <summary>
+        /// Ask the user for an image file; null when cancelled
+        /// </summary>
+        public static string SelectImportImage()
+        {
+            return SelectFile("Images (*.png;*.jpg;*.jpeg;*.bmp)|*.png;*.jpg;*.jpeg;*.bmp");
+        }
+
+        private static string SelectFile(string filter)
+        {
+            var dialog = new OpenFileDialog { Filter = filter, Multiselect = false };
+            return dialog.ShowDialog() == true ? dialog.FileName : null;
+        }
+
+        /// <summary>
+        /// The image stored as a base64 string; null when there is none
+        /// </summary>
+        public static ImageSource StringToImage(string base64)
+        {
+            return string.IsNullOrEmpty(base64) ? null : Convert.FromBase64String(base64).ByteArrayToBitmapImage();
+        }
+
+        /// <summary>
+        /// The image as PNG bytes
+        /// </summary>
+        public static byte[] ImageToByteArray(System.Drawing.Image image)
+        {
+            using (var stream = new MemoryStream())
+            {
+                image.Save(stream, ImageFormat.Png);
+                return stream.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// The image of the bytes (PNG, JPEG, BMP); null when there are none
+        /// </summary>
+        public static BitmapImage ByteArrayToBitmapImage(this byte[] bytes)
+        {
+            if (bytes == null || bytes.Length == 0)
+            {
+                return null;
+            }
+
+            var image = new BitmapImage();
+            using (var stream = new MemoryStream(bytes))
+            {
+                image.BeginInit();
+                image.CacheOption = BitmapCacheOption.OnLoad;
+                image.StreamSource = stream;
+                image.EndInit();
+            }
+            image.Freeze();
+            return image;
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using System.Linq;
+using Welsaria.Omega.Core.Library.Catalog;
+using Welsaria.Omega.Core.Library.Commons;
+using Welsaria.Omega.Core.Model;
+
+namespace Welsaria.Omega.Core.Design
+{
+    /// <summary>
+    /// Changes made to bus devices; each change is saved before it returns.
+    /// </summary>
+    public static class BusDeviceDesigner
+    {
+        public static void ModifyDevice(BusDevice device)
+        {
+            device.Save();
+        }
+
+        public static void SetBusState(BusDevice device, BusDeviceBusState state, bool save)
+        {
+            device.BusState = state;
+            if (save)
+            {
+                device.Save();
+            }
+        }
+
+        /// <summary>
+        /// Is the device configured: every function has a preset or the device has one
+        /// </summary>
+        public static bool IsConfigured(BusDevice device)
+        {
+            return device.PresetId != null || device.GetFunctions().All(f => f.PresetId != null);
+        }
+
+        /// <summary>
+        /// Is the device a KNX line coupler (a product of the catalog category "LineCoupler")?
+        /// </summary>
+        public static bool IsLineCoupler(BusDevice device)
+        {
+            return device.CatalogProduct != null && IsLineCoupler(device.CatalogProduct);
+        }
+
+        public static bool IsLineCoupler(CatalogProduct product)
+        {
+            return product.Categories.Contains(LineCouplerCategory);
+        }
+
+        /// <summary>
+        /// Is the device a KNX IP coupler (a product of the catalog category "IpCoupler")?
+        /// </summary>
+        public static bool IsIpCoupler(BusDevice device)
+        {
+            return device.CatalogProduct != null && IsIpCoupler(device.CatalogProduct);
+        }
+
+        public static bool IsIpCoupler(CatalogProduct product)
+        {
+            return product.Categories.Contains(IpCouplerCategory);
+        }
+
+        private const string LineCouplerCategory = "LineCoupler";
+        private const string IpCouplerCategory = "IpCoupler";
+
+        /// <summary>
+        /// The commercial model of the device: its chosen reference, or the product's first one
+        /// </summary>
+        public static string Model(BusDevice device)
+        {
+            return (device.Reference ?? device.Product.References.FirstOrDefault())?.Model;
+        }
+
+        /// <summary>
+        /// Apply a product preset to the device (null: no preset): its parameter values go through the activation
+        /// processor (a new one when none is given), which is committed when commit is set (else the caller commits it)
+        /// </summary>
+        public static void ApplyPreset(BusDevice device, Preset preset, ActivationProcessor processor, bool commit)
+        {
+            var proc = processor ?? new ActivationProcessor(device);
+            foreach (var value in preset?.Values ?? new System.Collections.Generic.Dictionary<string, string>())
+            {
+                var parameter = device.GetParameters(true).FirstOrDefault(p => p.Definition.Id == value.Key);
+                if (parameter != null)
+                {
+                    var processing = proc.GetProcessingParameter(parameter);
+                    processing.Value = value.Value;
+                    proc.AddUpdatedParameter(processing);
+                }
+            }
+            device.PresetId = preset?.Id;
+            if (commit)
+            {
+                proc.Commit();
+            }
+            device.Save();
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System.Linq;
+using Welsaria.Omega.Core.Library.ChannelTypes;
+using Welsaria.Omega.Core.Model;
+
+namespace Welsaria.Omega.Core.Design
+{
+    /// <summary>
+    /// Changes made to functions (actuator channels, loads); each change is saved before it returns.
+    /// </summary>
+    public static class BusFunctionDesigner
+    {
+        public static void ModifyBusFunction(BusFunction function)
+        {
+            function.Save();
+        }
+
+        /// <summary>
+        /// Apply a channel preset to a function (null: no preset): its parameter values go through the activation
+        /// processor (a new one when none is given), which is committed when commit is set (else the caller commits it)
+        /// </summary>
+        public static void ApplyPreset(IFunction function, ChannelTypePreset preset, ActivationProcessor processor, bool commit = false)
+        {
+            var proc = processor ?? new ActivationProcessor(function.GetDevice());
+            foreach (var value in preset?.Values ?? new System.Collections.Generic.Dictionary<string, string>())
+            {
+                var parameter = function.GetParameters(true).FirstOrDefault(p => p.Definition.Id == value.Key);
+                if (parameter != null)
+                {
+                    var processing = proc.GetProcessingParameter(parameter);
+                    processing.Value = value.Value;
+                    proc.AddUpdatedParameter(processing);
+                }
+            }
+            function.PresetId = preset?.Id;
+            if (commit)
+            {
+                proc.Commit();
+            }
+            function.Save();
+        }
+    }
+}

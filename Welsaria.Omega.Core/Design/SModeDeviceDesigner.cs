@@ -1,0 +1,47 @@
+using System.Linq;
+using Welsaria.Omega.Core.Model;
+
+namespace Welsaria.Omega.Core.Design
+{
+    /// <summary>
+    /// KNX individual addresses of bus devices; each change is saved before it returns.
+    /// </summary>
+    public static class SModeDeviceDesigner
+    {
+        /// <summary>
+        /// Put the device on a line and segment with an individual address
+        /// </summary>
+        public static void UpdateIA(BusDevice device, Line line, int segment, int individualAddress)
+        {
+            device.physicalDevice.Line = line;
+            device.physicalDevice.Segment = segment;
+            device.physicalDevice.Ia = individualAddress;
+            device.Save();
+        }
+
+        /// <summary>
+        /// Change the individual address of the device on its line
+        /// </summary>
+        public static void UpdateIA(BusDevice device, int individualAddress)
+        {
+            UpdateIA(device, device.physicalDevice.Line, device.physicalDevice.Segment, individualAddress);
+        }
+
+        /// <summary>
+        /// The first individual address (1..255) that no device of the line uses, 0 when none is left
+        /// </summary>
+        public static int GetFreeAddress(Line line)
+        {
+            var used = line?.GetDevices().Select(d => d.physicalDevice.Ia).ToList();
+            return Enumerable.Range(1, 255).FirstOrDefault(a => used == null || !used.Contains(a));
+        }
+
+        /// <summary>
+        /// Is the individual address free on the line (for the device)?
+        /// </summary>
+        public static bool CheckAddressFree(BusDevice device, Line line, int individualAddress)
+        {
+            return line.GetDevices().All(d => d == device || d.physicalDevice.Ia != individualAddress);
+        }
+    }
+}
