@@ -70,7 +70,7 @@ namespace NativeInterop
                         return this.ProductService.TrySetAttributes(HandleConverter.ToNative(this.descriptor.Handle), HandleConverter.ToNative(this.Connection.Session.Handle), null, payload, out limit, out offset, out length, out flags, HandleConverter.ToNative(scope.Handle), HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
                     }, (object)this);
                 }
-                catch (VelriVia.ElvavelException ex)
+                catch (VelriVia.FlxException ex)
                 {
                     ex.Statuses = scope.Statuses;
                     throw;

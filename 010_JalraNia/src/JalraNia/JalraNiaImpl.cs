@@ -5,7 +5,7 @@ using VelriVia;
 
 namespace NativeInterop
 {
-    internal abstract class SessionBase : IDisposable
+    internal abstract partial class SessionBase : IDisposable
     {
         private readonly IClientContext context;
 

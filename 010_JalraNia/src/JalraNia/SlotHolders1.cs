@@ -8,11 +8,11 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder002 Shared;
     }
-    internal sealed class SlotHolder003
+    internal sealed partial class SlotHolder003
     {
         internal static readonly global::NativeInterop.SlotHolder003 Shared;
     }
-    internal sealed class SlotHolder004
+    internal sealed partial class SlotHolder004
     {
         protected internal static readonly global::NativeInterop.SlotHolder004 Default;
     }
@@ -20,11 +20,11 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder005 Default;
     }
-    internal sealed class SlotHolder006
+    internal sealed partial class SlotHolder006
     {
         protected internal static readonly global::NativeInterop.SlotHolder006 Default;
     }
-    internal sealed class SlotHolder007
+    internal sealed partial class SlotHolder007
     {
         protected internal static readonly global::NativeInterop.SlotHolder007 Default;
     }
@@ -36,7 +36,7 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder009 Default;
     }
-    internal sealed class SlotHolder010
+    internal sealed partial class SlotHolder010
     {
         protected internal static readonly global::NativeInterop.SlotHolder010 Default;
     }
@@ -44,7 +44,7 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder011 Shared;
     }
-    internal sealed class SlotHolder012
+    internal sealed partial class SlotHolder012
     {
         protected internal static readonly global::NativeInterop.SlotHolder012 Default;
     }
@@ -52,7 +52,7 @@ namespace NativeInterop
     {
         internal static string Text;
     }
-    internal sealed class SlotHolder014
+    internal sealed partial class SlotHolder014
     {
         internal static readonly global::NativeInterop.SlotHolder014 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder014 Default;
@@ -61,23 +61,23 @@ namespace NativeInterop
     {
         internal static global::NativeInterop.ClientTransport Current;
     }
-    internal sealed class SlotHolder016
+    internal sealed partial class SlotHolder016
     {
         internal static readonly global::NativeInterop.SlotHolder016 Shared;
     }
-    internal sealed class SlotHolder017
+    internal sealed partial class SlotHolder017
     {
         internal static readonly global::NativeInterop.SlotHolder017 Shared;
     }
-    internal sealed class SlotHolder018
+    internal sealed partial class SlotHolder018
     {
         internal static readonly global::NativeInterop.SlotHolder018 Shared;
     }
-    internal sealed class SlotHolder019
+    internal sealed partial class SlotHolder019
     {
         protected internal static readonly global::NativeInterop.SlotHolder019 Default;
     }
-    internal sealed class SlotHolder020
+    internal sealed partial class SlotHolder020
     {
         protected internal static readonly global::NativeInterop.SlotHolder020 Default;
     }
@@ -93,15 +93,15 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder023 Shared;
     }
-    internal sealed class SlotHolder024
+    internal sealed partial class SlotHolder024
     {
         protected internal static readonly global::NativeInterop.SlotHolder024 Default;
     }
-    internal sealed class SlotHolder025
+    internal sealed partial class SlotHolder025
     {
         internal static readonly global::NativeInterop.SlotHolder025 Shared;
     }
-    internal sealed class SlotHolder026
+    internal sealed partial class SlotHolder026
     {
         protected internal static readonly global::NativeInterop.SlotHolder026 Default;
     }
@@ -109,36 +109,36 @@ namespace NativeInterop
     {
         internal static global::NativeInterop.StatusQueryClient Active;
     }
-    internal sealed class SlotHolder028
+    internal sealed partial class SlotHolder028
     {
         internal static readonly global::NativeInterop.SlotHolder028 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder028 Default;
     }
-    internal sealed class SlotHolder029
+    internal sealed partial class SlotHolder029
     {
         protected internal static readonly global::NativeInterop.SlotHolder029 Default;
     }
-    internal sealed class SlotHolder030
+    internal sealed partial class SlotHolder030
     {
         protected internal static readonly global::NativeInterop.SlotHolder030 Default;
     }
-    internal sealed class SlotHolder031
+    internal sealed partial class SlotHolder031
     {
         protected internal static readonly global::NativeInterop.SlotHolder031 Default;
     }
-    internal sealed class SlotHolder032
+    internal sealed partial class SlotHolder032
     {
         protected internal static readonly global::NativeInterop.SlotHolder032 Default;
     }
-    internal sealed class SlotHolder033
+    internal sealed partial class SlotHolder033
     {
         internal static readonly global::NativeInterop.SlotHolder033 Shared;
     }
-    internal sealed class SlotHolder034
+    internal sealed partial class SlotHolder034
     {
         internal static readonly global::NativeInterop.SlotHolder034 Shared;
     }
-    internal sealed class SlotHolder035
+    internal sealed partial class SlotHolder035
     {
         internal static readonly global::NativeInterop.SlotHolder035 Shared;
     }
@@ -146,15 +146,15 @@ namespace NativeInterop
     {
         internal static global::System.Collections.Generic.List<global::VelriVia.INotification> Notifications;
     }
-    internal sealed class SlotHolder037
+    internal sealed partial class SlotHolder037
     {
         internal static readonly global::NativeInterop.SlotHolder037 Shared;
     }
-    internal sealed class SlotHolder038
+    internal sealed partial class SlotHolder038
     {
         internal static readonly global::NativeInterop.SlotHolder038 Shared;
     }
-    internal sealed class SlotHolder039
+    internal sealed partial class SlotHolder039
     {
         protected internal static readonly global::NativeInterop.SlotHolder039 Default;
     }
@@ -166,15 +166,15 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder041 Default;
     }
-    internal sealed class SlotHolder042
+    internal sealed partial class SlotHolder042
     {
         protected internal static readonly global::NativeInterop.SlotHolder042 Default;
     }
-    internal sealed class SlotHolder043
+    internal sealed partial class SlotHolder043
     {
         protected internal static readonly global::NativeInterop.SlotHolder043 Default;
     }
-    internal sealed class SlotHolder044
+    internal sealed partial class SlotHolder044
     {
         protected internal static readonly global::NativeInterop.SlotHolder044 Default;
     }

@@ -1,14 +1,14 @@
 namespace NativeInterop
 {
-    internal sealed class SlotHolder045
+    internal sealed partial class SlotHolder045
     {
         internal static readonly global::NativeInterop.SlotHolder045 Shared;
     }
-    internal sealed class SlotHolder046
+    internal sealed partial class SlotHolder046
     {
         internal static readonly global::NativeInterop.SlotHolder046 Shared;
     }
-    internal sealed class SlotHolder047
+    internal sealed partial class SlotHolder047
     {
         protected internal static readonly global::NativeInterop.SlotHolder047 Default;
     }
@@ -16,7 +16,7 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder048 Default;
     }
-    internal sealed class SlotHolder049
+    internal sealed partial class SlotHolder049
     {
         internal static readonly global::NativeInterop.SlotHolder049 Shared;
     }
@@ -28,7 +28,7 @@ namespace NativeInterop
     {
         internal static global::System.Type[] SupportedTypes;
     }
-    internal sealed class SlotHolder052
+    internal sealed partial class SlotHolder052
     {
         protected internal static readonly global::NativeInterop.SlotHolder052 Default;
     }
@@ -36,11 +36,11 @@ namespace NativeInterop
     {
         internal static global::NativeInterop.ConnectionWrapper Pending;
     }
-    internal sealed class SlotHolder054
+    internal sealed partial class SlotHolder054
     {
         protected internal static readonly global::NativeInterop.SlotHolder054 Default;
     }
-    internal sealed class SlotHolder055
+    internal sealed partial class SlotHolder055
     {
         protected internal static readonly global::NativeInterop.SlotHolder055 Default;
     }
@@ -48,11 +48,11 @@ namespace NativeInterop
     {
         internal static global::NativeInterop.ClientConnection Registry;
     }
-    internal sealed class SlotHolder057
+    internal sealed partial class SlotHolder057
     {
         protected internal static readonly global::NativeInterop.SlotHolder057 Default;
     }
-    internal sealed class SlotHolder058
+    internal sealed partial class SlotHolder058
     {
         internal static readonly global::NativeInterop.SlotHolder058 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder058 Default;
@@ -69,16 +69,16 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder061 Shared;
     }
-    internal sealed class SlotHolder062
+    internal sealed partial class SlotHolder062
     {
         internal static readonly global::NativeInterop.SlotHolder062 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder062 Default;
     }
-    internal sealed class SlotHolder063
+    internal sealed partial class SlotHolder063
     {
         internal static readonly global::NativeInterop.SlotHolder063 Shared;
     }
-    internal sealed class SlotHolder064
+    internal sealed partial class SlotHolder064
     {
         internal static readonly global::NativeInterop.SlotHolder064 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder064 Default;

@@ -1,10 +1,10 @@
 namespace NativeInterop
 {
-    internal sealed class SlotHolder067
+    internal sealed partial class SlotHolder067
     {
         protected internal static readonly global::NativeInterop.SlotHolder067 Default;
     }
-    internal sealed class SlotHolder068
+    internal sealed partial class SlotHolder068
     {
         protected internal static readonly global::NativeInterop.SlotHolder068 Default;
     }
@@ -12,19 +12,19 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder069 Default;
     }
-    internal sealed class SlotHolder070
+    internal sealed partial class SlotHolder070
     {
         protected internal static readonly global::NativeInterop.SlotHolder070 Default;
     }
-    internal sealed class SlotHolder071
+    internal sealed partial class SlotHolder071
     {
         protected internal static readonly global::NativeInterop.SlotHolder071 Default;
     }
-    internal sealed class SlotHolder072
+    internal sealed partial class SlotHolder072
     {
         protected internal static readonly global::NativeInterop.SlotHolder072 Default;
     }
-    internal sealed class SlotHolder073
+    internal sealed partial class SlotHolder073
     {
         protected internal static readonly global::NativeInterop.SlotHolder073 Default;
     }
@@ -40,45 +40,45 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder076 Default;
     }
-    internal sealed class SlotHolder077
+    internal sealed partial class SlotHolder077
     {
         internal static readonly global::NativeInterop.SlotHolder077 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder077 Default;
     }
-    internal sealed class SlotHolder078
+    internal sealed partial class SlotHolder078
     {
         protected internal static readonly global::NativeInterop.SlotHolder078 Default;
     }
-    internal sealed class SlotHolder079
+    internal sealed partial class SlotHolder079
     {
         protected internal static readonly global::NativeInterop.SlotHolder079 Default;
     }
-    internal sealed class SlotHolder080
+    internal sealed partial class SlotHolder080
     {
         protected internal static readonly global::NativeInterop.SlotHolder080 Default;
     }
-    internal sealed class SlotHolder081
+    internal sealed partial class SlotHolder081
     {
         protected internal static readonly global::NativeInterop.SlotHolder081 Default;
     }
-    internal sealed class SlotHolder082
+    internal sealed partial class SlotHolder082
     {
         internal static readonly global::NativeInterop.SlotHolder082 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder082 Default;
     }
-    internal sealed class SlotHolder083
+    internal sealed partial class SlotHolder083
     {
         protected internal static readonly global::NativeInterop.SlotHolder083 Default;
     }
-    internal sealed class SlotHolder084
+    internal sealed partial class SlotHolder084
     {
         protected internal static readonly global::NativeInterop.SlotHolder084 Default;
     }
-    internal sealed class SlotHolder085
+    internal sealed partial class SlotHolder085
     {
         protected internal static readonly global::NativeInterop.SlotHolder085 Default;
     }
-    internal sealed class SlotHolder086
+    internal sealed partial class SlotHolder086
     {
         protected internal static readonly global::NativeInterop.SlotHolder086 Default;
     }
@@ -90,7 +90,7 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder088 Shared;
     }
-    internal sealed class SlotHolder089
+    internal sealed partial class SlotHolder089
     {
         protected internal static readonly global::NativeInterop.SlotHolder089 Default;
     }

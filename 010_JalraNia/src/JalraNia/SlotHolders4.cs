@@ -1,6 +1,6 @@
 namespace NativeInterop
 {
-    internal sealed class SlotHolder090
+    internal sealed partial class SlotHolder090
     {
         protected internal static readonly global::NativeInterop.SlotHolder090 Default;
     }
@@ -8,24 +8,24 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder091 Default;
     }
-    internal sealed class SlotHolder092
+    internal sealed partial class SlotHolder092
     {
         protected internal static readonly global::NativeInterop.SlotHolder092 Default;
     }
-    internal sealed class SlotHolder093
+    internal sealed partial class SlotHolder093
     {
         internal static readonly global::NativeInterop.SlotHolder093 Shared;
     }
-    internal sealed class SlotHolder094
+    internal sealed partial class SlotHolder094
     {
         protected internal static readonly global::NativeInterop.SlotHolder094 Default;
         internal static readonly global::NativeInterop.SlotHolder094 Shared;
     }
-    internal sealed class SlotHolder095
+    internal sealed partial class SlotHolder095
     {
         protected internal static readonly global::NativeInterop.SlotHolder095 Default;
     }
-    internal sealed class SlotHolder096
+    internal sealed partial class SlotHolder096
     {
         protected internal static readonly global::NativeInterop.SlotHolder096 Default;
     }
@@ -33,27 +33,27 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder097 Default;
     }
-    internal sealed class SlotHolder098
+    internal sealed partial class SlotHolder098
     {
         protected internal static readonly global::NativeInterop.SlotHolder098 Default;
     }
-    internal sealed class SlotHolder099
+    internal sealed partial class SlotHolder099
     {
         protected internal static readonly global::NativeInterop.SlotHolder099 Default;
     }
-    internal sealed class SlotHolder100
+    internal sealed partial class SlotHolder100
     {
         protected internal static readonly global::NativeInterop.SlotHolder100 Default;
     }
-    internal sealed class SlotHolder101
+    internal sealed partial class SlotHolder101
     {
         internal static readonly global::NativeInterop.SlotHolder101 Shared;
     }
-    internal sealed class SlotHolder102
+    internal sealed partial class SlotHolder102
     {
         protected internal static readonly global::NativeInterop.SlotHolder102 Default;
     }
-    internal sealed class SlotHolder103
+    internal sealed partial class SlotHolder103
     {
         protected internal static readonly global::NativeInterop.SlotHolder103 Default;
     }
@@ -65,7 +65,7 @@ namespace NativeInterop
     {
         internal static global::System.IO.MemoryStream Buffer;
     }
-    internal sealed class SlotHolder106
+    internal sealed partial class SlotHolder106
     {
         protected internal static readonly global::NativeInterop.SlotHolder106 Default;
     }

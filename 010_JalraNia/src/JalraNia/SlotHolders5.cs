@@ -4,15 +4,15 @@ namespace NativeInterop
     {
         internal static global::NativeInterop.ErrorDispatcher Handler;
     }
-    internal sealed class SlotHolder108
+    internal sealed partial class SlotHolder108
     {
         protected internal static readonly global::NativeInterop.SlotHolder108 Default;
     }
-    internal sealed class SlotHolder109
+    internal sealed partial class SlotHolder109
     {
         internal static readonly global::NativeInterop.SlotHolder109 Shared;
     }
-    internal sealed class SlotHolder110
+    internal sealed partial class SlotHolder110
     {
         internal static readonly global::NativeInterop.SlotHolder110 Shared;
     }
@@ -21,43 +21,43 @@ namespace NativeInterop
         internal static readonly global::NativeInterop.SlotHolder111 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder111 Default;
     }
-    internal sealed class SlotHolder112
+    internal sealed partial class SlotHolder112
     {
         internal static readonly global::NativeInterop.SlotHolder112 Shared;
     }
-    internal sealed class SlotHolder113
+    internal sealed partial class SlotHolder113
     {
         internal static readonly global::NativeInterop.SlotHolder113 Shared;
     }
-    internal sealed class SlotHolder114
+    internal sealed partial class SlotHolder114
     {
         protected internal static readonly global::NativeInterop.SlotHolder114 Default;
     }
-    internal sealed class SlotHolder115
+    internal sealed partial class SlotHolder115
     {
         internal static readonly global::NativeInterop.SlotHolder115 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder115 Default;
     }
-    internal sealed class SlotHolder116
+    internal sealed partial class SlotHolder116
     {
         internal static readonly global::NativeInterop.SlotHolder116 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder116 Default;
     }
-    internal sealed class SlotHolder117
+    internal sealed partial class SlotHolder117
     {
         internal static readonly global::NativeInterop.SlotHolder117 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder117 Default;
     }
-    internal sealed class SlotHolder118
+    internal sealed partial class SlotHolder118
     {
         protected internal static readonly global::NativeInterop.SlotHolder118 Default;
         internal static readonly global::NativeInterop.SlotHolder118 Shared;
     }
-    internal sealed class SlotHolder119
+    internal sealed partial class SlotHolder119
     {
         protected internal static readonly global::NativeInterop.SlotHolder119 Default;
     }
-    internal sealed class SlotHolder120
+    internal sealed partial class SlotHolder120
     {
         internal static readonly global::NativeInterop.SlotHolder120 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder120 Default;

@@ -403,7 +403,7 @@ namespace NativeInterop {
         }
         private bool IsManifestAvailable(UpdateNotification notification) {
             using (VelriVia.IComm updateComm = SlotHolder016.Invoke()) {
-                UpdateClient updateClient = new UpdateClient(Connection, this, updateComm, notification);
+                UpdateClient updateClient = new UpdateClient(Connection, this, updateComm, notification.State);
                 try {
                     return updateClient.TryLoadManifest();
                 }

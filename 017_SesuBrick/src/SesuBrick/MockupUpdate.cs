@@ -48,14 +48,14 @@ namespace JaldeMex.SesuBrick
         private String _productName = "_ MyProduct";
         private String _productVersion = "V1.0";
         private SecurityType _securityType = SecurityType.NotSigned;
-        private NotificationSeverity _severity = NotificationSeverity.Normal;
+        private NotificationSeverity _severity = NotificationSeverity.IMPORTANT;
         private String _title = "Update Title";
         private String _additionalInstallInstructions = "this are additional install instructions";
         private String _calloutURL = "CalloutUrl";
         private long _downloadSize = 123456789L;
         private String _downloadURL = "DownloadUrl";
         private String _localDirectory = "LocalDirectory";
-        private NotificationPackageType _notificationPackageType = NotificationPackageType.SingleFile;
+        private NotificationPackageType _notificationPackageType = NotificationPackageType.SINGLEFILE;
         private String _secondaryURL = "SecondaryUrl";
 
         #endregion members
@@ -117,8 +117,8 @@ namespace JaldeMex.SesuBrick
 
                 this._availabilityDate = new DateTime(2015, 7, 1);
                 this._securityType = SecurityType.NotSigned;
-                this._severity = NotificationSeverity.Recommended;
-                this._notificationPackageType = NotificationPackageType.SingleFile;
+                this._severity = NotificationSeverity.CRITICAL;
+                this._notificationPackageType = NotificationPackageType.SINGLEFILE;
                 this._id = newId;
 
                 return;
@@ -142,8 +142,8 @@ namespace JaldeMex.SesuBrick
             {
                 _availabilityDate = new DateTime(2015, 1, 1);
                 _securityType = SecurityType.Signed;
-                _severity = NotificationSeverity.Recommended;
-                _notificationPackageType = NotificationPackageType.FileSync;
+                _severity = NotificationSeverity.CRITICAL;
+                _notificationPackageType = NotificationPackageType.FILESYNC;
                 _id = newId;
             }
             else
@@ -152,8 +152,8 @@ namespace JaldeMex.SesuBrick
                 Int32.TryParse(updateSuffix, out updateNumber);
                 _availabilityDate = new DateTime(2015, 5, updateNumber);
                 _securityType = SecurityType.NotSigned;
-                _severity = NotificationSeverity.Normal;
-                _notificationPackageType = NotificationPackageType.SingleFile;
+                _severity = NotificationSeverity.IMPORTANT;
+                _notificationPackageType = NotificationPackageType.SINGLEFILE;
                 _downloadSize = updateNumber * 111 * 1024;
                 _downloadURL = "https://www.update.jaldemex.example/download" +
                     "/_Test/SESU_Test/UnitTest/TestFile" + updateSuffix + ".tst";
@@ -336,7 +336,7 @@ namespace JaldeMex.SesuBrick
         }
         NotificationDownloadType INotificationUpdate.DownloadType
         {
-            get { return NotificationDownloadType.BITS; }
+            get { return NotificationDownloadType.PRESENT_FIRST; }
         }
 
         void INotificationUpdate.Download(String targetFolderPath, String targetFileName, UpdateStatusDelegate statusDelegate, IComm comm)
@@ -353,7 +353,7 @@ namespace JaldeMex.SesuBrick
             }
 
             if (statusDelegate != null)
-                statusDelegate(NotificationUpdateStage.DOWNLOADSTART, 0, totalSize, this, null);
+                statusDelegate(NotificationUpdateStage.DOWNLOAD_START, 0, totalSize, this, null);
 
             // make sure that we have a "DOWNLOAD START" stage for at least 50 ms
             System.Threading.Thread.Sleep(50);
@@ -388,13 +388,13 @@ namespace JaldeMex.SesuBrick
             {
                 long downloadedSize = ((update + 1) * totalSize) / (long)20;
 
-                NotificationUpdateStatus retValue = statusDelegate(NotificationUpdateStage.DOWNLOADUPDATE, 
+                NotificationUpdateStatus retValue = statusDelegate(NotificationUpdateStage.DOWNLOADING, 
                     downloadedSize, totalSize, this, null);
                 // stop download if the status delegate asked to pause it
                 if (retValue == NotificationUpdateStatus.PAUSE)
                 {
                     // send "DOWNLOADFAILED" Notification stage
-                    statusDelegate(NotificationUpdateStage.DOWNLOADFAILED, downloadedSize, totalSize, this, null);
+                    statusDelegate(NotificationUpdateStage.DOWNLOAD_FAIL, downloadedSize, totalSize, this, null);
                     // throw exception because downloaded has been cancelled
                     MockupDownloadCanceledException mockupDownloadCanceledException = 
                         new MockupDownloadCanceledException("Download cancelled by user");
@@ -438,7 +438,7 @@ namespace JaldeMex.SesuBrick
             {
                 // if we could not open the target file 100 times, then we send a DOWNLOADFAILED notification
                 if (statusDelegate != null)
-                    statusDelegate(NotificationUpdateStage.DOWNLOADFAILED, 0, totalSize, this, latestFileException);
+                    statusDelegate(NotificationUpdateStage.DOWNLOAD_FAIL, 0, totalSize, this, latestFileException);
                 return;
             }
             try
@@ -454,10 +454,10 @@ namespace JaldeMex.SesuBrick
             {
                 System.Console.WriteLine("Exception when writing the file, " + ex.Message);
                 if (statusDelegate != null)
-                    statusDelegate(NotificationUpdateStage.DOWNLOADFAILED, 0, totalSize, this, ex);
+                    statusDelegate(NotificationUpdateStage.DOWNLOAD_FAIL, 0, totalSize, this, ex);
             }
             if (statusDelegate != null)
-                statusDelegate(NotificationUpdateStage.DOWNLOADEND, 0, totalSize, this, null);
+                statusDelegate(NotificationUpdateStage.DOWNLOAD_END, 0, totalSize, this, null);
         }
 
         // search mockup download speed in registry, return "1" if not found or value is empty

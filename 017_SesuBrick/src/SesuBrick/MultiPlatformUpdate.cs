@@ -151,8 +151,8 @@ namespace JaldeMex.SesuBrick
             {
                 switch (_notificationUpdate.Severity)
                 {
-                    case NotificationSeverity.Recommended: return SeverityType.Critical;
-                    case NotificationSeverity.Normal: return SeverityType.Normal;
+                    case NotificationSeverity.CRITICAL: return SeverityType.Critical;
+                    case NotificationSeverity.IMPORTANT: return SeverityType.Normal;
                     default: return SeverityType.Normal;
                 }
             }
@@ -199,9 +199,9 @@ namespace JaldeMex.SesuBrick
             {
                 switch (_notificationUpdate.PackageType)
                 {
-                    case NotificationPackageType.SingleFile: return UpdateType.SingleFile;
-                    case NotificationPackageType.FileSync: return UpdateType.FileSync;
-                    case NotificationPackageType.Manifest: return UpdateType.Manifest;
+                    case NotificationPackageType.SINGLEFILE: return UpdateType.SingleFile;
+                    case NotificationPackageType.FILESYNC: return UpdateType.FileSync;
+                    case NotificationPackageType.MANIFEST: return UpdateType.Manifest;
                     default: return UpdateType.Unknown;
                 }
             }
@@ -330,14 +330,14 @@ namespace JaldeMex.SesuBrick
             }
 
             // don't log event containing current download size, to get rid of all those log messages
-            if (stage != NotificationUpdateStage.DOWNLOADUPDATE)
+            if (stage != NotificationUpdateStage.DOWNLOADING)
             {
                 string logString = String.Format("DownloadDelegate: stage={0} for update id={1}, title={2}, currentSize={3}, totalSize={4}, exc={5}",
                     stage, update.ID, update.Title, currentSize, totalSize, exc);
                 Logger.Info(logString);
             }
 
-            if (stage == NotificationUpdateStage.DOWNLOADFAILED)
+            if (stage == NotificationUpdateStage.DOWNLOAD_FAIL)
             {
                 ErrorsDuringLastDownload = "DownloadDelegate: stage was DOWNLOAD_FAIL";
             }
@@ -346,7 +346,7 @@ namespace JaldeMex.SesuBrick
                 ErrorsDuringLastDownload = "DownloadDelegate: exception occurred, message was " + exc.Message;
             }
 
-            DownloadStage convertedDownloadStage = stage;
+            DownloadStage convertedDownloadStage = (DownloadStage)stage;
 
             DownloadProgressEventArgs downloadProgressEventArgs =
                 new DownloadProgressEventArgs(convertedDownloadStage, currentSize, totalSize, exc);

@@ -339,7 +339,7 @@ namespace JaldeMex.SesuBrick
                 Logger.Error("Code from FlxException: " + exc.Code);
                 if ((int)exc.ErrorCode == NoMacAddressErrorCode)
                 {
-                    Logger.ErrorLogger("This device is not supported because there is no MAC address available");                   
+                    Logger.Error("This device is not supported because there is no MAC address available");                   
                     throw new NoConnectionException(GetServerUrl(NotificationServer.FromRegistry), exc);
                 }
                 throw new UnknownSesuException(exc);

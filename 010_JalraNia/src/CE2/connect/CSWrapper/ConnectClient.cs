@@ -1,5 +1,5 @@
 using System;
-using Elvavel.ClientCommon;
+using FlxClientCommon;
 using VelriVia;
 
 namespace VelriVia
