@@ -21,7 +21,7 @@ namespace Welsaria.Omega.Core.Design
         }
 
         /// <summary>
-        /// The parameters being processed, by "function name/parameter id"
+        /// The parameters being processed, by "channel id/parameter id" (no channel id for the device's own parameters)
         /// </summary>
         public IDictionary<string, ProcessingParameter> ProcessingParameters { get; }
 
@@ -32,7 +32,7 @@ namespace Welsaria.Omega.Core.Design
 
         public ProcessingParameter GetProcessingParameter(BusParameter parameter)
         {
-            var key = ((parameter.Parent as IFunction)?.Name ?? string.Empty) + "/" + parameter.Definition.Id;
+            var key = ((parameter.Parent as IFunction)?.Channel?.Id ?? string.Empty) + "/" + parameter.Definition.Id;
             if (!ProcessingParameters.TryGetValue(key, out var processing))
             {
                 processing = new ProcessingParameter(parameter);

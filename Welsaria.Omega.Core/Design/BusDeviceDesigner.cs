@@ -15,13 +15,13 @@ namespace Welsaria.Omega.Core.Design
             device.Save();
         }
 
-        public static void SetBusState(BusDevice device, BusDeviceBusState state, bool save)
+        /// <summary>
+        /// Set the configuration state of the device (the option is kept as the callers pass it; the change is saved in both cases)
+        /// </summary>
+        public static void SetBusState(BusDevice device, BusDeviceBusState state, bool option)
         {
             device.BusState = state;
-            if (save)
-            {
-                device.Save();
-            }
+            device.Save();
         }
 
         /// <summary>
@@ -33,33 +33,33 @@ namespace Welsaria.Omega.Core.Design
         }
 
         /// <summary>
-        /// Is the device a KNX line coupler (a product of the catalog category "LineCoupler")?
+        /// Is the device a KNX line coupler (a product tagged "line-coupler")?
         /// </summary>
         public static bool IsLineCoupler(BusDevice device)
         {
             return device.CatalogProduct != null && IsLineCoupler(device.CatalogProduct);
         }
 
-        public static bool IsLineCoupler(CatalogProduct product)
+        public static bool IsLineCoupler(this CatalogProduct product)
         {
-            return product.Categories.Contains(LineCouplerCategory);
+            return product.Product.Tags.Contains(LineCouplerTag);
         }
 
         /// <summary>
-        /// Is the device a KNX IP coupler (a product of the catalog category "IpCoupler")?
+        /// Is the device a KNX IP coupler (a product tagged "ip-coupler")?
         /// </summary>
         public static bool IsIpCoupler(BusDevice device)
         {
             return device.CatalogProduct != null && IsIpCoupler(device.CatalogProduct);
         }
 
-        public static bool IsIpCoupler(CatalogProduct product)
+        public static bool IsIpCoupler(this CatalogProduct product)
         {
-            return product.Categories.Contains(IpCouplerCategory);
+            return product.Product.Tags.Contains(IpCouplerTag);
         }
 
-        private const string LineCouplerCategory = "LineCoupler";
-        private const string IpCouplerCategory = "IpCoupler";
+        private const string LineCouplerTag = "line-coupler";
+        private const string IpCouplerTag = "ip-coupler";
 
         /// <summary>
         /// The commercial model of the device: its chosen reference, or the product's first one
@@ -71,7 +71,7 @@ namespace Welsaria.Omega.Core.Design
 
         /// <summary>
         /// Apply a product preset to the device (null: no preset): its parameter values go through the activation
-        /// processor (a new one when none is given), which is committed when commit is set (else the caller commits it)
+        /// processor (a new one, committed here, when none is given), which is committed when commit is set (else the caller commits it)
         /// </summary>
         public static void ApplyPreset(BusDevice device, Preset preset, ActivationProcessor processor, bool commit)
         {
@@ -87,7 +87,7 @@ namespace Welsaria.Omega.Core.Design
                 }
             }
             device.PresetId = preset?.Id;
-            if (commit)
+            if (commit || processor == null)
             {
                 proc.Commit();
             }

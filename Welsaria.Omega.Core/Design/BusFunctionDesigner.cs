@@ -16,7 +16,7 @@ namespace Welsaria.Omega.Core.Design
 
         /// <summary>
         /// Apply a channel preset to a function (null: no preset): its parameter values go through the activation
-        /// processor (a new one when none is given), which is committed when commit is set (else the caller commits it)
+        /// processor (a new one, committed here, when none is given), which is committed when commit is set (else the caller commits it)
         /// </summary>
         public static void ApplyPreset(IFunction function, ChannelTypePreset preset, ActivationProcessor processor, bool commit = false)
         {
@@ -32,7 +32,7 @@ namespace Welsaria.Omega.Core.Design
                 }
             }
             function.PresetId = preset?.Id;
-            if (commit)
+            if (commit || processor == null)
             {
                 proc.Commit();
             }

@@ -32,44 +32,36 @@ namespace Welsaria.Omega.Core.Design
         }
 
         /// <summary>
-        /// Place the link on the plan of a domain (saved unless save is false)
+        /// Place the link on the plan of a domain (the option is kept as the callers pass it; the change is saved in both cases)
         /// </summary>
-        public static void SetMap(Link link, Domain domain, double x, double y, bool save = true)
+        public static void SetMap(Link link, Domain domain, double x, double y, bool option = true)
         {
             link.SetMap(domain, x, y);
-            if (save)
-            {
-                link.Installation.Save();
-            }
+            link.Installation.Save();
         }
 
         /// <summary>
-        /// Add a member to a link (saved unless save is false)
+        /// Add a member to a link (the option is kept as the callers pass it; the change is saved in both cases)
         /// </summary>
-        public static void AddConnectionMember(Link link, AbstractLinkMember member, bool save = true)
+        public static void AddConnectionMember(Link link, AbstractLinkMember member, bool option = true)
         {
             if (link.GetMember(member.Function) == null)
             {
                 member.link = link;
                 link.members.Add(member);
             }
-            if (save)
-            {
-                link.Installation.Save();
-            }
+            link.Installation.Save();
         }
 
         /// <summary>
-        /// Remove a member from a link, with the group addresses forced on its function (saved unless save is false)
+        /// Remove a member from a link, with the group addresses forced on its function (the option is kept as the callers
+        /// pass it; the change is saved in both cases)
         /// </summary>
-        public static void DeleteMember(Link link, AbstractLinkMember member, bool save = true)
+        public static void DeleteMember(Link link, AbstractLinkMember member, bool option = true)
         {
             link.members.Remove(member);
             link.forcedGroupAddresses.RemoveAll(g => g.Function == member?.Function);
-            if (save)
-            {
-                link.Installation.Save();
-            }
+            link.Installation.Save();
         }
 
         /// <summary>

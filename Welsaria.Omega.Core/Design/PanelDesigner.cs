@@ -1,3 +1,4 @@
+using System.Linq;
 using Welsaria.Omega.Core.Model;
 
 namespace Welsaria.Omega.Core.Design
@@ -22,11 +23,20 @@ namespace Welsaria.Omega.Core.Design
             connector.functions.Add(function);
             (function as BusFunction)?.panelConnectors.Add(connector);
             (function as PowerDevice)?.panelConnectors.Add(connector);
+            // a load and an actuator function on the same connector are wired together
+            foreach (var load in connector.functions.OfType<PowerDevice>())
+            {
+                connector.functions.OfType<BusFunction>().ToList().ForEach(f => PowerDesigner.ApplyToBusFunction(load, f));
+            }
             connector.Domain.Installation.Save();
         }
 
         public static void DeletePanelConnector(Domain panel, PanelConnector connector)
         {
+            foreach (var load in connector.functions.OfType<PowerDevice>().Where(l => connector.functions.Contains(l.connectedFunction)))
+            {
+                PowerDesigner.ApplyToBusFunction(load, null);
+            }
             foreach (var function in connector.functions)
             {
                 (function as BusFunction)?.panelConnectors.Remove(connector);

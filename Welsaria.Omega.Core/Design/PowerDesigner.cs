@@ -1,3 +1,4 @@
+using System.Linq;
 using Welsaria.Omega.Core.Library.ChannelTypes;
 using Welsaria.Omega.Core.Model;
 
@@ -39,13 +40,22 @@ namespace Welsaria.Omega.Core.Design
         }
 
         /// <summary>
-        /// Can the load be wired to the function: an output of an actuator, wired to no other load when onlyFree
+        /// Can the load be wired to the function: the actuator channel takes every connection code the load takes, wired to no other load when onlyFree
         /// </summary>
         public static ConnectabilityStatus IsConnectable(PowerDevice load, BusFunction function, bool onlyFree = true)
         {
-            var connectable = function.Direction != FunctionDirection.Input
+            var connectable = Takes(function.Channel.Type, load)
                               && (!onlyFree || function.connectedLoads.TrueForAll(l => l == load));
             return connectable ? ConnectabilityStatus.Ok : ConnectabilityStatus.NotConnectable;
+        }
+
+        /// <summary>
+        /// Does a channel of the type take every connection code the load takes?
+        /// </summary>
+        internal static bool Takes(ChannelType type, PowerDevice load)
+        {
+            var offered = type.Datapoints.Where(d => d.Flags == DatapointFlag.I).Select(d => d.MainCC?.Id).ToList();
+            return load.GetDatapoints().All(d => offered.Contains(d.MainCC?.Id));
         }
 
         /// <summary>

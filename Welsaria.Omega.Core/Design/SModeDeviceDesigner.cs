@@ -37,11 +37,27 @@ namespace Welsaria.Omega.Core.Design
         }
 
         /// <summary>
-        /// Is the individual address free on the line (for the device)?
+        /// Number of other devices of the line that hold the individual address (0: the address is free for the device)
         /// </summary>
-        public static bool CheckAddressFree(BusDevice device, Line line, int individualAddress)
+        public static int CheckAddressFree(BusDevice device, Line line, int individualAddress)
         {
-            return line.GetDevices().All(d => d == device || d.physicalDevice.Ia != individualAddress);
+            return line.GetDevices().Count(d => d != device && d.physicalDevice.Ia == individualAddress);
+        }
+
+        /// <summary>
+        /// Make the coupler the coupler of its line: it takes the address 0 of the line, on segment 1
+        /// </summary>
+        public static void ApplyLineCoupler(BusDevice device)
+        {
+            UpdateIA(device, device.physicalDevice.Line, 1, 0);
+        }
+
+        /// <summary>
+        /// Make the coupler a repeater of its line: it stays on segment 1 with the repeater address
+        /// </summary>
+        public static void ApplyRepeater(BusDevice device, int repeaterAddress)
+        {
+            UpdateIA(device, device.physicalDevice.Line, 1, repeaterAddress);
         }
     }
 }

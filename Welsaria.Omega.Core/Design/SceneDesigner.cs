@@ -1,3 +1,4 @@
+using Welsaria.Omega.Core.Library.ChannelTypes;
 using Welsaria.Omega.Core.Model;
 
 namespace Welsaria.Omega.Core.Design
@@ -59,6 +60,14 @@ namespace Welsaria.Omega.Core.Design
             {
                 ApplyKnxEngine(scene);
             }
+        }
+
+        /// <summary>
+        /// Kind of the values a scene gives the function (that of its channel type)
+        /// </summary>
+        public static SceneValueType GetSceneValueType(IFunction function)
+        {
+            return function.Channel?.Type.SceneValueType ?? SceneValueType.None;
         }
 
         /// <summary>

@@ -8,11 +8,11 @@ namespace Welsaria.Omega.Core.Model
 {
     /// <summary>
     /// A device on a bus (KNX sensor, actuator, coupler, controller, ...), made from a catalog product.
-    /// The project file keeps the product id; the product comes from the library.
+    /// The project file keeps the id of its catalog entry; the product comes from the library.
     /// </summary>
     public class BusDevice : Device
     {
-        private readonly string productId;
+        private readonly string catalogProductId;
         private string referenceModel;
         internal readonly List<BusFunction> functions = new List<BusFunction>();
         internal readonly Dictionary<string, string> parameterValues = new Dictionary<string, string>();
@@ -24,7 +24,7 @@ namespace Welsaria.Omega.Core.Model
 
         internal BusDevice(Domain domain, CatalogProduct product, string name) : base(domain, name)
         {
-            productId = product.ProductId;
+            catalogProductId = product.Id;
             catalogProduct = product;
             foreach (var channel in product.Product.Channels)
             {
@@ -37,7 +37,7 @@ namespace Welsaria.Omega.Core.Model
         /// <summary>
         /// The catalog product of the device
         /// </summary>
-        public CatalogProduct CatalogProduct => catalogProduct ?? (catalogProduct = LibraryManager.Catalog.FirstOrDefault(p => p.ProductId == productId));
+        public CatalogProduct CatalogProduct => catalogProduct ?? (catalogProduct = LibraryManager.Catalog.FirstOrDefault(p => p.Id == catalogProductId));
 
         /// <summary>
         /// The library product of the device

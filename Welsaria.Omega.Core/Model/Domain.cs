@@ -90,6 +90,14 @@ namespace Welsaria.Omega.Core.Model
         }
 
         /// <summary>
+        /// Get the bus devices of every bus placed in this domain
+        /// </summary>
+        public List<BusDevice> GetBusDevices()
+        {
+            return devices.OfType<BusDevice>().ToList();
+        }
+
+        /// <summary>
         /// Get the bus devices of this domain and of all its children
         /// </summary>
         internal IEnumerable<BusDevice> GetAllBusDevices()

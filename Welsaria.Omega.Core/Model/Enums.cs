@@ -12,7 +12,6 @@ namespace Welsaria.Omega.Core.Model
         Room,
         Zone,
         Distribution,
-        Workspace,
         Function,
         Trade,
         Travelling,
@@ -25,15 +24,16 @@ namespace Welsaria.Omega.Core.Model
         Product,
         ADDRESS_TABLE,
         FLOOR = Floor,
+        Workspace = Floor,
         ZONE = Zone,
+        THIRD_LEVEL = Zone,
         SUBZONE = Subdomain,
-        SECOND_LEVEL = Room,
-        THIRD_LEVEL = Subdomain,
+        SECOND_LEVEL = Subdomain,
         PANEL = Distribution
     }
 
     /// <summary>
-    /// Kind of a device; None selects every device.
+    /// Kind of a device; None (or Product) selects every device.
     /// </summary>
     public enum DeviceType
     {
@@ -41,7 +41,7 @@ namespace Welsaria.Omega.Core.Model
         BusDevice,
         PowerDevice,
         Link,
-        Product,
+        Product = None,
         Bus = BusDevice,
         Load = PowerDevice
     }

@@ -60,7 +60,7 @@ namespace Welsaria.Omega.Core.Model
         }
 
         /// <summary>
-        /// Get the devices of the given kind in the whole installation (DeviceType.None: every device)
+        /// Get the devices of the given kind in the whole installation (DeviceType.None / Product: every device)
         /// </summary>
         public List<AbstractDevice> GetDevices(DeviceType deviceType)
         {

@@ -35,11 +35,11 @@ namespace Welsaria.Omega.Core.Model
         }
 
         /// <summary>
-        /// The bus devices on the given segment of the line
+        /// The bus devices on the given segment of the line (segment 0: on every segment)
         /// </summary>
         public List<BusDevice> GetDevices(int segment)
         {
-            return GetDevices().Where(d => d.physicalDevice.Segment == segment).ToList();
+            return GetDevices().Where(d => segment == 0 || d.physicalDevice.Segment == segment).ToList();
         }
 
         /// <summary>

@@ -5,3 +5,4 @@ namespace Welsaria.Omega.Core.Model.UiLink { internal static class NamespaceMark
 namespace Welsaria.Omega.Core.Summary { internal static class NamespaceMarker { } }
 namespace Welsaria.Omega.Core.Persistence { internal static class NamespaceMarker { } }
 namespace Welsaria.Omega.Core.Tools { internal static class NamespaceMarker { } }
+namespace Welsaria.Omega.Core.Data { internal static class NamespaceMarker { } }

@@ -21,7 +21,7 @@ namespace Welsaria.Omega.Core.Model
         [JsonIgnore] private Product product;
 
         [JsonConstructor]
-        private PowerDevice() { }
+        public PowerDevice() { }
 
         internal PowerDevice(Domain domain, Product product, string name) : base(domain, name)
         {

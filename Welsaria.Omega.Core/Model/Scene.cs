@@ -42,9 +42,9 @@ namespace Welsaria.Omega.Core.Model
         /// <summary>
         /// The value the scene sets on the given value index of a function, null when none
         /// </summary>
-        public string GetValue(IFunction function, int index)
+        public SceneValue GetValue(IFunction function, int index)
         {
-            return values.TryGetValue(Key(function, index), out var value) ? value : null;
+            return values.TryGetValue(Key(function, index), out var value) ? new SceneValue(index, value) : null;
         }
 
         internal void SetValue(IFunction function, int index, string value)

@@ -28,9 +28,9 @@ namespace JaldeMex.Omega.Services.Controllers
 			zone = default(DeviceDateTime.TimezoneEnum);
 		}
 
-		public static IEnumerable<DateTimeZone> GetAllZones()
+		public static IEnumerable<DeviceDateTime.TimezoneEnum> GetAllZones()
 		{
-			return Enum.GetValues(typeof(DateTimeZone)).Cast<DateTimeZone>();
+			return Enum.GetValues(typeof(DeviceDateTime.TimezoneEnum)).Cast<DeviceDateTime.TimezoneEnum>();
 		}
 	}
 }

@@ -23,7 +23,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
     public static class KnxTopologyManager
     {
         private static readonly NLog.Logger logger = NLog.LogManager.GetCurrentClassLogger();
-        static Installation installation = ProjectManagerService.CurrentProject.Installation;
+        static Installation installation => ProjectManagerService.CurrentProject.Installation;
         private static Dictionary<double, CatalogProduct> powerSupplies;
         public const int ElectricianMaxDevices = 64;
         public const int ElectricianMaxPower = 640;
@@ -100,7 +100,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
         {
             return installation.GetBuildings().First().GetChildren()
                 .Where(domain => domain.DomainType == DomainType.Room || domain.DomainType == DomainType.Distribution)
-                .Sum(domain => domain.GetBusDevices(BusType.ActuatorBus)
+                .Sum(domain => domain.GetBusDevices(BusType.TP)
                     .Count(b => ((SModeDevice) b.PhysicalDevice).Line.Address == 0 && ((SModeDevice) b.PhysicalDevice).Ia == 0));
         }
 
@@ -120,7 +120,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
                     case DomainType.IP:
                     case DomainType.Travelling:
                         {
-                            foreach (BusDevice device in domain.GetBusDevices(BusType.ActuatorBus))
+                            foreach (BusDevice device in domain.GetBusDevices(BusType.TP))
                             {
                                 SModeDevice smodeDevice = (SModeDevice)device.PhysicalDevice;
                                 if(smodeDevice.Line.Address == 0 && smodeDevice.Ia == 0)
@@ -139,9 +139,9 @@ namespace JaldeMex.Omega.Services.KnxTopology
                         }
                     case DomainType.Distribution:
                         {
-                            foreach (BusDevice devices in domain.GetBusDevices(BusType.ActuatorBus))
+                            foreach (BusDevice devices in domain.GetBusDevices(BusType.TP))
                             {
-                                if (devices.BusType != BusType.PowerLine
+                                if (devices.BusType != BusType.TP1_POWER_SUPPLY
                                     && !BusDeviceDesigner.IsLineCoupler(devices) && !BusDeviceDesigner.IsIpCoupler(devices))
                                 {
                                     SModeDevice smodeDevice = (SModeDevice) devices.PhysicalDevice;
@@ -208,7 +208,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
                     IReadOnlyCollection<BusDevice> devices = KnxAreas[areaID].Lines[0].LineModel?.GetDevices();
                     if (devices?.Count > 0)
                     {
-                        BusDevice powerSupply = devices.FirstOrDefault(d => d.BusType == BusType.PowerLine);
+                        BusDevice powerSupply = devices.FirstOrDefault(d => d.BusType == BusType.TP1_POWER_SUPPLY);
                         if(powerSupply != null)
                         {
                             MoveToPanelDomainIfNeeded(powerSupply);
@@ -233,7 +233,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
                                 // Line 0 is the backbone line -> Power supply + Couplers only
                                 foreach (BusDevice device in devices)
                                 {
-                                    if (device.BusType == BusType.PowerLine)
+                                    if (device.BusType == BusType.TP1_POWER_SUPPLY)
                                     {
                                         MoveToPanelDomainIfNeeded(device);
                                         KnxDevice powerSupply = new KnxDevice(device.Name, KnxDeviceType.PowerSupply, device);
@@ -487,7 +487,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
         static void UpdateSegmentFromCore(int area, int line, int seg)
         {
             Line coreLine = KnxAreas[area].Lines[line].LineModel;
-            List<BusDevice> coreDevices = coreLine?.GetDevices(seg, BusType.ActuatorBus).ToList();
+            List<BusDevice> coreDevices = coreLine?.GetDevices(seg).ToList();
 
             if (coreDevices == null)
             {
@@ -501,7 +501,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
                 //Update the Devices
                 DomainType BusDeviceDomainType = device.Domain.DomainType;
 
-                if (device.BusType != BusType.PowerLine && !BusDeviceDesigner.IsLineCoupler(device) &&
+                if (device.BusType != BusType.TP1_POWER_SUPPLY && !BusDeviceDesigner.IsLineCoupler(device) &&
                     !BusDeviceDesigner.IsIpCoupler(device))
                 {
                     if (BusDeviceDomainType == DomainType.Distribution || BusDeviceDomainType == DomainType.Room ||
@@ -520,7 +520,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
                     
                 }
                 
-                if(device.BusType == BusType.PowerLine )
+                if(device.BusType == BusType.TP1_POWER_SUPPLY )
                 {
                     if (area != 0)
                     {
@@ -622,7 +622,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
                coreLine = KnxAreas[area].Lines[line].LineModel;
             }
 
-            if (coreLine.GetDevices(0, BusType.ActuatorBus).Count == LineMaxDevices)
+            if (coreLine.GetDevices(0, BusType.TP).Count == LineMaxDevices)
             {
                 throw new MaxParticipantsTopologyException
                 {
@@ -757,7 +757,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
                 {
                     if (p.References.First().IsDeprecated)
                         return;
-                    if (p.BusType != BusType.PowerLine)
+                    if (p.BusType != BusType.TP1_POWER_SUPPLY)
                         return;
                     if (powerSupplies.ContainsKey(Tp1PowerSupplyDeviceDesigner.GetPower(p)))
                     {
@@ -787,7 +787,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
             KeyValuePair<double, CatalogProduct> powerSupply = default(KeyValuePair<double, CatalogProduct>);
             double maxPowerSupply = powerSupplies.Keys.Max();
 
-            foreach (KeyValuePair<double, CatalogProduct> p in powerSupplies)
+            foreach (KeyValuePair<double, CatalogProduct> p in powerSupplies.OrderBy(p => p.Key))
             {
                 if (consumption <= p.Key - p.Key*0.1 && p.Key != maxPowerSupply)
                 {
@@ -884,7 +884,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
             {
                 return false;
             }            
-            return line.GetDevices(0).Count(d => d.BusType != BusType.PowerLine && !BusDeviceDesigner.IsLineCoupler(d) && !BusDeviceDesigner.IsIpCoupler(d)) > 0;
+            return line.GetDevices(0).Count(d => d.BusType != BusType.TP1_POWER_SUPPLY && !BusDeviceDesigner.IsLineCoupler(d) && !BusDeviceDesigner.IsIpCoupler(d)) > 0;
         }
         /// <summary>
         ///     Compute the power consumption for each Segment, Line (by adding every segment of the line) and Area (by adding all the line of the Area).
@@ -1316,7 +1316,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
                         {
                             InstallationDesigner.DeleteLine(installation, knxArea.Lines[0].LineModel);
                             knxArea.Lines[0].LineModel = null;
-                            knxArea.Lines[0].PowerSupply = DeleteDevice(knxLine.PowerSupply);
+                            knxArea.Lines[0].PowerSupply = DeleteDevice(knxArea.Lines[0].PowerSupply);
                         }
                     }
                 }               
@@ -1387,7 +1387,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
                     {
                         InstallationDesigner.DeleteLine(installation, knxArea.Lines[0].LineModel);
                         knxArea.Lines[0].LineModel = null;
-                        knxArea.Lines[0].PowerSupply = DeleteDevice(knxLine.PowerSupply);
+                        knxArea.Lines[0].PowerSupply = DeleteDevice(knxArea.Lines[0].PowerSupply);
                     }
                 }
             }

@@ -23,7 +23,7 @@ namespace JaldeMex.Omega.Services.ProjectManagement
         private const string databaseProjectBlobName = "omega-project";
 
         // Name of the file from which new project database file will be created
-        private const string databaseTemplateFile = @"Database\template.odb";
+        private static readonly string databaseTemplateFile = Path.Combine("Database", "template.odb");
 
         // Image extension for project
         private const string ProjectThumbnailExtension = ".jpg";
@@ -210,7 +210,7 @@ namespace JaldeMex.Omega.Services.ProjectManagement
         /// <returns></returns>
         public static OmegaProject OpenProject(ProjectMetadata metadata, bool initCatalog = false)
         {
-            if (CurrentProject != null && !metadata.IsTestOnlyProject)
+            if (CurrentProject != null && !CurrentProject.ProjectMetadata.IsTestOnlyProject)
             {
                 TrackingService.Instance.TrackUpdateProject(CurrentProject.Project);
             }
@@ -475,7 +475,7 @@ namespace JaldeMex.Omega.Services.ProjectManagement
                 jsonWriter.Flush();
                 try
                 {
-                    installation.SaveBlob(databaseProjectBlobName, ms.GetBuffer());
+                    installation.SaveBlob(databaseProjectBlobName, ms.ToArray());
                 }
                 catch (Exception ex)
                 {
@@ -533,7 +533,7 @@ namespace JaldeMex.Omega.Services.ProjectManagement
                 jsonWriter.Flush();
                 try
                 {
-                    installation.SaveBlob(blobId, ms.GetBuffer());
+                    installation.SaveBlob(blobId, ms.ToArray());
                 }
                 catch (Exception ex)
                 {
@@ -582,9 +582,9 @@ namespace JaldeMex.Omega.Services.ProjectManagement
         private static void CleanBlobs(Installation installation)
         {
             //get actuators UI data
-            foreach (var domain in installation.GetPanels(BusType.PL7))
+            foreach (var domain in installation.GetPanels(BusType.TP))
             {
-                var busDeviceList = domain.GetBusDevices(BusType.PL7);
+                var busDeviceList = domain.GetBusDevices(BusType.TP);
                 var maxId = busDeviceList.Any() ? busDeviceList.Max(d => d.Id) : 0;
                 for (var actuatorId = 0; actuatorId <= maxId; actuatorId++)
                 {

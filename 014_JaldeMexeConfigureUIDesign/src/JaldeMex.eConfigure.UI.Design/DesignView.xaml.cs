@@ -3230,7 +3230,7 @@ namespace JaldeMex.Omega.UI.Design
 
                 modal.ShowDialog(true);
 
-                if (multifloorModal.ViewModel.ButtonResult == DialogButtonResult.OK)
+                if (multifloorModal.ViewModel.ButtonResult == DialogResult.Ok)
                 {
                     rootPointFirstFloor = GetMultifloorRootPoint();
                     //the selection floor property later get modified in order to display the correct floor

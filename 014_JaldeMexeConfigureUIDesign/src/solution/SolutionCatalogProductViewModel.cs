@@ -3,6 +3,7 @@ using System.Windows.Input;
 using JaldeMex.Omega.Common.Controls;
 using JaldeMex.Omega.Common.Toolkit;
 using JaldeMex.Omega.Services.AppSettings;
+using ConfigSettings = JaldeMex.Omega.Services.AppSettings.ConfigSettings;
 using Microsoft.Win32;
 using System.IO;
 using Newtonsoft.Json;

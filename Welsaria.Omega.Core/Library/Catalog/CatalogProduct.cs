@@ -54,7 +54,5 @@ namespace Welsaria.Omega.Core.Library.Catalog
         public double Consumption => (CatalogEntry.Extension as SModeCatalogEntry)?.Consumption ?? 0;
 
         public bool IsInCategory(ProductCategory category) => Product.IsInCategory(category);
-
-        public override string ToString() => Model;
     }
 }

@@ -160,28 +160,40 @@ namespace Welsaria.Omega.Core.Library.Catalog
 
         private static void Load(LibraryDocument document, List<Product> productList, List<ProductCategory> categoryList)
         {
-            foreach (var cc in document.ConnectionCodes)
-            {
-                connectionCodes.RemoveAll(c => c.Id == cc.Id);
-                connectionCodes.Add(cc);
-            }
+            // the first file that gives an id keeps it for what refers to it from other files
+            connectionCodes.AddRange(document.ConnectionCodes.Where(cc => connectionCodes.All(c => c.Id != cc.Id)));
             foreach (var type in document.ParameterTypes)
             {
                 foreach (var item in type.ListParameter?.Items ?? Enumerable.Empty<ListItem>())
                     item.ParameterType = type;
                 if (type.ListParameter != null)
                     type.ListParameter.ParameterType = type;
-                parameterTypes[type.Id] = type;
+                if (!parameterTypes.ContainsKey(type.Id))
+                    parameterTypes.Add(type.Id, type);
             }
             foreach (var type in document.ChannelTypes)
             {
                 type.Link();
-                channelTypes[type.Id] = type;
+                if (!channelTypes.ContainsKey(type.Id))
+                    channelTypes.Add(type.Id, type);
             }
             foreach (var category in document.Categories)
             {
                 categoryList.RemoveAll(c => c.Id == category.Id);
                 categoryList.Add(category);
+            }
+            // what a file refers to by id is first taken from the file itself: ids of user devices may repeat the catalog's
+            foreach (var parameter in document.Products.SelectMany(p => p.Parameters).Concat(document.ChannelTypes.SelectMany(t => t.Parameters)))
+            {
+                var type = document.ParameterTypes.FirstOrDefault(t => t.Id == parameter.TypeId);
+                if (type != null)
+                    parameter.Type = type;
+            }
+            foreach (var channel in document.Products.SelectMany(p => p.Channels))
+            {
+                var type = document.ChannelTypes.FirstOrDefault(t => t.Id == channel.TypeId);
+                if (type != null)
+                    channel.Type = type;
             }
             foreach (var product in document.Products)
             {

@@ -12,7 +12,10 @@ namespace Welsaria.Omega.Core.Library.ChannelTypes
     public enum DatapointFlag
     {
         I,
-        O
+        O,
+        // names 002 uses
+        Input = I,
+        Output = O
     }
 
     /// <summary>

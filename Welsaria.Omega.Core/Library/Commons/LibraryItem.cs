@@ -10,10 +10,5 @@ namespace Welsaria.Omega.Core.Library.Commons
         public string Id { get; set; }
 
         public IDictionary<string, AbstractL10N> Localizations { get; set; } = new Dictionary<string, AbstractL10N>();
-
-        public override string ToString()
-        {
-            return Id;
-        }
     }
 }

@@ -49,7 +49,5 @@ namespace Welsaria.Omega.Core.Library.ParameterTypes
         public double Min { get; set; }
 
         public double Max { get; set; }
-
-        public double Step { get; set; } = 1;
     }
 }

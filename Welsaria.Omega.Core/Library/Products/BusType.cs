@@ -24,6 +24,11 @@ namespace Welsaria.Omega.Core.Library.Products
     {
         NONE,
         DIN,
-        AMBIENT
+        AMBIENT,
+        // names 002 uses
+        Din = DIN,
+        DinRail = DIN,
+        Ambient = AMBIENT,
+        FlushMounted = AMBIENT
     }
 }

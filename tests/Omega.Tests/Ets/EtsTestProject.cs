@@ -45,7 +45,7 @@ namespace Omega.Tests.Ets
                 Parameter = new Parameter
                 {
                     Id = "M-0064_A-A0B1-12_P-2",
-                    ParameterType = new ParameterTypeNumber { Id = "M-0064_A-A0B1-12_PT-Delay", NumberType = NumberTypes.UnsignedInteger, MinInclusive = 0, MaxInclusive = 60 },
+                    ParameterType = new ParameterTypeNumber { Id = "M-0064_A-A0B1-12_PT-Delay", Name = "Delay", NumberType = NumberTypes.UnsignedInteger, MinInclusive = 0, MaxInclusive = 60 },
                     Value = 0u
                 }
             });

@@ -114,7 +114,6 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.Models
             this.IsBasic = parameter.IsBasic;
             this.Order = parameter.Order;
             this.ParameterTypeDto = parameter.EtsParameter.ParameterType == null ? null : new ParameterTypeDto(parameter.EtsParameter.ParameterType);
-            parameter.EtsParameter.ParameterType = null;
             this.EtsParameter = parameter.EtsParameter;
         }
 

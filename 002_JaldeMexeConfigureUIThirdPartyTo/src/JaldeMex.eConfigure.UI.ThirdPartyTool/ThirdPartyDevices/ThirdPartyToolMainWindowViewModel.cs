@@ -10,7 +10,6 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ThirdPartyDevices
     using Resources;
     using Services.AppSettings.ConfigSettings;
     using Welsaria.Omega.Core.Library.Catalog;
-    using Welsaria.Omega.Core.Library.PrjService;
     using System;
     using System.IO;
     using System.IO.Compression;

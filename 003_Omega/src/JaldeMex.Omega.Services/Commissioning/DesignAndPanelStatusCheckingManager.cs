@@ -56,7 +56,7 @@ namespace JaldeMex.Omega.Services.Commissioning
 			// CHECK IF ALL BUS DEVICES HAVE A TOPOLOGICAL LINK
 			foreach (BusDevice device in allBusDevices)
 			{
-				if (device.GetLinks().Count == 0 && device.BusType == BusType.KNX  && !device.IsLineCoupler() && !device.IsIpCoupler())
+				if (device.GetLinks().Count == 0 && device.BusType == BusType.TP  && !device.IsLineCoupler() && !device.IsIpCoupler())
 				{
 					modifiedDeviceList.Add(new Tuple<AbstractDevice, DesignAndPanelError>(
 						device, UnlinkedDeviceWarning));

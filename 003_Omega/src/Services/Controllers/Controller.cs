@@ -161,9 +161,9 @@ namespace JaldeMex.Omega.Services.Controllers
 			{ ControllerReference.Fellerlynk, ControllerReference.Spacelynk };
 		}
 
-		public static IEnumerable<ControllerLanguage> GetAllLanguages()
+		public static IEnumerable<DeviceConfigGeneral.LanguageEnum> GetAllLanguages()
 		{
-			return Enum.GetValues(typeof(ControllerLanguage)).Cast<ControllerLanguage>();
+			return Enum.GetValues(typeof(DeviceConfigGeneral.LanguageEnum)).Cast<DeviceConfigGeneral.LanguageEnum>();
 		}
 
 		public Controller()
@@ -200,7 +200,7 @@ namespace JaldeMex.Omega.Services.Controllers
 		private void AddPowerSupply(Installation installation)
 		{
 			CatalogProduct controllerProduct = CountryCatalog.Instance.CatalogDIN.FirstOrDefault(p =>
-				p.BusType == BusType.DIN && p.ProductId == controllerPowerSupplyProductId);
+				p.BusType == BusType.TP1_POWER_SUPPLY && p.ProductId == controllerPowerSupplyProductId);
 			if (controllerProduct == null)
 			{
 				logger.Error($"Add controller power supply error : {controllerPowerSupplyProductId} not found in catalog.");
@@ -413,7 +413,7 @@ namespace JaldeMex.Omega.Services.Controllers
 
 		public static bool AreKnxDevicesPresent(Installation installation)
 		{
-			return installation?.GetBusDevices(BusType.KNX).Any() == true;
+			return installation?.GetBusDevices(BusType.TP).Any() == true;
 		}
 
 		private static readonly JsonSerializer serializer = new JsonSerializer();

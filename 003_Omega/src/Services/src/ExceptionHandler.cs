@@ -31,7 +31,9 @@ namespace JaldeMex.Omega.Services
             if (invalidProjectException != null)
                 invalidProject = invalidProjectException.ProjectMetadata;
             else
-                invalidProject = ((EmptyProjectException)exception).ProjectMetadata;
+                invalidProject = (exception as EmptyProjectException)?.ProjectMetadata;
+            if (invalidProject == null)
+                return;
 
             string msgErrorPrjInvalid = string.Format(Resources_ProjectManagement.msgErrorOpenInvalidProject, invalidProject.Name);
             ModalDialogWindow.ShowModalDialog(Resources_ProjectManagement.msgApplicationCrashWindowTitle, msgErrorPrjInvalid, true, Resources_ProjectManagement.msgApplicationCrashHeader, DialogButtons.OK, DialogIcon.Critical);

@@ -151,7 +151,7 @@ namespace JaldeMex.Omega.UI.Panels.KnxTopology
         /// </summary>
         public ICommand Ok
         {
-            get { return ok ?? (ok = new DelegateCommand(OkExecute)); }
+            get { return ok ?? (ok = new DelegateCommand(OkExecute, OkCanExecute)); }
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
+using Panel = JaldeMex.Omega.UI.Panels.Domains.Panel;
 
 namespace JaldeMex.Omega.UI.Panels.KnxTopology
 {

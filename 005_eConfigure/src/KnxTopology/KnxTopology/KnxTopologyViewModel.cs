@@ -1,6 +1,5 @@
 using Konami;
 using NLog;
-using Welsaria.Core.Core;
 using Welsaria.Omega.Core.Design;
 using Welsaria.Omega.Core.Model;
 using JaldeMex.Omega.Common.Controls;
@@ -294,10 +293,10 @@ namespace JaldeMex.Omega.UI.Panels.KnxTopology
                     ModalDialogWindow.ShowModalDialog(
                         Application.Current.MainWindow,
                         Resources_Panel.warningMsgDevicesArea0Moved,
-                        resizable: true,
+                        withHeader: true,
                         title: Resources_Panel.warningTitleDevicesArea0,
-                        dialogButton: DialogButtons.OK,
-                        dialogIcon: DialogIcon.Warning);
+                        buttons: DialogButtons.OK,
+                        icon: DialogIcon.Warning);
                     KnxTopologyManager.RemoveDevicesFromArea0();
                     DeviceActuatorCatalog.InitializeProducts();
                     NbDeviceNotAssociated = KnxTopologyManager.NotAssociatedDevices.Count;
@@ -328,10 +327,10 @@ namespace JaldeMex.Omega.UI.Panels.KnxTopology
                     ModalDialogWindow.ShowModalDialog(
                         Application.Current.MainWindow,
                         string.Format(Resources_Panel.errorMsgChangeTopologyType, oldValue, newValue),
-                        resizable: true,
+                        withHeader: true,
                         title: Resources_Panel.errorTitleSwitchTopologyType,
-                        dialogButton: DialogButtons.OK,
-                        dialogIcon: DialogIcon.Error);
+                        buttons: DialogButtons.OK,
+                        icon: DialogIcon.Error);
                     return false;
                 }
 
@@ -418,10 +417,10 @@ namespace JaldeMex.Omega.UI.Panels.KnxTopology
                     ModalDialogWindow.ShowModalDialog(
                         Application.Current.MainWindow,
                         Resources_Panel.warningMsgConsumptionReserve,
-                        resizable: true,
+                        withHeader: true,
                         title: Resources_Panel.errorTitleConsumptionReached,
-                        dialogButton: DialogButtons.OK,
-                        dialogIcon: DialogIcon.Warning);
+                        buttons: DialogButtons.OK,
+                        icon: DialogIcon.Warning);
                 }
             }
             else
@@ -448,50 +447,50 @@ namespace JaldeMex.Omega.UI.Panels.KnxTopology
                 ModalDialogWindow.ShowModalDialog(
                     Application.Current.MainWindow,
                     Resources_Panel.errorMsgMaxParticipant,
-                    resizable: true,
+                    withHeader: true,
                     title: Resources_Panel.errorTitleMaxParticipant,
-                    dialogButton: DialogButtons.OK,
-                    dialogIcon: DialogIcon.Warning);
+                    buttons: DialogButtons.OK,
+                    icon: DialogIcon.Warning);
             }
             catch (MaxPowerTopologyException)
             {
                 ModalDialogWindow.ShowModalDialog(
                     Application.Current.MainWindow,
                     Resources_Panel.errorMsgMaxPowerSupply,
-                    resizable: true,
+                    withHeader: true,
                     title: Resources_Panel.errorTitleMaxPowerSupply,
-                    dialogButton: DialogButtons.OK,
-                    dialogIcon: DialogIcon.Warning);
+                    buttons: DialogButtons.OK,
+                    icon: DialogIcon.Warning);
             }
             catch (NoMatchingPowerSuppliesException)
             {
                 ModalDialogWindow.ShowModalDialog(
                     Application.Current.MainWindow,
                     Resources_Panel.errorMsgNoMatchingPowerSupplies,
-                    resizable: true,
+                    withHeader: true,
                     title: Resources_Panel.errorTitleNoMatchingPowerSupplies,
-                    dialogButton: DialogButtons.OK,
-                    dialogIcon: DialogIcon.Error);
+                    buttons: DialogButtons.OK,
+                    icon: DialogIcon.Error);
             }
             catch (RedundantPowerSuppliesException)
             {
                 ModalDialogWindow.ShowModalDialog(
                     Application.Current.MainWindow,
                     Resources_Panel.errorMsgRedundantPowerSupplies,
-                    resizable: true,
+                    withHeader: true,
                     title: Resources_Panel.errorTitleRedundantPowerSupplies,
-                    dialogButton: DialogButtons.OK,
-                    dialogIcon: DialogIcon.Error);
+                    buttons: DialogButtons.OK,
+                    icon: DialogIcon.Error);
             }
             catch (MissingModelTopologyException e)
             {
                 ModalDialogWindow.ShowModalDialog(
                     Application.Current.MainWindow,
                     string.Format(Resources_Panel.errorMsgMissingModel, e.Model),
-                    resizable: true,
+                    withHeader: true,
                     title: Resources_Panel.errorTitleMissingModel,
-                    dialogButton: DialogButtons.OK,
-                    dialogIcon: DialogIcon.Error);
+                    buttons: DialogButtons.OK,
+                    icon: DialogIcon.Error);
             }
         }
 
@@ -536,10 +535,10 @@ namespace JaldeMex.Omega.UI.Panels.KnxTopology
                     ModalDialogWindow.ShowModalDialog(
                         Application.Current.MainWindow,
                         Resources_Panel.warningMsgDevicesLine0,
-                        resizable: true,
+                        withHeader: true,
                         title: Resources_Panel.warningTitleDevicesLine0,
-                        dialogButton: DialogButtons.OK,
-                        dialogIcon: DialogIcon.Warning);
+                        buttons: DialogButtons.OK,
+                        icon: DialogIcon.Warning);
                 }
             }
             catch (MaxParticipantsTopologyException e)
@@ -549,50 +548,50 @@ namespace JaldeMex.Omega.UI.Panels.KnxTopology
                 ModalDialogWindow.ShowModalDialog(
                     Application.Current.MainWindow,
                     message,
-                    resizable: true,
+                    withHeader: true,
                     title: Resources_Panel.errorTitleMaxParticipant,
-                    dialogButton: DialogButtons.OK,
-                    dialogIcon: DialogIcon.Warning);
+                    buttons: DialogButtons.OK,
+                    icon: DialogIcon.Warning);
             }
             catch (MaxPowerTopologyException)
             {
                 ModalDialogWindow.ShowModalDialog(
                     Application.Current.MainWindow,
                     Resources_Panel.errorMsgMaxPowerSupply,
-                    resizable: true,
+                    withHeader: true,
                     title: Resources_Panel.errorTitleMaxPowerSupply,
-                    dialogButton: DialogButtons.OK,
-                    dialogIcon: DialogIcon.Warning);
+                    buttons: DialogButtons.OK,
+                    icon: DialogIcon.Warning);
             }
             catch (NoMatchingPowerSuppliesException)
             {
                 ModalDialogWindow.ShowModalDialog(
                     Application.Current.MainWindow,
                     Resources_Panel.errorMsgNoMatchingPowerSupplies,
-                    resizable: true,
+                    withHeader: true,
                     title: Resources_Panel.errorTitleNoMatchingPowerSupplies,
-                    dialogButton: DialogButtons.OK,
-                    dialogIcon: DialogIcon.Error);
+                    buttons: DialogButtons.OK,
+                    icon: DialogIcon.Error);
             }
             catch (RedundantPowerSuppliesException)
             {
                 ModalDialogWindow.ShowModalDialog(
                     Application.Current.MainWindow,
                     Resources_Panel.errorMsgRedundantPowerSupplies,
-                    resizable: true,
+                    withHeader: true,
                     title: Resources_Panel.errorTitleRedundantPowerSupplies,
-                    dialogButton: DialogButtons.OK,
-                    dialogIcon: DialogIcon.Error);
+                    buttons: DialogButtons.OK,
+                    icon: DialogIcon.Error);
             }
             catch (MissingModelTopologyException e)
             {
                 ModalDialogWindow.ShowModalDialog(
                     Application.Current.MainWindow,
                     string.Format(Resources_Panel.errorMsgMissingModel, e.Model),
-                    resizable: true,
+                    withHeader: true,
                     title: Resources_Panel.errorTitleMissingModel,
-                    dialogButton: DialogButtons.OK,
-                    dialogIcon: DialogIcon.Error);
+                    buttons: DialogButtons.OK,
+                    icon: DialogIcon.Error);
             }
 
             KnxTopologyManager.ToasterEvent = null;
@@ -619,17 +618,17 @@ namespace JaldeMex.Omega.UI.Panels.KnxTopology
             var modal = new ModalDialogWindow(
                 Application.Current.MainWindow,
                 uaView,
-                resizable: true,
+                withHeader: true,
                 title: Resources_Panel.txtModifyAddress,
-                dialogButton: DialogButtons.None,
-                dialogIcon: DialogIcon.Default);
+                buttons: DialogButtons.None,
+                icon: DialogIcon.Default);
 
             if (vm != null)
             {
                 vm.CloseModal = modal.Close;
                 modal.ShowDialog(true);
                 //The user is a his own risk. no check from omega
-                if (vm.ButtonResult == MessageBoxResult.None)
+                if (vm.ButtonResult == DialogResult.Ok)
                 {
                     SModeDeviceDesigner.UpdateIA(device.BusDevice, Convert.ToInt32(vm.Address));
                     device.UpdatePhysicalAddress();

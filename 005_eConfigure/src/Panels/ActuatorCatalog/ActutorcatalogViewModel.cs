@@ -30,7 +30,7 @@ namespace JaldeMex.Omega.UI.Panels.ActuatorCatalog
         public override void InitializeProducts()
         {
             CoreCatalogProducts = CountryCatalog.Instance.CatalogDINWithoutObsolete
-                .Where(p => p.BusType == BusType.EIBActuator
+                .Where(p => p.BusType == BusType.TP
                 && !p.IsLineCoupler() && !p.IsIpCoupler());
                 
         }

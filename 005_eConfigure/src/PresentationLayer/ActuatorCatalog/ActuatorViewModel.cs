@@ -455,7 +455,7 @@ namespace JaldeMex.Omega.UI.Panels.ActuatorCatalog
                 return;
             }
 
-            foreach (BusDevice actuatorInPanel in device.Domain.GetBusDevices(BusType.Knx).ToList())
+            foreach (BusDevice actuatorInPanel in device.Domain.GetBusDevices(BusType.TP).ToList())
             {
                 int num;
                 if (actuatorInPanel.Name.StartsWith(actuatorShortLabel) && int.TryParse(actuatorInPanel.Name.Split(new char[] { ' ' }).Last(), out num) && num >= max)

@@ -6,11 +6,9 @@ using Welsaria.Omega.Core.Model;
 using System.Windows.Input;
 using JaldeMex.Omega.Common.Toolkit;
 using System.Windows;
-using JaldeMex.Omega.Services.Licensing;
 using System.Windows.Media;
 using System.Collections;
 using NLog;
-using JaldeMex.Omega.Services.Licensing.Utils;
 using JaldeMex.Omega.UI.Commissioning.CommissionHelpers;
 using JaldeMex.Omega.Services.Controllers;
 using System.Threading;
@@ -62,7 +60,7 @@ namespace JaldeMex.Omega.UI.Commissioning
                 if (modelLabel != value)
                 {
                     modelLabel = value;
-                    OnPropertyChanged("Model");
+                    OnPropertyChanged("ModelLabel");
                 }
             }
         }

@@ -6,6 +6,7 @@ using Welsaria.Omega.Core.Library.Catalog;
 using Welsaria.Omega.Core.Library.Products;
 using Welsaria.Omega.Core.Model;
 using JaldeMex.Omega.Common.Controls;
+using JaldeMex.Omega.Common.Controls.OmegaProduct;
 using JaldeMex.Omega.Common.Toolkit;
 using JaldeMex.Omega.Services.Controllers;
 using JaldeMex.Omega.Services.Standalone.EtsManagement;
@@ -453,7 +454,7 @@ namespace JaldeMex.Omega.UI.Commissioning.CommissionHelpers
 
                     SModeDevice smodeDevice = null;
 
-                    if (productToAdd.BusType != BusType.KnxServer && productToAdd.BusType != BusType.Tcp)
+                    if (productToAdd.BusType != BusType.IP && productToAdd.BusType != BusType.RS485)
                     {
                         smodeDevice = (SModeDevice)productToAdd.PhysicalDevice;
                     }
@@ -508,13 +509,13 @@ namespace JaldeMex.Omega.UI.Commissioning.CommissionHelpers
                         }
                     }
 
-                    if (productToAdd.BusType == BusType.KnxServer)
+                    if (productToAdd.BusType == BusType.IP)
                     {
                         JaldeMex.Omega.Services.Controllers.Controller controller;
 
                         try
                         {
-                            controller = ControllerManager.Load(installation);
+                            controller = ControllerManager.Load(installation, false);
                         }
                         catch (ArgumentOutOfRangeException argumentOutOfRangeException)
                         {

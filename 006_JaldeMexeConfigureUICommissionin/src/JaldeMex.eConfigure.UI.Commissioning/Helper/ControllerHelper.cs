@@ -69,7 +69,7 @@ namespace JaldeMex.Omega.UI.Commissioning
 
             device.ConfigurationStatus = Resources.Resources_Commissioning.pending;
             var building = installation.GetBuildings().FirstOrDefault();
-            var busDevice = building?.GetBusDevices(BusType.Knx).FirstOrDefault();
+            var busDevice = building?.GetBusDevices(BusType.TP).FirstOrDefault();
 
             var config = new ControllerConfigurator(busDevice);
 
@@ -107,7 +107,7 @@ namespace JaldeMex.Omega.UI.Commissioning
                 if (!string.IsNullOrEmpty(controllerData?.Password))
                     hlPass = controllerData.Password;
 
-                var clientApi = new ApiClient("https://192.168.0.10/api");
+                var clientApi = new ApiClient(NetworkConfigurator.GetControllerApi("192.168.0.10"));
                 var configuration = new Configuration(clientApi, null, "admin", hlPass);
 
                 var netApi = new NetworkApi(configuration);
@@ -168,6 +168,7 @@ namespace JaldeMex.Omega.UI.Commissioning
                         {
 
                             apiRetrytry++;
+                            if (apiRetrytry > 5) throw new TimeoutException("Api could not be used.", exception);
                             if (device.CancellationToken.IsCancellationRequested)
                             {
                                 return false;
@@ -409,6 +410,7 @@ namespace JaldeMex.Omega.UI.Commissioning
                     device.Progress = 40;
                     await ControllerBackup.RestoreBackupUsersAsync(configuration);
                     device.Progress = 50;
+                    statusReport += $"{Resources.Resources_Commissioning.txtDataRestore}: {Resources.Resources_Commissioning.txtSuccess}\r\n";
                 }
                 catch (Exception ex)
                 {
@@ -416,7 +418,6 @@ namespace JaldeMex.Omega.UI.Commissioning
                         $"{Resources.Resources_Commissioning.txtDataRestore}: {Resources.Resources_Commissioning.error} {ex.ToString()}\r\n";
                 }
 
-                statusReport += $"{Resources.Resources_Commissioning.txtDataRestore}: {Resources.Resources_Commissioning.txtSuccess}\r\n";
 
                 /* Second step after restoring  : configure controllers */
 
@@ -1025,7 +1026,7 @@ namespace JaldeMex.Omega.UI.Commissioning
         private static async Task SetSchedulersAsync(Configuration configuration, KnxApi knxApi,
             DeviceViewModel device)
         {
-            var virtualFuncSwitch = device.Parent.Installation.GetBusDevices(BusType.Virtual);
+            var virtualFuncSwitch = device.Parent.Installation.GetBusDevices(BusType.VIRTUAL);
 
 
             var scheduluerApi = new SchedulerApi(configuration);
@@ -1075,8 +1076,7 @@ namespace JaldeMex.Omega.UI.Commissioning
         private static async Task<string> GroupAddressesSet(
             IEnumerable<ControllerGroupAddress> groupAddressesFromOmega, KnxApi knxApi, DeviceViewModel device)
         {
-            string errorDuringSet = Resources_Commissioning.txtGroupAddressSet + ": " +
-                                    Resources_Commissioning.txtSuccess + "\r\n";
+            string errorDuringSet = string.Empty;
             foreach (var grpAddr in groupAddressesFromOmega)
             {
                 var knxobjcreate = new KnxGrpObjCreate();
@@ -1102,7 +1102,7 @@ namespace JaldeMex.Omega.UI.Commissioning
                     }
                     else
                     {
-                        errorDuringSet = Resources_Commissioning.txtGroupAddressSet+" "+Resources_Commissioning.error +" "+grpAddr.GroupAddress.Address.GaToString() +"\r\n";
+                        errorDuringSet += Resources_Commissioning.txtGroupAddressSet+" "+Resources_Commissioning.error +" "+grpAddr.GroupAddress.Address.GaToString() +"\r\n";
 
                         logger.Error("error in grp address" + grpAddr.GroupAddress);
                         Console.Write("error in grp address" + grpAddr.GroupAddress);
@@ -1110,11 +1110,11 @@ namespace JaldeMex.Omega.UI.Commissioning
                 }
                 catch
                 {
-                    errorDuringSet = Resources_Commissioning.txtGroupAddressSet+" "+Resources_Commissioning.error+" "+grpAddr.GroupAddress.Address.GaToString()+"\r\n";
+                    errorDuringSet += Resources_Commissioning.txtGroupAddressSet+" "+Resources_Commissioning.error+" "+grpAddr.GroupAddress.Address.GaToString()+"\r\n";
                 }
             }
 
-            return errorDuringSet;
+            return errorDuringSet != string.Empty ? errorDuringSet : Resources_Commissioning.txtGroupAddressSet + ": " + Resources_Commissioning.txtSuccess + "\r\n";
         }
 
         private static async Task GroupAddressSet(GroupAddress ga, KnxApi knxApi, DeviceViewModel device)
@@ -1494,17 +1494,17 @@ namespace JaldeMex.Omega.UI.Commissioning
 
             if (ethernetConfig.Protocol == EthernetProtocol.Static)
             {
-                protocol = NetworkLanSettings.ProtoEnum.Dhcp;
+                protocol = NetworkLanSettings.ProtoEnum.Manual;
             }
             else if (ethernetConfig.Protocol == EthernetProtocol.DynamicDhcp)
             {
-                protocol = NetworkLanSettings.ProtoEnum.Manual;
+                protocol = NetworkLanSettings.ProtoEnum.Dhcp;
             }
             
             var address = ethernetConfig.IPAddress;
 
 
-            var bd = ethernetConfig.Dns2;
+            string bd = null;
             int? port = null;
             var dns =  ethernetConfig.Dns1;
             var gw = ethernetConfig.GatewayIP;

@@ -5,6 +5,7 @@ using Knx.Ets.Sdk.Product;
 using Knx.Ets.Common.Types.Enumerations;
 using Welsaria.Omega.Core.Library.Commons;
 using Welsaria.Omega.Core.Library.ParameterTypes;
+using ParameterType = Welsaria.Omega.Core.Library.Commons.ParameterType;
 
 namespace Welsaria.Omega.Core.Library.Ets
 {

@@ -73,7 +73,7 @@ namespace JaldeMex.Omega.UI.Design.Bom.Report
             foreach (AbstractDevice abstractDevice in busDevices)
             {
                 BusDevice device = abstractDevice as BusDevice;
-                if ((device != null) && device.BusType != BusType.Virtual)
+                if ((device != null) && device.BusType != BusType.VIRTUAL)
                 {
                     BomDevice bomDevice = new BomDevice(device);
                     allDroppedBusesInCurrentInstallation.Add(bomDevice);
@@ -415,7 +415,7 @@ namespace JaldeMex.Omega.UI.Design.Bom.Report
                     {
                         CorporateLogo = logo,
                         // Filter invalid topologies
-                        HasValidTopology = device => device.BusType != BusType.Eib || ((SModeDevice)device.PhysicalDevice).Line?.Address > 0 || ((SModeDevice)device.PhysicalDevice).Segment != 0x04
+                        HasValidTopology = device => device.BusType != BusType.TP || ((SModeDevice)device.PhysicalDevice).Line?.Address > 0 || ((SModeDevice)device.PhysicalDevice).Segment != 0x04
                     };
 
                     //Add metadata to the report model.

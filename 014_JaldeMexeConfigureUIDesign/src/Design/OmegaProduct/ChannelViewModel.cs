@@ -292,15 +292,15 @@ namespace JaldeMex.Omega.UI.Design.OmegaProduct
 
                 switch (function.Direction)
                 {
-                    case FunctionDirection.InOut:
-                        IsLinkableAndSceneCompatible = (function is BusFunction) ? (function.Channel.Type.SceneType != SceneType.NotCompatible) : (SceneDesigner.GetSceneValueType(function) != DataType.None);
+                    case FunctionDirection.Bidirectional:
+                        IsLinkableAndSceneCompatible = (function is BusFunction) ? (function.Channel.Type.SceneType != SceneType.None) : (SceneDesigner.GetSceneValueType(function) != SceneValueType.None);
                         break;
 
-                    case FunctionDirection.In:
+                    case FunctionDirection.Input:
                         IsLinkableAndSceneCompatible = false;
                         break;
 
-                    case FunctionDirection.Out:
+                    case FunctionDirection.Output:
                         IsLinkableAndSceneCompatible = true;
                         break;
 

@@ -243,7 +243,7 @@ namespace JaldeMex.Omega.UI.Design.Domains
         {
             Name = zone.Name;
             Id = zone.Id;
-            Type = zone.DomainType == DomainType.Zone ? ZoneType.ZoneType : ZoneType.SurfaceType;
+            Type = zone.DomainType == DomainType.Zone ? ZoneType.Zone : ZoneType.SubZone;
 
             if (zone.Shape != null)
             {
@@ -279,7 +279,7 @@ namespace JaldeMex.Omega.UI.Design.Domains
                 else if (shape[0] == "poly")
                 {
                     ShapeType = ZoneShapeType.Polygon;
-                    if (shape.Count() >= 1)
+                    if (shape.Count() > 1)
                     {
                         foreach (string point in shape[1].Split(';'))
                         {
@@ -360,9 +360,9 @@ namespace JaldeMex.Omega.UI.Design.Domains
 
         void UpdateZoneProducts()
         {
-            if (zone.GetBusDevices(BusType.KnxKeBus).Count > 0)
+            if (zone.GetBusDevices().Count > 0)
             {
-                foreach (BusDevice device in zone.GetBusDevices(BusType.KnxKeBus))
+                foreach (BusDevice device in zone.GetBusDevices())
                 {
                     var productViewModel = new ProductViewModel();
                     productViewModel.UpdateProductFromCore(device, ProductType.Device, zone);

@@ -8,6 +8,7 @@ using JaldeMex.Omega.Common.Controls.Catalog;
 using JaldeMex.Omega.Common.Controls.OmegaProduct;
 using JaldeMex.Omega.Common.Toolkit;
 using JaldeMex.Omega.Services.AppSettings;
+using ConfigSettings = JaldeMex.Omega.Services.AppSettings.ConfigSettings;
 using JaldeMex.Omega.Services.Events;
 using JaldeMex.Omega.Services.ProjectManagement;
 using JaldeMex.Omega.UI.Design.Resources;

@@ -43,7 +43,7 @@ namespace JaldeMex.Omega.UI.Design.ThirdPartyDevice
         public override void InitializeProducts()
         {
             var thirdPartyDevCatalog = LibraryManager.Catalog
-                .Where(c => c.IsThirdParty && c.Mounting == Mounting.Surface);
+                .Where(c => c.IsThirdParty && c.Mounting == Mounting.AMBIENT);
 
             productViewModels = thirdPartyDevCatalog.Select(p => new ThirdPartyDeviceCatalogProductViewModel(p, designViewModel));
 

@@ -1197,11 +1197,11 @@ namespace JaldeMex.Omega.UI.Design
                         //Debug Performances
                         Stopwatch sw = new Stopwatch();
                         sw.Start();
-                        var copiedBus = DeviceHelper.CopyDevice(domain, productViewModel.Device, line);
+                        var copiedBus = DeviceHelper.CopyDevice(domain, productViewModel.Device, line, 1);
                         sw.Stop();
                         System.Console.WriteLine("== CopyKnxDevice takes {0} ms", sw.ElapsedMilliseconds);
                         //End Debug
-                        if (copiedBus.BusType != BusType.SmartMedia)
+                        if (copiedBus.BusType != BusType.VIRTUAL)
                         {
                             SModeDeviceDesigner.UpdateIA(copiedBus, 0);
                         }
@@ -1430,7 +1430,7 @@ namespace JaldeMex.Omega.UI.Design
         public void ManageSceneTemplate(SceneInformationViewModel sceneInfoViewModel)
         {
             SceneTemplate template = sceneInfoViewModel.Templates.FirstOrDefault(t => t.Key == sceneInfoViewModel.SelectedTemplate).Key;
-            if (template != SceneTemplate.Undefined)
+            if (template != SceneTemplate.None)
                 this.ApplySceneTemplate(template);
         }
 

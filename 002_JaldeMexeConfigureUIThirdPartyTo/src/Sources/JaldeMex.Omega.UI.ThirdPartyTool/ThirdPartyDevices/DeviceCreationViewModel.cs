@@ -632,7 +632,7 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ThirdPartyDevices
                                 error = Resources.Resources_ThirdPartyTool.txtValidationMessageLabelUnique;
                                 AddErrorMessage("Label", error);
                             }
-                            else
+                            else if (label.Length < LabelMaxLength)
                             {
                                 RemoveErrorMessage("Label");
                             }

@@ -83,7 +83,7 @@ namespace JaldeMex.Omega.Services.KnxTopology.Models
             this.busDevice = busDevice;
             Label = name;
 
-            if (busDevice.BusType == BusType.TP1)
+            if (busDevice.BusType == BusType.TP1_POWER_SUPPLY)
                 PowerDevice = Welsaria.Omega.Core.Design.Tp1PowerSupplyDeviceDesigner.GetPower(busDevice);
             else
             {

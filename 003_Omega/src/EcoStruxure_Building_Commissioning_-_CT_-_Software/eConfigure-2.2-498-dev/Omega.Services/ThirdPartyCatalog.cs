@@ -18,7 +18,7 @@ namespace JaldeMex.Omega.Services.AppSettings
             try
             {
                 LoadCatalog(ConfigSettings.ConfigSettings.ThirdPartyDevicesFolderPath);
-                if (ConfigSettings.ConfigSettings.ApplicationMode == ApplicationMode.Draft)
+                if (ConfigSettings.ConfigSettings.ApplicationMode == ApplicationMode.TestMode)
                     LoadCatalog(ConfigSettings.ConfigSettings.ThirdPartyDevicesDraftFolderPath);
             }
             catch (Exception e)

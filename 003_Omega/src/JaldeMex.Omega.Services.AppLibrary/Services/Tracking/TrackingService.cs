@@ -104,7 +104,7 @@ namespace JaldeMex.Omega.Services.Tracking
 
         private ProjectModel CreateProjectModel(Project project)
         {
-            string projectCultureInfoFixed = project.CustomerCountry != Country.None ? CountryTemp.GetCountryByEnum(project.CustomerCountry).ToString() : CountryTemp.GetCountryFromOldIndex(project.CustomerCountryIndex).ToString();
+            string projectCultureInfoFixed = project.CustomerCountry != CountryEnum.None ? CountryTemp.GetCountryByEnum(project.CustomerCountry).ToString() : CountryTemp.GetCountryFromOldIndex(project.CustomerCountryIndex).ToString();
 
             string projectCountry = String.IsNullOrWhiteSpace(projectCultureInfoFixed) ? "No country" : projectCultureInfoFixed.Substring(projectCultureInfoFixed.IndexOf('(') + 1,
                 projectCultureInfoFixed.LastIndexOf(')') - projectCultureInfoFixed.IndexOf('(') - 1);

@@ -11,7 +11,7 @@ namespace Konami
             Key.P, Key.U, Key.G
         };
 
-        private int myIndex { get; set; }
+        private int myIndex { get; set; } = -1;
 
         bool isAdmin;
         public bool IsAdmin

@@ -80,7 +80,7 @@ namespace JaldeMex.Omega.Services.AppSettings
 					//Create the catalog folder structure from scratch and change its permissions
 					if (Directory.Exists(tempAppDataRoot))
 					{
-						Directory.Delete(tempAppDataRoot);
+						Directory.Delete(tempAppDataRoot, true);
 					}
 					Directory.CreateDirectory(tempAppDataRoot);
 					SetFullControlPermissionsToEveryone(tempAppDataRoot);

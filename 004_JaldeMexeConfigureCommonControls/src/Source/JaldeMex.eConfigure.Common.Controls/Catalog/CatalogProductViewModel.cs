@@ -14,6 +14,7 @@ namespace JaldeMex.Omega.Common.Controls.Catalog
     public class CatalogProductViewModel : NotifyPropertyChangedBase
     {
         #region variable declarations
+        protected static readonly NLog.Logger logger = NLog.LogManager.GetCurrentClassLogger();
         private string label;
         private string model;
         private string smallLabel;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Windows.Input;
 using JaldeMex.Omega.Common.Controls.Catalog.Filters;
 using JaldeMex.Omega.Common.Toolkit;
 using Welsaria.Omega.Core.Library.Catalog;
@@ -140,6 +141,24 @@ namespace JaldeMex.Omega.Common.Controls.Catalog
         {
             get { return selectedCatalogItem; }
             set { selectedCatalogItem = value; OnPropertyChanged("SelectedCatalogItem"); }
+        }
+
+        /// <summary>
+        /// Resets every filter and the search keyword, then shows every product.
+        /// </summary>
+        public ICommand ResetFiltersCommand => resetFiltersCommand ?? (resetFiltersCommand = new DelegateCommand(ResetFilters));
+        private ICommand resetFiltersCommand;
+
+        private void ResetFilters()
+        {
+            foreach (var filter in (comboFilters ?? Enumerable.Empty<CatalogFilter<CatalogProductViewModel>>())
+                         .Concat(checkboxFilters ?? Enumerable.Empty<CatalogFilter<CatalogProductViewModel>>()))
+            {
+                filter.ResetFilter();
+            }
+            searchString = null;
+            OnPropertyChanged("SearchString");
+            ApplyFilters();
         }
         #endregion
 

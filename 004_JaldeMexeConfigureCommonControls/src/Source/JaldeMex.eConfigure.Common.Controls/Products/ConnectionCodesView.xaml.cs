@@ -11,7 +11,7 @@ namespace JaldeMex.Omega.Common.Controls.Products
     /// </summary>
     public partial class ConnectionCodesView : UserControl
     {
-        public ConnectionCodesView(BusFunction function)
+        public ConnectionCodesView(IFunction function)
         {
             InitializeComponent();
 

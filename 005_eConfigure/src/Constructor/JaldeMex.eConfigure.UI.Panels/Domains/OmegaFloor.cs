@@ -89,7 +89,7 @@ namespace JaldeMex.Omega.UI.Panels.Domains
                 products = new List<OmegaProduct>();
 
                 //get devices associated to Domain
-                var deviceList = Floor.GetBusDevices(BusType.BusKnx);
+                var deviceList = Floor.GetBusDevices(BusType.TP);
                 if (deviceList.Count > 0)
                 {
                     foreach (BusDevice busdevice in deviceList)
@@ -114,9 +114,9 @@ namespace JaldeMex.Omega.UI.Panels.Domains
 
                 foreach (Domain domain in devList)
                 {
-                    if (domain.GetBusDevices(BusType.BusKnx).Count > 0)
+                    if (domain.GetBusDevices(BusType.TP).Count > 0)
                     {
-                        foreach (BusDevice device in domain.GetBusDevices(BusType.BusKnx))
+                        foreach (BusDevice device in domain.GetBusDevices(BusType.TP))
                         {
                             OmegaProduct omProd = new OmegaProduct(device);
                             products.Add(omProd);

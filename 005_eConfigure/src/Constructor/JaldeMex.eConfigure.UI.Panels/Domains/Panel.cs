@@ -173,10 +173,10 @@ namespace JaldeMex.Omega.UI.Panels.Domains
             }
 
             //Atach the bus devices to panel
-            var devListBus = (core as Domain).GetBusDevices(BusType.BusKnx);
+            var devListBus = (core as Domain).GetBusDevices(BusType.TP);
             foreach (BusDevice device in devListBus)
             {
-                if (device.BusType != BusType.BusTp && !BusDeviceDesigner.IsLineCoupler(device) && !BusDeviceDesigner.IsIpCoupler(device))
+                if (device.BusType != BusType.TP1_POWER_SUPPLY && !BusDeviceDesigner.IsLineCoupler(device) && !BusDeviceDesigner.IsIpCoupler(device))
                 {
                     ActuatorViewModel actuVM = new ActuatorViewModel(this);
                     actuVM.UpdateProductFromCore(device, device.Domain);

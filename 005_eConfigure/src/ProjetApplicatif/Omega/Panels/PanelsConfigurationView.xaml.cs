@@ -23,6 +23,7 @@ namespace JaldeMex.Omega.UI.Panels
     using System.Windows.Markup;
     using UI.Panels.Domains;
     using JaldeMex.Omega.Services.ProjectManagement;
+    using AppSettings = JaldeMex.Omega.Services.AppSettings;
     using Panel = JaldeMex.Omega.UI.Panels.Domains.Panel;
 
 
@@ -37,7 +38,7 @@ namespace JaldeMex.Omega.UI.Panels
         private ObservableCollection<Panel> panels;
         private int subnavigationTabDeselectedIndex;
         public static readonly DependencyProperty SubnavigationTabIndexProperty =
-          DependencyProperty.RegisterAttached("SubnavigationTabIndexProperty", typeof(Int32), typeof(PanelsConfigurationView), new PropertyMetadata(default(int)));
+          DependencyProperty.RegisterAttached("SubnavigationTabIndex", typeof(Int32), typeof(PanelsConfigurationView), new PropertyMetadata(default(int)));
 
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 

@@ -335,11 +335,11 @@ namespace JaldeMex.Omega.UI.Panels.Actuators
 			{
 				panel.Actuators.Clear();
 				panel.UpdatePanelFromCore();
-				foreach (LoadsProductViewModel cantConnected in SelectedPanel.LoadsToConnect)
+				foreach (LoadsProductViewModel cantConnected in panel.LoadsToConnect)
 				{
 					cantConnected.Load.SetPanel(null);
 				}
-				SelectedPanel.LoadsToConnect.Clear();
+				panel.LoadsToConnect.Clear();
 			}
 
 			LoadsCatalog.InitializeProducts();
@@ -437,8 +437,8 @@ namespace JaldeMex.Omega.UI.Panels.Actuators
 				return;
 			}
 
-			foreach (var busDevice in SelectedPanel.DomainPanel.GetBusDevices(BusType.Dimmer).ToList()
-				.Concat(SelectedPanel.DomainPanel.GetBusDevices(BusType.Bus).Where(d => BusDeviceDesigner.IsLineCoupler(d) || BusDeviceDesigner.IsIpCoupler(d)).ToList()))
+			foreach (var busDevice in SelectedPanel.DomainPanel.GetBusDevices(BusType.TP).ToList()
+				.Concat(SelectedPanel.DomainPanel.GetBusDevices(BusType.TP).Where(d => BusDeviceDesigner.IsLineCoupler(d) || BusDeviceDesigner.IsIpCoupler(d)).ToList()))
 			{
 				DomainDesigner.MoveDevice(installation.GetBuildings().First(), busDevice);
 			}
@@ -500,8 +500,8 @@ namespace JaldeMex.Omega.UI.Panels.Actuators
 			{
 				foreach (var panel in Panels)
 				{
-					foreach (var busDevice in panel.DomainPanel.GetBusDevices(BusType.Dimmer).ToList()
-						.Concat(panel.DomainPanel.GetBusDevices(BusType.Bus).Where(d => BusDeviceDesigner.IsLineCoupler(d) || BusDeviceDesigner.IsIpCoupler(d)).ToList()))
+					foreach (var busDevice in panel.DomainPanel.GetBusDevices(BusType.TP).ToList()
+						.Concat(panel.DomainPanel.GetBusDevices(BusType.TP).Where(d => BusDeviceDesigner.IsLineCoupler(d) || BusDeviceDesigner.IsIpCoupler(d)).ToList()))
 					{
 						DomainDesigner.MoveDevice(installation.GetBuildings().First(), busDevice);
 					}
@@ -563,7 +563,7 @@ namespace JaldeMex.Omega.UI.Panels.Actuators
 		private void AddSemiAutomaticActuatorsForSelectedPanel()
 		{
 			var builderPreferences = new PanelBuilderPreferences();
-			if (CountryCatalog.Instance.CatalogLocalization == CountryCode.UnitedStates)
+			if (CountryCatalog.Instance.CatalogLocalization == CountryCode.US)
 			{
 				builderPreferences.Manufacturers.Add("Feller");
 			}

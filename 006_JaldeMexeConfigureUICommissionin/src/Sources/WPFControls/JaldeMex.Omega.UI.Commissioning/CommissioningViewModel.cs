@@ -18,12 +18,11 @@ using JaldeMex.Omega.Services.Standalone.EtsManagement;
 using JaldeMex.Omega.Services.Standalone.NetworkInterfaces;
 using Welsaria.Omega.Core.Configuration;
 using JaldeMex.Omega.Common.Controls;
+using JaldeMex.Omega.Common.Controls.OmegaProduct;
 using static JaldeMex.Omega.Common.Controls.ModalDialogWindow;
-using DomainType = JaldeMex.Omega.Services.Ws.DomainType;
 using JaldeMex.Omega.Services.Ws;
 using JaldeMex.Omega.Services.Ws.OmegaDemo;
 using JaldeMex.Omega.Services.Ws.OmegaUnknown;
-using JaldeMex.Omega.UI.Commissioning.Domain;
 using JaldeMex.Omega.UI.Commissioning.CommissionHelpers;
 using JaldeMex.Omega.UI.Commissioning.Common;
 using JaldeMex.Omega.UI.Commissioning.Addressing;
@@ -31,14 +30,15 @@ using JaldeMex.Omega.UI.Commissioning.CommissionHelpers.DaliHelpers;
 using JaldeMex.Omega.UI.Commissioning.Network;
 using JaldeMex.Omega.UI.Commissioning.Resources;
 using Welsaria.Omega.Core.Design;
-using DmxRepeater = JaldeMex.Omega.Services.Ws.OmegaUnknown.DmxRepeater;
 using Newtonsoft.Json.Linq;
 using Konami;
 using JaldeMex.Omega.Common.Controls.Catalog.Filters;
 using JaldeMex.Omega.Common.Interfaces;
 using JaldeMex.Omega.KNX;
 using Knx.Ets.Sdk.Project;
+using Installation = Welsaria.Omega.Core.Model.Installation;
 using JaldeMex.Omega.Services.AppSettings;
+using JaldeMex.Omega.Services.AppSettings.ConfigSettings;
 using teacher;
 using JaldeMex.Omega.Services.KnxTopology;
 using JaldeMex.Omega.Services.KnxTopology.Exceptions;
@@ -450,13 +450,13 @@ namespace JaldeMex.Omega.UI.Commissioning
         /// </summary>
         public void GetAllDroppedLoadsInCurrentInstallation()
         {
-            var devices = installation.GetDevices(DeviceType.Load);
+            var devices = installation.GetDevices(DeviceType.Bus);
             foreach (var child in devices)
             {
-                if (child is BusDevice busDev && busDev.BusType != BusType.Autonomous && busDev.BusType != BusType.KNXRF && busDev.BusType != BusType.Dmx)
+                if (child is BusDevice busDev && busDev.BusType != BusType.VIRTUAL && busDev.BusType != BusType.TP1_POWER_SUPPLY && busDev.BusType != BusType.RS485)
                 {
                     var placeHolder = new SortedList<int, string>();
-                    if (busDev.BusType == BusType.Ethernet)
+                    if (busDev.BusType == BusType.IP)
                     {
                         placeHolder.Add(0, Resources.Resources_Commissioning.connectDeviceByEth);
                         placeHolder.Add(1, Resources.Resources_Commissioning.ResetHL);
@@ -472,7 +472,7 @@ namespace JaldeMex.Omega.UI.Commissioning
                     var allDropDev = new DeviceViewModel(this, placeHolder, installation);
 
                     //update product;
-                    CommissionHelpers.KnxDeviceHelper.UpdateProductFromCore(installation, allDropDev, busDev, ProductType.Device, busDev.Domain);
+                    CommissionHelpers.KnxDeviceHelper.UpdateProductFromCore(installation, allDropDev, busDev, ProductType.Load, busDev.Domain);
 
                     if (Welsaria.Omega.Core.Design.BusDeviceDesigner.IsConfigured(busDev))
                     {
@@ -489,7 +489,7 @@ namespace JaldeMex.Omega.UI.Commissioning
         private void CommissionSelectedDevicesExecute(bool addressOnly)
         {
             //if ETS is used and already has at least 2 devices -> pop up
-            EtsProject project = EtsProjectStaticClass.EtsProject;
+            var project = EtsProjectStaticClass.EtsProject;
             var devicesInEtsProject = project?.DefaultInstallation.AllDevices;            
 
             if (ConfigSettings.IsIntegratorVersion && devicesInEtsProject?.Count >= 2)

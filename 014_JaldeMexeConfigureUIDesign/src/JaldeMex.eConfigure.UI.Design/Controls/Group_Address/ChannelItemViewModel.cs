@@ -3,7 +3,7 @@ namespace JaldeMex.Omega.UI.Design.Controls.Group_Address
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
-    using Common.Toolkit;
+    using JaldeMex.Omega.Common.Toolkit;
     using Catalog;
     using Welsaria.Omega.Core.Design;
     using Welsaria.Omega.Core.Library.ChannelTypes;

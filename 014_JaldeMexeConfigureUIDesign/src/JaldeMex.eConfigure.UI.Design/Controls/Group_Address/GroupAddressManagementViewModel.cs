@@ -1,6 +1,6 @@
 namespace JaldeMex.Omega.UI.Design.Controls.Group_Address
 {
-    using Common.Toolkit;
+    using JaldeMex.Omega.Common.Toolkit;
     using global::JaldeMex.Omega.UI.Design.OmegaProduct;
     using Welsaria.Omega.Core.Model;
     using System.Collections.Generic;

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using JaldeMex.Omega.Common.Toolkit;
 using JaldeMex.Omega.KNX;
 using JaldeMex.Omega.Services.AppSettings;
+using ConfigSettings = JaldeMex.Omega.Services.AppSettings.ConfigSettings;
 using JaldeMex.Omega.Services.KnxTopology;
 using JaldeMex.Omega.Services.KnxTopology.Exceptions;
 using JaldeMex.Omega.Services.ProjectManagement;
@@ -223,7 +224,7 @@ namespace JaldeMex.Omega.UI.Design.Bom
             foreach (var device in installation.GetDevices(DeviceType.Bus))
             {
                 var bus = device as BusDevice;
-                if (bus != null && (bus as BusDevice).BusType != BusType.KNX_IP)
+                if (bus != null && (bus as BusDevice).BusType != BusType.IP)
                 {
                     BomDevice newBomDevice = new BomDevice(bus);
                     DroppedDevices.Add(newBomDevice);

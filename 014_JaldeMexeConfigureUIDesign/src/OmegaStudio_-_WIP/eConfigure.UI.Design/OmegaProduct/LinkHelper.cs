@@ -327,11 +327,11 @@ namespace JaldeMex.Omega.UI.Design.OmegaProduct
     public static LinkViewModel AddNewLink(Domain domain, FloorViewModel firstFloor, ChannelViewModel firstChannelMember, ChannelViewModel secondChannelMember, Point firstFloorPoint,
       bool isMultifloorLink = false, FloorViewModel secondFloor = null, Point secondFloorPoint = new Point())
     {
-      var selectedLinkViewModel = firstFloor.SelectedLink;
+      var selectedLinkViewModel = firstFloor.SelectedLink ?? new LinkViewModel();
 
       if (secondFloor != null)
       {
-        selectedLinkViewModel = secondFloor.SelectedLink;
+        selectedLinkViewModel = secondFloor.SelectedLink ?? selectedLinkViewModel;
       }
 
       #region project or work
@@ -744,7 +744,7 @@ namespace JaldeMex.Omega.UI.Design.OmegaProduct
       foreach (var link in building.GetLinks())
       {
         int linkIndex;
-        if (link.Name.StartsWith(Resources_Design.multifloorLinkNodeLabel) && int.TryParse(link.Name.Substring(3), out linkIndex) && linkIndex >= linkNameCounter)
+        if (link.Name.StartsWith(Resources_Design.multifloorLinkNodeLabel) && int.TryParse(link.Name.Substring(Resources_Design.multifloorLinkNodeLabel.Length + 1), out linkIndex) && linkIndex >= linkNameCounter)
           linkNameCounter = linkIndex + 1;
       }
       return string.Format("{0} {1}", Resources_Design.multifloorLinkNodeLabel, linkNameCounter);

@@ -15,10 +15,10 @@ namespace JaldeMex.Omega.UI.Design.Catalog
         public override IEnumerable<CatalogComboItem> InitFilterPossibleItems(IEnumerable<CatalogProductViewModel> catalog, Installation installation)
         {
             yield return new CatalogComboItem {Tag = "All", Label = Resources.Resources_Design.cmbAllBuses};
-            yield return new CatalogComboItem {Tag = BusType.TP0.ToString(), Label = BusType.TP0.ToString()};
-            yield return new CatalogComboItem {Tag = BusType.TP1.ToString(), Label = BusType.TP1.ToString()};
-            yield return new CatalogComboItem {Tag = BusType.PL.ToString(), Label = BusType.PL.ToString()};
-            yield return new CatalogComboItem { Tag = BusType.RF.ToString(), Label = BusType.RF.ToString() };
+            yield return new CatalogComboItem {Tag = BusType.TP.ToString(), Label = BusType.TP.ToString()};
+            yield return new CatalogComboItem {Tag = BusType.TP1_POWER_SUPPLY.ToString(), Label = BusType.TP1_POWER_SUPPLY.ToString()};
+            yield return new CatalogComboItem {Tag = BusType.IP.ToString(), Label = BusType.IP.ToString()};
+            yield return new CatalogComboItem { Tag = BusType.RS485.ToString(), Label = BusType.RS485.ToString() };
         }
 
         public override IEnumerable<CatalogProductViewModel> FilterCatalog(IEnumerable<CatalogProductViewModel> catalog,

@@ -206,7 +206,7 @@ namespace JaldeMex.Omega.UI.Design.Parameters
             SelectedFloor = selectedFloor;
             isLoad = SelectedProduct.Load != null;
 
-            ProductDescription = !isLoad && selectedProduct.Device.BusType != BusType.OmegaKnx;
+            ProductDescription = !isLoad && selectedProduct.Device.BusType != BusType.VIRTUAL;
 
             try
             {

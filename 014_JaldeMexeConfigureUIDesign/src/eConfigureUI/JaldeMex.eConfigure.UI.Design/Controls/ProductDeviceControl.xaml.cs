@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using JaldeMex.Omega.Common.Toolkit;
-using JaldeMex.Omega.Konami;
+using Konami;
 using JaldeMex.Omega.UI.Design.Operators;
 using JaldeMex.Omega.UI.Design.OmegaProduct;
 
@@ -77,7 +77,7 @@ namespace JaldeMex.Omega.UI.Design.Controls
 			if( e.PropertyName == nameof(ProductViewModel.Channels)
 			    || e.PropertyName == nameof(ProductViewModel.ChannelsDescription)
 			    || e.PropertyName == nameof(ProductViewModel.IconRepresentation)
-			    || e.PropertyName == nameof(ProductViewModel.NumbersRows)
+			    || e.PropertyName == nameof(ProductViewModel.NumberRows)
 			    || e.PropertyName == nameof(ProductViewModel.NumberColumns)
 			    || e.PropertyName == string.Empty )
 			{

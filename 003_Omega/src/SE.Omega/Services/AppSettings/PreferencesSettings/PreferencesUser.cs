@@ -92,7 +92,7 @@ namespace JaldeMex.Omega.Services.AppSettings.PreferencesSettings
                 }
                 else
                 {
-                    return "English (English)";
+                    return "en-US";
                 }
             }
             set

@@ -246,9 +246,9 @@ namespace JaldeMex.Omega.Services.AppSettings.PreferencesView
                             if (CheckFormat(start) && CheckFormat(stop))
                             {
                                 string[] tmp = start.Split('/');
-                                int calStart = int.Parse(tmp[0]) * 1785 + int.Parse(tmp[1]) * 255 + int.Parse(tmp[2]);
+                                int calStart = int.Parse(tmp[0]) * 2048 + int.Parse(tmp[1]) * 256 + int.Parse(tmp[2]);
                                 tmp = stop.Split('/');
-                                int calStop = int.Parse(tmp[0]) * 1785 + int.Parse(tmp[1]) * 255 + int.Parse(tmp[2]);
+                                int calStop = int.Parse(tmp[0]) * 2048 + int.Parse(tmp[1]) * 256 + int.Parse(tmp[2]);
                                 if (calStart > calStop)
                                 {
                                     UnusableGroupeAddressMessage = Resources_Preferences.msgErrorStartUpperThanStop;
@@ -426,7 +426,7 @@ namespace JaldeMex.Omega.Services.AppSettings.PreferencesView
         private int CalAddr(string addr)
         {
             string[] tmp = AddrPart(addr);
-            return (int.Parse(tmp[0]) * 1785 + int.Parse(tmp[1]) * 255 + int.Parse(tmp[2]));
+            return (int.Parse(tmp[0]) * 2048 + int.Parse(tmp[1]) * 256 + int.Parse(tmp[2]));
         }
 
         private void UpSparesExecute()

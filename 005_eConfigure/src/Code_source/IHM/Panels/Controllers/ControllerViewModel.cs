@@ -14,6 +14,8 @@ using JaldeMex.Omega.Services.Controllers;
 using JaldeMex.Omega.Services.Events;
 using JaldeMex.Omega.Services.ProjectManagement;
 using JaldeMex.Omega.UI.Panels.Resources;
+using ControllerLanguage = IO.Swagger.Model.DeviceConfigGeneral.LanguageEnum;
+using DateTimeZone = IO.Swagger.Model.DeviceDateTime.TimezoneEnum;
 
 namespace JaldeMex.Omega.UI.Panels.Controllers
 {
@@ -270,7 +272,7 @@ namespace JaldeMex.Omega.UI.Panels.Controllers
                 throw new InvalidOperationException("There is no existing controller to remove.");
             }
 
-            var schedulers = installation.GetBusDevices(BusType.Vbus);
+            var schedulers = installation.GetBusDevices(BusType.VIRTUAL);
 
             if (schedulers.Count > 0)
             {
@@ -375,7 +377,7 @@ namespace JaldeMex.Omega.UI.Panels.Controllers
 
             try
             {
-                Controller = ControllerManager.Load(installation);
+                Controller = ControllerManager.Load(installation, false);
             }
             catch (ArgumentOutOfRangeException)
             {
@@ -389,7 +391,7 @@ namespace JaldeMex.Omega.UI.Panels.Controllers
                     DialogButtons.OKCancel,
                     DialogIcon.Exclamation
                 );
-                Controller = ControllerManager.Load(installation, doForceHomelynk: true);
+                Controller = ControllerManager.Load(installation, true);
             }
 
             if (Controller != null)
@@ -449,7 +451,7 @@ namespace JaldeMex.Omega.UI.Panels.Controllers
         /// </summary>
         private void RemovePowerSupply()
         {
-            BusDevice controllerPowerSupply = installation.GetBusDevices(BusType.Alimentation).FirstOrDefault(p => p.CatalogProduct.ProductId == controllerPowerSupplyProductId);
+            BusDevice controllerPowerSupply = installation.GetBusDevices(BusType.TP1_POWER_SUPPLY).FirstOrDefault(p => p.CatalogProduct.ProductId == controllerPowerSupplyProductId);
             Domain building = installation.GetBuildings().First();
 
             if (controllerPowerSupply == null)

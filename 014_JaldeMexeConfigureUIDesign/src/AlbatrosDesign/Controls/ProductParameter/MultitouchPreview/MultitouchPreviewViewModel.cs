@@ -519,7 +519,7 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                         case "dimming":
                             switch ((FunctionDesign)channel.ScreenDesign)
                             {
-                                case FunctionDesign.Horizontal:
+                                case FunctionDesign.Vertical:
                                     // Create item
                                     screen.BottomMiddleIcon = new MultitouchChannelRender
                                     {
@@ -553,7 +553,7 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
 
                             switch ((FunctionDesign)channel.ScreenDesign)
                             {
-                                case FunctionDesign.Horizontal:
+                                case FunctionDesign.Vertical:
                                     // Create item 
 
                                     // Top icon generation
@@ -624,7 +624,7 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
 
                             switch ((FunctionDesign)channel.ScreenDesign)
                             {
-                                case FunctionDesign.Horizontal:
+                                case FunctionDesign.Vertical:
                                     // Create item 
 
                                     // Top icon generation

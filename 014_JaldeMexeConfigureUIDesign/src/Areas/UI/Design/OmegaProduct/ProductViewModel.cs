@@ -295,7 +295,7 @@ namespace JaldeMex.Omega.UI.Design.OmegaProduct
     /// <param name="device"></param>
     public void UpdatePhysicalAddress(BusDevice device)
     {
-        if (device?.BusType == BusType.SMode || device?.BusType == BusType.SIndividual)
+        if (device?.BusType == BusType.TP || device?.BusType == BusType.TP1_POWER_SUPPLY)
         {
             if (device?.PhysicalDevice != null)
             {

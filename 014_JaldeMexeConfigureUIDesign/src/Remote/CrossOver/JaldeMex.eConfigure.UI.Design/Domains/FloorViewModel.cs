@@ -220,9 +220,9 @@ namespace JaldeMex.Omega.UI.Design.Domains
         /*************************************************************************************************************/
         private void UpdateFloorProducts()
         {
-            if (floor.GetBusDevices(BusType.Dali).Count > 0)
+            if (floor.GetBusDevices().Count > 0)
             {
-                foreach (var busDevice in floor.GetBusDevices(BusType.Dali))
+                foreach (var busDevice in floor.GetBusDevices())
                 {
                     var product = new ProductViewModel();
                     product.UpdateProductFromCore(busDevice, ProductType.Device, floor);
@@ -1120,7 +1120,7 @@ namespace JaldeMex.Omega.UI.Design.Domains
             }
 
 
-            if (device.ProductModel?.BusType == BusType.KNX && (ControllerManager.Load(inst, false) == null))
+            if (device.ProductModel?.BusType == BusType.TP && (ControllerManager.Load(inst, false) == null))
             {
                 bool answer = ModalDialogWindow.ShowModalDialog(Application.Current.MainWindow,
                                 Resources_Design.msgAddControler, true, Resources_Design.titleAddController,
@@ -1717,14 +1717,14 @@ namespace JaldeMex.Omega.UI.Design.Domains
             BusDevice busDevice;
             switch (productModel.BusType)
             {
-                case BusType.Assisted:
+                case BusType.IP:
                     busDevice = Welsaria.Omega.Core.Design.DomainDesigner.CreateBusDevice(domain, productModel, "aux");//Assisted controller
                     if (busDevice.Product.Presets.Count > 0)
                     {
                         Welsaria.Omega.Core.Design.BusDeviceDesigner.ApplyPreset(busDevice, busDevice.Product.Presets.First(p => p.IsDefault), null, true);
                     }
                     break;
-                case BusType.VirtualDevice:
+                case BusType.VIRTUAL:
                     busDevice = Welsaria.Omega.Core.Design.DomainDesigner.CreateBusDevice(domain, productModel, productModel.Model);//Spotlight\Cupboard
                     if (busDevice.Product.Presets.Count > 0)
                     {
@@ -1861,8 +1861,8 @@ namespace JaldeMex.Omega.UI.Design.Domains
                 case FunctionDirection.Output:
                     isParentLinkSelected = parentLink.Members.Count(m => m.Function.Direction == FunctionDirection.Output) == 1;
                     break;
-                case FunctionDirection.InputOutput:
-                    isParentLinkSelected = parentLink.Members.Count(m => m.Function.Direction == FunctionDirection.InputOutput) == 1;
+                case FunctionDirection.Bidirectional:
+                    isParentLinkSelected = parentLink.Members.Count(m => m.Function.Direction == FunctionDirection.Bidirectional) == 1;
                     break;
             }
             parentLink.IsSelected = isParentLinkSelected;

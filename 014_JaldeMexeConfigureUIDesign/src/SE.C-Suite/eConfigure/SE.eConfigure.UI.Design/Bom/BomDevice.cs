@@ -1,6 +1,7 @@
 using NLog;
 using JaldeMex.Omega.Common.Toolkit;
 using JaldeMex.Omega.Services;
+using AppSettings = JaldeMex.Omega.Services.AppSettings;
 using JaldeMex.Omega.Services.Extension;
 using Welsaria.Omega.Core.Library;
 using Welsaria.Omega.Core.Library.Catalog;

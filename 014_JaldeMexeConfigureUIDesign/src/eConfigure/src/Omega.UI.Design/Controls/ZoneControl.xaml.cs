@@ -40,7 +40,7 @@ namespace JaldeMex.Omega.UI.Design.Controls
 
 			if (zone != null)
 			{
-				if (zone.ShapeType == ZoneShapeType.Rect)
+				if (zone.ShapeType == ZoneShapeType.Rectangle)
 					newstate = RenderedState.Rect;
 				else if (zone.ShapeType == ZoneShapeType.Polygon)
 					newstate = RenderedState.Poly;

@@ -5,5 +5,7 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ThirdPartyDevices
         Cancel = 0,
         Test,
         Commit,
+        TestAgain = Test,
+        Save = Commit,
     }
 }

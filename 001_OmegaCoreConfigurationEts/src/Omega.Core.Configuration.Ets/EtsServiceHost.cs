@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.ServiceModel;
+
+namespace Welsaria.Omega.Core.Configuration.Ets
+{
+    /// <summary>
+    /// The service side of the ETS add-in: serves the project that ETS hands over to the project manager and runtime
+    /// network proxies of Omega (<see cref="EtsProjectManager.SERVICE_URI"/>, <see cref="EtsRuntimeNetwork.SERVICE_URI"/>).
+    /// </summary>
+    public class EtsServiceHost : IDisposable
+    {
+        static private NLog.Logger LOG = NLog.LogManager.GetCurrentClassLogger();
+
+        private List<ServiceHost> m_hosts = new List<ServiceHost>();
+
+        /// <summary>
+        /// Opens the services on the project ETS has loaded (any previous ones are closed first).
+        /// </summary>
+        /// <param name="project">The ETS project.</param>
+        public void Start(Object project)
+        {
+            Stop();
+            Open(new EtsProjectManager(project, false), typeof(IEtsProjectManager), EtsProjectManager.SERVICE_URI);
+            Open(new EtsRuntimeNetwork(project, false), typeof(IEtsRuntimeNetwork), EtsRuntimeNetwork.SERVICE_URI);
+        }
+
+        private void Open(EtsService service, Type contract, string uri)
+        {
+            var host = new ServiceHost(service);
+            host.AddServiceEndpoint(contract, new NetTcpBinding(), string.Format(uri, "localhost"));
+            host.Open();
+            m_hosts.Add(host);
+            LOG.Info("{0} served at {1}", contract.Name, string.Format(uri, "localhost"));
+        }
+
+        /// <summary>
+        /// Closes the services (when ETS closes the project).
+        /// </summary>
+        public void Stop()
+        {
+            foreach (var host in m_hosts)
+            {
+                host.Abort();
+            }
+            m_hosts.Clear();
+        }
+
+        public void Dispose()
+        {
+            Stop();
+        }
+    }
+}
