@@ -18,6 +18,8 @@ namespace JaldeMex.Omega.UI.Design.Solution
 {
     internal class SolutionCatalogProductViewModel : CatalogProductViewModel
     {
+        private static readonly Logger logger = LogManager.GetCurrentClassLogger();
+
         private readonly double solutionHeight;
 
         private readonly double solutionWidth;

@@ -66,6 +66,7 @@ namespace JaldeMex.Omega.UI.Commissioning.Backup
                 BackupSchedulers = loadedBackup.BackupSchedulers;
                 BackupSchedulersHolidays = loadedBackup.BackupSchedulersHolidays;
                 BackupEventList = loadedBackup.BackupEventList;
+                BackupModbusDevices = loadedBackup.BackupModbusDevices;
 	            BackupWidgets = loadedBackup.BackupWidgets;
                 BackupUserApiList = loadedBackup.BackupUsers ?? new List<User>();
 

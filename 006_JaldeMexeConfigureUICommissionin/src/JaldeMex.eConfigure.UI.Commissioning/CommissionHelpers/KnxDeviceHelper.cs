@@ -137,11 +137,11 @@ namespace JaldeMex.Omega.UI.Commissioning.CommissionHelpers
 
                 if (multipleCommissioning && !device.FlagAllCommissioningCancelled)
                 {
-                    selectedDevice = commissioningVM.SelectedDevices.Where(x => x.IndexForCommissioning == device.IndexForCommissioning + 2).FirstOrDefault();
+                    selectedDevice = commissioningVM.SelectedDevices.Where(x => x.IndexForCommissioning == device.IndexForCommissioning + 1).FirstOrDefault();
 
                     if (selectedDevice != null)
                     {
-                        await CommissionDeviceAsync(commissioningVM, selectedDevice, installation, true, false, multipleCommissioning, false);
+                        await CommissionDeviceAsync(commissioningVM, selectedDevice, installation, true, multipleCommissioning, false, true);
                     }
                 }
             }

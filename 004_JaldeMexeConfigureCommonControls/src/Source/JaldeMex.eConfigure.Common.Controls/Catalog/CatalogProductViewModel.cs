@@ -14,7 +14,6 @@ namespace JaldeMex.Omega.Common.Controls.Catalog
     public class CatalogProductViewModel : NotifyPropertyChangedBase
     {
         #region variable declarations
-        protected static readonly NLog.Logger logger = NLog.LogManager.GetCurrentClassLogger();
         private string label;
         private string model;
         private string smallLabel;

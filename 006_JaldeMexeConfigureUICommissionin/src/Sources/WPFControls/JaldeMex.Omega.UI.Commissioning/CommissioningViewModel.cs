@@ -761,7 +761,7 @@ namespace JaldeMex.Omega.UI.Commissioning
 
             var res = ModalDialogWindow.ShowModalDialog(Application.Current.MainWindow, Resources.Resources_Commissioning.AchtungResetConfState,
                                       true, Resources.Resources_Commissioning.warning, DialogButtons.YesNo, DialogIcon.Error);
-            if (res == DialogButtonResult.OK)
+            if (res == DialogButtonResult.Yes)
             {
                 foreach (var x in AllCommissionedDevices.Where(x => x.IsSelected).ToList())
                 {
@@ -785,7 +785,7 @@ namespace JaldeMex.Omega.UI.Commissioning
 
             var res = ModalDialogWindow.ShowModalDialog(Application.Current.MainWindow, Resources.Resources_Commissioning.AchtungResetConfState,
                                       true, Resources.Resources_Commissioning.warning, DialogButtons.YesNo, DialogIcon.Error);
-            if (res == DialogButtonResult.OK)
+            if (res == DialogButtonResult.Yes)
             {
                 foreach (var x in AllDroppedDevices.Where(x => x.IsSelected).ToList())
                 {
