@@ -17,7 +17,7 @@ namespace JaldeMex.Omega.Common.Toolkit
         /// Raises <see cref="PropertyChanged"/> for the given property (the calling member when none is given).
         /// </summary>
         /// <param name="propertyName">Name of the property that changed.</param>
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        public virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }

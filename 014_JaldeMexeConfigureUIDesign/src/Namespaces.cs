@@ -6,4 +6,3 @@ namespace Welsaria.Omega.Core.Library.rec.Markup { }
 namespace JaldeMex.Omega.UI.Design.Common { }
 namespace JaldeMex.Omega.UI.Design.Controls.Services { }
 namespace JaldeMex.Omega.KNX.Controls.OmegaProduct { }
-namespace JaldeMex.Omega.UI.Design.Bom.Report { }

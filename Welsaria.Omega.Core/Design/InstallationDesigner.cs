@@ -73,7 +73,7 @@ namespace Welsaria.Omega.Core.Design
         public static List<Tuple<IFunction, Link>> CheckFunctionCompatible(Installation installation)
         {
             return installation.GetAllDomains().SelectMany(d => d.links)
-                .SelectMany(l => l.GetFunctions().Where(f => !LinkDesigner.IsLinkable(f, l)).Select(f => Tuple.Create(f, l)))
+                .SelectMany(l => l.GetFunctions().Where(f => l.GetFunctions().Any(o => o != f && !LinkDesigner.IsLinkable(f, o))).Select(f => Tuple.Create(f, l)))
                 .ToList();
         }
 

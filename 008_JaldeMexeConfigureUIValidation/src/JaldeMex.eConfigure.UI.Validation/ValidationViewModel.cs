@@ -9,6 +9,7 @@ using JaldeMex.Omega.Services.ProjectManagement;
 using JaldeMex.Omega.Services.ProjectManagement.UiState;
 using JaldeMex.Omega.Services.Standalone;
 using JaldeMex.Omega.Services.Standalone.NetworkInterfaces;
+using JaldeMex.Omega.UI.Commissioning.Network;
 using JaldeMex.Omega.UI.Validation.Event;
 using JaldeMex.Omega.UI.Validation.Model;
 using JaldeMex.Omega.UI.Validation.Resources;
@@ -86,7 +87,7 @@ namespace JaldeMex.Omega.UI.Validation
             interfaceModal.interfaceModalViewModel.OnButtonClicked += modal.OnRequestClose;
             modal.ShowDialog();
 
-            if (interfaceModal.interfaceModalViewModel.DialogResult == DialogButtonResult.OK)
+            if (interfaceModal.interfaceModalViewModel.DialogResult == DialogButtonResult.Yes)
             {
                 InterfaceHelper.SelectedInterface = interfaceModal.interfaceModalViewModel.SelectedInterface;
             }

@@ -17,7 +17,7 @@ namespace Omega.Tests.Controls
 
             public override void InitializeProducts()
             {
-                CoreCatalogProducts = LibraryManager.Catalog.Where(p => p.ProductId.StartsWith("T-") && p.ProductId != "T-PARAM" && p.BusType != BusType.VIRTUAL && !p.IsThirdParty);
+                CoreCatalogProducts = LibraryManager.Catalog.Where(p => p.ProductId.StartsWith("C-") && p.ProductId != "C-PARAM" && p.BusType != BusType.VIRTUAL && !p.IsThirdParty);
             }
 
             protected override void InitializeFilters()
@@ -33,7 +33,7 @@ namespace Omega.Tests.Controls
 
             public override void InitializeProducts()
             {
-                CoreProducts = LibraryManager.PowerProducts.Where(p => p.Id.StartsWith("T-"));
+                CoreProducts = LibraryManager.PowerProducts.Where(p => p.Id.StartsWith("C-"));
             }
 
             protected override void InitializeFilters()
@@ -49,7 +49,7 @@ namespace Omega.Tests.Controls
 
             public override void InitializeProducts()
             {
-                CoreCatalogProducts = LibraryManager.Catalog.Where(p => p.ProductId.StartsWith("T-") && p.ProductId != "T-PARAM" && p.BusType == BusType.VIRTUAL);
+                CoreCatalogProducts = LibraryManager.Catalog.Where(p => p.ProductId.StartsWith("C-") && p.ProductId != "C-PARAM" && p.BusType == BusType.VIRTUAL);
             }
 
             protected override void InitializeFilters()
@@ -65,7 +65,7 @@ namespace Omega.Tests.Controls
 
             public override void InitializeProducts()
             {
-                CoreCatalogProducts = LibraryManager.Catalog.Where(p => p.ProductId.StartsWith("T-") && p.ProductId != "T-PARAM");
+                CoreCatalogProducts = LibraryManager.Catalog.Where(p => p.ProductId.StartsWith("C-") && p.ProductId != "C-PARAM");
             }
 
             protected override void InitializeFilters()
@@ -99,21 +99,21 @@ namespace Omega.Tests.Controls
             var obsolete = catalog.CheckboxFilters.Single();
 
             // Obsolete products are left out until asked for; every combo starts on "All".
-            Assert.Equal(new[] { "T-DIMMER", "T-SENSOR" }, Shown(catalog));
+            Assert.Equal(new[] { "C-DIMMER", "C-SENSOR" }, Shown(catalog));
             Assert.Empty(catalog.ActivatedFilters);
             Assert.Equal(new[] { "All", "Test sensors", "Test actuators" }, category.PossibleItems.Select(i => i.Tag));
             Assert.Equal(new[] { "All", "Alpha", "Beta" }, range.PossibleItems.Select(i => i.Tag));
             Assert.Equal(new[] { "All", "JaldeMex", "Acme" }, manufacturer.PossibleItems.Select(i => i.Tag));
 
             Select(category, "Test actuators");
-            Assert.Equal(new[] { "T-DIMMER" }, Shown(catalog));
+            Assert.Equal(new[] { "C-DIMMER" }, Shown(catalog));
             Assert.Equal(new[] { "Test actuators" }, catalog.ActivatedFilters.Select(f => f.Label));
 
             obsolete.IsChecked = true;
-            Assert.Equal(new[] { "T-DIMMER", "T-OLD" }, Shown(catalog));
+            Assert.Equal(new[] { "C-DIMMER", "C-OLD" }, Shown(catalog));
 
             Select(range, "Alpha");
-            Assert.Equal(new[] { "T-OLD" }, Shown(catalog));
+            Assert.Equal(new[] { "C-OLD" }, Shown(catalog));
 
             Select(manufacturer, "Acme");
             Assert.Empty(catalog.Products);
@@ -121,7 +121,7 @@ namespace Omega.Tests.Controls
 
             category.ResetFilter();
             range.ResetFilter();
-            Assert.Equal(new[] { "T-DIMMER" }, Shown(catalog));
+            Assert.Equal(new[] { "C-DIMMER" }, Shown(catalog));
         }
 
         [Fact]
@@ -130,36 +130,36 @@ namespace Omega.Tests.Controls
             var catalog = new DeviceCatalog();
 
             catalog.SearchString = "DIMMER act";
-            Assert.Equal(new[] { "T-DIMMER" }, Shown(catalog));
+            Assert.Equal(new[] { "C-DIMMER" }, Shown(catalog));
 
-            catalog.SearchString = "t-sens";
-            Assert.Equal(new[] { "T-SENSOR" }, Shown(catalog));
+            catalog.SearchString = "c-sens";
+            Assert.Equal(new[] { "C-SENSOR" }, Shown(catalog));
 
             Select(catalog.ComboFilters.First(), "Test actuators");
             Assert.Empty(catalog.Products);
 
             catalog.SearchString = "  ";
-            Assert.Equal(new[] { "T-DIMMER" }, Shown(catalog));
+            Assert.Equal(new[] { "C-DIMMER" }, Shown(catalog));
         }
 
         [Fact]
         public void CategoryFilters_OfLoadsVirtualAndThirdPartyDevices()
         {
             var loads = new LoadCatalog();
-            Assert.Equal(new[] { "T-BLIND", "T-LIGHT" }, Shown(loads));
+            Assert.Equal(new[] { "C-BLIND", "C-LIGHT" }, Shown(loads));
             Select(loads.ComboFilters.Single(), "t-shutters");
-            Assert.Equal(new[] { "T-BLIND" }, Shown(loads));
+            Assert.Equal(new[] { "C-BLIND" }, Shown(loads));
             Assert.Equal("Test shutters", loads.ActivatedFilters.Single().Label);
 
             var virtualDevices = new VirtualDeviceCatalog();
             Assert.Equal(new[] { "All", "t-sensors" }, virtualDevices.ComboFilters.Single().PossibleItems.Select(i => i.Tag));
             Select(virtualDevices.ComboFilters.Single(), "t-sensors");
-            Assert.Equal(new[] { "T-VIRTUAL" }, Shown(virtualDevices));
+            Assert.Equal(new[] { "C-VIRTUAL" }, Shown(virtualDevices));
 
             var thirdParty = new ThirdPartyCatalog();
             Assert.Equal(new[] { "All", "t-actuators" }, thirdParty.ComboFilters.Single().PossibleItems.Select(i => i.Tag));
             Select(thirdParty.ComboFilters.Single(), "t-actuators");
-            Assert.Equal(new[] { "T-DIMMER", "T-OLD", "T-THIRD" }, Shown(thirdParty));
+            Assert.Equal(new[] { "C-DIMMER", "C-OLD", "C-THIRD" }, Shown(thirdParty));
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Omega.Tests.Controls
             DatabaseFactory.OpenCurrentDatabase(projectFile);
 
             var building = InstallationDesigner.CreateBuilding(InstallationDesigner.GetInstallation(), "Home", string.Empty);
-            device = DomainDesigner.CreateBusDevice(building, LibraryManager.Catalog.Single(p => p.ProductId == "T-PARAM"), "Thermostat");
+            device = DomainDesigner.CreateBusDevice(building, LibraryManager.Catalog.Single(p => p.ProductId == "C-PARAM"), "Thermostat");
         }
 
         public void Dispose()

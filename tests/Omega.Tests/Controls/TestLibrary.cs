@@ -5,7 +5,7 @@ using Welsaria.Omega.Core.Library.Catalog;
 namespace Omega.Tests.Controls
 {
     /// <summary>
-    /// A small library (products "T-...") loaded once into the LibraryManager, beside whatever other tests load
+    /// A small library (products "C-...") loaded once into the LibraryManager, beside whatever other tests load
     /// (the tests using it are in the "LibraryManager" collection, so that none clears the library meanwhile).
     /// </summary>
     internal static class TestLibrary
@@ -34,9 +34,9 @@ namespace Omega.Tests.Controls
         { ""Id"": ""delayed"", ""Order"": 2, ""Values"": { ""on-delay"": ""5"" }, ""Localizations"": { ""en-US"": { ""label"": ""Delayed"" } } } ] }
   ],
   ""Products"": [
-    { ""Id"": ""T-PARAM"", ""BusType"": ""TP"", ""Categories"": [ ""t-sensors"" ],
-      ""References"": [ { ""Id"": ""T-PARAM"", ""Manufacturer"": ""JaldeMex"", ""Model"": ""T-PARAM"", ""Range"": ""Alpha"", ""IsTemplate"": true } ],
-      ""CatalogEntries"": [ { ""Id"": ""T-PARAM"", ""Model"": ""T-PARAM"", ""Mounting"": ""AMBIENT"", ""References"": [ ""T-PARAM"" ],
+    { ""Id"": ""C-PARAM"", ""BusType"": ""TP"", ""Categories"": [ ""t-sensors"" ],
+      ""References"": [ { ""Id"": ""C-PARAM"", ""Manufacturer"": ""JaldeMex"", ""Model"": ""C-PARAM"", ""Range"": ""Alpha"", ""IsTemplate"": true } ],
+      ""CatalogEntries"": [ { ""Id"": ""C-PARAM"", ""Model"": ""C-PARAM"", ""Mounting"": ""AMBIENT"", ""References"": [ ""C-PARAM"" ],
                           ""Localizations"": { ""en-US"": { ""label"": ""Test thermostat"" } } } ],
       ""Parameters"": [
         { ""Id"": ""mode"", ""Order"": 2, ""IsVisible"": true, ""IsBasic"": true, ""Type"": ""t-mode"", ""DefaultValue"": ""0"",
@@ -52,25 +52,25 @@ namespace Omega.Tests.Controls
         { ""Id"": ""comfort"", ""Order"": 1, ""IsDefault"": true, ""Values"": { ""mode"": ""0"" }, ""Localizations"": { ""en-US"": { ""label"": ""Comfort"" } } },
         { ""Id"": ""eco_test"", ""Order"": 3, ""Values"": { ""mode"": ""2"" }, ""Localizations"": { ""en-US"": { ""label"": ""Factory test"" } } } ],
       ""Channels"": [ { ""Id"": ""out1"", ""Type"": ""t-switch"", ""Order"": 1, ""IsVisibleByDefault"": true, ""Localizations"": { ""en-US"": { ""label"": ""Output 1"" } } } ] },
-    { ""Id"": ""T-SENSOR"", ""BusType"": ""TP"", ""Categories"": [ ""t-sensors"" ],
-      ""References"": [ { ""Id"": ""T-SENSOR"", ""Manufacturer"": ""JaldeMex"", ""Model"": ""T-SENSOR"", ""Range"": ""Alpha"", ""IsTemplate"": true } ],
-      ""CatalogEntries"": [ { ""Id"": ""T-SENSOR"", ""Model"": ""T-SENSOR"", ""Mounting"": ""AMBIENT"", ""References"": [ ""T-SENSOR"" ],
+    { ""Id"": ""C-SENSOR"", ""BusType"": ""TP"", ""Categories"": [ ""t-sensors"" ],
+      ""References"": [ { ""Id"": ""C-SENSOR"", ""Manufacturer"": ""JaldeMex"", ""Model"": ""C-SENSOR"", ""Range"": ""Alpha"", ""IsTemplate"": true } ],
+      ""CatalogEntries"": [ { ""Id"": ""C-SENSOR"", ""Model"": ""C-SENSOR"", ""Mounting"": ""AMBIENT"", ""References"": [ ""C-SENSOR"" ],
                           ""Localizations"": { ""en-US"": { ""label"": ""Test motion sensor"" } } } ] },
-    { ""Id"": ""T-DIMMER"", ""BusType"": ""TP"", ""Categories"": [ ""t-actuators"" ],
-      ""References"": [ { ""Id"": ""T-DIMMER"", ""Manufacturer"": ""Acme"", ""Model"": ""T-DIMMER"", ""Range"": ""Beta"", ""IsTemplate"": true } ],
-      ""CatalogEntries"": [ { ""Id"": ""T-DIMMER"", ""Model"": ""T-DIMMER"", ""Mounting"": ""DIN"", ""References"": [ ""T-DIMMER"" ],
+    { ""Id"": ""C-DIMMER"", ""BusType"": ""TP"", ""Categories"": [ ""t-actuators"" ],
+      ""References"": [ { ""Id"": ""C-DIMMER"", ""Manufacturer"": ""Acme"", ""Model"": ""C-DIMMER"", ""Range"": ""Beta"", ""IsTemplate"": true } ],
+      ""CatalogEntries"": [ { ""Id"": ""C-DIMMER"", ""Model"": ""C-DIMMER"", ""Mounting"": ""DIN"", ""References"": [ ""C-DIMMER"" ],
                           ""Localizations"": { ""en-US"": { ""label"": ""Test dimmer actuator"" } } } ] },
-    { ""Id"": ""T-OLD"", ""BusType"": ""TP"", ""Categories"": [ ""t-actuators"" ],
-      ""References"": [ { ""Id"": ""T-OLD"", ""Manufacturer"": ""JaldeMex"", ""Model"": ""T-OLD"", ""Range"": ""Alpha"", ""IsTemplate"": true, ""IsDeprecated"": true } ],
-      ""CatalogEntries"": [ { ""Id"": ""T-OLD"", ""Model"": ""T-OLD"", ""Mounting"": ""DIN"", ""References"": [ ""T-OLD"" ],
+    { ""Id"": ""C-OLD"", ""BusType"": ""TP"", ""Categories"": [ ""t-actuators"" ],
+      ""References"": [ { ""Id"": ""C-OLD"", ""Manufacturer"": ""JaldeMex"", ""Model"": ""C-OLD"", ""Range"": ""Alpha"", ""IsTemplate"": true, ""IsDeprecated"": true } ],
+      ""CatalogEntries"": [ { ""Id"": ""C-OLD"", ""Model"": ""C-OLD"", ""Mounting"": ""DIN"", ""References"": [ ""C-OLD"" ],
                           ""Localizations"": { ""en-US"": { ""label"": ""Test old switch actuator"" } } } ] },
-    { ""Id"": ""T-VIRTUAL"", ""BusType"": ""VIRTUAL"", ""Categories"": [ ""t-sensors"" ],
-      ""References"": [ { ""Id"": ""T-VIRTUAL"", ""Manufacturer"": ""JaldeMex"", ""Model"": ""T-VIRTUAL"", ""IsTemplate"": true } ],
-      ""CatalogEntries"": [ { ""Id"": ""T-VIRTUAL"", ""Model"": ""T-VIRTUAL"", ""References"": [ ""T-VIRTUAL"" ],
+    { ""Id"": ""C-VIRTUAL"", ""BusType"": ""VIRTUAL"", ""Categories"": [ ""t-sensors"" ],
+      ""References"": [ { ""Id"": ""C-VIRTUAL"", ""Manufacturer"": ""JaldeMex"", ""Model"": ""C-VIRTUAL"", ""IsTemplate"": true } ],
+      ""CatalogEntries"": [ { ""Id"": ""C-VIRTUAL"", ""Model"": ""C-VIRTUAL"", ""References"": [ ""C-VIRTUAL"" ],
                           ""Localizations"": { ""en-US"": { ""label"": ""Test virtual sensor"" } } } ] },
-    { ""Id"": ""T-THIRD"", ""BusType"": ""TP"", ""IsThirdParty"": true, ""Categories"": [ ""t-actuators"" ],
-      ""References"": [ { ""Id"": ""T-THIRD"", ""Manufacturer"": ""Other"", ""Model"": ""T-THIRD"", ""IsTemplate"": true } ],
-      ""CatalogEntries"": [ { ""Id"": ""T-THIRD"", ""Model"": ""T-THIRD"", ""References"": [ ""T-THIRD"" ],
+    { ""Id"": ""C-THIRD"", ""BusType"": ""TP"", ""IsThirdParty"": true, ""Categories"": [ ""t-actuators"" ],
+      ""References"": [ { ""Id"": ""C-THIRD"", ""Manufacturer"": ""Other"", ""Model"": ""C-THIRD"", ""IsTemplate"": true } ],
+      ""CatalogEntries"": [ { ""Id"": ""C-THIRD"", ""Model"": ""C-THIRD"", ""References"": [ ""C-THIRD"" ],
                           ""Localizations"": { ""en-US"": { ""label"": ""Test third party relay"" } } } ] }
   ]
 }";
@@ -81,11 +81,11 @@ namespace Omega.Tests.Controls
     { ""Id"": ""t-shutters"", ""Order"": 2, ""Localizations"": { ""en-US"": { ""label"": ""Test shutters"" } } }
   ],
   ""Products"": [
-    { ""Id"": ""T-LIGHT"", ""BusType"": ""VIRTUAL"", ""Categories"": [ ""t-lights"" ],
-      ""CatalogEntries"": [ { ""Id"": ""T-LIGHT"", ""Model"": ""T-LIGHT"", ""Localizations"": { ""en-US"": { ""label"": ""Test light"" } } } ],
+    { ""Id"": ""C-LIGHT"", ""BusType"": ""VIRTUAL"", ""Categories"": [ ""t-lights"" ],
+      ""CatalogEntries"": [ { ""Id"": ""C-LIGHT"", ""Model"": ""C-LIGHT"", ""Localizations"": { ""en-US"": { ""label"": ""Test light"" } } } ],
       ""Localizations"": { ""en-US"": { ""label"": ""Test light"" } } },
-    { ""Id"": ""T-BLIND"", ""BusType"": ""VIRTUAL"", ""Categories"": [ ""t-shutters"" ],
-      ""CatalogEntries"": [ { ""Id"": ""T-BLIND"", ""Model"": ""T-BLIND"", ""Localizations"": { ""en-US"": { ""label"": ""Test blind"" } } } ],
+    { ""Id"": ""C-BLIND"", ""BusType"": ""VIRTUAL"", ""Categories"": [ ""t-shutters"" ],
+      ""CatalogEntries"": [ { ""Id"": ""C-BLIND"", ""Model"": ""C-BLIND"", ""Localizations"": { ""en-US"": { ""label"": ""Test blind"" } } } ],
       ""Localizations"": { ""en-US"": { ""label"": ""Test blind"" } } }
   ]
 }";
@@ -94,7 +94,7 @@ namespace Omega.Tests.Controls
         {
             lock (sync)
             {
-                if (LibraryManager.Catalog.Any(p => p.ProductId == "T-SENSOR") && LibraryManager.PowerProducts.Any(p => p.Id == "T-LIGHT"))
+                if (LibraryManager.Catalog.Any(p => p.ProductId == "C-SENSOR") && LibraryManager.PowerProducts.Any(p => p.Id == "C-LIGHT"))
                 {
                     return;
                 }

@@ -78,7 +78,7 @@ namespace JaldeMex.Omega.UI.Validation.Wizard
 
         public ICommand OkCommand
         {
-            get { return okCommand ?? (okCommand = new DelegateCommand(CancelCommandExecute)); }
+            get { return okCommand ?? (okCommand = new DelegateCommand(StartGuideExecute)); }
         }
 
         private ICommand answerCommand;

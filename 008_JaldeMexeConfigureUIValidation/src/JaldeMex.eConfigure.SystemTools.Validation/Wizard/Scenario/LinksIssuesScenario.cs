@@ -474,7 +474,7 @@ namespace JaldeMex.Omega.UI.Validation.Wizard.Scenario
             if (results.Count != 2) return;
 
             // Get bus devices from installation
-            var busDevices = installation.GetBusDevices(BusType.Knx);
+            var busDevices = installation.GetBusDevices(BusType.TP);
 
             // Define bus device candidate 1
             var deviceCandidate1 = busDevices.FirstOrDefault(d =>
