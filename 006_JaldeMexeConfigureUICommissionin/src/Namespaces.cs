@@ -8,12 +8,6 @@ namespace JaldeMex.Omega.Services.Ws.OmegaUnknown { }
 namespace JaldeMex.Omega.Common.Interfaces { }
 namespace Omega.Core.Library.Protocol.Fieldbus.Knx { }
 namespace JaldeMex.eConfigure.Omega.KNX.EtsCommunication.Models { }
-namespace JaldeMex.Omega.UI.Commissioning.Addressing { }
-namespace JaldeMex.Omega.UI.Commissioning.ChangeNetwork { }
 namespace JaldeMex.Omega.UI.Commissioning.Common { }
-namespace JaldeMex.Omega.UI.Commissioning.Exceptions { }
-namespace JaldeMex.Omega.UI.Commissioning.Help { }
-namespace JaldeMex.Omega.UI.Commissioning.Network { }
 namespace JaldeMex.Omega.UI.Commissioning.Widgets { }
 namespace JaldeMex.Omega.UI.Commissioning.CommissionHelpers.DaliHelpers { }
-namespace Welsaria.Omega.Core.Configuration.Controller { }

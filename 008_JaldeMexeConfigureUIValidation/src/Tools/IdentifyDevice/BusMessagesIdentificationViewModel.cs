@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Threading;
 using System.Windows.Input;
 using JaldeMex.Omega.Common.Toolkit;
 using JaldeMex.Omega.Services.ProjectManagement;
@@ -18,7 +17,6 @@ namespace JaldeMex.Omega.UI.Validation.Tools.IdentifyDevice
     public class BusMessagesIdentificationViewModel : IdentificationViewModel
     {
         private readonly BusMonitor monitor = new BusMonitor();
-        private readonly SynchronizationContext context = SynchronizationContext.Current;
         private ICommand startCommand;
         private ICommand stopCommand;
         private ICommand ignoreDeviceCommand;
@@ -26,17 +24,7 @@ namespace JaldeMex.Omega.UI.Validation.Tools.IdentifyDevice
 
         public BusMessagesIdentificationViewModel()
         {
-            monitor.MessageReceived += message =>
-            {
-                if (context != null)
-                {
-                    context.Post(_ => OnMessage(message), null);
-                }
-                else
-                {
-                    OnMessage(message);
-                }
-            };
+            monitor.MessageReceived += OnMessage;
         }
 
         /// <summary>
@@ -73,7 +61,7 @@ namespace JaldeMex.Omega.UI.Validation.Tools.IdentifyDevice
         {
             DetectedDevices.Clear();
             monitor.Start();
-            Status = Resources_Validation.txtDetectionRunning;
+            Status = monitor.IsListening ? Resources_Validation.txtDetectionRunning : Resources_Validation.errMsgError;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 using NLog;
 
@@ -9,6 +10,7 @@ namespace JaldeMex.Omega.UI.Validation.Tools.ScanBusMessages
     /// <summary>
     /// Listens to the telegrams of the bus that KNX IP routers and interfaces forward on the network
     /// (KNXnet/IP routing indications, standard 03.08.05, on UDP port 3671 and the KNX system multicast group).
+    /// The telegrams are raised on the thread (synchronization context) that created the monitor.
     /// </summary>
     public class BusMonitor
     {
@@ -17,17 +19,30 @@ namespace JaldeMex.Omega.UI.Validation.Tools.ScanBusMessages
         private const int KnxPort = 3671;
         private static readonly IPAddress KnxMulticast = IPAddress.Parse("224.0.23.12");
         private static readonly Logger logger = LogManager.GetCurrentClassLogger();
+        private readonly SynchronizationContext context = SynchronizationContext.Current;
         private UdpClient client;
 
         public event Action<BusMessage> MessageReceived;
 
         public bool IsListening => client != null;
 
+        /// <summary>
+        /// Starts listening (not listening afterwards when the port can't be had)
+        /// </summary>
         public void Start()
         {
             var udp = new UdpClient();
             udp.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            udp.Client.Bind(new IPEndPoint(IPAddress.Any, KnxPort));
+            try
+            {
+                udp.Client.Bind(new IPEndPoint(IPAddress.Any, KnxPort));
+            }
+            catch (SocketException e)
+            {
+                logger.Error(e, "The bus monitor can't listen on port {0}", KnxPort);
+                udp.Close();
+                return;
+            }
             try
             {
                 udp.JoinMulticastGroup(KnxMulticast);
@@ -53,7 +68,11 @@ namespace JaldeMex.Omega.UI.Validation.Tools.ScanBusMessages
                 while (true)
                 {
                     var message = Parse((await udp.ReceiveAsync()).Buffer);
-                    if (message != null)
+                    if (message != null && context != null)
+                    {
+                        context.Post(_ => MessageReceived?.Invoke(message), null);
+                    }
+                    else if (message != null)
                     {
                         MessageReceived?.Invoke(message);
                     }

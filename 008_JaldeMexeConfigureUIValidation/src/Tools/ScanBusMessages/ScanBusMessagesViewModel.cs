@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Threading;
 using System.Windows.Input;
 using JaldeMex.Omega.Common.Toolkit;
 using JaldeMex.Omega.Services.Events;
@@ -19,7 +18,6 @@ namespace JaldeMex.Omega.UI.Validation.Tools.ScanBusMessages
     public class ScanBusMessagesViewModel : NotifyPropertyChangedBase
     {
         private readonly BusMonitor monitor = new BusMonitor();
-        private readonly SynchronizationContext context = SynchronizationContext.Current;
         private string status;
         private ICommand startScanCommand;
         private ICommand stopScanCommand;
@@ -27,17 +25,7 @@ namespace JaldeMex.Omega.UI.Validation.Tools.ScanBusMessages
 
         public ScanBusMessagesViewModel()
         {
-            monitor.MessageReceived += message =>
-            {
-                if (context != null)
-                {
-                    context.Post(_ => OnMessage(message), null);
-                }
-                else
-                {
-                    OnMessage(message);
-                }
-            };
+            monitor.MessageReceived += OnMessage;
         }
 
         public ObservableCollection<BusMessage> Messages { get; } = new ObservableCollection<BusMessage>();
@@ -78,7 +66,7 @@ namespace JaldeMex.Omega.UI.Validation.Tools.ScanBusMessages
         {
             Messages.Clear();
             monitor.Start();
-            Status = Resources_Validation.txtDetectionRunning;
+            Status = monitor.IsListening ? Resources_Validation.txtDetectionRunning : Resources_Validation.errMsgError;
         }
 
         public void StopScanBusWork()
