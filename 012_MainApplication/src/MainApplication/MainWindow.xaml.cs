@@ -30,6 +30,7 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using ConfigSettings = JaldeMex.Omega.Services.AppSettings.ConfigSettings;
 
 namespace JaldeMex.Omega.MainApplication
 {
@@ -208,7 +209,7 @@ namespace JaldeMex.Omega.MainApplication
                 ExceptionHandler.HandleException(exception);
 
                 // Close any loaded deleted project
-                ViewModel.CloseProject();
+                ViewModel?.CloseProject();
             }
         }
 

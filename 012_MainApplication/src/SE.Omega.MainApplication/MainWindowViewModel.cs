@@ -293,7 +293,7 @@ namespace JaldeMex.Omega.MainApplication
             try
             {
                 ProductsCount = CurrentOmegaProject?.Installation != null ? CurrentOmegaProject.Installation.GetDevices(Welsaria.Omega.Core.Model.DeviceType.Product).Count - 
-                    CurrentOmegaProject.Installation.GetBusDevices(Welsaria.Omega.Core.Library.Products.BusType.KNX).Count : 0;
+                    CurrentOmegaProject.Installation.GetBusDevices(Welsaria.Omega.Core.Library.Products.BusType.TP).Count : 0;
             }
             catch (Exception ex)
             {

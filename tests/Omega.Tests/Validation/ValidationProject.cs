@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Threading;
 using JaldeMex.Omega.Services.AppSettings.ConfigSettings;
 using JaldeMex.Omega.Services.ProjectManagement;
+using JaldeMex.Omega.UI.Commissioning.Network;
 using Omega.Tests.Ets;
 using Welsaria.Omega.Core.Configuration.Ets;
 using Welsaria.Omega.Core.Design;
@@ -33,6 +34,8 @@ namespace Omega.Tests.Validation
         public ValidationProject(bool linked)
         {
             var folder = AppDomain.CurrentDomain.BaseDirectory;
+            // the bus monitor joins no group on the network: its multicast setting names this machine
+            Environment.SetEnvironmentVariable(InterfaceHelper.KnxMulticastSetting, "127.0.0.1");
             LibraryManager.Clear();
             LibraryManager.LoadDirectory(Path.Combine(folder, "Catalog", "Devices"));
             LibraryManager.LoadGlobalLibraries(Path.Combine(folder, "Catalog", "Loads"));

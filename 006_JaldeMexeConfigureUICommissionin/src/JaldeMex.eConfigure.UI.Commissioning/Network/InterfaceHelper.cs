@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
@@ -18,7 +19,12 @@ namespace JaldeMex.Omega.UI.Commissioning.Network
         // KNXnet/IP search (KNX standard 03.08.02): request and response service types, system multicast endpoint
         private const ushort SearchRequest = 0x0201;
         private const ushort SearchResponse = 0x0202;
-        private static readonly IPEndPoint KnxMulticast = new IPEndPoint(IPAddress.Parse("224.0.23.12"), 3671);
+        private const int KnxPort = 3671;
+        /// <summary>The setting (appSettings or environment) naming the multicast group, by default the KNX system group</summary>
+        public const string KnxMulticastSetting = "KnxMulticastAddress";
+
+        public static IPAddress KnxMulticastGroup => IPAddress.Parse(ConfigurationManager.AppSettings[KnxMulticastSetting]
+            ?? Environment.GetEnvironmentVariable(KnxMulticastSetting) ?? "224.0.23.12");
         private const int SearchTimeoutMs = 2000;
 
         private static readonly Logger logger = LogManager.GetCurrentClassLogger();
@@ -55,7 +61,7 @@ namespace JaldeMex.Omega.UI.Commissioning.Network
                         request.AddRange(endPoint.Address.GetAddressBytes());
                         request.Add((byte)(endPoint.Port >> 8));
                         request.Add((byte)endPoint.Port);
-                        udp.Send(request.ToArray(), request.Count, KnxMulticast);
+                        udp.Send(request.ToArray(), request.Count, new IPEndPoint(KnxMulticastGroup, KnxPort));
                         var end = DateTime.Now.AddMilliseconds(SearchTimeoutMs);
                         while (DateTime.Now < end)
                         {

@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using JaldeMex.Omega.UI.Commissioning.Network;
 using NLog;
 
 namespace JaldeMex.Omega.UI.Validation.Tools.ScanBusMessages
@@ -17,7 +18,6 @@ namespace JaldeMex.Omega.UI.Validation.Tools.ScanBusMessages
         private const ushort RoutingIndication = 0x0530;
         private const byte LDataInd = 0x29;
         private const int KnxPort = 3671;
-        private static readonly IPAddress KnxMulticast = IPAddress.Parse("224.0.23.12");
         private static readonly Logger logger = LogManager.GetCurrentClassLogger();
         private readonly SynchronizationContext context = SynchronizationContext.Current;
         private UdpClient client;
@@ -45,9 +45,9 @@ namespace JaldeMex.Omega.UI.Validation.Tools.ScanBusMessages
             }
             try
             {
-                udp.JoinMulticastGroup(KnxMulticast);
+                udp.JoinMulticastGroup(InterfaceHelper.KnxMulticastGroup);
             }
-            catch (SocketException e)
+            catch (Exception e) when (e is SocketException || e is ArgumentException)
             {
                 logger.Warn("No KNX multicast on this network: " + e.Message);
             }

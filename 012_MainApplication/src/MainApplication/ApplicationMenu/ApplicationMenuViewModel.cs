@@ -327,13 +327,21 @@ namespace JaldeMex.Omega.MainApplication.ApplicationMenu
                 {
                     var filePath = Path.Combine(sourceName, file);
 
-                    if (Path.GetFileNameWithoutExtension(file).Equals(project.Name))
+                    if (Path.GetFileNameWithoutExtension(file).Equals(Path.GetFileNameWithoutExtension(project.Path)))
                     {
                         File.Copy(filePath, Path.Combine(newFolderName, Path.GetFileName(file)));
                     }
                 }
 
-                foreach (var thirdPartyFilename in ProjectManagerService.GetProjectThirdPartyDevices(null).Distinct())
+                var isCurrentProject = ProjectManagerService.CurrentProject?.ProjectMetadata.Id == project.Id;
+                var thirdPartyFilenames = ProjectManagerService.GetProjectThirdPartyDevices(isCurrentProject ? null : project);
+                // Another project's file was opened to read them: re-open the current one
+                if (!isCurrentProject && ProjectManagerService.CurrentProject != null)
+                {
+                    ProjectManagerService.OpenCoreDatabase(ProjectManagerService.CurrentProject.ProjectMetadata);
+                }
+
+                foreach (var thirdPartyFilename in thirdPartyFilenames.Distinct())
                 {
                     var filePath = ThirdPartyCatalog.GetThirdPartyDeviceZipFile(thirdPartyFilename);
                     if (filePath != null)
@@ -414,25 +422,26 @@ namespace JaldeMex.Omega.MainApplication.ApplicationMenu
                 Directory.CreateDirectory(backupFolderPath);
             }
 
-            foreach (var file in Directory.EnumerateFiles(sourceName))
-            {
-                CopyFile(sourceName, backupFolderPath, file);
-            }
-
-            foreach (var thirdPartyFilename in ProjectManagerService.GetProjectsThirdPartyDevices().Distinct())
-            {
-                var filePath = ThirdPartyCatalog.GetThirdPartyDeviceZipFile(thirdPartyFilename);
-                if (filePath != null)
-                {
-                    File.Copy(filePath, Path.Combine(backupFolderPath, Path.GetFileName(filePath)));
-                }
-                else
-                {
-                    throw new Exception(string.Format("Cannot find user defined device {0} file for export.", thirdPartyFilename));
-                }
-            }
             try
             {
+                foreach (var file in Directory.EnumerateFiles(sourceName))
+                {
+                    CopyFile(sourceName, backupFolderPath, file);
+                }
+
+                foreach (var thirdPartyFilename in ProjectManagerService.GetProjectsThirdPartyDevices().Distinct())
+                {
+                    var filePath = ThirdPartyCatalog.GetThirdPartyDeviceZipFile(thirdPartyFilename);
+                    if (filePath != null)
+                    {
+                        File.Copy(filePath, Path.Combine(backupFolderPath, Path.GetFileName(filePath)));
+                    }
+                    else
+                    {
+                        throw new Exception(string.Format("Cannot find user defined device {0} file for export.", thirdPartyFilename));
+                    }
+                }
+
                 ZipFile.CreateFromDirectory(backupFolderPath, backupFolderPath + ".zip");
                 Microsoft.VisualBasic.Interaction.Shell("explorer.exe \"" + backupFoldeName + "\"", Microsoft.VisualBasic.AppWinStyle.NormalFocus);
             }

@@ -2,6 +2,7 @@ using NLog;
 using PdfSharp.Xps;
 using JaldeMex.Omega.Common.Controls;
 using JaldeMex.Omega.Services;
+using AppSettings = JaldeMex.Omega.Services.AppSettings;
 using JaldeMex.Omega.Services.ProjectManagement;
 using JaldeMex.Omega.UI.Design.Resources;
 using Welsaria.Omega.Core.Design;

@@ -1,0 +1,1 @@
+namespace JaldeMex.Omega.UI.Design.Bom.Report { }
