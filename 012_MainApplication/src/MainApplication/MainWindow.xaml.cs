@@ -421,6 +421,8 @@ namespace JaldeMex.Omega.MainApplication
                                 {
                                     foreach (TabItem tabItem in e.RemovedItems)
                                     {
+                                        // Ignore ApplicationMenu tabItem (#158): it keeps its menu
+                                        if (GetTabIndex(tabItem) == 4) continue;
                                         var disposable = tabItem.Content as IDisposable;
                                         var releaseEvent = tabItem.Content as IReleaseEvents;
                                         tabItem.Content = null;

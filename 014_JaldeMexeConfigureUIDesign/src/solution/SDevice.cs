@@ -24,6 +24,7 @@ namespace JaldeMex.Omega.UI.Design.Solution
 
         public List<SPowerFunction> PowerFunctions { get; set; }
 
+        [Newtonsoft.Json.JsonProperty]
         public int UniqueId { get; private set; }
 
         public List<SLink> Links { get; set; }

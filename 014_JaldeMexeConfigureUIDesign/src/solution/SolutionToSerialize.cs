@@ -49,7 +49,8 @@ namespace JaldeMex.Omega.UI.Design.Solution
 
         public string Date { get; set; }
 
-        public string CountryCatalogLocalization { get; }
+        [JsonProperty]
+        public string CountryCatalogLocalization { get; private set; }
 
         [JsonIgnore]
         public BitmapImage Image { get; set; }

@@ -208,13 +208,13 @@ namespace Welsaria.Omega.Core.Configuration.SMode
         /// <summary>
         /// ETS identifiers read "manufacturer_application_parameter": ETS finds a parameter of a device by its own part
         /// </summary>
-        private static string GetEtsParameterId(string sid)
+        internal static string GetEtsParameterId(string sid)
         {
             var parts = sid.Split(new[] { '_' }, 3);
             return parts.Length == 3 && parts[1].StartsWith("A-") ? parts[2] : sid;
         }
 
-        private static BuildingPartType GetBuildingPartType(DomainType domainType)
+        internal static BuildingPartType GetBuildingPartType(DomainType domainType)
         {
             switch (domainType)
             {

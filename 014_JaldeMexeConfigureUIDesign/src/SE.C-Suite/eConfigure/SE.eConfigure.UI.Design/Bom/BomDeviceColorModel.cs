@@ -31,6 +31,16 @@ namespace JaldeMex.Omega.UI.Design.Bom
 			return LocValue;
 		}
 
+		public override bool Equals(object obj)
+		{
+			return obj is BomDeviceColorModel other && Key == other.Key;
+		}
+
+		public override int GetHashCode()
+		{
+			return Key?.GetHashCode() ?? 0;
+		}
+
 		public int CompareTo(object obj)
 		{
 			var comparer = (BomDeviceColorModel)obj;

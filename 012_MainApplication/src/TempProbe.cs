@@ -1,1 +1,0 @@
-namespace JaldeMex.Omega.UI.Design.Bom.Report { }

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Welsaria.Omega.Core.Configuration.Ets;
+using Welsaria.Omega.Core.Library.ChannelTypes;
+using Welsaria.Omega.Core.Library.Products;
+using Welsaria.Omega.Core.Library.Products.SMode;
+using Welsaria.Omega.Core.Library.SMode;
+using Welsaria.Omega.Core.Model;
+
+namespace Welsaria.Omega.Core.Configuration.SMode
+{
+    /// <summary>
+    /// Puts a whole installation in the ETS project, named by the given strategies: its domains as building parts, its
+    /// KNX S-Mode devices on their lines with their individual addresses and parameters, the group addresses of their
+    /// links. Nothing is downloaded.
+    /// </summary>
+    public class SModeProjectGenerator
+    {
+        private readonly Installation installation;
+        private readonly IDomainNamingStrategy domainNaming;
+        private readonly IDeviceNamingStrategy deviceNaming;
+        private readonly IGroupAddressNamingStrategy groupAddressNaming;
+        private readonly IEtsProjectManager projectManager = EtsProjectManagerFactory.Create();
+
+        public SModeProjectGenerator(Installation installation, IDomainNamingStrategy domainNaming, IDeviceNamingStrategy deviceNaming, IGroupAddressNamingStrategy groupAddressNaming)
+        {
+            this.installation = installation;
+            this.domainNaming = domainNaming;
+            this.deviceNaming = deviceNaming;
+            this.groupAddressNaming = groupAddressNaming;
+        }
+
+        /// <summary>
+        /// Replace the content of the ETS project by the installation
+        /// </summary>
+        public async Task GenerateAsync()
+        {
+            if (!await projectManager.IsAvailableAsync())
+            {
+                throw new InvalidOperationException("ETS is not available to build the project");
+            }
+            await projectManager.ClearAsync();
+
+            foreach (var domain in installation.GetAllDomains())
+            {
+                await projectManager.AddBuildingPartAsync(domain.Id.ToString(), domainNaming.GetName(domain), SModeConfigurator.GetBuildingPartType(domain.DomainType), domain.Parent?.Id.ToString() ?? string.Empty);
+            }
+
+            foreach (var device in installation.GetBusDevices(BusType.TP).Where(d => d.Product.Extension is SModeProduct))
+            {
+                string id = device.Id.ToString();
+                var physicalDevice = (SModeDevice)device.PhysicalDevice;
+                var product = (SModeProduct)device.Product.Extension;
+                string medium = physicalDevice.Line?.MainMediumType == KnxMediumType.KnxIP ? "IP" : "TP";
+                await projectManager.AddDeviceAsync(id, product.H2p, product.OrderNumber, deviceNaming.GetName(device), physicalDevice.Line?.Address ?? 0, medium, physicalDevice.Ia, device.Domain.Id.ToString(), false);
+
+                foreach (var mapping in product.Parameters)
+                {
+                    await projectManager.SetParameterAsync(id, SModeConfigurator.GetEtsParameterId(mapping.Sid), device.GetParameters().First(p => p.Definition.Id == mapping.Parameter.Id).Value);
+                }
+                foreach (var function in device.GetFunctions())
+                {
+                    var channel = (SModeChannel)function.Channel.Extension;
+                    foreach (var mapping in channel.Parameters)
+                    {
+                        await projectManager.SetParameterAsync(id, SModeConfigurator.GetEtsParameterId(mapping.Sid), function.GetParameter(mapping.Parameter.Id, true).Value);
+                    }
+
+                    // an output communication object sends to the first group address it is linked to
+                    var sending = new HashSet<int>();
+                    foreach (var groupAddress in function.GetGroupAddresses(false))
+                    {
+                        foreach (var mapping in channel.Datapoints.Where(d => d.Datapoint?.Id == groupAddress.DatapointId))
+                        {
+                            bool send = mapping.Datapoint.Flags == DatapointFlag.O && sending.Add(int.Parse(mapping.Sid));
+                            await projectManager.LinkDatapointAsync(id, int.Parse(mapping.Sid), groupAddress.Address, send, send, groupAddressNaming.GetName(groupAddress));
+                        }
+                    }
+                }
+            }
+        }
+    }
+}
