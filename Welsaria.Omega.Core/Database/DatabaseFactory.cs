@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Welsaria.Omega.Core.Model;
@@ -23,6 +24,10 @@ namespace Welsaria.Omega.Core.Design
 
         private static string currentPath;
         private static Installation currentInstallation;
+        private static string currentText;
+        // the installations of the files closed, with what each file held: a file opened again unchanged keeps its
+        // installation, so that what holds it stays valid (the current project reopened after another was read)
+        private static readonly Dictionary<string, Tuple<Installation, string>> closed = new Dictionary<string, Tuple<Installation, string>>();
 
         /// <summary>
         /// Open the project file; its installation becomes the current one
@@ -32,9 +37,18 @@ namespace Welsaria.Omega.Core.Design
         public static void OpenCurrentDatabase(string path)
         {
             CloseCurrentDatabase();
-            var installation = JsonConvert.DeserializeObject<Installation>(File.ReadAllText(path), settings);
-            currentInstallation = installation ?? throw new JsonSerializationException("The project file holds no installation: " + path);
+            var text = File.ReadAllText(path);
+            if (closed.TryGetValue(Path.GetFullPath(path), out var kept) && kept.Item2 == text)
+            {
+                currentInstallation = kept.Item1;
+            }
+            else
+            {
+                var installation = JsonConvert.DeserializeObject<Installation>(text, settings);
+                currentInstallation = installation ?? throw new JsonSerializationException("The project file holds no installation: " + path);
+            }
             currentPath = path;
+            currentText = text;
         }
 
         /// <summary>
@@ -42,6 +56,10 @@ namespace Welsaria.Omega.Core.Design
         /// </summary>
         public static void CloseCurrentDatabase()
         {
+            if (currentPath != null)
+            {
+                closed[Path.GetFullPath(currentPath)] = Tuple.Create(currentInstallation, currentText);
+            }
             currentInstallation = null;
             currentPath = null;
         }
@@ -62,7 +80,8 @@ namespace Welsaria.Omega.Core.Design
                 throw new InvalidOperationException("The installation does not belong to the open project file");
             }
 
-            File.WriteAllText(currentPath, JsonConvert.SerializeObject(installation, typeof(Installation), settings));
+            currentText = JsonConvert.SerializeObject(installation, typeof(Installation), settings);
+            File.WriteAllText(currentPath, currentText);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Licence record of ActBrickDotNetWrapper, with the fields part 016 reads; the refusing stand-in never fills one.
+// Stand-in for the licence record of ActBrickDotNetWrapper, with the fields part 016 reads; the refusing stand-in never fills one.
 namespace ActBrickDotNetWrapper
 {
     public enum EnumFulfillmentType

@@ -1,6 +1,6 @@
 // Stand-in for an IP controller (homeLYnk, spaceLYnk, fellerLYnk): the REST interface that stubs/IO.Swagger
 // calls, served over plain HTTP on 127.0.0.1 at a free port (BasePath). Nothing is preset; it keeps what it
-// is sent and returns it (what a controller holds of itself, e.g. device/info or device/datetime, is given by Set):
+// is sent and returns it:
 // - PUT <setting> keeps the body, GET <setting> returns it (404 until set);
 // - the lists (group addresses, schedulers, their events, holidays, users, apps): GET returns the list,
 //   POST of one item adds it (201, with an Id when it has none), POST of an array replaces the list (200),
@@ -48,13 +48,6 @@ namespace ControllerStandIn
 
         // The base path to give the client, e.g. http://127.0.0.1:40123/api
         public string BasePath { get; }
-
-        // Gives the controller what it holds of itself, e.g. Set("device/info", new { Brand, Firmware, Mac }).
-        public void Set(string path, object value)
-        {
-            lock (store)
-                store[path] = JToken.FromObject(value);
-        }
 
         // What the controller holds at a setting or list path (e.g. "network/lan", "knx/grp"), or null.
         public JToken Get(string path)

@@ -6,7 +6,7 @@
 //                        unknown product code, version or language -> Status 3001, 3003 or 3005.
 //   GET  /files/<name>   a file of the store (byte ranges "bytes=a-b", "bytes=a-", "bytes=-n" answered with 206).
 //   POST /profile        "Group=<g>" (the group is replaced) and "Item=<g>\t<name>\t<value>" lines for ProductCode.
-//   POST /status         a status message of a notification (kept in StatusMessages).
+//   POST /status         a status message of a notification (answered Status=0).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,7 +34,6 @@ namespace SoftwareUpdateServer
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             Url = "http://127.0.0.1:" + port;
-            StatusMessages = new List<string>();
             listener.Prefixes.Add(Url + "/");
             listener.Start();
             new Thread(Listen) { IsBackground = true }.Start();
@@ -45,9 +44,6 @@ namespace SoftwareUpdateServer
 
         /// <summary>Pause after each 64 KB of a file sent, to make downloads last.</summary>
         public int ChunkDelayMilliseconds { get; set; }
-
-        /// <summary>Status messages received, as "ID Type Error".</summary>
-        public List<string> StatusMessages { get; private set; }
 
         /// <summary>Makes a product version known, in the given languages (LCIDs).</summary>
         public void AddProduct(string code, string version, params string[] languages)
@@ -122,7 +118,7 @@ namespace SoftwareUpdateServer
                     {
                         case "/notifications": answer = Notifications(request); break;
                         case "/profile": answer = StoreProfile(request); break;
-                        case "/status": StatusMessages.Add(Value(request, "ID") + " " + Value(request, "Type") + " " + Value(request, "Error")); answer = "Status=0"; break;
+                        case "/status": answer = "Status=0"; break;
                         default: response.StatusCode = 404; answer = string.Empty; break;
                     }
                 }

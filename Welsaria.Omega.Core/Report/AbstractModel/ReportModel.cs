@@ -85,7 +85,7 @@ namespace Welsaria.Omega.Core.Report.AbstractModel
         private static XElement Member(IFunction function)
         {
             return new XElement("member",
-                new XAttribute("role", function.Direction == FunctionDirection.Output ? "input" : "output"),
+                new XAttribute("role", function.Channel?.Type.Direction == FunctionDirection.Output ? "input" : "output"),
                 new XAttribute("device", function.GetDevice().Name ?? string.Empty),
                 new XAttribute("location", Location(function.GetDevice())),
                 new XAttribute("channel", function.Name ?? string.Empty),

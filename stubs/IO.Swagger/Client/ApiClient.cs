@@ -65,7 +65,7 @@ namespace IO.Swagger.Client
             }
             catch (WebException e)
             {
-                throw new ApiException(0, $"Error calling {method} {path}: {e.Message}", null);
+                throw new ApiException(0, $"Error calling {method} {path}: {e.Message}");
             }
 
             using (response)
@@ -74,7 +74,7 @@ namespace IO.Swagger.Client
                 var content = await reader.ReadToEndAsync().ConfigureAwait(false);
                 var statusCode = (int) response.StatusCode;
                 if (statusCode < 200 || statusCode >= 300)
-                    throw new ApiException(statusCode, $"Error calling {method} {path}: {content}", content);
+                    throw new ApiException(statusCode, $"Error calling {method} {path}: {content}");
 
                 var data = typeof(T) == typeof(object) || content.Length == 0
                     ? default(T)
@@ -125,13 +125,11 @@ namespace IO.Swagger.Client
 
     public class ApiException : Exception
     {
-        public ApiException(int errorCode, string message, object errorContent) : base(message)
+        public ApiException(int errorCode, string message) : base(message)
         {
             ErrorCode = errorCode;
-            ErrorContent = errorContent;
         }
 
         public int ErrorCode { get; }
-        public object ErrorContent { get; }
     }
 }

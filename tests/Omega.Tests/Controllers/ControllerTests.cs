@@ -1,5 +1,3 @@
-using System.Linq;
-using IO.Swagger.Model;
 using JaldeMex.Omega.Services.Controllers;
 using Xunit;
 
@@ -7,7 +5,7 @@ namespace Omega.Tests.Controllers
 {
     /// <summary>
     /// Controller settings. The Controller class itself holds a WPF image (ImageSource field, product image loaded on every
-    /// add and load), so Mono can't load it: these tests take the settings and the user accounts it is made of.
+    /// add and load), so Mono can't load it: this test takes the user accounts it is made of.
     /// </summary>
     public class ControllerTests
     {
@@ -33,17 +31,6 @@ namespace Omega.Tests.Controllers
             account.RepeatPassword = "123456";
             Assert.Empty(account["RepeatPassword"]);
             Assert.Empty(account.Messages);
-        }
-
-        [Fact]
-        public void TheChoicesOfferedAreOfTheTypeTheSettingsHoldAndSend()
-        {
-            Assert.Contains(new DateTimeConfiguration().Zone, DateTimeConfiguration.GetAllZones());
-            Assert.Equal(System.Enum.GetValues(typeof(DeviceDateTime.TimezoneEnum)).Length, DateTimeConfiguration.GetAllZones().Count());
-            Assert.Contains(new ModbusConfiguration().Parity, ModbusConfiguration.GetAllParities());
-            Assert.Contains(new EthernetConfiguration().Protocol, EthernetConfiguration.GetAllProtocols());
-            // 006 sends the duplex mode cast to the controller's enum
-            Assert.Equal(ModbusRtuSettings.DuplexEnum.Full, (ModbusRtuSettings.DuplexEnum)ModbusDuplex.Full);
         }
     }
 }

@@ -63,6 +63,31 @@ namespace Omega.Tests.Ets
             Assert.True(launcher.Process.WaitForExit(5000));
         }
 
+        [Fact]
+        public void TheProgramStartsTheEtsThatItsSettingNames()
+        {
+            // EtsManager (as commissioning starts ETS): the program from the setting "EtsPath", its settings under the user's data
+            string program = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ETS5.exe");
+            string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+            Environment.SetEnvironmentVariable("EtsPath", program);
+            var manager = JaldeMex.Omega.Services.Standalone.EtsManagement.EtsManager.Instance;
+            try
+            {
+                // no ETS window to find under Mono (user32): reported as a failed launch, after the process started
+                Assert.Throws<EtsLaunchFailedException>(() => JaldeMex.Omega.Services.Standalone.EtsManagement.EtsManager.LaunchEtsBackgroundApplication(null, false));
+                Assert.True(manager.IsEtsRunning());
+                Assert.Equal(program, manager.Process.StartInfo.FileName);
+            }
+            finally
+            {
+                manager.Stop();
+                Environment.SetEnvironmentVariable("EtsPath", null);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+            }
+            Assert.True(manager.Process.WaitForExit(5000));
+        }
+
         private static bool WaitForPort(int port)
         {
             for (int i = 0; i < 100; i++)

@@ -92,6 +92,9 @@ namespace Omega.Tests.MainApplication
             ProjectManagerService.OpenCoreDatabase(ProjectManagerService.CurrentProject.ProjectMetadata);
             Assert.Equal(current.ProjectMetadata.Id, ProjectManagerService.CurrentProject.ProjectMetadata.Id);
             Assert.Empty(InstallationDesigner.GetInstallation().GetBuildings());
+            // the current project, open again, is still the one its tabs change
+            Assert.Same(current.Installation, InstallationDesigner.GetInstallation());
+            InstallationDesigner.CreateBuilding(current.Installation, "Building", null);
             Assert.Equal(userDeviceZip, ThirdPartyCatalog.GetThirdPartyDeviceZipFile(userDevices.Single()));
         }
     }

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using JaldeMex.SesuBrick;
@@ -51,8 +52,16 @@ namespace Omega.Tests.Sesu
             };
             Assert.Equal(StartDownloadResult.Succeeded, update.StartDownload(folder, null, withExecute));
             Assert.True(ended.WaitOne(30000));
-            Thread.Sleep(200); // the background worker is free again shortly after
+            WaitForFreeWorkers();
             return stages;
+        }
+
+        // the background workers are free again shortly after their last event
+        private static void WaitForFreeWorkers()
+        {
+            var contexts = (List<DownloadContext>)typeof(BaseUpdate).GetField("DownloadContexts", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            for (int i = 0; i < 200 && contexts.Any(c => c.Worker.IsBusy || c.Update != null); i++)
+                Thread.Sleep(50);
         }
 
         [Fact]
@@ -140,7 +149,7 @@ namespace Omega.Tests.Sesu
             Assert.Equal(StartDownloadResult.MaxDownloadsInParallelReached, updates[2].StartDownload(_folder, null));
             Assert.True(updates[0].IsDownloadBusy && updates[0].CancelDownloadAsap() && updates[1].CancelDownloadAsap());
             Assert.True(ended.Wait(30000));
-            Thread.Sleep(200);
+            WaitForFreeWorkers();
         }
     }
 }

@@ -97,6 +97,7 @@ namespace Omega.Tests.Validation
         public void Dispose()
         {
             EtsServiceFactory.SetEtsProject(null);
+            Environment.SetEnvironmentVariable(InterfaceHelper.KnxMulticastSetting, null);
             ProjectManagerService.CloseProject();
             ProjectManagerService.CurrentProject = null;
             foreach (var file in Directory.GetFiles(ConfigSettings.OmegaProjectFolderPath, prefix + "*"))

@@ -142,10 +142,11 @@ namespace Omega.Tests.Validation
                     ValidationProject.SendTelegram(20);
                     ValidationProject.SendTelegram(7);
                     Assert.True(ValidationProject.WaitFor(() => monitor.Messages.Count == 2));
-                    var message = monitor.Messages[1];
+                    // the test's synchronization context may raise the two in either order
+                    var message = monitor.Messages.Single(m => m.SourceAddress == "1.1.7");
                     Assert.Equal(new object[] { "1.1.7", "Sensor", "0/0/1", "GroupValueWrite", "Low" },
                         new object[] { message.SourceAddress, message.Device.Name, message.DestinationAddress, message.Service, message.Priority });
-                    Assert.True(monitor.Messages[0].Device.IsUnknown);
+                    Assert.True(monitor.Messages.Single(m => m.SourceAddress == "1.1.20").Device.IsUnknown);
                 }
                 finally
                 {

@@ -382,7 +382,7 @@ namespace JaldeMex.Omega.Services.Controllers
 				serializer.Serialize(writer, JsonConvert.SerializeObject(controller));
 				writer.Flush();
 				var installation = InstallationDesigner.GetInstallation();
-				installation.SaveBlob(controllerBlobName, stream.GetBuffer());
+				installation.SaveBlob(controllerBlobName, stream.ToArray());
 			}
 		}
 

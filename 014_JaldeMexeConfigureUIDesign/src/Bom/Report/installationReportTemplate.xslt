@@ -3,7 +3,7 @@
 <xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform"
                 xmlns="http://schemas.microsoft.com/winfx/2006/xaml/presentation"
                 xmlns:x="http://schemas.microsoft.com/winfx/2006/xaml">
-  <xsl:output method="xml" indent="yes" />
+  <xsl:output method="xml" indent="yes" omit-xml-declaration="yes" />
   <xsl:variable name="m" select="/report/metadata/entry" />
 
   <xsl:template match="/report">
