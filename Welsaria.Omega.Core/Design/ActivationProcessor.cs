@@ -11,7 +11,8 @@ namespace Welsaria.Omega.Core.Design
     {
         private readonly AbstractDevice device;
         private readonly List<ProcessingParameter> updated = new List<ProcessingParameter>();
-        private readonly List<IFunction> activeBefore;
+        private List<IFunction> activeBefore;
+        private bool dryRun;
 
         public ActivationProcessor(AbstractDevice device)
         {
@@ -26,7 +27,7 @@ namespace Welsaria.Omega.Core.Design
         public IDictionary<string, ProcessingParameter> ProcessingParameters { get; }
 
         /// <summary>
-        /// Did the last commit change which functions are active?
+        /// Did the last computation (a dry run: with the updated values) change which functions are active since the last commit?
         /// </summary>
         public bool HasFunctionActivationsChanged { get; private set; }
 
@@ -59,24 +60,42 @@ namespace Welsaria.Omega.Core.Design
                 parameter.Parameter.Value = parameter.Value;
             }
             updated.Clear();
-            ComputeActivation(true);
+            ComputeActivation(false);
             device.Save();
         }
 
         /// <summary>
-        /// Compute whether the active functions of the device changed since the processor was made
+        /// Compute whether the active functions of the device changed since the last commit (a dry run takes the
+        /// updated values, not committed, into account until the next commit)
         /// </summary>
         public void ComputeActivation(bool dryRun)
         {
-            HasFunctionActivationsChanged = !GetActiveFunctions().SequenceEqual(activeBefore);
+            this.dryRun = dryRun;
+            var active = GetActiveFunctions().ToList();
+            HasFunctionActivationsChanged = !active.SequenceEqual(activeBefore);
+            if (!dryRun)
+            {
+                activeBefore = active;
+            }
         }
 
         /// <summary>
-        /// The active functions of the device
+        /// The active functions of the device: those whose channel has no activation or one met by the device's
+        /// parameter values (after a dry run, the updated ones)
         /// </summary>
         public IEnumerable<IFunction> GetActiveFunctions()
         {
-            return device is BusDevice busDevice ? busDevice.GetFunctions().Cast<IFunction>().ToList() : new List<IFunction> { (IFunction)device };
+            if (!(device is BusDevice busDevice))
+            {
+                return new List<IFunction> { (IFunction)device };
+            }
+            return busDevice.GetAllFunctions().Where(f => f.Channel?.Activation == null || f.Channel.Activation.Values.Contains(ParameterValue(busDevice, f.Channel.Activation.ParameterId))).Cast<IFunction>().ToList();
+        }
+
+        private string ParameterValue(BusDevice busDevice, string parameterId)
+        {
+            var pending = dryRun ? updated.FirstOrDefault(p => p.Parameter.Parent == busDevice && p.Parameter.Definition.Id == parameterId) : null;
+            return pending?.Value ?? busDevice.GetParameters().FirstOrDefault(p => p.Definition.Id == parameterId)?.Value;
         }
     }
 }

@@ -65,11 +65,12 @@ namespace Welsaria.Omega.Core.Model
         public object PhysicalDevice => physicalDevice;
 
         /// <summary>
-        /// The functions of the device
+        /// The active functions of the device: those whose channel has no activation or one met by its parameter values
         /// </summary>
         public List<BusFunction> GetFunctions()
         {
-            return functions.ToList();
+            return functions.Where(f => f.Channel?.Activation == null
+                || f.Channel.Activation.Values.Contains(GetParameters().FirstOrDefault(p => p.Definition.Id == f.Channel.Activation.ParameterId)?.Value)).ToList();
         }
 
         /// <summary>

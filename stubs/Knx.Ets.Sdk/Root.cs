@@ -31,7 +31,7 @@ namespace Knx.Ets.Sdk.Project
         public KnxMasterData KnxMasterData { get; } = new KnxMasterData();
 
         /// <summary>The devices a project may hold: without a licence ETS runs as its demo, 5 devices.</summary>
-        public uint LicenseDeviceLimit { get; set; } = 5;
+        public uint LicenseDeviceLimit { get; } = 5;
 
         /// <summary>The bus interface that ETS is connected through (1.1.255); null when there is none.</summary>
         public GatewayConfiguration BusInterface { get; set; } = new GatewayConfiguration { IndividualAddress = 0x11FF };

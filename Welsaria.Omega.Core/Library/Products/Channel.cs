@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Newtonsoft.Json;
 using Welsaria.Omega.Core.Library.Catalog;
 using Welsaria.Omega.Core.Library.ChannelTypes;
@@ -52,6 +53,11 @@ namespace Welsaria.Omega.Core.Library.Products
         public int? Col { get; set; }
 
         /// <summary>
+        /// When the channel is active: for some values of a product parameter (null: always).
+        /// </summary>
+        public ChannelActivation Activation { get; set; }
+
+        /// <summary>
         /// What the channel holds for its product's bus: SModeChannel (TP).
         /// </summary>
         [JsonIgnore]
@@ -82,5 +88,15 @@ namespace Welsaria.Omega.Core.Library.Products
             Product = product;
             (extension as SModeChannel)?.Link(this);
         }
+    }
+
+    /// <summary>
+    /// The values of a product parameter for which a channel is active.
+    /// </summary>
+    public class ChannelActivation
+    {
+        public string ParameterId { get; set; }
+
+        public List<string> Values { get; set; } = new List<string>();
     }
 }
