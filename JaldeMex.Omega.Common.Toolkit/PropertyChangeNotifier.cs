@@ -7,7 +7,7 @@ namespace JaldeMex.Omega.Common.Toolkit
     /// <summary>
     /// Tells when a dependency property of an object changes, through a binding on that property.
     /// </summary>
-    public sealed class PropertyChangeNotifier : DependencyObject, IDisposable
+    public sealed class PropertyChangeNotifier : DependencyObject
     {
         private static readonly DependencyProperty ValueProperty =
             DependencyProperty.Register("Value", typeof(object), typeof(PropertyChangeNotifier),
@@ -29,23 +29,10 @@ namespace JaldeMex.Omega.Common.Toolkit
             BindingOperations.SetBinding(this, ValueProperty, binding);
         }
 
-        /// <summary>
-        /// Current value of the watched property.
-        /// </summary>
-        public object Value
-        {
-            get { return GetValue(ValueProperty); }
-        }
-
         private static void OnValueChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
             var notifier = (PropertyChangeNotifier)sender;
             notifier.ValueChanged?.Invoke(notifier, EventArgs.Empty);
-        }
-
-        public void Dispose()
-        {
-            BindingOperations.ClearBinding(this, ValueProperty);
         }
     }
 }

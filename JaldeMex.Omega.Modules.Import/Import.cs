@@ -1,8 +1,8 @@
 using System;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using JaldeMex.Omega.Common.Toolkit;
 using Microsoft.Win32;
 
 namespace JaldeMex.Omega.Modules.Import
@@ -109,21 +109,7 @@ namespace JaldeMex.Omega.Modules.Import
         /// </summary>
         public static BitmapImage ByteArrayToBitmapImage(this byte[] bytes)
         {
-            if (bytes == null || bytes.Length == 0)
-            {
-                return null;
-            }
-
-            var image = new BitmapImage();
-            using (var stream = new MemoryStream(bytes))
-            {
-                image.BeginInit();
-                image.CacheOption = BitmapCacheOption.OnLoad;
-                image.StreamSource = stream;
-                image.EndInit();
-            }
-            image.Freeze();
-            return image;
+            return ProductImageHelper.LoadImage(bytes, freeze: true);
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Welsaria.Omega.Core.Configuration.Ets;
-using Welsaria.Omega.Core.Library.ChannelTypes;
 using Welsaria.Omega.Core.Library.Products;
 using Welsaria.Omega.Core.Library.Products.SMode;
 using Welsaria.Omega.Core.Library.SMode;
@@ -50,35 +48,7 @@ namespace Welsaria.Omega.Core.Configuration.SMode
 
             foreach (var device in installation.GetBusDevices(BusType.TP).Where(d => d.Product.Extension is SModeProduct))
             {
-                string id = device.Id.ToString();
-                var physicalDevice = (SModeDevice)device.PhysicalDevice;
-                var product = (SModeProduct)device.Product.Extension;
-                string medium = physicalDevice.Line?.MainMediumType == KnxMediumType.KnxIP ? "IP" : "TP";
-                await projectManager.AddDeviceAsync(id, product.H2p, product.OrderNumber, deviceNaming.GetName(device), physicalDevice.Line?.Address ?? 0, medium, physicalDevice.Ia, device.Domain.Id.ToString(), false);
-
-                foreach (var mapping in product.Parameters)
-                {
-                    await projectManager.SetParameterAsync(id, SModeConfigurator.GetEtsParameterId(mapping.Sid), device.GetParameters().First(p => p.Definition.Id == mapping.Parameter.Id).Value);
-                }
-                foreach (var function in device.GetFunctions())
-                {
-                    var channel = (SModeChannel)function.Channel.Extension;
-                    foreach (var mapping in channel.Parameters)
-                    {
-                        await projectManager.SetParameterAsync(id, SModeConfigurator.GetEtsParameterId(mapping.Sid), function.GetParameter(mapping.Parameter.Id, true).Value);
-                    }
-
-                    // an output communication object sends to the first group address it is linked to
-                    var sending = new HashSet<int>();
-                    foreach (var groupAddress in function.GetGroupAddresses(false))
-                    {
-                        foreach (var mapping in channel.Datapoints.Where(d => d.Datapoint?.Id == groupAddress.DatapointId))
-                        {
-                            bool send = mapping.Datapoint.Flags == DatapointFlag.O && sending.Add(int.Parse(mapping.Sid));
-                            await projectManager.LinkDatapointAsync(id, int.Parse(mapping.Sid), groupAddress.Address, send, send, groupAddressNaming.GetName(groupAddress));
-                        }
-                    }
-                }
+                await SModeConfigurator.AddDeviceAsync(projectManager, device, deviceNaming.GetName(device), device.Domain.Id.ToString(), false, groupAddressNaming.GetName);
             }
         }
     }

@@ -89,7 +89,7 @@ namespace Welsaria.Omega.Core.Design
             {
                 return new List<IFunction> { (IFunction)device };
             }
-            return busDevice.GetAllFunctions().Where(f => f.Channel?.Activation == null || f.Channel.Activation.Values.Contains(ParameterValue(busDevice, f.Channel.Activation.ParameterId))).Cast<IFunction>().ToList();
+            return busDevice.GetFunctions(id => ParameterValue(busDevice, id)).Cast<IFunction>().ToList();
         }
 
         private string ParameterValue(BusDevice busDevice, string parameterId)

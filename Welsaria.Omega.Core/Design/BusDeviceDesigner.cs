@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Welsaria.Omega.Core.Library.Catalog;
 using Welsaria.Omega.Core.Library.Commons;
@@ -75,10 +76,20 @@ namespace Welsaria.Omega.Core.Design
         /// </summary>
         public static void ApplyPreset(BusDevice device, Preset preset, ActivationProcessor processor, bool commit)
         {
+            device.PresetId = preset?.Id;
+            ApplyPresetValues(device, device.GetParameters(true), preset, processor, commit);
+        }
+
+        /// <summary>
+        /// Give the parameters the values of the preset through the activation processor (a new one of the device,
+        /// committed here, when none is given), commit it when asked, and save the device
+        /// </summary>
+        internal static void ApplyPresetValues(AbstractDevice device, List<BusParameter> parameters, Preset preset, ActivationProcessor processor, bool commit)
+        {
             var proc = processor ?? new ActivationProcessor(device);
-            foreach (var value in preset?.Values ?? new System.Collections.Generic.Dictionary<string, string>())
+            foreach (var value in preset?.Values ?? new Dictionary<string, string>())
             {
-                var parameter = device.GetParameters(true).FirstOrDefault(p => p.Definition.Id == value.Key);
+                var parameter = parameters.FirstOrDefault(p => p.Definition.Id == value.Key);
                 if (parameter != null)
                 {
                     var processing = proc.GetProcessingParameter(parameter);
@@ -86,7 +97,6 @@ namespace Welsaria.Omega.Core.Design
                     proc.AddUpdatedParameter(processing);
                 }
             }
-            device.PresetId = preset?.Id;
             if (commit || processor == null)
             {
                 proc.Commit();

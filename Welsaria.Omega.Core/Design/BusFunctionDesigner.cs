@@ -1,4 +1,3 @@
-using System.Linq;
 using Welsaria.Omega.Core.Library.ChannelTypes;
 using Welsaria.Omega.Core.Model;
 
@@ -20,23 +19,8 @@ namespace Welsaria.Omega.Core.Design
         /// </summary>
         public static void ApplyPreset(IFunction function, ChannelTypePreset preset, ActivationProcessor processor, bool commit = false)
         {
-            var proc = processor ?? new ActivationProcessor(function.GetDevice());
-            foreach (var value in preset?.Values ?? new System.Collections.Generic.Dictionary<string, string>())
-            {
-                var parameter = function.GetParameters(true).FirstOrDefault(p => p.Definition.Id == value.Key);
-                if (parameter != null)
-                {
-                    var processing = proc.GetProcessingParameter(parameter);
-                    processing.Value = value.Value;
-                    proc.AddUpdatedParameter(processing);
-                }
-            }
             function.PresetId = preset?.Id;
-            if (commit || processor == null)
-            {
-                proc.Commit();
-            }
-            function.Save();
+            BusDeviceDesigner.ApplyPresetValues(function.GetDevice(), function.GetParameters(true), preset, processor, commit);
         }
     }
 }

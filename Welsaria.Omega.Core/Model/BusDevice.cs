@@ -69,8 +69,15 @@ namespace Welsaria.Omega.Core.Model
         /// </summary>
         public List<BusFunction> GetFunctions()
         {
-            return functions.Where(f => f.Channel?.Activation == null
-                || f.Channel.Activation.Values.Contains(GetParameters().FirstOrDefault(p => p.Definition.Id == f.Channel.Activation.ParameterId)?.Value)).ToList();
+            return GetFunctions(id => GetParameters().FirstOrDefault(p => p.Definition.Id == id)?.Value);
+        }
+
+        /// <summary>
+        /// The functions active with the given parameter values (by parameter id)
+        /// </summary>
+        internal List<BusFunction> GetFunctions(System.Func<string, string> parameterValue)
+        {
+            return functions.Where(f => f.Channel?.Activation == null || f.Channel.Activation.Values.Contains(parameterValue(f.Channel.Activation.ParameterId))).ToList();
         }
 
         /// <summary>

@@ -127,9 +127,5 @@ namespace Welsaria.Omega.Core.Model
     /// </summary>
     public enum ComputationStep
     {
-        Activation,
-        Links,
-        GroupAddresses,
-        Scenes
     }
 }

@@ -84,14 +84,6 @@ namespace Welsaria.Omega.Core.Model
         {
             Design.LinkDesigner.DeleteLink(domain, this);
         }
-
-        /// <summary>
-        /// The group addresses forced by the user on this link
-        /// </summary>
-        internal List<GroupAddress> GetForcedGroupAddresses()
-        {
-            return forcedGroupAddresses.ToList();
-        }
     }
 
     /// <summary>

@@ -35,7 +35,6 @@ namespace ErrorMessages
         public void WriteByte(byte value) { writer.Write(value); }
         public void WriteUInt16(ushort value) { writer.Write(value); }
         public void WriteUInt32(uint value) { writer.Write(value); }
-        public void WriteInt32(int value) { writer.Write(value); }
         public void WriteBytes(byte[] value) { writer.Write(value == null ? -1 : value.Length); if (value != null) writer.Write(value); }
         public void WriteString(string value) { WriteBytes(value == null ? null : Encoding.UTF8.GetBytes(value)); }
         public byte[] ToArray() { writer.Flush(); return stream.ToArray(); }

@@ -141,22 +141,31 @@ namespace Welsaria.Omega.Core.Configuration.SMode
                 await projectManager.AddBuildingPartAsync(domain.Id.ToString(), domain.Name, GetBuildingPartType(domain.DomainType), buildingPart);
                 buildingPart = domain.Id.ToString();
             }
+            await AddDeviceAsync(projectManager, device, device.Name, buildingPart, loaded, groupAddress => groupAddress.Link.Name);
+        }
 
+        /// <summary>
+        /// Put the device in the ETS project under the name given, in the building part, on its line with its individual
+        /// address, its parameters and the group addresses of its links (named by groupAddressName)
+        /// </summary>
+        internal static async Task AddDeviceAsync(IEtsProjectManager projectManager, BusDevice device, string name, string buildingPart, bool loaded, Func<GroupAddress, string> groupAddressName)
+        {
+            string id = device.Id.ToString();
             var physicalDevice = (SModeDevice)device.PhysicalDevice;
             var product = (SModeProduct)device.Product.Extension;
             string medium = physicalDevice.Line?.MainMediumType == KnxMediumType.KnxIP ? "IP" : "TP";
-            await projectManager.AddDeviceAsync(DeviceId, product.H2p, product.OrderNumber, device.Name, physicalDevice.Line?.Address ?? 0, medium, physicalDevice.Ia, buildingPart, loaded);
+            await projectManager.AddDeviceAsync(id, product.H2p, product.OrderNumber, name, physicalDevice.Line?.Address ?? 0, medium, physicalDevice.Ia, buildingPart, loaded);
 
             foreach (var mapping in product.Parameters)
             {
-                await projectManager.SetParameterAsync(DeviceId, GetEtsParameterId(mapping.Sid), device.GetParameters().First(p => p.Definition.Id == mapping.Parameter.Id).Value);
+                await projectManager.SetParameterAsync(id, GetEtsParameterId(mapping.Sid), device.GetParameters().First(p => p.Definition.Id == mapping.Parameter.Id).Value);
             }
             foreach (var function in device.GetFunctions())
             {
                 var channel = (SModeChannel)function.Channel.Extension;
                 foreach (var mapping in channel.Parameters)
                 {
-                    await projectManager.SetParameterAsync(DeviceId, GetEtsParameterId(mapping.Sid), function.GetParameter(mapping.Parameter.Id, true).Value);
+                    await projectManager.SetParameterAsync(id, GetEtsParameterId(mapping.Sid), function.GetParameter(mapping.Parameter.Id, true).Value);
                 }
 
                 // an output communication object sends to the first group address it is linked to
@@ -167,7 +176,7 @@ namespace Welsaria.Omega.Core.Configuration.SMode
                     {
                         int index = int.Parse(mapping.Sid);
                         bool send = mapping.Datapoint.Flags == DatapointFlag.O && sending.Add(index);
-                        await projectManager.LinkDatapointAsync(DeviceId, index, groupAddress.Address, send, send, groupAddress.Link.Name);
+                        await projectManager.LinkDatapointAsync(id, index, groupAddress.Address, send, send, groupAddressName(groupAddress));
                     }
                 }
             }
@@ -208,7 +217,7 @@ namespace Welsaria.Omega.Core.Configuration.SMode
         /// <summary>
         /// ETS identifiers read "manufacturer_application_parameter": ETS finds a parameter of a device by its own part
         /// </summary>
-        internal static string GetEtsParameterId(string sid)
+        private static string GetEtsParameterId(string sid)
         {
             var parts = sid.Split(new[] { '_' }, 3);
             return parts.Length == 3 && parts[1].StartsWith("A-") ? parts[2] : sid;

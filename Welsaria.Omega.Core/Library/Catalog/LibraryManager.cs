@@ -164,10 +164,6 @@ namespace Welsaria.Omega.Core.Library.Catalog
             connectionCodes.AddRange(document.ConnectionCodes.Where(cc => connectionCodes.All(c => c.Id != cc.Id)));
             foreach (var type in document.ParameterTypes)
             {
-                foreach (var item in type.ListParameter?.Items ?? Enumerable.Empty<ListItem>())
-                    item.ParameterType = type;
-                if (type.ListParameter != null)
-                    type.ListParameter.ParameterType = type;
                 if (!parameterTypes.ContainsKey(type.Id))
                     parameterTypes.Add(type.Id, type);
             }

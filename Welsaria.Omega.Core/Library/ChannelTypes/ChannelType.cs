@@ -106,9 +106,7 @@ namespace Welsaria.Omega.Core.Library.ChannelTypes
         internal void Link()
         {
             foreach (var s in Subunits)
-                s.Link(this);
-            foreach (var p in Parameters)
-                p.Owner = this;
+                s.Link();
             foreach (var s in Sections)
                 s.Link(this);
             foreach (var p in Presets)
@@ -121,9 +119,6 @@ namespace Welsaria.Omega.Core.Library.ChannelTypes
     /// </summary>
     public class Subunit : LibraryItem
     {
-        [JsonIgnore]
-        public ChannelType ChannelType { get; internal set; }
-
         public SubunitDirection Direction { get; set; }
 
         public int Order { get; set; }
@@ -132,12 +127,10 @@ namespace Welsaria.Omega.Core.Library.ChannelTypes
 
         public Subunit(ChannelType channelType)
         {
-            ChannelType = channelType;
         }
 
-        internal void Link(ChannelType channelType)
+        internal void Link()
         {
-            ChannelType = channelType;
             foreach (var d in Datapoints)
                 d.Subunit = this;
         }

@@ -7,8 +7,6 @@ namespace Welsaria.Omega.Core.Library.Commons
     /// </summary>
     public interface IWithParameters
     {
-        string Id { get; }
-
         IList<Parameter> Parameters { get; }
 
         IList<Section> Sections { get; }

@@ -1,6 +1,3 @@
-using Newtonsoft.Json;
-using Welsaria.Omega.Core.Library.ParameterTypes;
-
 namespace Welsaria.Omega.Core.Library.Commons
 {
     /// <summary>
@@ -8,9 +5,6 @@ namespace Welsaria.Omega.Core.Library.Commons
     /// </summary>
     public class ListItem : LibraryItem
     {
-        [JsonIgnore]
-        public ParameterType ParameterType { get; internal set; }
-
         public string Value { get; set; }
 
         public int Order { get; set; }
@@ -19,7 +13,6 @@ namespace Welsaria.Omega.Core.Library.Commons
 
         public ListItem(ParameterType parameterType, string id, int order)
         {
-            ParameterType = parameterType;
             Id = id;
             Order = order;
         }

@@ -11,9 +11,6 @@ namespace Welsaria.Omega.Core.Library.Commons
     {
         private ParameterType type;
 
-        [JsonIgnore]
-        public IWithParameters Owner { get; internal set; }
-
         public int Order { get; set; }
 
         public bool IsVisible { get; set; }
@@ -43,7 +40,6 @@ namespace Welsaria.Omega.Core.Library.Commons
 
         public Parameter(IWithParameters owner, bool isVisible, string id, int order)
         {
-            Owner = owner;
             IsVisible = isVisible;
             Id = id;
             Order = order;

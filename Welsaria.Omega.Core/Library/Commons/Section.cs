@@ -11,9 +11,6 @@ namespace Welsaria.Omega.Core.Library.Commons
     {
         private List<string> parameterIds;
 
-        [JsonIgnore]
-        public IWithParameters Owner { get; internal set; }
-
         public int Order { get; set; }
 
         public List<Section> Sections { get; set; } = new List<Section>();
@@ -33,15 +30,13 @@ namespace Welsaria.Omega.Core.Library.Commons
 
         public Section(IWithParameters owner)
         {
-            Owner = owner;
         }
 
         /// <summary>
-        /// Joins the section to its owner and its parameters once read.
+        /// Joins the section to the parameters of its owner once read.
         /// </summary>
         internal void Link(IWithParameters owner)
         {
-            Owner = owner;
             foreach (var section in Sections)
                 section.Link(owner);
             if (parameterIds != null)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Newtonsoft.Json;
 using Welsaria.Omega.Core.Library.Commons;
 
 namespace Welsaria.Omega.Core.Library.ParameterTypes
@@ -28,14 +27,10 @@ namespace Welsaria.Omega.Core.Library.ParameterTypes
     /// </summary>
     public class ListParameter
     {
-        [JsonIgnore]
-        public ParameterType ParameterType { get; internal set; }
-
         public List<ListItem> Items { get; set; } = new List<ListItem>();
 
         public ListParameter(ParameterType parameterType)
         {
-            ParameterType = parameterType;
         }
     }
 

@@ -66,7 +66,7 @@ namespace Welsaria.Omega.Core.Library.Products
             get
             {
                 if (extension == null && Product?.BusType == BusType.TP)
-                    extension = new SModeChannel(this);
+                    extension = new SModeChannel();
                 return extension;
             }
         }

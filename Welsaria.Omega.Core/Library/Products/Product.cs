@@ -65,7 +65,7 @@ namespace Welsaria.Omega.Core.Library.Products
                 if (extension == null)
                 {
                     if (BusType == BusType.TP)
-                        extension = new SModeProduct(this);
+                        extension = new SModeProduct();
                     else if (BusType == BusType.TP1_POWER_SUPPLY)
                         extension = new Tp1PowerSupplyProduct();
                 }
@@ -114,12 +114,8 @@ namespace Welsaria.Omega.Core.Library.Products
         /// </summary>
         internal void Link()
         {
-            foreach (var r in References)
-                r.Product = this;
             foreach (var e in CatalogEntries)
                 e.Link(this);
-            foreach (var p in Parameters)
-                p.Owner = this;
             foreach (var s in Sections)
                 s.Link(this);
             foreach (var c in Channels)

@@ -1,4 +1,3 @@
-using Newtonsoft.Json;
 using Welsaria.Omega.Core.Library.Commons;
 
 namespace Welsaria.Omega.Core.Library.Products
@@ -8,9 +7,6 @@ namespace Welsaria.Omega.Core.Library.Products
     /// </summary>
     public class ProductReference : LibraryItem
     {
-        [JsonIgnore]
-        public Product Product { get; internal set; }
-
         public string Manufacturer { get; set; }
 
         public string Model { get; set; }
@@ -30,7 +26,6 @@ namespace Welsaria.Omega.Core.Library.Products
 
         public ProductReference(Product product)
         {
-            Product = product;
         }
     }
 }

@@ -62,8 +62,6 @@ namespace JaldeMex.Omega.UI.Commissioning
                 ErrorMessages.Add($"{Resources_Commissioning.unexpectedDesignOrPanelError} : {e.Message}");
             }
             StatusText = ErrorMessages.Count > 0 ? Resources_Commissioning.designAndPanelsCheckInError : Resources_Commissioning.designAndPanelStatusOkLabel;
-            OnPropertyChanged("ErrorMessages");
-            OnPropertyChanged("WarningMessages");
         }
 
         private void Add(DesignAndPanelError error, string elementName)

@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Text;
 using NLog;
 using JaldeMex.Omega.Services.Standalone.NetworkInterfaces;
+using Welsaria.Omega.Core.Design;
 
 namespace JaldeMex.Omega.UI.Commissioning.Network
 {
@@ -99,7 +100,7 @@ namespace JaldeMex.Omega.UI.Commissioning.Network
                 Type = DisplayConnectionInterface.Ethernet,
                 IpAddress = new IPAddress(data.Skip(8).Take(4).ToArray()),
                 IpPort = (ushort)(data[12] << 8 | data[13]),
-                Address = $"{ia >> 12}.{(ia >> 8) & 0x0F}.{ia & 0xFF}",
+                Address = LineDesigner.AddressToString(ia >> 8) + "." + (ia & 0xFF),
                 MacAddress = new PhysicalAddress(data.Skip(32).Take(6).ToArray()),
                 Name = Encoding.ASCII.GetString(data, 38, 30).TrimEnd('\0')
             };

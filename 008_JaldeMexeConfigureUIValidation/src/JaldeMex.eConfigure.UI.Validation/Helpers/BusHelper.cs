@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using JaldeMex.Omega.UI.Validation.Model;
 using Welsaria.Omega.Core.Configuration.Ets;
+using Welsaria.Omega.Core.Design;
 using Welsaria.Omega.Core.Model;
 using BusDevice = JaldeMex.Omega.UI.Validation.Model.BusDevice;
 
@@ -24,7 +25,7 @@ namespace JaldeMex.Omega.UI.Validation.Helpers
         /// </summary>
         public static string AddressToString(int individualAddress)
         {
-            return (individualAddress >> 12) + "." + ((individualAddress >> 8) & 0x0F) + "." + (individualAddress & 0xFF);
+            return LineDesigner.AddressToString(individualAddress >> 8) + "." + (individualAddress & 0xFF);
         }
 
         /// <summary>

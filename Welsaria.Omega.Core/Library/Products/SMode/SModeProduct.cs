@@ -11,9 +11,6 @@ namespace Welsaria.Omega.Core.Library.Products.SMode
     /// </summary>
     public class SModeProduct
     {
-        [JsonIgnore]
-        public Product Product { get; internal set; }
-
         public string OrderNumber { get; set; }
 
         /// <summary>
@@ -23,14 +20,8 @@ namespace Welsaria.Omega.Core.Library.Products.SMode
 
         public List<SModeParameter> Parameters { get; set; } = new List<SModeParameter>();
 
-        public SModeProduct(Product product)
-        {
-            Product = product;
-        }
-
         internal void Link(Product product)
         {
-            Product = product;
             foreach (var p in Parameters)
                 p.Owner = product;
         }
@@ -49,21 +40,12 @@ namespace Welsaria.Omega.Core.Library.Products.SMode
     /// </summary>
     public class SModeChannel
     {
-        [JsonIgnore]
-        public Channel Channel { get; internal set; }
-
         public List<SModeDatapoint> Datapoints { get; set; } = new List<SModeDatapoint>();
 
         public List<SModeParameter> Parameters { get; set; } = new List<SModeParameter>();
 
-        public SModeChannel(Channel channel)
-        {
-            Channel = channel;
-        }
-
         internal void Link(Channel channel)
         {
-            Channel = channel;
             foreach (var p in Parameters)
                 p.Owner = channel;
             foreach (var d in Datapoints)

@@ -1,6 +1,3 @@
-using System;
-using Welsaria.Omega.Core.Model;
-
 namespace JaldeMex.Omega.UI.Commissioning
 {
     public partial class CommissioningViewModel
@@ -10,11 +7,7 @@ namespace JaldeMex.Omega.UI.Commissioning
         /// </summary>
         private void ComputeLinks()
         {
-            var progress = new SyncProgress();
-            progress.Report(Tuple.Create(ComputationStep.GroupAddresses, 0));
-            var count = installation.GetGroupAddresses().Count;
-            progress.Report(Tuple.Create(ComputationStep.GroupAddresses, 100));
-            logger.Info($"ComputeLinks: {count} group addresses");
+            logger.Info($"ComputeLinks: {installation.GetGroupAddresses().Count} group addresses");
         }
     }
 }
