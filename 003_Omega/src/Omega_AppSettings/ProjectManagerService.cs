@@ -584,7 +584,7 @@ namespace JaldeMex.Omega.Services.ProjectManagement
             //get actuators UI data
             foreach (var domain in installation.GetPanels(BusType.TP))
             {
-                var busDeviceList = domain.GetBusDevices(BusType.TP);
+                var busDeviceList = installation.GetPanels(BusType.TP).SelectMany(panel => panel.GetBusDevices(BusType.TP)).ToList();
                 var maxId = busDeviceList.Any() ? busDeviceList.Max(d => d.Id) : 0;
                 for (var actuatorId = 0; actuatorId <= maxId; actuatorId++)
                 {

@@ -7,6 +7,7 @@ using JaldeMex.Omega.Services.Events;
 using JaldeMex.Omega.Services.ProjectManagement;
 using JaldeMex.Omega.Services.ProjectManagement.UiState;
 using Welsaria.Omega.Core.Design;
+using Welsaria.Omega.Core.Library.Catalog;
 using Welsaria.Omega.Core.Model;
 using Xunit;
 
@@ -124,6 +125,12 @@ namespace Omega.Tests.Services
             ProjectManagerService.SaveBlob(installation, BlobIdentifiers.GetFloorsUiStateBlobId(floor.Id), new ActuatorUiState(true));
             ProjectManagerService.SaveBlob(installation, BlobIdentifiers.GetFloorsUiStateBlobId(floor.Parent.Id), new ActuatorUiState(true));
             ProjectManagerService.SaveBlob(installation, BlobIdentifiers.GetValidationSelectedToolBlobId(), new ActuatorUiState(false));
+            // the actuators of two panels keep their UI state
+            LibraryManager.Clear();
+            LibraryManager.LoadDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Catalog", "Devices"));
+            var actuators = new[] { "Panel 1", "Panel 2" }.Select(name => DomainDesigner.CreateBusDevice(DomainDesigner.CreatePanel(floor.Parent, name),
+                LibraryManager.Catalog.Single(p => p.ProductId == "MTN649350"), "Dimmer")).ToList();
+            actuators.ForEach(a => ProjectManagerService.SaveBlob(installation, BlobIdentifiers.GetActuatorsUiStateBlobId(a.Id), new ActuatorUiState(true)));
 
             var state = (ActuatorUiState)ProjectManagerService.GetBlob<ActuatorUiState>(installation, BlobIdentifiers.GetFloorsUiStateBlobId(floor.Id));
             Assert.True(state.ShowDetails);
@@ -137,6 +144,7 @@ namespace Omega.Tests.Services
             Assert.NotNull(ProjectManagerService.GetBlob<ActuatorUiState>(reopened, BlobIdentifiers.GetFloorsUiStateBlobId(floor.Id)));
             Assert.Null(reopened.GetBlob(BlobIdentifiers.GetFloorsUiStateBlobId(floor.Parent.Id)));
             Assert.Null(reopened.GetBlob(BlobIdentifiers.GetValidationSelectedToolBlobId()));
+            Assert.All(actuators, a => Assert.NotNull(reopened.GetBlob(BlobIdentifiers.GetActuatorsUiStateBlobId(a.Id))));
         }
 
         [Fact]
