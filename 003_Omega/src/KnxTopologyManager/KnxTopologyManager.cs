@@ -1173,8 +1173,8 @@ namespace JaldeMex.Omega.Services.KnxTopology
             {  
                 InstallationDesigner.DeleteLine(installation, knxLine.LineModel);
                 knxLine.LineModel = null;
-                knxLine.LineCoupler = null;
-                knxLine.Segments[0].PowerSupply = null;
+                knxLine.LineCoupler = DeleteDevice(knxLine.LineCoupler);
+                knxLine.Segments[0].PowerSupply = DeleteDevice(knxLine.Segments[0].PowerSupply);
             }
 
             for (int segId = MaxSegments - 2; segId > 0; segId--)

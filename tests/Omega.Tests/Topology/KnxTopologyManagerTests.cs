@@ -94,6 +94,27 @@ namespace Omega.Tests.Topology
             }
         }
 
+        [Fact]
+        public void AnEmptiedLineGoesWithItsCouplerAndPowerSupply()
+        {
+            using (var project = new TopologyProject())
+            {
+                var first = project.AddDevice("MTN649204", "First");
+                var second = project.AddDevice("MTN649204", "Second");
+                KnxTopologyManager.RefreshIntegratorTopology();
+                KnxTopologyManager.AddDeviceToSegment(NotAssociated(first), 1, 1, 1);
+                KnxTopologyManager.AddDeviceToSegment(NotAssociated(second), 1, 2, 1);
+                var lineDevices = project.Line("1.2").GetDevices(1).Where(d => d != second).ToList();
+                Assert.Contains(lineDevices, d => d.IsLineCoupler());
+                Assert.Single(Supplies(project.Line("1.2"), 1));
+
+                KnxTopologyManager.RemoveDeviceFromSegment(KnxTopologyManager.KnxAreas[1].Lines[2].Segments[0].Devices.Single(), 1, 2, 1);
+
+                Assert.Null(project.Line("1.2"));
+                Assert.All(lineDevices, d => Assert.DoesNotContain(d, project.Installation.GetBusDevices(d.BusType)));
+            }
+        }
+
         [Theory]
         [InlineData(EnumKnxTopologyType.TpBackbone)]
         [InlineData(EnumKnxTopologyType.IpBackbone)]
