@@ -26,11 +26,11 @@ namespace Welsaria.Omega.Core.Design
         }
 
         /// <summary>
-        /// Is the device configured: every function has a preset or the device has one
+        /// Is the device configured (commissioned on the bus)?
         /// </summary>
         public static bool IsConfigured(BusDevice device)
         {
-            return device.PresetId != null || device.GetFunctions().All(f => f.PresetId != null);
+            return device.BusState == BusDeviceBusState.Configured;
         }
 
         /// <summary>

@@ -16,11 +16,12 @@ namespace Omega.Tests.Commissioning
     public class InterfaceHelperTests : IDisposable
     {
         private readonly UdpClient knxInterface = new UdpClient(new IPEndPoint(IPAddress.Loopback, 3671));
+        private readonly Task answering;
 
         public InterfaceHelperTests()
         {
             Environment.SetEnvironmentVariable(InterfaceHelper.KnxMulticastSetting, "127.0.0.1");
-            Task.Run(async () =>
+            answering = Task.Run(async () =>
             {
                 while (true)
                 {
@@ -41,6 +42,8 @@ namespace Omega.Tests.Commissioning
         {
             Environment.SetEnvironmentVariable(InterfaceHelper.KnxMulticastSetting, null);
             knxInterface.Close();
+            // the port is free for the bus monitor tests once the pending receive has ended
+            Assert.Throws<AggregateException>(() => answering.Wait(5000));
         }
 
         [Fact]

@@ -130,12 +130,14 @@ namespace Omega.Tests.Ets
             await Assert.ThrowsAsync<InvalidOperationException>(() => configurator.UnloadAsync(false, CancellationToken.None));
             await first;
             configurator.ApplySuccess();
+            Assert.True(BusDeviceDesigner.IsConfigured(device)); // commissioned: listed as such by 006
 
             // no bus interface: the configured device is no more once it failed
             etsProject.Root.BusInterface = null;
             await Assert.ThrowsAsync<BusInterfaceNotAvailableException>(() => configurator.ConfigureAsync(false, true, CancellationToken.None));
             configurator.ApplyFailure();
             Assert.Equal(BusDeviceBusState.Unconfigured, device.BusState);
+            Assert.False(BusDeviceDesigner.IsConfigured(device));
         }
     }
 }
