@@ -26,6 +26,8 @@ namespace Welsaria.Omega.Core.Model
         {
             catalogProductId = product.Id;
             catalogProduct = product;
+            // designed, not addressed on the bus yet: its first commissioning gives it its individual address (006)
+            BusState = BusDeviceBusState.Virtual;
             foreach (var channel in product.Product.Channels)
             {
                 functions.Add(new BusFunction(this, channel));

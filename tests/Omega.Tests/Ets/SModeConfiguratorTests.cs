@@ -79,6 +79,7 @@ namespace Omega.Tests.Ets
         [Fact]
         public async Task ConfiguresTheDeviceThroughEts()
         {
+            Assert.Equal(BusDeviceBusState.Virtual, device.BusState); // designed only: 006 gives it its individual address
             var configurator = new SModeConfigurator(device);
             var steps = new Steps();
             etsProject.Root.OnlineOperationStepDelay = 150; // the device stays long enough in programming mode to be seen
