@@ -1,8 +1,5 @@
 using System;
-using System.IO;
-using System.Reflection;
 using JaldeMex.SesuDataCollectorBrick;
-using VelriVia;
 using Xunit;
 
 namespace Omega.Tests.Sesu
@@ -18,10 +15,7 @@ namespace Omega.Tests.Sesu
             SesuFixture.SetServerUrl(_fixture.Server.Url);
         }
 
-        // the profile's constructor is internal: no part of the tree makes one
-        private static SesuDataCollectorProfile Profile(Guid code) =>
-            (SesuDataCollectorProfile)Activator.CreateInstance(typeof(SesuDataCollectorProfile), BindingFlags.NonPublic | BindingFlags.Instance, null,
-                new object[] { ConnectFactory.GetConnect(IdentityClient.IdentityData, Path.Combine(SesuFixture.Root, Guid.NewGuid().ToString("N"))), code, "1.0" }, null);
+        private static SesuDataCollectorProfile Profile(Guid code) => new SesuDataCollectorProfile(code, "1.0");
 
         [Fact]
         public void ItemsAndGroupsAreKeptRemovedAndUploaded()

@@ -47,6 +47,15 @@ namespace JaldeMex.SesuDataCollectorBrick
             SesuSettingsDataGroup
         };
 
+        /// <summary>
+        /// Profile of the product, through the connect client that SesuConnect uses (same identity and storage).
+        /// </summary>
+        public SesuDataCollectorProfile(Guid productCode, string productVersion)
+            : this(VelriVia.ConnectFactory.GetConnect(VelriVia.IdentityClient.IdentityData, JaldeMex.SesuBrick.Constants.FncStoragePath),
+                productCode, productVersion)
+        {
+        }
+
         internal SesuDataCollectorProfile(VelriVia.IConnect connect, Guid productCode,
             string productVersion)
         {
