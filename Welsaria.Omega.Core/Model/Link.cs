@@ -37,9 +37,10 @@ namespace Welsaria.Omega.Core.Model
         public Installation Installation => installation;
 
         /// <summary>
-        /// Position of the link on the plan of its own domain
+        /// Position of the link on the plan of its own domain; else on the first floor it is placed on (multi-floor links),
+        /// else the origin (scene links, placed on no plan)
         /// </summary>
-        public LinkMap Map => GetMap(domain);
+        public LinkMap Map => GetMap(domain) ?? maps.Values.FirstOrDefault() ?? new LinkMap(0, 0);
 
         /// <summary>
         /// Position of the link on the plan of the given domain (multi-floor links have one per floor)

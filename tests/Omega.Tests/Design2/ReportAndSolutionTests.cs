@@ -174,6 +174,31 @@ namespace Omega.Tests.Design2
         }
 
         [Fact]
+        public void SolutionOfASceneLoadAndAMultiFloorLinkDeviceComesBackFromItsSlsFile()
+        {
+            var scene = SceneDesigner.CreateScene(project.Installation, "Evening");
+            LinkDesigner.AddConnectionMember(scene.Link, new PowerLinkMember(light));
+            // a multi-floor link lies in the building, placed on each of its floors
+            var stairs = LinkDesigner.CreateLink(project.Building, "Stairs");
+            LinkDesigner.SetMap(stairs, floor, 50, 60);
+            LinkDesigner.SetMap(stairs, DomainDesigner.CreateChild(project.Building, "First"), 70, 80);
+            LinkDesigner.AddConnectionMember(stairs, new BusLinkMember(sensor.GetFunctions().Last()));
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".Sls");
+
+            var devices = new List<SDevice> { new SDevice(sensor), new SDevice(light) };
+            File.WriteAllText(file, JsonConvert.SerializeObject(devices, Formatting.None, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore }));
+            var back = JsonConvert.DeserializeObject<List<SDevice>>(File.ReadAllText(file));
+            File.Delete(file);
+
+            var sLink = back[0].Links.Single(l => l.Name == "Stairs");
+            Assert.Equal(new[] { 50.0, 60.0 }, new[] { sLink.X, sLink.Y });
+            Assert.Equal(sensor.GetFunctions().Last().Id, sLink.Members.Single().LinkFunctionId);
+            var sScene = back[1].Links.Single(l => l.Type == LinkType.Scene);
+            Assert.Equal(new[] { scene.Link.Id.ToString(), "Evening" }, new[] { sScene.Id, sScene.Name });
+            Assert.Equal(light.Id, sScene.Members.Single().LinkFunctionId);
+        }
+
+        [Fact]
         public void BomColoursOfTheSameKeyAreOneGroup()
         {
             ProductReference Reference(string color)
