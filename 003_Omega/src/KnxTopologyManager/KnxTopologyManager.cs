@@ -98,8 +98,8 @@ namespace JaldeMex.Omega.Services.KnxTopology
         /// <returns>The number of devices NOT associated to the KNX topology</returns>
         public static int GetNumberOfNotAssociatedDevices()
         {
-            return installation.GetBuildings().First().GetChildren()
-                .Where(domain => domain.DomainType == DomainType.Room || domain.DomainType == DomainType.Distribution)
+            return installation.GetBuildings().First().GetAllChildren()
+                .Where(domain => domain.DomainType == DomainType.Room || domain.DomainType == DomainType.Zone || domain.DomainType == DomainType.Subdomain || domain.DomainType == DomainType.Distribution)
                 .Sum(domain => domain.GetBusDevices(BusType.TP)
                     .Count(b => ((SModeDevice) b.PhysicalDevice).Line.Address == 0 && ((SModeDevice) b.PhysicalDevice).Ia == 0));
         }
@@ -117,6 +117,8 @@ namespace JaldeMex.Omega.Services.KnxTopology
                 switch (domain.DomainType)
                 {
                     case DomainType.Room:
+                    case DomainType.Zone:
+                    case DomainType.Subdomain:
                     case DomainType.IP:
                     case DomainType.Travelling:
                         {
@@ -504,8 +506,8 @@ namespace JaldeMex.Omega.Services.KnxTopology
                 if (device.BusType != BusType.TP1_POWER_SUPPLY && !BusDeviceDesigner.IsLineCoupler(device) &&
                     !BusDeviceDesigner.IsIpCoupler(device))
                 {
-                    if (BusDeviceDomainType == DomainType.Distribution || BusDeviceDomainType == DomainType.Room ||
-                        BusDeviceDomainType == DomainType.Travelling || BusDeviceDomainType == DomainType.IP)
+                    if (BusDeviceDomainType == DomainType.Distribution || BusDeviceDomainType == DomainType.Room || BusDeviceDomainType == DomainType.Zone ||
+                        BusDeviceDomainType == DomainType.Subdomain || BusDeviceDomainType == DomainType.Travelling || BusDeviceDomainType == DomainType.IP)
                     {
                         KnxDevice knxDevice = AssociatedDevices.FirstOrDefault(ad => ad.BusDevice.Id == device.Id);
 

@@ -718,8 +718,8 @@ namespace JaldeMex.Omega.Services.ProjectManagement
 
         private static void InitializeCatalogs(AppSettings.CountryCode catalogLocalization)
         {
-            AppSettings.CountryCatalog.Initialize(catalogLocalization);
             AppSettings.ThirdPartyCatalog.Initialize();
+            AppSettings.CountryCatalog.Initialize(catalogLocalization);
         }
     }
 }

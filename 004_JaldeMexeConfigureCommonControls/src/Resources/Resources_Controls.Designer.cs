@@ -53,6 +53,12 @@ namespace JaldeMex.Omega.Common.Controls.Resources {
             }
         }
 
+        public static string btnFilters {
+            get {
+                return ResourceManager.GetString("btnFilters", resourceCulture);
+            }
+        }
+
         public static string btnNo {
             get {
                 return ResourceManager.GetString("btnNo", resourceCulture);

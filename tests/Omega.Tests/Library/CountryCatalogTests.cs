@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using JaldeMex.Omega.Services.AppSettings;
 using Welsaria.Omega.Core.Library.Catalog;
+using Omega.Tests.Topology;
 using Xunit;
 using Settings = JaldeMex.Omega.Services.AppSettings.ConfigSettings.ConfigSettings;
 
@@ -59,6 +60,27 @@ namespace Omega.Tests.Library
             CountryCatalog.Initialize(CountryCode.FR);
             Assert.Equal(CountryCode.FR, CountryCatalog.Instance.CatalogLocalization);
             Assert.Equal(new[] { "LSS100100", "LSS100200" }, CountryCatalog.Instance.CatalogDIN.Where(p => p.IsInCategory(LibraryManager.Categories.First(c => c.Id == "controllers"))).Select(p => p.Model));
+        }
+
+        [Fact]
+        public void ASavedUserDinDeviceIsInTheDinCatalogOfTheProjectCountry()
+        {
+            using (var project = new TopologyProject())
+            {
+                project.OmegaProject.Project.ProjectPreferences.Catalog = "FR";
+                // a user DIN actuator saved as the user device tool saves it, then the catalog reloaded as after its Save
+                var dimmer = LibraryManager.GetProduct("MTN649350");
+                dimmer.Id = dimmer.CatalogEntries.First().Id = "UD" + Guid.NewGuid().ToString("N");
+                dimmer.IsThirdParty = true;
+                string zip = Path.Combine(Settings.ThirdPartyDevicesFolderPath, dimmer.Id + ".zip");
+                LibraryManager.PersistProduct(dimmer, zip, LibraryManager.Categories);
+
+                CatalogHelper.ReloadCatalog();
+                File.Delete(zip);
+
+                Assert.Equal(CountryCode.FR, CountryCatalog.Instance.CatalogLocalization);
+                Assert.Contains(dimmer.Id, CountryCatalog.Instance.CatalogDIN.Select(p => p.Id));
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using JaldeMex.Omega.CommonProtocol;
 using JaldeMex.Omega.Services.KnxTopology;
 using JaldeMex.Omega.Services.KnxTopology.Exceptions;
 using JaldeMex.Omega.Services.KnxTopology.Models;
@@ -165,6 +166,24 @@ namespace Omega.Tests.Topology
                 KnxTopologyManager.AddDeviceToSegment(NotAssociated(hungry[1]), 1, 2, 1);
                 Assert.Throws<MaxPowerTopologyException>(() => KnxTopologyManager.AddDeviceToSegment(NotAssociated(hungry[2]), 1, 2, 1));
                 Assert.Equal(640, Tp1PowerSupplyDeviceDesigner.GetPower(Supplies(project.Line("1.2"), 1).Single()));
+            }
+        }
+
+        [Fact]
+        public void ATpDeviceInADesignZoneGetsAnIndividualAddressFromTheTopology()
+        {
+            using (var project = new TopologyProject())
+            {
+                // placed as the design tab places it: in a zone of a floor, on the backbone line without address
+                var zone = DomainDesigner.CreateChild(DomainDesigner.CreateChild(project.Building, "Floor"), "Zone");
+                var sensor = DeviceHelper.CreateDevice(zone, TopologyProject.Product("MTN630919"), "device", project.Backbone, 4, 0);
+                Assert.Equal(1, KnxTopologyManager.GetNumberOfNotAssociatedDevices());
+
+                KnxTopologyManager.ExecuteElectricianTopology();
+
+                Assert.Same(project.Line("1.1"), Knx(sensor).Line);
+                Assert.True(Knx(sensor).Ia > 0);
+                Assert.Equal(0, KnxTopologyManager.GetNumberOfNotAssociatedDevices());
             }
         }
     }

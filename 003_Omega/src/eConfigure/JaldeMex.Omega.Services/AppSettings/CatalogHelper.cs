@@ -387,8 +387,8 @@ namespace JaldeMex.Omega.Services.AppSettings
             LibraryManager.Clear();
             LibraryManager.LoadDirectory(ConfigSettings.ConfigSettings.DevicesCatalogFolderPath);
             LibraryManager.LoadGlobalLibraries(ConfigSettings.ConfigSettings.LoadsCatalogFolderPath);
-            CountryCatalog.ReloadCatalogFromFile(localization);
             ThirdPartyCatalog.Initialize();
+            CountryCatalog.ReloadCatalogFromFile(localization);
 
         }
     }

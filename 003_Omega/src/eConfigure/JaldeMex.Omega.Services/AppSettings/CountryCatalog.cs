@@ -10,7 +10,8 @@ namespace JaldeMex.Omega.Services.AppSettings
 {
     /// <summary>
     /// The products of the library that a country's catalog holds, as CountryCatalog.json lists them
-    /// (catalog entry ids of the devices and product ids of the loads, by country code; the catalog ALL holds every product)
+    /// (catalog entry ids of the devices and product ids of the loads, by country code; the catalog ALL holds every product,
+    /// and every catalog holds the user-defined devices, loaded before it is built)
     /// </summary>
     public class CountryCatalog
     {
@@ -74,7 +75,7 @@ namespace JaldeMex.Omega.Services.AppSettings
                 countryCatalogFile?.Countries.TryGetValue(CatalogHelper.GetId(localization), out country);
                 country = country ?? new CountryProducts();
             }
-            var devices = LibraryManager.Catalog.Where(p => country == null || country.Devices.Contains(p.Id)).ToList();
+            var devices = LibraryManager.Catalog.Where(p => country == null || p.IsThirdParty || country.Devices.Contains(p.Id)).ToList();
             CatalogAmbient = devices.Where(p => p.Mounting != Mounting.DIN).ToList();
             CatalogDIN = devices.Where(p => p.Mounting == Mounting.DIN).ToList();
             CatalogPower = LibraryManager.PowerProducts.Where(p => country == null || country.Loads.Contains(p.Id)).ToList();
