@@ -18,10 +18,21 @@ namespace JaldeMex.Omega.MainApplication
         {
             base.OnStartup(e);
 
-            Window window = new Window { Title = "eConfigure", WindowStyle = WindowStyle.None };
-            Current.MainWindow = window;
-            window.Content = new MainWindow(window, false);
+            Current.MainWindow = ShowShell(null, false);
+        }
+
+        /// <summary>
+        /// Shows the <see cref="MainWindow"/> in a new shell window
+        /// </summary>
+        /// <param name="owner">window owning the shell window, or null</param>
+        /// <param name="isIntegratorVersion">true if Integrator version</param>
+        /// <returns>the shell window</returns>
+        internal static Window ShowShell(Window owner, bool isIntegratorVersion)
+        {
+            Window window = new Window { Title = "eConfigure", WindowStyle = WindowStyle.None, Owner = owner };
+            window.Content = new MainWindow(window, isIntegratorVersion);
             window.Show();
+            return window;
         }
     }
 }
