@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
@@ -18,6 +19,7 @@ namespace Welsaria.Omega.Core.Model
         internal readonly List<Line> lines = new List<Line>();
         internal readonly List<Scene> scenes = new List<Scene>();
         private readonly Dictionary<string, byte[]> blobs = new Dictionary<string, byte[]>();
+        private int unusableStart, unusableStop;
 
         /// <summary>
         /// Give the next free identifier of the installation
@@ -94,7 +96,8 @@ namespace Welsaria.Omega.Core.Model
 
         /// <summary>
         /// The group addresses of the links: the forced ones, and for each other datapoint of a bus function the address
-        /// its link gives that datapoint (one per link and datapoint, numbered from 1/0/1 on, skipping the forced ones)
+        /// its link gives that datapoint (one per link and datapoint, numbered from 1/0/1 on, skipping the forced ones and
+        /// the unusable range)
         /// </summary>
         public List<GroupAddress> GetGroupAddresses()
         {
@@ -121,7 +124,7 @@ namespace Welsaria.Omega.Core.Model
                             {
                                 next++;
                             }
-                            while (used.Contains(next));
+                            while (used.Contains(next) || (next >= unusableStart && next <= unusableStop));
                             address = addresses[datapoint.Id] = next;
                         }
                         result.Add(new GroupAddress(link, function, datapoint.Id, address, false));
@@ -133,6 +136,23 @@ namespace Welsaria.Omega.Core.Model
 
         // 1/0/0: the group addresses given to the links come after it
         private const int FirstGroupAddress = 1 << 11;
+
+        /// <summary>
+        /// Set the group addresses that must not be given to the links ("main/middle/sub" to "main/middle/sub", both
+        /// included); none when an end is not a group address
+        /// </summary>
+        public void SetUnusableGroupAddresses(string start, string stop)
+        {
+            try
+            {
+                unusableStart = Strings.StringToGa(start);
+                unusableStop = Strings.StringToGa(stop);
+            }
+            catch (Exception)
+            {
+                unusableStart = unusableStop = 0;
+            }
+        }
 
         /// <summary>
         /// Store a blob of data in the project file

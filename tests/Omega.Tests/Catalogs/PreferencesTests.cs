@@ -1,19 +1,24 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Windows.Input;
 using JaldeMex.Omega.Services.AppSettings;
 using JaldeMex.Omega.Services.AppSettings.PreferencesSettings;
 using JaldeMex.Omega.Services.AppSettings.PreferencesView;
 using JaldeMex.Omega.Services.Resources;
 using Konami;
+using Omega.Tests.Topology;
+using Welsaria.Omega.Core.Design;
+using Welsaria.Omega.Core.Model;
 using Xunit;
 using Settings = JaldeMex.Omega.Services.AppSettings.ConfigSettings.ConfigSettings;
 
 namespace Omega.Tests.Catalogs
 {
     /// <summary>
-    /// The preferences screen at its default level, which writes each change to the user's Preferences.json.
+    /// The preferences screen at its default level, which writes each change to the user's Preferences.json, where a new
+    /// project takes them.
     /// The file the machine had is put back afterwards.
     /// </summary>
     public class PreferencesTests : IDisposable
@@ -86,6 +91,25 @@ namespace Omega.Tests.Catalogs
             Assert.Equal(Resources_Preferences.msgErrorWrongKnxFormat, viewModel["UnusableGaStop"]);
             viewModel.UnusableGaStop = "";
             Assert.Equal(Resources_Preferences.msgErrorSetGroupAddress, viewModel["UnusableGaStop"]);
+        }
+
+        [Fact]
+        public void TheLinksOfANewProjectSkipTheUnusableGroupAddresses()
+        {
+            Preferences.Instance.Initialize(user);
+            var viewModel = new PreferencesViewModel(PreferencesLevel.Default);
+            viewModel.UnusableGaStart = "1/0/2";
+            viewModel.UnusableGaStop = "1/0/3";
+
+            using (var project = new TopologyProject())
+            {
+                var zone = DomainDesigner.CreateChild(project.Building, "Zone");
+                var sensor = DomainDesigner.CreateBusDevice(zone, TopologyProject.Product("MTN6215-0310"), "Sensor");
+                LinkDesigner.AddConnectionMember(LinkDesigner.CreateLink(zone, "Link"), new BusLinkMember(sensor.GetFunctions()[0]));
+
+                // the push-button's two datapoints: 1/0/1, then the first address after the range
+                Assert.Equal(new[] { "1/0/1", "1/0/4" }, project.Installation.GetGroupAddresses().Select(g => g.Address.GaToString()));
+            }
         }
 
         [Fact]

@@ -25,7 +25,7 @@ namespace JaldeMex.Omega.Services.AppSettings.PreferencesView
         public PreferencesView()
         {
             InitializeComponent();
-            this.ViewModel = new PreferencesViewModel(PreferencesLevel.User,null,false);
+            this.ViewModel = new PreferencesViewModel(PreferencesLevel.Default,null,false);
             this.DataContext = this.ViewModel;
         }
 

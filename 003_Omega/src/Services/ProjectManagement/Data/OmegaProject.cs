@@ -39,6 +39,8 @@ namespace JaldeMex.Omega.Services.ProjectManagement
             Project = project;
             Installation = installation;
             ProjectPath = projectPath;
+            // The links' group addresses skip the project's unusable range
+            installation.SetUnusableGroupAddresses(project.ProjectPreferences.UnusableGroupAddress.Start, project.ProjectPreferences.UnusableGroupAddress.Stop);
         }
     }
 }

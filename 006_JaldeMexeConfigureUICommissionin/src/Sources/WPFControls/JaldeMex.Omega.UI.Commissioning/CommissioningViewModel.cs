@@ -435,7 +435,6 @@ namespace JaldeMex.Omega.UI.Commissioning
             AllDroppedDevices = new ObservableCollection<DeviceViewModel>();
             AllCommissionedDevices = new ObservableCollection<DeviceViewModel>();
 
-            ComputeLinks();
             GetAllDroppedLoadsInCurrentInstallation();
 
             SelectedDevices = new ObservableCollection<DeviceViewModel>();

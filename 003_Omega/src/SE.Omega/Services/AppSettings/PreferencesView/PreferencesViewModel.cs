@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Windows;
 using System.Windows.Input;
@@ -15,7 +16,7 @@ using JaldeMex.Omega.Services.AppSettings.PreferencesSettings;
 
 namespace JaldeMex.Omega.Services.AppSettings.PreferencesView
 {
-    public class PreferencesViewModel : NotifyPropertyChangedBase
+    public class PreferencesViewModel : NotifyPropertyChangedBase, IDataErrorInfo
     {
         // Class logger
         private static readonly Logger logger = LogManager.GetCurrentClassLogger();
@@ -207,6 +208,8 @@ namespace JaldeMex.Omega.Services.AppSettings.PreferencesView
                 OnPropertyChanged("IsCatalogEmpty");
             }
         }
+
+        public string Error { get; }
 
         public string this[string columnName]
         {
