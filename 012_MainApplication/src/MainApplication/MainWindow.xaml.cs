@@ -191,6 +191,8 @@ namespace JaldeMex.Omega.MainApplication
 
                 // Subscribe to current project changed
                 this.ViewModel.ApplicationMenuVM.CurrentProjectChanged += OnCurrentProjectChanged;
+                // Subscribe to application menu closed
+                this.ViewModel.ApplicationMenuVM.OnVisibilityChange += OnApplicationMenuVisibilityChange;
                 
                 // Init Main Window datacontext
                 DataContext = ViewModel;
@@ -380,7 +382,7 @@ namespace JaldeMex.Omega.MainApplication
             OmegaProject omegaProject = e.Data;
             if (omegaProject != null)
             {
-                //Check that tab is set on schema
+                //Check that tab is set on schema (the menu, closed just before, has put the main bar back on a work tab)
                 if (MainBar != null && MainBar.SelectedIndex != 0)
                 {
                     MainBar.SelectedIndex = 0;
@@ -389,6 +391,19 @@ namespace JaldeMex.Omega.MainApplication
                 {
                     DesignTab.Content = new DesignView(omegaProject);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Occurs when the application menu is shown or closed: closed with a project open, the main bar returns to the
+        /// work tab the user was on. The view model closes it before a project opened or created reaches
+        /// <see cref="OnCurrentProjectChanged"/>, which so finds the main bar on a work tab and rebuilds the Design tab.
+        /// </summary>
+        private void OnApplicationMenuVisibilityChange(Visibility menuVisible)
+        {
+            if (menuVisible != Visibility.Visible && ViewModel.CurrentOmegaProject != null && MainBar != null)
+            {
+                MainBar.SelectedIndex = mainBarTabDeselectedIndex;
             }
         }
 
@@ -619,6 +634,7 @@ namespace JaldeMex.Omega.MainApplication
         private void HyperlinkHelp_Click(object sender, RoutedEventArgs e)
         {
             this.ApplicationMenu.ApplicationMenuTabControl.SelectedIndex = 2;
+            this.MainBar.SelectedIndex = 4;
         }
         #endregion
 

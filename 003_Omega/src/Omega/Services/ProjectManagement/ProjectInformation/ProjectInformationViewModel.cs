@@ -296,7 +296,7 @@ namespace JaldeMex.Omega.Services.ProjectManagement.ProjectInformation
                     foreach (var file in Directory.EnumerateFiles(projectsFolderPath))
                     {
                         var filePath = Path.Combine(projectsFolderPath, file);
-                        if (!Path.GetFileNameWithoutExtension(file).Equals(oldEditedProjectName))
+                        if (!Path.GetFileNameWithoutExtension(file).Equals(Path.GetFileNameWithoutExtension(editedOmegaProject.ProjectPath)))
                         {
                             continue;
                         }
