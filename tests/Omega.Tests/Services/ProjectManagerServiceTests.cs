@@ -20,7 +20,7 @@ namespace Omega.Tests.Services
     /// OpenCoreDatabase + the project blob reader for an open. The projects are made in the user's project folder
     /// under unique names and removed afterwards.
     /// </summary>
-    public partial class ProjectManagerServiceTests : IDisposable
+    public class ProjectManagerServiceTests : IDisposable
     {
         private const string ProjectBlobId = "omega-project";
         private readonly string prefix = "omegatest" + Guid.NewGuid().ToString("N").Substring(0, 8);
