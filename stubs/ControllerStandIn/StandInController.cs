@@ -1,12 +1,14 @@
 // Stand-in for an IP controller (homeLYnk, spaceLYnk, fellerLYnk): the REST interface that stubs/IO.Swagger
-// calls, served over plain HTTP on 127.0.0.1 at a free port (BasePath). Nothing is preset; it keeps what it
-// is sent and returns it:
+// calls, served over plain HTTP on 127.0.0.1 at a free port (BasePath). It is made as a controller out of the box
+// of a given type: device/info answers its brand, firmware and MAC, device/config/api its factory API configuration,
+// device/datetime its clock until one is set. Else it keeps what it is sent and returns it:
 // - PUT <setting> keeps the body, GET <setting> returns it (404 until set);
 // - the lists (group addresses, schedulers, their events, holidays, users, apps): GET returns the list,
 //   POST of one item adds it (201, with an Id when it has none), POST of an array replaces the list (200),
 //   PUT <list>/<key> replaces the item whose Address or Id is key (404 if none);
-// - POST device/factoryreset empties every list but the apps (the installed software); after it and after
-//   POST device/reboot the controller is away for a second (its port takes no connection), then back;
+// - POST device/factoryreset empties every list but the apps (the installed software) and puts its factory
+//   settings back (identity, API configuration); after it and after POST device/reboot the controller is away for
+//   a second (its port takes no connection), then back;
 // - a request without the admin password (Basic authentication) is refused with 401.
 using System;
 using System.Collections.Generic;
@@ -26,14 +28,23 @@ namespace ControllerStandIn
         private static readonly Regex ListPath = new Regex(@"^(knx/grp|scheduler|scheduler/holiday|scheduler/\d+/event|user|apps)$");
 
         private readonly Dictionary<string, JToken> store = new Dictionary<string, JToken>();
+        private readonly Dictionary<string, JToken> factory;
         private readonly HttpListener listener = new HttpListener();
         private readonly string authorization;
         private int nextId = 1;
         private bool disposed;
 
-        public StandInController(string password = "admin")
+        // A controller out of the box: its brand as device/info names it (e.g. "homeLYnk", "spaceLYnk", "fellerLYnk"),
+        // its firmware (e.g. "2.5.0") and its MAC address.
+        public StandInController(string brand, string firmware, string mac, string password = "admin")
         {
             authorization = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("admin:" + password));
+            factory = new Dictionary<string, JToken>
+            {
+                ["device/info"] = new JObject { ["Brand"] = brand, ["Firmware"] = firmware, ["Mac"] = mac },
+                ["device/config/api"] = new JObject { ["AdvancedMode"] = false, ["TouchMenuDebug"] = false, ["TransferGroupAddresses"] = false }
+            };
+            FactoryReset();
 
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -178,6 +189,9 @@ namespace ControllerStandIn
 
             switch (method)
             {
+                case "GET" when path == "device/datetime" && !store.ContainsKey(path):
+                    answer = new JObject { ["Datetime"] = DateTime.Now };
+                    return 200;
                 case "GET":
                     answer = store.TryGetValue(path, out var value) ? value : null;
                     return answer == null ? 404 : 200;
@@ -186,13 +200,20 @@ namespace ControllerStandIn
                     answer = body;
                     return 200;
                 case "POST" when path == "device/factoryreset":
-                    foreach (var list in store.Keys.Where(k => ListPath.IsMatch(k) && k != "apps").ToList())
-                        store.Remove(list);
+                    FactoryReset();
                     return 200;
                 case "POST" when path == "device/reboot":
                     return 200;
             }
             return 404;
+        }
+
+        private void FactoryReset()
+        {
+            foreach (var list in store.Keys.Where(k => ListPath.IsMatch(k) && k != "apps").ToList())
+                store.Remove(list);
+            foreach (var setting in factory)
+                store[setting.Key] = setting.Value.DeepClone();
         }
     }
 }

@@ -23,7 +23,12 @@ namespace Omega.Tests.Commissioning
     public class ControllerBackupTests : IDisposable
     {
         private readonly string mac = "00:0E:F0:" + Guid.NewGuid().ToString("N").Substring(0, 6).ToUpper().Insert(4, ":").Insert(2, ":");
-        private readonly StandInController controller = new StandInController();
+        private readonly StandInController controller;
+
+        public ControllerBackupTests()
+        {
+            controller = new StandInController("homeLYnk", "2.5.0", mac);
+        }
 
         private string BackupFile => Path.Combine(ConfigSettings.OmegaProjectFolderPath, "Controllers Backups", mac.Replace(":", "") + ".json");
 
@@ -71,7 +76,7 @@ namespace Omega.Tests.Commissioning
             Assert.Equal(2, ControllerBackup.BackupEventList.Count);
             Assert.Single(ControllerBackup.BackupModbusDevices);
 
-            using (var reset = new StandInController())
+            using (var reset = new StandInController("homeLYnk", "2.5.0", mac))
             {
                 configuration = Connect(reset);
                 await ControllerBackup.RestoreGroupAddressesAsync(configuration);
