@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using JaldeMex.Omega.UI.Commissioning.Network;
 using NLog;
+using Welsaria.Omega.Core.Design;
 
 namespace JaldeMex.Omega.UI.Validation.Tools.ScanBusMessages
 {
@@ -111,7 +112,7 @@ namespace JaldeMex.Omega.UI.Validation.Tools.ScanBusMessages
                 Timestamp = DateTime.Now,
                 Source = source,
                 DestinationAddress = (control2 & 0x80) != 0
-                    ? (destination >> 11) + "/" + ((destination >> 8) & 0x07) + "/" + (destination & 0xFF)
+                    ? destination.GaToString()
                     : Helpers.BusHelper.AddressToString(destination),
                 Priority = ((BusMessagePriority)((control1 >> 2) & 0x03)).ToString(),
                 Service = apci == 0 ? "GroupValueRead" : apci == 1 ? "GroupValueResponse" : apci == 2 ? "GroupValueWrite" : "APCI " + apci
