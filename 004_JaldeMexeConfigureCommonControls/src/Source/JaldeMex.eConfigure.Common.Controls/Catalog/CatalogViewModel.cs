@@ -151,8 +151,7 @@ namespace JaldeMex.Omega.Common.Controls.Catalog
 
         private void ResetFilters()
         {
-            foreach (var filter in (comboFilters ?? Enumerable.Empty<CatalogFilter<CatalogProductViewModel>>())
-                         .Concat(checkboxFilters ?? Enumerable.Empty<CatalogFilter<CatalogProductViewModel>>()))
+            foreach (var filter in AllFilters)
             {
                 filter.ResetFilter();
             }
@@ -183,8 +182,7 @@ namespace JaldeMex.Omega.Common.Controls.Catalog
             ActivatedFilters.Clear();
             IEnumerable<CatalogProductViewModel> filtered = AllProducts;
 
-            foreach (var filter in (comboFilters ?? Enumerable.Empty<CatalogFilter<CatalogProductViewModel>>())
-                         .Concat(checkboxFilters ?? Enumerable.Empty<CatalogFilter<CatalogProductViewModel>>()))
+            foreach (var filter in AllFilters)
             {
                 filtered = filter.FilterCatalog(filtered, ActivatedFilters) ?? filtered;
             }
@@ -197,6 +195,13 @@ namespace JaldeMex.Omega.Common.Controls.Catalog
 
             ShowProducts(filtered.ToList());
         }
+
+        /// <summary>
+        /// The combo filters then the checkbox filters of the catalog.
+        /// </summary>
+        private IEnumerable<CatalogFilter<CatalogProductViewModel>> AllFilters =>
+            (comboFilters ?? Enumerable.Empty<CatalogFilter<CatalogProductViewModel>>())
+                .Concat(checkboxFilters ?? Enumerable.Empty<CatalogFilter<CatalogProductViewModel>>());
 
         private static bool Matches(string text, string keyword)
         {
