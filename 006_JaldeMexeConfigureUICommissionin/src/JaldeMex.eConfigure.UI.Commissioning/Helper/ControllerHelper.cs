@@ -146,11 +146,6 @@ namespace JaldeMex.Omega.UI.Commissioning
                         {
                             oldApi = await deviceApi.DeviceConfigApiGetAsyncWithHttpInfo();
 
-                            if (apiRetrytry > 5)
-                            {
-                                throw new TimeoutException("Api could not be used.");
-                            }
-
                             if (device.CancellationToken.IsCancellationRequested)
                             {
                                 return false;
