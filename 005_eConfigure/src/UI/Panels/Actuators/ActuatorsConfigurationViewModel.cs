@@ -437,8 +437,9 @@ namespace JaldeMex.Omega.UI.Panels.Actuators
 				return;
 			}
 
-			foreach (var busDevice in SelectedPanel.DomainPanel.GetBusDevices(BusType.TP).ToList()
-				.Concat(SelectedPanel.DomainPanel.GetBusDevices(BusType.TP).Where(d => BusDeviceDesigner.IsLineCoupler(d) || BusDeviceDesigner.IsIpCoupler(d)).ToList()))
+			// each bus device once, the couplers last
+			foreach (var busDevice in SelectedPanel.DomainPanel.GetBusDevices(BusType.TP)
+				.OrderBy(d => BusDeviceDesigner.IsLineCoupler(d) || BusDeviceDesigner.IsIpCoupler(d)))
 			{
 				DomainDesigner.MoveDevice(installation.GetBuildings().First(), busDevice);
 			}
@@ -500,8 +501,9 @@ namespace JaldeMex.Omega.UI.Panels.Actuators
 			{
 				foreach (var panel in Panels)
 				{
-					foreach (var busDevice in panel.DomainPanel.GetBusDevices(BusType.TP).ToList()
-						.Concat(panel.DomainPanel.GetBusDevices(BusType.TP).Where(d => BusDeviceDesigner.IsLineCoupler(d) || BusDeviceDesigner.IsIpCoupler(d)).ToList()))
+					// each bus device once, the couplers last
+					foreach (var busDevice in panel.DomainPanel.GetBusDevices(BusType.TP)
+						.OrderBy(d => BusDeviceDesigner.IsLineCoupler(d) || BusDeviceDesigner.IsIpCoupler(d)))
 					{
 						DomainDesigner.MoveDevice(installation.GetBuildings().First(), busDevice);
 					}
