@@ -582,9 +582,10 @@ namespace JaldeMex.Omega.Services.ProjectManagement
         private static void CleanBlobs(Installation installation)
         {
             //get actuators UI data
-            foreach (var domain in installation.GetPanels(BusType.TP))
+            var panels = installation.GetPanels(BusType.TP);
+            if (panels.Any())
             {
-                var busDeviceList = installation.GetPanels(BusType.TP).SelectMany(panel => panel.GetBusDevices(BusType.TP)).ToList();
+                var busDeviceList = panels.SelectMany(panel => panel.GetBusDevices(BusType.TP)).ToList();
                 var maxId = busDeviceList.Any() ? busDeviceList.Max(d => d.Id) : 0;
                 for (var actuatorId = 0; actuatorId <= maxId; actuatorId++)
                 {
