@@ -248,11 +248,7 @@ namespace JaldeMex.Omega.Services.AppSettings.PreferencesView
                             }
                             if (CheckFormat(start) && CheckFormat(stop))
                             {
-                                string[] tmp = start.Split('/');
-                                int calStart = int.Parse(tmp[0]) * 2048 + int.Parse(tmp[1]) * 256 + int.Parse(tmp[2]);
-                                tmp = stop.Split('/');
-                                int calStop = int.Parse(tmp[0]) * 2048 + int.Parse(tmp[1]) * 256 + int.Parse(tmp[2]);
-                                if (calStart > calStop)
+                                if (CalAddr(start) > CalAddr(stop))
                                 {
                                     UnusableGroupeAddressMessage = Resources_Preferences.msgErrorStartUpperThanStop;
                                 }
