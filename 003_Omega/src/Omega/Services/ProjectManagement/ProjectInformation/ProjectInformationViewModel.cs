@@ -51,7 +51,6 @@ namespace JaldeMex.Omega.Services.ProjectManagement.ProjectInformation
         private string editedProjectSurface;
         private CountryTemp selectedCustomerCountry;
         private bool projectNameChanged;
-        private readonly string oldEditedProjectName;
 
         #endregion
 
@@ -189,8 +188,6 @@ namespace JaldeMex.Omega.Services.ProjectManagement.ProjectInformation
             EditedProjectCustomerName = EditedProject.CustomerName;
             EditedProjectSurface = EditedProject.Surface.ToString(CultureInfo.CurrentCulture);
             SelectedCustomerCountry = (int)EditedProject.CustomerCountry != 0 ? CountryTemp.GetCountryByEnum(EditedProject.CustomerCountry) : CountryTemp.GetCountryFromOldIndex(EditedProject.CustomerCountryIndex);
-
-            oldEditedProjectName = EditedProjectName;
 
             if (EditedProjectName == Project.DefaultName && projects != null)
             {
