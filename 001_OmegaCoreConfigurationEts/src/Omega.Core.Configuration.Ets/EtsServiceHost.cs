@@ -27,11 +27,12 @@ namespace Welsaria.Omega.Core.Configuration.Ets
 
         private void Open(EtsService service, Type contract, string uri)
         {
+            string address = string.Format(uri, "localhost");
             var host = new ServiceHost(service);
-            host.AddServiceEndpoint(contract, new NetTcpBinding(), string.Format(uri, "localhost"));
+            host.AddServiceEndpoint(contract, new NetTcpBinding(), address);
             host.Open();
             m_hosts.Add(host);
-            LOG.Info("{0} served at {1}", contract.Name, string.Format(uri, "localhost"));
+            LOG.Info("{0} served at {1}", contract.Name, address);
         }
 
         /// <summary>
