@@ -197,7 +197,6 @@ namespace Knx.Ets.Sdk.Project
         internal Device(Installation installation, UnifiedCatalogItem item)
         {
             Id = installation.Root.NewId(installation.Parent.Id + "_DI");
-            Name = item.Product?.Text;
             CatalogItem = item;
             Product = item.Product;
             Hardware2Program = item.Hardware2Program;
