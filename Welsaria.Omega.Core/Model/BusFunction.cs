@@ -96,7 +96,9 @@ namespace Welsaria.Omega.Core.Model
         /// </summary>
         public List<GroupAddress> GetGroupAddresses(bool onlyForced)
         {
-            return GetLinks().SelectMany(l => l.GetGroupAddresses(onlyForced)).Where(g => g.Function == this).ToList();
+            // the installation numbers the addresses of every link at once: take them once, not once per link
+            var addresses = onlyForced ? GetLinks().SelectMany(l => l.GetGroupAddresses(true)) : device.Domain.Installation.GetGroupAddresses();
+            return addresses.Where(g => g.Function == this).ToList();
         }
 
         /// <summary>
