@@ -67,9 +67,11 @@ namespace Welsaria.Omega.Core.Configuration.Controller
             {
                 return widgets;
             }
+            // the group addresses of every function, numbered once for the whole installation
+            var groupAddresses = Installation.GetGroupAddresses().ToLookup(ga => ga.Function);
             foreach (var function in Installation.GetBuildings().SelectMany(b => b.GetAllBusDevices()).SelectMany(d => d.GetFunctions()))
             {
-                var addresses = function.GetGroupAddresses(false);
+                var addresses = groupAddresses[function].ToList();
                 if (function.Channel == null || (onlyLinked && !addresses.Any()))
                 {
                     continue;
