@@ -45,8 +45,8 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.Modeler
                 entry.Mounting = device.Mounting;
                 entry.DinSize = device.DinSize;
                 UpdateCategories(product, device.Categories);
-                reference.Image = GetBytes(device.DeviceImage);
-                entry.Icon = new Icon { ImageSmall = GetBytes(device.DeviceImageSmall), ImageMedium = GetBytes(device.DeviceImageMedium), ImageLarge = GetBytes(device.DeviceImageLarge) };
+                reference.Image = ProductImageHelper.GetBytesFromBitmapImage(device.DeviceImage);
+                entry.Icon = new Icon { ImageSmall = ProductImageHelper.GetBytesFromBitmapImage(device.DeviceImageSmall), ImageMedium = ProductImageHelper.GetBytesFromBitmapImage(device.DeviceImageMedium), ImageLarge = ProductImageHelper.GetBytesFromBitmapImage(device.DeviceImageLarge) };
 
                 // the channels and parameters are built again from the device (the product may come from the catalog)
                 ((SModeProduct)product.Extension).Parameters.Clear();
@@ -102,11 +102,6 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.Modeler
             created.IsBasic = parameter.IsBasic;
             created.Order = parameter.Order;
             return created;
-        }
-
-        private static byte[] GetBytes(System.Windows.Media.Imaging.BitmapImage image)
-        {
-            return image == null ? null : ProductImageHelper.GetBytesFromBitmapImage(image);
         }
 
         private static string CreateModelFromProduct(Guid deviceId, Product product, ThirdPartyDevice device, bool isDraft)
