@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Knx.Ets.Common.Types.Strategies;
 using Omega.Tests.Ets;
 using Welsaria.Omega.Core.Configuration.SMode;
 using Welsaria.Omega.Core.Design;
@@ -44,7 +43,7 @@ namespace Omega.Tests.Design2
         public async Task PutsTheWholeInstallationInTheEtsProjectWithTheDialogsNames()
         {
             // a user-defined product made from the ETS test device (its first parameter and its com object mapped)
-            var etsDevice = etsProject.DefaultInstallation.AllDevices.Add(etsProject.Root.UnifiedManufacturers[0].AllCatalogItems[0], 1, AddressAllocations.ASCENDING, 1).Single();
+            var etsDevice = EtsTestProject.AddDevice(etsProject);
             Product product = EtsProductCreationHelper.CreateProduct(etsDevice);
             product.CreateParameter(EtsProductCreationHelper.GetParameters(etsDevice).First()).DefaultValue = "2";
             ChannelType type = EtsProductCreationHelper.CreateChannelType("ets-switch", FunctionDirection.Bidirectional);

@@ -1,6 +1,5 @@
 using System.Linq;
 using Knx.Ets.Common.Types.Enumerations;
-using Knx.Ets.Common.Types.Strategies;
 using Knx.Ets.Sdk.Project;
 using Welsaria.Omega.Core.Library.Ets;
 using Welsaria.Omega.Core.Library.ParameterTypes;
@@ -14,15 +13,10 @@ namespace Omega.Tests.Ets
     [Collection("Ets")]
     public class EtsProductCreationTests
     {
-        private static Device AddDevice(Project project)
-        {
-            return project.DefaultInstallation.AllDevices.Add(project.Root.UnifiedManufacturers[0].AllCatalogItems[0], 1, AddressAllocations.ASCENDING, 1).Single();
-        }
-
         [Fact]
         public void TurnsAnEtsDeviceIntoAnOmegaProduct()
         {
-            Device device = AddDevice(EtsTestProject.Create());
+            Device device = EtsTestProject.AddDevice(EtsTestProject.Create());
 
             Product product = EtsProductCreationHelper.CreateProduct(device);
             var parameters = EtsProductCreationHelper.GetParameters(device).ToList();
@@ -55,7 +49,7 @@ namespace Omega.Tests.Ets
         [Fact]
         public void ReadOnlyHiddenAndBidirectionalEtsItemsAreSorted()
         {
-            Device device = AddDevice(EtsTestProject.Create());
+            Device device = EtsTestProject.AddDevice(EtsTestProject.Create());
             device.ParameterInstanceRefs[0].ParameterRef.Access = Access.Read;
             device.ParameterInstanceRefs[1].ParameterRef.Access = Access.None;
             device.ComObjectInstanceRefs[0].TransmitFlag = true;

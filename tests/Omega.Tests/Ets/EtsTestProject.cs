@@ -1,6 +1,8 @@
 using System;
 using System.Threading.Tasks;
+using System.Linq;
 using Knx.Ets.Common.Types.Enumerations;
+using Knx.Ets.Common.Types.Strategies;
 using Knx.Ets.Sdk.MasterData;
 using Knx.Ets.Sdk.Product;
 using Knx.Ets.Sdk.Project;
@@ -24,6 +26,12 @@ namespace Omega.Tests.Ets
             project.Root.OnlineOperationStepDelay = 1;
             EtsServiceFactory.SetEtsProject(project);
             return project;
+        }
+
+        /// <summary>Adds a device of the first switch actuator to the project's installation.</summary>
+        public static Device AddDevice(Project project)
+        {
+            return project.DefaultInstallation.AllDevices.Add(project.Root.UnifiedManufacturers[0].AllCatalogItems[0], 1, AddressAllocations.ASCENDING, 1).Single();
         }
 
         private static UnifiedCatalogItem Item(UnifiedManufacturer manufacturer, string h2p, string orderNumber)

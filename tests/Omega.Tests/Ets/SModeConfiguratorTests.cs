@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Knx.Ets.Common.Types.Strategies;
 using Welsaria.Omega.Core.Configuration.Ets;
 using Welsaria.Omega.Core.Configuration.SMode;
 using Welsaria.Omega.Core.Design;
@@ -32,7 +31,7 @@ namespace Omega.Tests.Ets
         /// </summary>
         public SModeConfiguratorTests()
         {
-            var etsDevice = etsProject.DefaultInstallation.AllDevices.Add(etsProject.Root.UnifiedManufacturers[0].AllCatalogItems[0], 1, AddressAllocations.ASCENDING, 1).Single();
+            var etsDevice = EtsTestProject.AddDevice(etsProject);
             etsDevice.ComObjectInstanceRefs[0].TransmitFlag = true;
             Product product = EtsProductCreationHelper.CreateProduct(etsDevice);
             var parameters = EtsProductCreationHelper.GetParameters(etsDevice).ToList();

@@ -4,7 +4,6 @@ using JaldeMex.Omega.UI.ThirdPartyTool.ChannelCreation;
 using JaldeMex.Omega.UI.ThirdPartyTool.Models;
 using JaldeMex.Omega.UI.ThirdPartyTool.Resources;
 using Knx.Ets.Common.Types.Enumerations;
-using Knx.Ets.Common.Types.Strategies;
 using Knx.Ets.Sdk.Project;
 using Newtonsoft.Json;
 using Omega.Tests.Ets;
@@ -47,7 +46,7 @@ namespace Omega.Tests.ThirdPartyTool
             LibraryManager.Clear();
             LibraryManager.LoadDirectory(catalogFolder);
             Project project = EtsTestProject.Create();
-            Device device = project.DefaultInstallation.AllDevices.Add(project.Root.UnifiedManufacturers[0].AllCatalogItems[0], 1, AddressAllocations.ASCENDING, 1).Single();
+            Device device = EtsTestProject.AddDevice(project);
             device.ParameterInstanceRefs[0].ParameterRef.Access = Access.Read; // shown only: may go to several channels
             EtsParameter shown = EtsProductCreationHelper.GetParameters(device).First();
             EtsDatapoint switching = EtsProductCreationHelper.GetDatapoints(device).Single();
