@@ -15,7 +15,8 @@ namespace Omega.Tests.Library
     {
         private static readonly string catalogFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Catalog");
 
-        private static void LoadSampleCatalog()
+        /// <summary>Loads the sample catalog shipped with the tests, in place of what the library held.</summary>
+        internal static void LoadSampleCatalog()
         {
             LibraryManager.Clear();
             LibraryManager.LoadDirectory(Path.Combine(catalogFolder, "Devices"));

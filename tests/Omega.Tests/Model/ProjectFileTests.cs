@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
+using Omega.Tests.Library;
 using Welsaria.Omega.Core.Design;
 using Welsaria.Omega.Core.Library.Catalog;
 using Welsaria.Omega.Core.Model;
@@ -19,11 +20,8 @@ namespace Omega.Tests.Model
 
         public ProjectFileTests()
         {
-            var folder = AppDomain.CurrentDomain.BaseDirectory;
-            LibraryManager.Clear();
-            LibraryManager.LoadDirectory(Path.Combine(folder, "Catalog", "Devices"));
-            LibraryManager.LoadGlobalLibraries(Path.Combine(folder, "Catalog", "Loads"));
-            File.Copy(Path.Combine(folder, "Database", "template.odb"), path);
+            LibraryManagerTests.LoadSampleCatalog();
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "template.odb"), path);
             DatabaseFactory.OpenCurrentDatabase(path);
         }
 

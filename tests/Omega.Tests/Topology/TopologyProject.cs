@@ -6,6 +6,7 @@ using JaldeMex.Omega.Services.AppSettings;
 using JaldeMex.Omega.Services.AppSettings.ConfigSettings;
 using JaldeMex.Omega.Services.KnxTopology;
 using JaldeMex.Omega.Services.ProjectManagement;
+using Omega.Tests.Library;
 using Welsaria.Omega.Core.Design;
 using Welsaria.Omega.Core.Library.Catalog;
 using Welsaria.Omega.Core.Model;
@@ -44,10 +45,7 @@ namespace Omega.Tests.Topology
 
         public TopologyProject()
         {
-            LibraryManager.Clear();
-            string catalog = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Catalog");
-            LibraryManager.LoadDirectory(Path.Combine(catalog, "Devices"));
-            LibraryManager.LoadGlobalLibraries(Path.Combine(catalog, "Loads"));
+            LibraryManagerTests.LoadSampleCatalog();
             string extra = Path.GetTempFileName();
             File.WriteAllText(extra, Extra);
             LibraryManager.LoadFile(extra);

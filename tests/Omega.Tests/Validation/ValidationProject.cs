@@ -7,6 +7,7 @@ using JaldeMex.Omega.Services.AppSettings.ConfigSettings;
 using JaldeMex.Omega.Services.ProjectManagement;
 using JaldeMex.Omega.UI.Commissioning.Network;
 using Omega.Tests.Ets;
+using Omega.Tests.Library;
 using Welsaria.Omega.Core.Configuration.Ets;
 using Welsaria.Omega.Core.Design;
 using Welsaria.Omega.Core.Library.Catalog;
@@ -33,12 +34,9 @@ namespace Omega.Tests.Validation
 
         public ValidationProject(bool linked)
         {
-            var folder = AppDomain.CurrentDomain.BaseDirectory;
             // the bus monitor joins no group on the network: its multicast setting names this machine
             Environment.SetEnvironmentVariable(InterfaceHelper.KnxMulticastSetting, "127.0.0.1");
-            LibraryManager.Clear();
-            LibraryManager.LoadDirectory(Path.Combine(folder, "Catalog", "Devices"));
-            LibraryManager.LoadGlobalLibraries(Path.Combine(folder, "Catalog", "Loads"));
+            LibraryManagerTests.LoadSampleCatalog();
             OmegaProject = ProjectManagerService.CreateProject(new Project { ProjectName = prefix });
             var zone = DomainDesigner.CreateChild(DomainDesigner.CreateChild(InstallationDesigner.CreateBuilding(Installation, "Building", null), "Floor"), "Kitchen");
             var line = InstallationDesigner.CreateLine(Installation, 0x11);
