@@ -27,7 +27,7 @@ namespace Omega.Tests.Commissioning
             installation = project.Installation;
             var zone = DomainDesigner.CreateChild(DomainDesigner.CreateChild(project.Building, "Floor"), "Kitchen");
             sensor = DomainDesigner.CreateBusDevice(zone, LibraryManager.Catalog.First(p => p.Model == "MTN6215-0310"), "Sensor");
-            var actuator = DomainDesigner.CreateBusDevice(project.Panel, LibraryManager.Catalog.Single(p => p.ProductId == "MTN649204"), "Actuator");
+            var actuator = DomainDesigner.CreateBusDevice(project.Panel, TopologyProject.Product("MTN649204"), "Actuator");
             var light = DomainDesigner.CreatePowerDevice(zone, LibraryManager.PowerProducts.First(), "Light");
             PowerDesigner.ApplyToBusFunction(light, actuator.GetFunctions()[0]);
             var link = LinkDesigner.CreateLink(zone, "Kitchen light");

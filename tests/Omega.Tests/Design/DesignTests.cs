@@ -46,7 +46,7 @@ namespace Omega.Tests.Design
             Assert.False(link.CanShow);
 
             // a link of channels without category shows under "other" only
-            var virtualDevice = DomainDesigner.CreateBusDevice(floor, LibraryManager.Catalog.Single(c => c.ProductId == "VIRTUAL-SWITCH"), "v");
+            var virtualDevice = DomainDesigner.CreateBusDevice(floor, TopologyProject.Product("VIRTUAL-SWITCH"), "v");
             var other = new LinkViewModel();
             other.Members.Add(new ChannelViewModel(virtualDevice.GetFunctions().First(), null));
             Assert.False(other.FilterLink(new[] { "Lighting" }));
