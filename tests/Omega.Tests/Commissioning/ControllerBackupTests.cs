@@ -39,7 +39,7 @@ namespace Omega.Tests.Commissioning
             File.Delete(BackupFile);
         }
 
-        private static Configuration Connect(StandInController standIn)
+        internal static Configuration Connect(StandInController standIn)
         {
             Environment.SetEnvironmentVariable(NetworkConfigurator.ControllerApiBasePathSetting, standIn.BasePath);
             return new Configuration(new ApiClient(NetworkConfigurator.GetControllerApi("192.168.0.10")), null, "admin", "admin");

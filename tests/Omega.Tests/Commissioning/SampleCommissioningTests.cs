@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using ControllerStandIn;
 using IO.Swagger.Api;
-using IO.Swagger.Client;
 using IO.Swagger.Model;
 using JaldeMex.Omega.Services.AppSettings.ConfigSettings;
 using JaldeMex.Omega.Services.Controllers;
@@ -69,8 +68,7 @@ namespace Omega.Tests.Commissioning
         {
             using (var controller = new StandInController("homeLYnk", "2.5.0", mac))
             {
-                Environment.SetEnvironmentVariable(NetworkConfigurator.ControllerApiBasePathSetting, controller.BasePath);
-                var configuration = new Configuration(new ApiClient(NetworkConfigurator.GetControllerApi("192.168.0.10")), null, "admin", "admin");
+                var configuration = ControllerBackupTests.Connect(controller);
                 var deviceApi = new DeviceApi(configuration);
                 var knxApi = new KnxApi(configuration);
                 await knxApi.KnxGrpPostAsyncWithHttpInfo(new KnxGrpObjCreate { Address = "14/0/1", Name = "Customer light" });
