@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Welsaria.Omega.Core.Configuration.Ets
 {
@@ -9,6 +10,7 @@ namespace Welsaria.Omega.Core.Configuration.Ets
 	[Serializable]
     public class DeviceEditingLockedException : Exception {
         public DeviceEditingLockedException() {}
+        protected DeviceEditingLockedException(SerializationInfo info, StreamingContext context) : base(info, context) {}
     }
 
 	/// <summary>
@@ -17,5 +19,6 @@ namespace Welsaria.Omega.Core.Configuration.Ets
 	[Serializable]
     public class InvalidProjectException : Exception {
         public InvalidProjectException(string message) : base(message) {}
+        protected InvalidProjectException(SerializationInfo info, StreamingContext context) : base(info, context) {}
     }
 }
