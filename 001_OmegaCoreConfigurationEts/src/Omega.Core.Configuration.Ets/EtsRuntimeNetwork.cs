@@ -101,7 +101,11 @@ namespace Welsaria.Omega.Core.Configuration.Ets
 
                         if (objectType == BitConverter.ToUInt16(data, 0))
                         {
-                            return j;
+                            if (occurence <= 1)
+                            {
+                                return j;
+                            }
+                            --occurence;
                         }
                     }
                 }
