@@ -215,7 +215,7 @@ namespace Welsaria.Omega.Core.Configuration.Ets
                         throw new ParameterNotSetException(deviceId, id, ex1.Message, value);
                     }
                     //check value
-                    string concrete = param.Value.ToString();
+                    string concrete = Convert.ToString(param.Value, CultureInfo.InvariantCulture);
                     if (concrete != value)
                     {
                         throw new ParameterNotSetException(deviceId, id, concrete, value);
