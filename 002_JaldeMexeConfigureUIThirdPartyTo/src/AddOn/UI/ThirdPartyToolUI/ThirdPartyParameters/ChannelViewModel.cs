@@ -135,8 +135,15 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ThirdPartyParameters
                 }
                 else if (ChannelParameters.FirstOrDefault(p => !p.IsConfigurable && p.Parameter.EtsParameter.Id == item.Parameter.EtsParameter.Id) == null)
                 {
-                    item.Order = ChannelParameters.Count + 1;
-                    ChannelParameters.Add(item);
+                    var channelItem = new ItemViewModel(new Parameter
+                    {
+                        EtsParameter = item.Parameter.EtsParameter,
+                        IsBasic = item.Parameter.IsBasic,
+                        BasicLabel = item.Parameter.BasicLabel,
+                        Label = item.Parameter.Label,
+                    }, parametersViewModel, null);
+                    channelItem.Order = ChannelParameters.Count + 1;
+                    ChannelParameters.Add(channelItem);
                 }
             }
             else if (item.DataPoint != null)
