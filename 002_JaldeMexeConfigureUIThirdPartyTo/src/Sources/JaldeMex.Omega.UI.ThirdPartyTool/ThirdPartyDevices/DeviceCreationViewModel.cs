@@ -413,6 +413,8 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ThirdPartyDevices
                     if (ThirdPartyDevice.Device != null)
                     {
                         SelectedDevice = ThirdPartyDevice.Device;
+                        DinSize = ThirdPartyDevice.DinSize.ToString(CultureInfo.CurrentCulture);
+                        Consumption = ThirdPartyDevice.Consumption.ToString(CultureInfo.CurrentCulture);
                     }
                     else if (BusDevices.Any())
                     {
