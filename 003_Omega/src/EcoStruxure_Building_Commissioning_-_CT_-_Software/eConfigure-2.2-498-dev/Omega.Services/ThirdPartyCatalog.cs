@@ -57,7 +57,7 @@ namespace JaldeMex.Omega.Services.AppSettings
                 string[] zipFiles = Directory.GetFiles(thirdPartyCatalogFolderPath, "*.zip");
                 foreach (var zipFile in zipFiles)
                 {
-                    if (zipFile.Contains(deviceId))
+                    if (Path.GetFileNameWithoutExtension(zipFile).Split('_').Contains(deviceId))
                     {
                         try
                         {
@@ -80,7 +80,7 @@ namespace JaldeMex.Omega.Services.AppSettings
             if (Directory.Exists(thirdPartyCatalogFolderPath))
             {
                 var zipFiles = Directory.GetFiles(thirdPartyCatalogFolderPath, "*.zip");
-                return zipFiles.FirstOrDefault(zipFile => zipFile.Contains(deviceId));
+                return zipFiles.FirstOrDefault(zipFile => Path.GetFileNameWithoutExtension(zipFile).Split('_').Contains(deviceId));
             }
             return null;
         }
