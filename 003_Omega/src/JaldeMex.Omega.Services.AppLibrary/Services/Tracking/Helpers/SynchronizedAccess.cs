@@ -13,7 +13,15 @@ namespace JaldeMex.Omega.Services.Tracking.Helpers
         public SynchronizedAccess(string path, FileMode mode = FileMode.OpenOrCreate, FileAccess access = FileAccess.ReadWrite, FileShare sharing = FileShare.None)
         {
             _access.WaitOne();
-            FileStream = File.Open(path, mode, access, sharing);
+            try
+            {
+                FileStream = File.Open(path, mode, access, sharing);
+            }
+            catch
+            {
+                _access.ReleaseMutex();
+                throw;
+            }
         }
 
         public void Dispose()
