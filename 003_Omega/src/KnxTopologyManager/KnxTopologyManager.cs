@@ -872,6 +872,7 @@ namespace JaldeMex.Omega.Services.KnxTopology
             knxLine.Segments[device.Item1 - 1].Consumption -= (lastDevice.BusDevice.CatalogProduct.Consumption);
             /* Add device to new Segment*/
             knxLine.Segments[destSeg - 1].Devices.Add(lastDevice);
+            knxLine.Segments[destSeg - 1].Consumption += (lastDevice.BusDevice.CatalogProduct.Consumption);
 
             NotificationToasterEventArgs eventArgs = new NotificationToasterEventArgs(Criticity.Information,
                 Resources_Topology.txtToastTitle,
