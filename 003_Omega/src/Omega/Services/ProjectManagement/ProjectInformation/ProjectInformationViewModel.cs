@@ -27,6 +27,7 @@ namespace JaldeMex.Omega.Services.ProjectManagement.ProjectInformation
         private bool newProject;
 
         private readonly Guid initialProjectParameterGuid;
+        private readonly Action restoreEditedProject;
         private string editedProjectName;
 
         private ICommand createProject;
@@ -168,6 +169,19 @@ namespace JaldeMex.Omega.Services.ProjectManagement.ProjectInformation
                 NewProject = false;
                 EditedProject = omegaProject.Project;
 
+                var project = omegaProject.Project;
+                var initialSurface = project.Surface;
+                var initialCatalog = project.ProjectPreferences.Catalog;
+                var initialSpares = project.ProjectPreferences.Spares;
+                var initialScheme = project.ProjectPreferences.SelectedGrpAddressScheme;
+                restoreEditedProject = () =>
+                {
+                    project.Surface = initialSurface;
+                    project.ProjectPreferences.Catalog = initialCatalog;
+                    project.ProjectPreferences.Spares = initialSpares;
+                    project.ProjectPreferences.SelectedGrpAddressScheme = initialScheme;
+                };
+
                 initialProjectParameterGuid = omegaProject.Project.Guid;
                 PreferencesViewVM = new PreferencesViewModel(PreferencesLevel.Project,
                     omegaProject.Project.ProjectPreferences, true);
@@ -253,6 +267,7 @@ namespace JaldeMex.Omega.Services.ProjectManagement.ProjectInformation
 
         private void CancelEditionExecute()
         {
+            restoreEditedProject?.Invoke();
             CloseEditingProjectViewExecute(false);
         }
 
@@ -357,7 +372,7 @@ namespace JaldeMex.Omega.Services.ProjectManagement.ProjectInformation
                     case "EditedProjectName":
                         RemoveErrorMessage("EditedProjectName");
                         if (projects != null && projects.Any(p =>
-                            p.Name == EditedProjectName && p.Id != initialProjectParameterGuid))
+                            p.Name == EditedProjectName?.Trim() && p.Id != initialProjectParameterGuid))
                         {
                             errorMessage = Resources_ProjectManagement.projectInformationModalExistingProjectNameError;
                             AddErrorMessage("EditedProjectName", errorMessage);
