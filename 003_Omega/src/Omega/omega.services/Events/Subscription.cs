@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace JaldeMex.Omega.Services.Events
 {
@@ -9,6 +10,7 @@ namespace JaldeMex.Omega.Services.Events
         private readonly EventAggregator eventAggregator;
         public readonly WeakReference TargetObjet;
         public readonly bool IsStatic;
+        private readonly object closureTarget;
 
         public Subscription(Action<TMessage> action, EventAggregator eventAggregator)
         {
@@ -18,6 +20,10 @@ namespace JaldeMex.Omega.Services.Events
                 IsStatic = true;
             }
             TargetObjet = new WeakReference(action.Target);
+            if (action.Target != null && action.Target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false))
+            {
+                closureTarget = action.Target;
+            }
             this.eventAggregator = eventAggregator;
         }
 
