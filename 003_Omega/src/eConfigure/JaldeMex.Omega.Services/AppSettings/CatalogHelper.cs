@@ -75,6 +75,7 @@ namespace JaldeMex.Omega.Services.AppSettings
                     return Country.Turkey;
                 case "pl-PL":
                     return Country.Poland;
+                case "fi-FI":
                 case "sv-FI":
                     return Country.Finland;
                 case "ru-RU":
@@ -83,15 +84,15 @@ namespace JaldeMex.Omega.Services.AppSettings
                     return Country.Portugal;
                 case "es-ES":
                     return Country.Spain;
-                case "au-AU":
+                case "en-AU":
                     return Country.Australia;
                 case "es-CL":
                     return Country.Chile;
-                case "mx-MX":
+                case "es-MX":
 					return Country.Mexico;
-				case "co-CO":
+				case "es-CO":
 					return Country.Columbia;
-				case "br-BR":
+				case "pt-BR":
 					return Country.Brazil;
 				case "nl-BE":
                 case "fr-BE":
@@ -278,6 +279,7 @@ namespace JaldeMex.Omega.Services.AppSettings
 					return CountryCode.DK;
 				case "sv-SE":
 					return CountryCode.SE;
+				case "nb-NO":
 				case "no-NO":
 					return CountryCode.NO;
 				case "tr-TR":
@@ -294,16 +296,16 @@ namespace JaldeMex.Omega.Services.AppSettings
 					return CountryCode.ES;
 				case "es-CL":
 					return CountryCode.CL;
-				case "au-AU":
+				case "en-AU":
 					return CountryCode.AU;
 				case "fr-BE":
 				case "nl-BE":
 					return CountryCode.BE;
-				case "mx-MX":
+				case "es-MX":
 					return CountryCode.MX;
-				case "co-CO":
+				case "es-CO":
 					return CountryCode.CO;
-				case "br-BR":
+				case "pt-BR":
 					return CountryCode.BR;
 				default:
 					return CountryCode.ALL;
