@@ -118,6 +118,7 @@ namespace JaldeMex.Omega.Services.AppSettings
 						case etsFolderString:
 							if (!ConfigSettings.ConfigSettings.IsIntegratorVersion)
 							{
+								Directory.CreateDirectory(etsProductStorePath);
 								foreach (string catalog in Directory.EnumerateDirectories(folder).Select(Path.GetFileName))
 								{
 									Directory.Move(Path.Combine(folder, catalog), Path.Combine(etsProductStorePath, catalog));
