@@ -384,7 +384,19 @@ namespace JaldeMex.Omega.Common.Controls.OmegaProduct
             bool canCommit = CheckThenCommit(proc, busDevice, powerDevice, isLoad);
             if (!canCommit && oldPresetValue != "None")
             {
-                BusDeviceDesigner.ApplyPreset(busDevice, busDevice.Product.Presets.First(p => p.Id == oldPresetValue), proc, true);
+                if (oldPresetValue != null)
+                {
+                    if (isLoad)
+                    {
+                        var oldLoadPreset = powerDevice.Presets.FirstOrDefault(p => p.Id == oldPresetValue);
+                        BusFunctionDesigner.ApplyPreset(powerDevice, oldLoadPreset, oldLoadPreset != null ? proc : null, true);
+                    }
+                    else
+                    {
+                        var oldPreset = busDevice.Product.Presets.FirstOrDefault(p => p.Id == oldPresetValue);
+                        BusDeviceDesigner.ApplyPreset(busDevice, oldPreset, oldPreset != null ? proc : null, true);
+                    }
+                }
                 return false;
             }
 
@@ -463,7 +475,7 @@ namespace JaldeMex.Omega.Common.Controls.OmegaProduct
             else if (selectedParam.InputParam is CheckInput)
             {
                 CheckInput checkBox = selectedParam.InputParam as CheckInput;
-                return checkBox.IsChecked.ToString();
+                return checkBox.IsChecked == true ? "1" : "0";
             }
 
             return String.Empty;
