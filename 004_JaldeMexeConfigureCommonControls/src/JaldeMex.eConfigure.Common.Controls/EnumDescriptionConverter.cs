@@ -13,8 +13,10 @@ namespace JaldeMex.Omega.Common.Controls
         string GetEnumDescription(Enum enumObj)
         {
             var fieldInfo = enumObj.GetType().GetField(enumObj.ToString());
+            if (fieldInfo == null)
+                return enumObj.ToString();
 
-            object[] attributes = fieldInfo.GetCustomAttributes(false);
+            object[] attributes = fieldInfo.GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false);
 
             if (attributes.Length == 0)
                 return enumObj.ToString(); ;
