@@ -74,7 +74,9 @@ namespace JaldeMex.Omega.Common.Controls
         {
             try
             {
-                if (isModal)
+                if (isModal && this.Owner == null)
+                    base.ShowDialog();
+                else if (isModal)
                 {
                     var actualFramework = (FrameworkElement)this.Owner.Content;
                     var adornerLayer = AdornerLayer.GetAdornerLayer(actualFramework);
