@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -96,8 +97,28 @@ namespace JaldeMex.Omega.Common.Controls.Catalog
             InitializeComponent();
         }
 
+        private Point? _dragStartPoint;
+
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
+            _dragStartPoint = e.GetPosition(this);
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            if (_dragStartPoint == null || e.LeftButton != MouseButtonState.Pressed)
+            {
+                _dragStartPoint = null;
+                return;
+            }
+            var delta = e.GetPosition(this) - _dragStartPoint.Value;
+            if (Math.Abs(delta.X) < SystemParameters.MinimumHorizontalDragDistance
+                && Math.Abs(delta.Y) < SystemParameters.MinimumVerticalDragDistance)
+            {
+                return;
+            }
+            _dragStartPoint = null;
             if (DragDropAdornerSupport != null)
             {
                 var data = new DataObject("Product", Product);
