@@ -18,7 +18,18 @@ namespace JaldeMex.Omega.Common.Controls.Catalog.Filters
         /// Gets or sets the possible items for the combo.
         /// </summary>
         /// <value>Enumeration of possible items.</value>
-        public ObservableCollection<CatalogComboItem> PossibleItems { get; set; }
+        public ObservableCollection<CatalogComboItem> PossibleItems
+        {
+            get { return possibleItems; }
+            set
+            {
+                if (value != possibleItems)
+                {
+                    possibleItems = value;
+                    OnPropertyChanged("PossibleItems");
+                }
+            }
+        }
 
         /// <summary>
         /// Gets or sets the selected item for the combo.
