@@ -27,7 +27,7 @@ namespace JaldeMex.Omega.UI.Panels.Controllers
             get { return (int)GetValue(AreaProperty); }
             set
             {
-                if (value >= 1 && value <= 15)
+                if (value >= 0 && value <= 15)
                 {
                     SetValue(AreaProperty, value);
                     AreaTextBox.BorderBrush = (SolidColorBrush)new BrushConverter().ConvertFrom("#FF9FA0A4");
@@ -48,7 +48,7 @@ namespace JaldeMex.Omega.UI.Panels.Controllers
             get { return (int)GetValue(LineProperty); }
             set
             {
-                if (value >= 1 && value <= 15)
+                if (value >= 0 && value <= 15)
                 {
                     SetValue(LineProperty, value);
                     LineTextBox.BorderBrush = (SolidColorBrush)new BrushConverter().ConvertFrom("#FF9FA0A4");
