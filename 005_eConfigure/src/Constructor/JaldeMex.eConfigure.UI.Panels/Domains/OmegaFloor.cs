@@ -84,6 +84,11 @@ namespace JaldeMex.Omega.UI.Panels.Domains
         /// <returns>Returns the OmegaProduct list.</returns>
         public IList<OmegaProduct> GetAllProducts()
         {
+            if (Floor == null)
+            {
+                return new List<OmegaProduct>();
+            }
+
             if (products == null)
             {
                 products = new List<OmegaProduct>();
