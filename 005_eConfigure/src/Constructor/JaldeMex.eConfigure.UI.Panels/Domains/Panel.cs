@@ -214,6 +214,10 @@ namespace JaldeMex.Omega.UI.Panels.Domains
         /// <param name="e">Event arguments.</param>
         private void SelectedPanel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            if (DomainPanel == null)
+            {
+                return;
+            }
             DomainPanel.Name = PanelName;
             DomainDesigner.ModifyDomain(DomainPanel);
         }
