@@ -332,7 +332,7 @@ namespace JaldeMex.Omega.UI.Panels.ActuatorParameters
             if (selectedChannel != null)
             {
                 this.SelectedAdvancedParameter = this.AllProductParams.FirstOrDefault(p => p is ActuatorChannelAdvancedParams && ((ActuatorChannelAdvancedParams)p).Channel.Function.Id == selectedChannel.Function.Id);
-                if (selectedSection != null)
+                if (selectedSection != null && this.SelectedAdvancedParameter != null)
                 {
                     this.SelectedAdvancedParameter.SelectedSection = this.SelectedAdvancedParameter.Sections.FirstOrDefault(s => s.Id == selectedSection.Id);
                 }
