@@ -470,11 +470,11 @@ namespace JaldeMex.Omega.UI.Panels.Actuators
 			{
 				Panel panel0 = Panels[0];
 				Panel panel = Panels[i];
-				panel.Number = (Panels[i - 1].Number + 1);
 				if (panel0.PanelName.Contains(panelTile)) {
 					panel0.Number = 1;
 					panel0.PanelName = panelTile + "1";
 				}
+				panel.Number = (Panels[i - 1].Number + 1);
 				if (panel.PanelName.Contains(panelTile) == true)
 				{
 					panel.PanelName = panelTile + panel.Number;
