@@ -99,7 +99,7 @@ namespace JaldeMex.Omega.UI.Commissioning
                 if (this.commissioningViewModel.DesignAndPanelStatusVM.ErrorMessages.Count > 0 ||
                     this.commissioningViewModel.DesignAndPanelStatusVM.WarningMessages.Count > 0)
                 {
-                    this.commissioningViewModel.DesignAndPanelDetailsToggleIsChecked = false;
+                    this.commissioningViewModel.DesignAndPanelDetailsToggleIsChecked = true;
                     this.designAndPanelDetailsUserHeight = new GridLength(1.0, GridUnitType.Star);
                 }
             }
