@@ -275,7 +275,7 @@ namespace JaldeMex.Omega.UI.Commissioning.Backup
                 var typePost = HolidayCreate.TypeEnum.Season;
                 if (holi.Type != null)
                 {
-                    typePost = HolidayCreate.TypeEnum.Holiday;
+                    typePost = (HolidayCreate.TypeEnum)holi.Type;
                 }
                 var newSchedEvent = new HolidayCreate
                 {
