@@ -82,6 +82,7 @@ namespace JaldeMex.Omega.UI.Commissioning
                 {
                     CommonFunctionsHelper.UpdateActionText(device, Resources_Commissioning.ResetHL);
                     ApplyFailureOnDevice(null,device);
+                    device.IsBeingCommissioned = false;
                     return false;
                 }
             }
@@ -91,6 +92,7 @@ namespace JaldeMex.Omega.UI.Commissioning
                                  $" : {ex.Message}";
                 CommonFunctionsHelper.UpdateActionText(device, message, message, string.Empty);
                 ApplyFailureOnDevice(null,device);
+                device.IsBeingCommissioned = false;
                 return false;
             }
 
@@ -632,7 +634,7 @@ namespace JaldeMex.Omega.UI.Commissioning
                                 device.ActionText = $"User account : {userAccount.UserName} already exists";
                                 logger.Error($"User account : {userAccount.UserName} already exists");
                                 userAlreadyExist = true;
-                                return false;
+                                continue;
                             }
                         }
                         catch (Exception ex)
@@ -660,6 +662,17 @@ namespace JaldeMex.Omega.UI.Commissioning
                 logger.Info("Welsaria API call : Configure operation ended");
                 config.ApplySuccess();
 
+                ApiResponse<object> response3 = null;
+                if (oldApi != null)
+                {
+                    response3 = await deviceApi.DeviceConfigApiSetAsyncWithHttpInfo(oldApi.Data);
+                    if (response3.StatusCode != 200)
+                    {
+                        logger.Error(
+                            $"Error when setting ApiSetResponse to previous state, status code : {response3.StatusCode}.\n");
+                    }
+                }
+
                 var ip = controllerData.EthernetConfiguration.IPAddress;
                 var ipChanged = ip != "192.168.0.10";
                 if (ipChanged)
@@ -676,17 +689,6 @@ namespace JaldeMex.Omega.UI.Commissioning
                     {
                         statusReport +=
                             $"{Resources.Resources_Commissioning.txtChangeIP}: {Resources.Resources_Commissioning.error} {ex.ToString()}\r\n";
-                    }
-                }
-
-                ApiResponse<object> response3 = null;
-                if (oldApi != null)
-                {
-                    response3 = await deviceApi.DeviceConfigApiSetAsyncWithHttpInfo(oldApi.Data);
-                    if (response3.StatusCode != 200)
-                    {
-                        logger.Error(
-                            $"Error when setting ApiSetResponse to previous state, status code : {response3.StatusCode}.\n");
                     }
                 }
 
@@ -901,7 +903,7 @@ namespace JaldeMex.Omega.UI.Commissioning
             {
                 if (cancelToken.IsCancellationRequested)
                 {
-                    return;
+                    throw new OperationCanceledException(cancelToken);
                 }
 
                 if (i > 120)
@@ -925,7 +927,7 @@ namespace JaldeMex.Omega.UI.Commissioning
             {
                 if (cancelToken.IsCancellationRequested)
                 {
-                    return;
+                    throw new OperationCanceledException(cancelToken);
                 }
 
                 if (i > 80)
@@ -964,7 +966,7 @@ namespace JaldeMex.Omega.UI.Commissioning
 
                     if (cancelToken.IsCancellationRequested)
                     {
-                        return;
+                        throw new OperationCanceledException(cancelToken);
                     }
 
                     Thread.Sleep(500);
@@ -987,7 +989,7 @@ namespace JaldeMex.Omega.UI.Commissioning
                         throw new TimeoutException("Controller never became available");
                     }
 
-                    if (ex is TimeoutException)
+                    if (ex is TimeoutException || ex is OperationCanceledException)
                         throw;
                 }
             } while (response == null || response.StatusCode != (int) HttpStatusCode.OK);
@@ -1010,11 +1012,18 @@ namespace JaldeMex.Omega.UI.Commissioning
             knxObjCreate.Enums.Add("3", "eco");
             knxObjCreate.Enums.Add("4", "protection");
 
-            var response = await knxApi.KnxGrpPutAsyncWithHttpInfo(knxObjCreate.Address, knxObjCreate);
-            if (response.StatusCode != (int) HttpStatusCode.OK)
+            try
             {
-                logger.Error($"Something wrong happened when Customizing grp Address for scheduller {knxObjCreate.Address}.");
-                Console.WriteLine($"Something wrong happened when Customizing grp Address for scheduller {knxObjCreate.Address}.");
+                var response = await knxApi.KnxGrpPutAsyncWithHttpInfo(knxObjCreate.Address, knxObjCreate);
+                if (response.StatusCode != (int) HttpStatusCode.OK)
+                {
+                    logger.Error($"Something wrong happened when Customizing grp Address for scheduller {knxObjCreate.Address}.");
+                    Console.WriteLine($"Something wrong happened when Customizing grp Address for scheduller {knxObjCreate.Address}.");
+                }
+            }
+            catch (Exception ex)
+            {
+                logger.Error($"Something wrong happened when Customizing grp Address for scheduller {knxObjCreate.Address}. {ex}");
             }
         }
 
