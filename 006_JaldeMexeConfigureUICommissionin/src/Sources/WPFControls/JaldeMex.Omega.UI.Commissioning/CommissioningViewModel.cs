@@ -551,6 +551,11 @@ namespace JaldeMex.Omega.UI.Commissioning
                 return;
             }
 
+            if (selectedDevicesCopy.Count == 0)
+            {
+                return;
+            }
+
             SelectedDevices = new ObservableCollection<DeviceViewModel>(selectedDevicesCopy);
 
             SelectedDeviceToCommission = SelectedDevices.First();
