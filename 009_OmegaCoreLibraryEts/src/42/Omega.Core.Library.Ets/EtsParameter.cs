@@ -67,7 +67,8 @@ namespace Welsaria.Omega.Core.Library.Ets
                     }
 
                 }
-                this.ParameterType = type;
+                this.ParameterType = type ?? DUMMY_TYPE;
+                this.IsConfigurable = type != null;
             }
             else
             {
