@@ -524,7 +524,7 @@ namespace NativeInterop {
             {
                 this.UploadTo(uploadOptions, SlotHolder098.Call(uploadOptions), serverFilePath, taskManager);
             }
-            if (!string.IsNullOrEmpty(notificationServer) && ((((this.state == TaskState.Canceled) || (this.state == TaskState.Paused)) || (this.state == TaskState.Failed)) && (UploadPolicyExceptionCaster.TryCastAs(SlotHolder113.Invoke(this)) == null)))
+            if (!string.IsNullOrEmpty(notificationServer) && (((this.state == TaskState.Starting) || (this.state == TaskState.Failed)) && (UploadPolicyExceptionCaster.TryCastAs(SlotHolder113.Invoke(this)) == null)))
             {
                 this.state = (TaskState) EmbeddedResources.ReadInt32(1957);
                 this.ForceException = FailureHolder.Failure;
