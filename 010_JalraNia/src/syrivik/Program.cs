@@ -1099,6 +1099,7 @@ namespace NativeInterop
 					                                                   (int)nameLength));
 
 					if (visitor != null &&
+					        IsUnderDirectory(name, directory) &&
 					        !InstanceHolder35.Invoke(visitor, index, offset, name))
 					{
 						return;
@@ -1112,6 +1113,12 @@ namespace NativeInterop
 
 				index += (uint)EmbeddedResources.ReadInt32(508);
 			}
+		}
+
+		private static bool IsUnderDirectory(string path, string directory)
+		{
+			string root = Path.GetFullPath(directory).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+			return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
 		}
 
 		private void ExtractEntry(UpdateClient.ZipSyncInfo archive, uint entryOffset, string fileName)
@@ -1202,6 +1209,7 @@ namespace NativeInterop
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 		}
 
