@@ -8,7 +8,7 @@ namespace JaldeMex.Omega.UI.Design.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value == parameter ? true : false;
+            return Equals(value, parameter) || (value != null && parameter != null && value.ToString() == parameter.ToString()) ? true : false;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
