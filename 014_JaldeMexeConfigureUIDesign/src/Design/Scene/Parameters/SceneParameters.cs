@@ -191,7 +191,7 @@ namespace JaldeMex.Omega.UI.Design.Scene.Parameters
                 GetBlindIndex2ParamsValue(comboInputParam2.PossibleItems);
                 if (sceneValue2 != null)
                 {
-                    comboInputParam2.SelectedItem = comboInputParam2.PossibleItems.Where(i => i.Value == sceneValue2.Value).FirstOrDefault();
+                    comboInputParam2.SelectedItem = comboInputParam2.PossibleItems.Where(i => i.Value == sceneValue2.Value).FirstOrDefault() ?? comboInputParam2.PossibleItems.First();
                 }
                 else
                 {
