@@ -167,6 +167,8 @@ namespace JaldeMex.Omega.UI.Design.Scene
                 foreach (var load in floor.GetAllProducts().Where(p => p.Type == ProductType.Load && p.Channels.First().IsSceneCompatible && SceneDesigner.GetSceneValueType(p.Load) != SceneValueType.OnOffAndLevel && !(SceneDesigner.GetSceneValueType(p.Load) == SceneValueType.OnOff)).ToList())
                 {
                     CheckAndAddOrRemoveChannelToScene(load.Channels.First(), selectedScene, scenes, floor, sceneCatalog);
+                    if (selectedScene == null)
+                        return;
                     SceneDesigner.SetActuatorValue(selectedScene.Scene, load.Load, 1, "0");
                     if (SceneDesigner.GetSceneValueType(load.Load) == SceneValueType.UpDownStopAndLevel)
                         SceneDesigner.SetActuatorValue(selectedScene.Scene, load.Load, 2, "0");
@@ -189,6 +191,8 @@ namespace JaldeMex.Omega.UI.Design.Scene
                 foreach (var load in loadsToAdd)
                 {
                     CheckAndAddOrRemoveChannelToScene(load.Channels.First(), selectedScene, scenes, floor, sceneCatalog);
+                    if (selectedScene == null)
+                        return;
 
                     if (SceneDesigner.GetSceneValueType(load.Load) == SceneValueType.ValueDownThenUp)
                         SceneDesigner.SetActuatorValue(selectedScene.Scene, load.Load, 1, "3");
@@ -220,6 +224,8 @@ namespace JaldeMex.Omega.UI.Design.Scene
             {
                 //Add the channels into the scene
                 CheckAndAddOrRemoveChannelToScene(load.Channels.First(), selectedScene, scenes, selectedFloor, sceneCatalog);
+                if (selectedScene == null)
+                    return;
 
                 if (SceneDesigner.GetSceneValueType(load.Load) == SceneValueType.OnOff)
                     SceneDesigner.SetActuatorValue(selectedScene.Scene, load.Load, 1, isLightOff ? "0" : "1");
@@ -247,6 +253,8 @@ namespace JaldeMex.Omega.UI.Design.Scene
             {
                 //Add the channels into the scene
                 CheckAndAddOrRemoveChannelToScene(load.Channels.First(), selectedScene, scenes, selectedFloor, sceneCatalog);
+                if (selectedScene == null)
+                    return;
 
                 SceneDesigner.SetActuatorValue(selectedScene.Scene, load.Load, 1, isBlindDown ? "1" : "0");
                 if (SceneDesigner.GetSceneValueType(load.Load) == SceneValueType.UpDownStopAndLevel)
