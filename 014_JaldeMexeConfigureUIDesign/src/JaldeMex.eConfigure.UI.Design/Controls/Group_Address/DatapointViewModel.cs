@@ -158,7 +158,9 @@ namespace JaldeMex.Omega.UI.Design.Controls.Group_Address
                         {
                             if (this.lastForcedAddress != string.Empty)
                             {
-                                LinkDesigner.DeleteForcedGroupAddress(l, d.GetFunction(f.Channel.Id), this.datapoint.Id, Strings.StringToGa(this.lastForcedAddress));
+                                var clearedGa = Strings.StringToGa(this.lastForcedAddress);
+                                LinkDesigner.DeleteForcedGroupAddress(l, d.GetFunction(f.Channel.Id), this.datapoint.Id, clearedGa);
+                                forced.Remove(forced.FirstOrDefault(ga => ga.Address == clearedGa));
                                 this.lastForcedAddress = string.Empty;
                             }
 
@@ -219,8 +221,11 @@ namespace JaldeMex.Omega.UI.Design.Controls.Group_Address
                                         forced.Remove(forced.FirstOrDefault(ga => ga.Address == gaProcessedInt));
                                     }
 
-                                    createdGa = LinkDesigner.CreateForcedGroupAddress(l, d.GetFunction(f.Channel.Id), this.datapoint.Id, intGa);
-                                    forced.Add(createdGa);
+                                    if (this.lastForcedAddress != this.ForcedAddress)
+                                    {
+                                        createdGa = LinkDesigner.CreateForcedGroupAddress(l, d.GetFunction(f.Channel.Id), this.datapoint.Id, intGa);
+                                        forced.Add(createdGa);
+                                    }
 
                                     this.lastForcedAddress = this.ForcedAddress;
                                     this.messages.Remove("ForcedAddress");
