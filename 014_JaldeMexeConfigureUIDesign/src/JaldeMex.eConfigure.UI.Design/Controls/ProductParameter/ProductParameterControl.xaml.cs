@@ -156,8 +156,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter
                 var ctrl = new ProductParameterChannelControl { ChannelViewModel = iChannel , SelectChannelCommand = SelectChannelCommand};
                 ctrl.SetValue(Grid.ColumnProperty, iChannel.Col);
                 ctrl.SetValue(Grid.RowProperty, row);
-                ctrl.SetValue(Grid.ColumnSpanProperty, iChannel.RowSpan);
-                ctrl.SetValue(Grid.RowSpanProperty, iChannel.ColSpan);
+                ctrl.SetValue(Grid.ColumnSpanProperty, iChannel.ColSpan);
+                ctrl.SetValue(Grid.RowSpanProperty, iChannel.RowSpan);
                 ctrl.Margin = new Thickness(3);
 
                 GridRoot.Children.Add(ctrl);
