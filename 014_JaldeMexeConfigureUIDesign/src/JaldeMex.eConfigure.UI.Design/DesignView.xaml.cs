@@ -2525,6 +2525,7 @@ namespace JaldeMex.Omega.UI.Design
                     //if zone not pasted then not paste products in it
                     if (!pastedSuccessfully)
                     {
+                        EndPaste();
                         return;
                     }
                 }
