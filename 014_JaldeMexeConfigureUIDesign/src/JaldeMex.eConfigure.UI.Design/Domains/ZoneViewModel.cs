@@ -346,10 +346,11 @@ namespace JaldeMex.Omega.UI.Design.Domains
             {
                 shapeNotation = "poly|";
             }
-            foreach (Point zonePoint in Points)
+            for (int i = 0; i < Points.Count; i++)
             {
+                Point zonePoint = Points[i];
                 shapePoints += zonePoint.ToString(System.Globalization.CultureInfo.InvariantCulture).Contains(";") ? zonePoint.ToString(System.Globalization.CultureInfo.InvariantCulture).Replace(";", ",") : zonePoint.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                if (zonePoint != Points[Points.Count - 1])
+                if (i != Points.Count - 1)
                 {
                     shapePoints += ";";
                 }
