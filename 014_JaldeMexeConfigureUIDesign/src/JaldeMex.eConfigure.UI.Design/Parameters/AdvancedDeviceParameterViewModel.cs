@@ -348,6 +348,10 @@ namespace JaldeMex.Omega.UI.Design.Parameters
                 {
                     newPresetId = this.SelectedProduct.Device.PresetId;
                 }
+                else
+                {
+                    newPresetId = this.SelectedProduct.Load.PresetId;
+                }
 
                 if (newPresetId != this.SelectedAdvancedParameter.Preset.SelectedItem.Value)
                 {
