@@ -30,7 +30,7 @@ namespace JaldeMex.Omega.UI.Design.Solution
                 BusDevices = new List<SDevice>();
                 PowerDevices = new List<SDevice>();
 
-                foreach(var i in items)
+                foreach(var i in items ?? new List<SelectableItem>())
                 {
                     if(i is ProductViewModel)
                     {                        
