@@ -45,8 +45,12 @@ namespace JaldeMex.Omega.UI.Design.Controls
 
             public void Remove(LinkViewModel node, ChannelViewModel channel)
             {
-                canvas.Children.Remove(dict[System.Tuple.Create(node, channel)]);
-                dict.Remove(System.Tuple.Create(node, channel));
+                LinkControl control;
+                if (dict.TryGetValue(System.Tuple.Create(node, channel), out control))
+                {
+                    canvas.Children.Remove(control);
+                    dict.Remove(System.Tuple.Create(node, channel));
+                }
             }
 
             public void Remove(LinkViewModel node)
