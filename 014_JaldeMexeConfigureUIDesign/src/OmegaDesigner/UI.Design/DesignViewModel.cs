@@ -257,6 +257,8 @@ namespace JaldeMex.Omega.UI.Design
         {
             // Instantiates all links in database in ExistingCollection of "new" floors (switch selectedFloor=floor...)
             LinkHelper.InitializeLinks(defaultBuilding, GetAllProducts(), Floors.ToList());
+            if (SelectedFloor == null)
+                return;
             foreach (LinkViewModel link in SelectedFloor.Links)
             {
                 if (link.Opacity != SelectedFloor.SelectedLinkOpacityForFloor)
@@ -376,7 +378,7 @@ namespace JaldeMex.Omega.UI.Design
         public void UpdateFloor(FloorViewModel floorToEdit, FloorInformationViewModel floorInformationViewModel)
         {
             floorToEdit.Name = floorInformationViewModel.Name.Trim();
-            floorToEdit.Description = floorInformationViewModel.Description.Trim();
+            floorToEdit.Description = floorInformationViewModel.Description?.Trim();
             BitmapImage oldFloorPlan = floorToEdit.Plan;
             floorToEdit.Plan = Import.ByteArrayToBitmapImage(floorInformationViewModel.Plan);
             // replacing floor plan with a smaller one (don't allow smaller)
@@ -387,7 +389,7 @@ namespace JaldeMex.Omega.UI.Design
             floorToEdit.IsNewPlan = true;
             // update floor values
             floorToEdit.Floor.Name = floorInformationViewModel.Name.Trim();
-            floorToEdit.Floor.Description = floorInformationViewModel.Description.Trim();
+            floorToEdit.Floor.Description = floorInformationViewModel.Description?.Trim();
             floorToEdit.Floor.SetImage(floorInformationViewModel.Plan);
             DomainDesigner.ModifyDomain(floorToEdit.Floor);
         }
@@ -538,7 +540,7 @@ namespace JaldeMex.Omega.UI.Design
         /// <param name="device"></param>
         private void AddDeviceToMapExecute(CatalogProductViewModel device)
         {
-            if (this.FloorXPosition == 0 && this.FloorYPosition == 0)
+            if (this.FloorXPosition == 0 && this.FloorYPosition == 0 && SelectedFloor != null)
             {
                 this.FloorXPosition = SelectedFloor.Plan.Width / 2;
                 this.FloorYPosition = SelectedFloor.Plan.Height / 2;
@@ -1119,16 +1121,16 @@ namespace JaldeMex.Omega.UI.Design
             ZoneViewModel myZone = null;
             foreach (ZoneViewModel zone in SelectedFloor.Zones)
             {
+                if (DesignZoneHelper.PointCollectionContainsPoint(zone.Points, new Point(X, Y)))
+                {
+                    myZone = zone;
+                }
                 foreach (ZoneViewModel subZone in zone.SubZones)
                 {
                     if (DesignZoneHelper.PointCollectionContainsPoint(subZone.Points, new Point(X, Y)))
                     {
                         myZone = subZone;
                     }
-                }
-                if (DesignZoneHelper.PointCollectionContainsPoint(zone.Points, new Point(X, Y)))
-                {
-                    myZone = zone;
                 }
             }
 
