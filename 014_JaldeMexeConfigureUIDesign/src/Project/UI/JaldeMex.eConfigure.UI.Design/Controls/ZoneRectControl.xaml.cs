@@ -205,9 +205,9 @@ namespace JaldeMex.Omega.UI.Design.Controls
 			y = zoomlevel * Zone.Y;
 			
 			if (DragSource == LeftHandle || DragSource == TopLeftHandle || DragSource == BottomLeftHandle)
-				x = e.GetPosition(this).X;
+				x = Math.Min(e.GetPosition(this).X, zoomlevel * (Zone.X + Zone.Width));
 			if (DragSource == TopHandle || DragSource == TopLeftHandle || DragSource == TopRightHandle)
-				y = e.GetPosition(this).Y;
+				y = Math.Min(e.GetPosition(this).Y, zoomlevel * (Zone.Y + Zone.Height));
 		}
 
 		private void PART_TextBox_OnGotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
