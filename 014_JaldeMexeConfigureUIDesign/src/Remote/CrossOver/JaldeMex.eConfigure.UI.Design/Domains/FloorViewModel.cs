@@ -303,7 +303,7 @@ namespace JaldeMex.Omega.UI.Design.Domains
                     foreach (var zone in Zones)
                     {
                         int n;
-                        if (zone.Name.StartsWith(Resources_Design.defaultRoomName) && int.TryParse(zone.Name.Substring(5), out n) && n >= index)
+                        if (zone.Name.StartsWith(Resources_Design.defaultRoomName) && int.TryParse(zone.Name.Substring(Resources_Design.defaultRoomName.Length), out n) && n >= index)
                         {
                             index = n + 1;
                         }
@@ -319,7 +319,7 @@ namespace JaldeMex.Omega.UI.Design.Domains
                     foreach (var zone in newZone.ParentZone.SubZones)
                     {
                         int n;
-                        if (zone.Name.StartsWith(Resources_Design.defaultZoneName) && int.TryParse(zone.Name.Substring(5), out n) && n >= index)
+                        if (zone.Name.StartsWith(Resources_Design.defaultZoneName) && int.TryParse(zone.Name.Substring(Resources_Design.defaultZoneName.Length), out n) && n >= index)
                         {
                             index = n + 1;
                         }
@@ -1451,16 +1451,16 @@ namespace JaldeMex.Omega.UI.Design.Domains
             ZoneViewModel targetedZone = null;
             foreach (var zone in Zones)
             {
+                if (DesignZoneHelper.PointCollectionContainsPoint(zone.Points, new Point(X, Y)))
+                {
+                    targetedZone = zone;
+                }
                 foreach (var subzone in zone.SubZones)
                 {
                     if (DesignZoneHelper.PointCollectionContainsPoint(subzone.Points, new Point(X, Y)))
                     {
                         targetedZone = subzone;
                     }
-                }
-                if (DesignZoneHelper.PointCollectionContainsPoint(zone.Points, new Point(X, Y)))
-                {
-                    targetedZone = zone;
                 }
             }
 
@@ -1515,9 +1515,9 @@ namespace JaldeMex.Omega.UI.Design.Domains
                 stopWatch.Stop();
                 Console.WriteLine("__ new ActivationProcessor takes {0} ms", stopWatch.ElapsedMilliseconds);
 
+                var channelStopWatch = new System.Diagnostics.Stopwatch();
                 if (busFunctions != null && busFunctions.Any())
                 {
-                    var channelStopWatch = new System.Diagnostics.Stopwatch();
                     channelStopWatch.Start();
                     var x = 0;
                     foreach (var sFunction in busFunctions)
@@ -1536,6 +1536,8 @@ namespace JaldeMex.Omega.UI.Design.Domains
                             if (currentBusFunction == null)
                             {
                                 logger.Error($"FloorViewModel - AddProductforSolution : the corresponding BusFunction was not found for sFunction {sFunction.ChannelId}");
+                                x++;
+                                continue;
                             }
                             presetList.AddRange(currentBusFunction.Channel.Type.Presets);
                             presetList.Add(new ChannelTypePreset(new ChannelType(), "None", 0));
@@ -1560,33 +1562,33 @@ namespace JaldeMex.Omega.UI.Design.Domains
                     }
                     channelStopWatch.Stop();
                     Console.WriteLine("__ Create Channels takes {0} ms", channelStopWatch.ElapsedMilliseconds);
+                }
 
-                    channelStopWatch.Restart();
-                    if (parameters != null && parameters.Any())
+                channelStopWatch.Restart();
+                if (parameters != null && parameters.Any())
+                {
+                    var busParameters = device.Device.GetParameters(false);
+
+                    foreach (var sparam in parameters)
                     {
-                        var busParameters = device.Device.GetParameters(false);
-
-                        foreach (var sparam in parameters)
-                        {
-                            var busParameter = busParameters.FirstOrDefault(p => p.Definition.Id == sparam.Id);
-                            var newValue = activationProcessor.GetProcessingParameter(busParameter);
-                            newValue.Value = sparam.Value;
-                            activationProcessor.AddUpdatedParameter(newValue);
-                        }
+                        var busParameter = busParameters.FirstOrDefault(p => p.Definition.Id == sparam.Id);
+                        var newValue = activationProcessor.GetProcessingParameter(busParameter);
+                        newValue.Value = sparam.Value;
+                        activationProcessor.AddUpdatedParameter(newValue);
                     }
+                }
 
-                    channelStopWatch.Stop();
-                    Console.WriteLine("__ Device parameters takes {0} ms", channelStopWatch.ElapsedMilliseconds);
+                channelStopWatch.Stop();
+                Console.WriteLine("__ Device parameters takes {0} ms", channelStopWatch.ElapsedMilliseconds);
 
-                    if (zoneTheProductIsIn != null)
-                    {
-                        device.Parent = zoneTheProductIsIn;
-                        zoneTheProductIsIn.Products.Add(device);
-                    }
-                    else
-                    {
-                        Products.Add(device);
-                    }
+                if (zoneTheProductIsIn != null)
+                {
+                    device.Parent = zoneTheProductIsIn;
+                    zoneTheProductIsIn.Products.Add(device);
+                }
+                else
+                {
+                    Products.Add(device);
                 }
                 activationProcessor.Commit();
 
