@@ -192,7 +192,7 @@ namespace JaldeMex.Omega.UI.Design.Bom
 
 			var assortments = new ObservableCollection<string>();
 
-			foreach (var ass in CoreBusObject.CatalogProduct.References.Where(r => r.Range == SelectedRange).Distinct().Select(r => r.Assortment))
+			foreach (var ass in CoreBusObject.CatalogProduct.References.Where(r => r.Range == SelectedRange).Select(r => r.Assortment).Distinct())
 			{
 				assortments.AddSorted(ass);
 			}
