@@ -1024,7 +1024,7 @@ namespace JaldeMex.Omega.UI.Design
         {
             // Check the same polyzone overlap
 
-            if (DesignZoneHelper.PointCollectionsOverlap(GetLastLine(), polygonPointsOfSameZone) == true)
+            if (DesignZoneHelper.PointCollectionsOverlap(GetLastLine(), polygonPointsOfSameZone, false) == true)
             {
                 return true;
             }

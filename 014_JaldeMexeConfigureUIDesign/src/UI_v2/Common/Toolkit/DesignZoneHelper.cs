@@ -22,11 +22,11 @@ namespace JaldeMex.Omega.UI.Design
         /// Get all the points on an area coordinates, and test if any of the lines intersects any of the lines
         /// of the other area
         /// </summary>
-        public static bool PointCollectionsOverlap(IList<Point> area1, IList<Point> area2)
+        public static bool PointCollectionsOverlap(IList<Point> area1, IList<Point> area2, bool isArea2Closed = true)
         {
             for (int i = 0; i < area1.Count; i++)
             {
-                for (int j = 0; j < area2.Count - 1; j++)
+                for (int j = 0; j < (isArea2Closed ? area2.Count : area2.Count - 1); j++)
                 {
                     if (lineSegmentsIntersect(area1[i], area1[(i + 1) % area1.Count], area2[j], area2[(j + 1) % area2.Count]))
                     {
