@@ -260,7 +260,8 @@ namespace JaldeMex.Omega.UI.Design.Floor
 
                 if (string.IsNullOrEmpty(sourcePathPlanFile))
                 {
-                    Plan = defaultPlan;
+                    if (Plan == null)
+                        Plan = defaultPlan;
                 }
                 else
                 {
