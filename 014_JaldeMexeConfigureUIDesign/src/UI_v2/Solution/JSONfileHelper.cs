@@ -172,6 +172,8 @@ namespace JaldeMex.Omega.UI.Design.Solution
                         // If the filename contains a solution name AND the GUID linked to our solution file, save the found file
                         if (solutionGuidAsString != null && solutionGuidAsString == solutionToDeleteId)
                         {
+                            File.Delete(f);
+                            isFileDeleted = true;
                             fileToDelete = f;
                         }
                     }
@@ -324,11 +326,11 @@ namespace JaldeMex.Omega.UI.Design.Solution
         private static void CreateBaseFile()
         {
 
+            Preferences.Instance.JsonUsers = new List<PreferencesUser>();
             Preferences.Instance.JsonUserSettings = new PreferencesBase()
             {
                 USERS = Preferences.Instance.JsonUsers
             };
-            Preferences.Instance.JsonUsers = new List<PreferencesUser>();
         }
     }
 }
