@@ -40,6 +40,8 @@ namespace JaldeMex.Omega.UI.Design.Controls
 		{
 			if (ProductControl.GetIsSelectable(this))
 			{
+				product.MouseLeftButtonUp -= OnProductMouseUp;
+				product.MouseMove -= OnProductMouseMove;
 				product.MouseLeftButtonUp += OnProductMouseUp;
 				product.MouseMove += OnProductMouseMove;
 				RaiseEvent(new RoutedEventArgs(ProductMouseDownEvent, this));
@@ -62,7 +64,7 @@ namespace JaldeMex.Omega.UI.Design.Controls
 
 		private void OnProductMouseMove(object sender, MouseEventArgs e)
 		{
-			if (ProductControl.GetIsSelectable(this))
+			if (ProductControl.GetIsSelectable(this) && e.LeftButton == MouseButtonState.Pressed)
 			{
 				RaiseEvent(new RoutedEventArgs(ProductMouseMoveEvent, this));
 
