@@ -107,6 +107,10 @@ namespace JaldeMex.Omega.UI.Design.Controls
 
 				renderedState = desired;
 			}
+			else
+			{
+				( Content as DependencyObject )?.ClearValue( DataContextProperty );
+			}
 		}
 
 		private enum RenderedState
