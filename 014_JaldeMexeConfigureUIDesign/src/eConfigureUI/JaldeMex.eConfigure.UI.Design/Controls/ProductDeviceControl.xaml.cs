@@ -37,6 +37,11 @@ namespace JaldeMex.Omega.UI.Design.Controls
 		{
 			Product.DisplayWidth = ActualWidth;
 			Product.DisplayHeight = ActualHeight;
+
+			Product.PropertyChanged -= OnContextPropertyChanged;
+			Product.Channels.CollectionChanged -= OnRenderedObjectChanged;
+			Product.PropertyChanged += OnContextPropertyChanged;
+			Product.Channels.CollectionChanged += OnRenderedObjectChanged;
 		}
 
 		private void ProductDeviceControl_Unloaded( object sender, RoutedEventArgs e )
