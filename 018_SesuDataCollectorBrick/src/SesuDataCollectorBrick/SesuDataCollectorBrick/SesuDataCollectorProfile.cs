@@ -84,7 +84,7 @@ namespace JaldeMex.SesuDataCollectorBrick
 
         public string GetServer()
         {
-            string server = null;
+            string server = ProductionFncUrl;
             try
             {
                 using (RegistryKey localMachine =
