@@ -370,7 +370,7 @@ namespace JaldeMex.SoftwareUpdate {
                 //allow others to access the destination file explicit 
                 FileSecurity fSecurity = File.GetAccessControl(destinationPath);
                 var everyone = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
-                fSecurity.AddAccessRule(new FileSystemAccessRule(everyone, FileSystemRights.FullControl, AccessControlType.Allow));
+                fSecurity.AddAccessRule(new FileSystemAccessRule(everyone, FileSystemRights.Read, AccessControlType.Allow));
 
                 File.SetAccessControl(destinationPath, fSecurity);
                 File.SetAttributes(destinationPath, (File.GetAttributes(destinationPath) | FileAttributes.Hidden));
