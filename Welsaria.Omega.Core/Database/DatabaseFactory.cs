@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 using Welsaria.Omega.Core.Model;
 
 namespace Welsaria.Omega.Core.Design
@@ -19,8 +21,38 @@ namespace Welsaria.Omega.Core.Design
             PreserveReferencesHandling = PreserveReferencesHandling.Objects,
             ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
             ObjectCreationHandling = ObjectCreationHandling.Replace,
-            Formatting = Formatting.None
+            Formatting = Formatting.None,
+            SerializationBinder = new ProjectTypeBinder()
         };
+
+        // resolves only the types of the model (and generic collections and arrays of them) named in a project file
+        private sealed class ProjectTypeBinder : DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = base.BindToType(assemblyName, typeName);
+                if (!IsAllowed(type))
+                {
+                    throw new JsonSerializationException("The project file names a type that is not part of the model: " + typeName);
+                }
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsAllowed(type.GetElementType());
+                }
+                if (type.IsGenericType)
+                {
+                    var definition = type.GetGenericTypeDefinition();
+                    return (definition.Assembly == typeof(Installation).Assembly || definition.Namespace == "System.Collections.Generic")
+                        && type.GetGenericArguments().All(IsAllowed);
+                }
+                return type.Assembly == typeof(Installation).Assembly || type.IsPrimitive || type == typeof(string);
+            }
+        }
 
         private static string currentPath;
         private static Installation currentInstallation;
