@@ -55,6 +55,9 @@ namespace JaldeMex.Omega.UI.Design.Controls
 		{
 			Product.DisplayWidth = ActualWidth;
 			Product.DisplayHeight = ActualHeight;
+
+			this.Product.PropertyChanged -= this.OnContextPropertyChanged;
+			this.Product.PropertyChanged += this.OnContextPropertyChanged;
 		}
 
 		private void ProductLoadControl_Unloaded(object sender, RoutedEventArgs e)

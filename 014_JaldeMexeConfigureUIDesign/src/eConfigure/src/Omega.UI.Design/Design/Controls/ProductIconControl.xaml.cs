@@ -48,6 +48,16 @@ namespace JaldeMex.Omega.UI.Design.Controls
 			this.InitializeComponent();
 			this.DataContextChanged += this.ProductIconControl_DataContextChanged;
 			this.Unloaded += this.ProductIconControl_Unloaded;
+			this.Loaded += this.ProductIconControl_Loaded;
+		}
+
+		private void ProductIconControl_Loaded(object sender, RoutedEventArgs e)
+		{
+			if (Icon != null)
+			{
+				Icon.PropertyChanged -= this.Icon_PropertyChanged;
+				Icon.PropertyChanged += this.Icon_PropertyChanged;
+			}
 		}
 
 		private void ProductIconControl_Unloaded(object sender, RoutedEventArgs e)
