@@ -744,7 +744,7 @@ namespace JaldeMex.Omega.UI.Design.OmegaProduct
       foreach (var link in building.GetLinks())
       {
         int linkIndex;
-        if (link.Name.StartsWith(Resources_Design.multifloorLinkNodeLabel) && int.TryParse(link.Name.Substring(Resources_Design.multifloorLinkNodeLabel.Length + 1), out linkIndex) && linkIndex >= linkNameCounter)
+        if (link.Name.StartsWith(Resources_Design.multifloorLinkNodeLabel) && int.TryParse(link.Name.Substring(Resources_Design.multifloorLinkNodeLabel.Length), out linkIndex) && linkIndex >= linkNameCounter)
           linkNameCounter = linkIndex + 1;
       }
       return string.Format("{0} {1}", Resources_Design.multifloorLinkNodeLabel, linkNameCounter);
