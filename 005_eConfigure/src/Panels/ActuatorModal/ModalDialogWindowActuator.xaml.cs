@@ -55,6 +55,10 @@ namespace JaldeMex.Omega.UI.Panels.ActuatorModal
 
         public bool ShowModalDialog()
         {
+            if (this.Owner == null)
+            {
+                return ShowDialog().Value;
+            }
             FrameworkElement ownerFrameworkElement = (FrameworkElement)this.Owner.Content;
 
             AdornerLayer layer = AdornerLayer.GetAdornerLayer(ownerFrameworkElement);
