@@ -470,7 +470,7 @@ namespace JaldeMex.Omega.UI.Design.Parameters
             if (selectedChannel != null)
             {
                 this.SelectedAdvancedParameter = this.AllProductParams.FirstOrDefault(p => p is ChannelAdvancedParams && ((ChannelAdvancedParams)p).Channel.Function.Id == selectedChannel.Function.Id);
-                if (selectedSection != null)
+                if (selectedSection != null && this.SelectedAdvancedParameter != null)
                 {
                     this.SelectedAdvancedParameter.SelectedSection = this.SelectedAdvancedParameter.Sections.FirstOrDefault(s => s.Id == selectedSection.Id);
                 }
