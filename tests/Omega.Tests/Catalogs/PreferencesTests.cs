@@ -124,5 +124,16 @@ namespace Omega.Tests.Catalogs
             Assert.False(code.IsCompletedBy(Key.U));
             Assert.True(code.IsCompletedBy(Key.G));
         }
+
+        [Theory]
+        [InlineData("fi-FI", CountryCode.FI)]
+        [InlineData("es-MX", CountryCode.MX)]
+        [InlineData("nb-NO", CountryCode.NO)]
+        [InlineData("pt-BR", CountryCode.BR)]
+        public void ACountrysCultureGivesItsCatalog(string culture, CountryCode code)
+        {
+            Assert.Equal(code, CatalogHelper.GetCatalogLocalizationFromCulture(new CultureInfo(culture)));
+            Assert.NotEqual(CatalogHelper.AllCountries, CatalogHelper.GetCountryFromCulture(culture));
+        }
     }
 }

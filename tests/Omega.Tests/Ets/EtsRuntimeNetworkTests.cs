@@ -38,6 +38,8 @@ namespace Omega.Tests.Ets
             Assert.Equal(new byte[] { 5 }, await network.ReadPropertyAsync(IA, 3, 13, PropertyType.PDT_UNSIGNED_CHAR, 1, 1, 1));
             Assert.Equal(3, await network.ReadObjectIndex(IA, 3, 1));
             Assert.Equal(0xFF, await network.ReadObjectIndex(IA, 9, 1));
+            await network.WritePropertyAsync(IA, 4, 1, PropertyType.PDT_UNSIGNED_CHAR, 1, 1, new byte[] { 0, 3 });
+            Assert.Equal(4, await network.ReadObjectIndex(IA, 3, 2));
 
             Assert.True(await network.PingAsync(IA));
             Assert.False(await network.PingAsync(IA + 1));

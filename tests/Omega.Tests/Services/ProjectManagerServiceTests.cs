@@ -5,7 +5,9 @@ using System.Reflection;
 using JaldeMex.Omega.Services.AppSettings.ConfigSettings;
 using JaldeMex.Omega.Services.Events;
 using JaldeMex.Omega.Services.ProjectManagement;
+using JaldeMex.Omega.Services.ProjectManagement.ProjectInformation;
 using JaldeMex.Omega.Services.ProjectManagement.UiState;
+using JaldeMex.Omega.Services.Resources;
 using Welsaria.Omega.Core.Design;
 using Welsaria.Omega.Core.Library.Catalog;
 using Welsaria.Omega.Core.Model;
@@ -109,6 +111,8 @@ namespace Omega.Tests.Services
             var metadata = Find(omegaProject.Project.Guid);
             Assert.Equal(120, metadata.Surface);
             Assert.Equal("Town", Open(metadata).CustomerTown);
+            var duplicate = new ProjectInformationViewModel(null) { EditedProjectName = " " + prefix + "info " };
+            Assert.Equal(Resources_ProjectManagement.projectInformationModalExistingProjectNameError, duplicate["EditedProjectName"]);
 
             ProjectManagerService.DeleteProject(metadata);
             Assert.False(File.Exists(metadata.Path));
