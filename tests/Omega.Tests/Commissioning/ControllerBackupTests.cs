@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using ControllerStandIn;
 using IO.Swagger.Api;
@@ -113,6 +114,13 @@ namespace Omega.Tests.Commissioning
             Assert.True(Ok("2.0.0"));
             Assert.True(Ok("2.10.1"));
             Assert.False(Ok("unknown"));
+        }
+
+        [Fact]
+        public async Task CancellingTheWaitForTheRebootThrows()
+        {
+            var wait = typeof(ControllerHelper).GetMethod("WaitForControllerToReboot", BindingFlags.NonPublic | BindingFlags.Static);
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => (Task)wait.Invoke(null, new object[] { null, "127.0.0.1", null, new CancellationToken(true) }));
         }
     }
 }

@@ -129,6 +129,13 @@ namespace Omega.Tests.Controls
 
             text.Format = Welsaria.Omega.Core.Library.ParameterTypes.DataFormat.STRING;
             Assert.Equal("ten", ProductParameterHelper.valueToCoreFromParam(delay.Single()));
+
+            // a checkbox gives "1" or "0"
+            var led = new ObservableCollection<ProductParameters>();
+            ProductParameterHelper.FillParams(device.GetParameters(true).Where(p => p.Definition.Id == "led").ToList(), led, new ActivationProcessor(device), false, false);
+            Assert.Equal("1", ProductParameterHelper.valueToCoreFromParam(led.Single()));
+            ((CheckInput)led.Single().InputParam).IsChecked = false;
+            Assert.Equal("0", ProductParameterHelper.valueToCoreFromParam(led.Single()));
         }
     }
 }

@@ -63,6 +63,7 @@ namespace Omega.Tests.Design
             LinkDesigner.CreateLink(building, label + " 1");
             LinkDesigner.CreateLink(building, label + " 7");
             LinkDesigner.CreateLink(building, "Link");
+            LinkDesigner.CreateLink(building, label);
             Assert.Equal(label + " 8", LinkHelper.ComputeNextMultifloorLinkName(building));
         }
 
@@ -93,6 +94,10 @@ namespace Omega.Tests.Design
             Assert.True(DesignZoneHelper.PointCollectionContainsPoint(subZone.Points, new Point(15, 5)));
             Assert.True(DesignZoneHelper.PointCollectionsOverlap(zone.Points, subZone.Points));
             Assert.False(DesignZoneHelper.PointCollectionsOverlap(subZone.Points, new[] { new Point(60, 60), new Point(70, 60), new Point(70, 70) }));
+            // crossing only the closing edge of the zone; an open line has no closing edge
+            var across = new[] { new Point(-10, 40), new Point(10, 40), new Point(10, 60), new Point(-10, 60) };
+            Assert.True(DesignZoneHelper.PointCollectionsOverlap(across, zone.Points));
+            Assert.False(DesignZoneHelper.PointCollectionsOverlap(across, zone.Points, false));
         }
 
         [Fact]
@@ -104,6 +109,17 @@ namespace Omega.Tests.Design
             zone.UpdateZone(null, true);
             Assert.Equal(ZoneShapeType.Polygon, zone.ShapeType);
             Assert.Empty(zone.Points);
+        }
+
+        [Fact]
+        public void APolygonWhoseLastVertexRepeatsTheFirstIsSavedWithAllItsSeparators()
+        {
+            var room = DomainDesigner.CreateChild(DomainDesigner.CreateChild(project.Building, "F"), "Room");
+            room.Shape = "poly|0,0;100,0;100,100;0,0";
+            var zone = new ZoneViewModel(room);
+            zone.UpdateZone(null, true);
+            zone.UpdatePointsCollection();
+            Assert.Equal("poly|0,0;100,0;100,100;0,0", room.Shape);
         }
 
         [Fact]

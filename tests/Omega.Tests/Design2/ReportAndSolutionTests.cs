@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
+using JaldeMex.Omega.Services.AppSettings.ConfigSettings;
 using JaldeMex.Omega.UI.Design.Bom;
 using JaldeMex.Omega.UI.Design.Bom.Report;
 using JaldeMex.Omega.UI.Design.Solution;
@@ -196,6 +197,24 @@ namespace Omega.Tests.Design2
             var sScene = back[1].Links.Single(l => l.Type == LinkType.Scene);
             Assert.Equal(new[] { scene.Link.Id.ToString(), "Evening" }, new[] { sScene.Id, sScene.Name });
             Assert.Equal(light.Id, sScene.Members.Single().LinkFunctionId);
+        }
+
+        [Fact]
+        public void DeletingASolutionRemovesAllItsTimestampedFiles()
+        {
+            string id = Guid.NewGuid().ToString();
+            string folder = Directory.CreateDirectory(Path.Combine(ConfigSettings.SoftwareDocumentFolderPath, "Solutions")).FullName;
+            File.WriteAllText(Path.Combine(folder, "u20240101000000_" + id + ".json"), "{}");
+            File.WriteAllText(Path.Combine(folder, "u20240102000000_" + id + ".json"), "{}");
+            try
+            {
+                Assert.True(JSONfileHelper.DeleteFile(id));
+                Assert.Empty(Directory.GetFiles(folder, "*" + id + ".json"));
+            }
+            finally
+            {
+                Array.ForEach(Directory.GetFiles(folder, "*" + id + ".json"), File.Delete);
+            }
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System.Linq;
 using Knx.Ets.Common.Types.Enumerations;
 using Knx.Ets.Sdk.Project;
+using Welsaria.Omega.Core.Library.ChannelTypes;
 using Welsaria.Omega.Core.Library.Ets;
 using Welsaria.Omega.Core.Library.ParameterTypes;
 using Welsaria.Omega.Core.Library.Products;
@@ -62,6 +63,18 @@ namespace Omega.Tests.Ets
             Assert.Equal(ParameterTypeType.LIST, readOnly.ParameterType.Type);
             Assert.Equal(new[] { true, false }, datapoints.Select(d => d.IsOutput));
             Assert.Equal(10, ((Tp1PowerSupplyProduct)powerSupply.Extension).Power);
+        }
+
+        [Fact]
+        public void AnEtsParameterOfAnUnsupportedTypeIsNotConfigurable()
+        {
+            Device device = EtsTestProject.AddDevice(EtsTestProject.Create());
+            device.ParameterInstanceRefs[1].ParameterRef.Parameter.ParameterType = new Knx.Ets.Sdk.Product.ParameterTypeTime { Id = "M-0064_A-A0B1-12_PT-Time", Name = "Time" };
+            Product product = EtsProductCreationHelper.CreateProduct(device);
+            var parameters = EtsProductCreationHelper.GetParameters(device).ToList();
+            var channel = product.CreateChannel(EtsProductCreationHelper.CreateChannelType("out", FunctionDirection.Output), "Output");
+
+            Assert.Equal(EtsProductCreationHelper.MappingCompatibility.NotConfigurable, channel.CanMapParameter(parameters[1], product.CreateParameter(parameters[0])));
         }
     }
 }

@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Knx.Ets.Common.Types.Enumerations;
+using Knx.Ets.Sdk.Product;
 using Knx.Ets.Sdk.Project;
 using Welsaria.Omega.Core.Configuration.Ets;
 using Xunit;
@@ -107,6 +109,26 @@ namespace Omega.Tests.Ets
             await Assert.ThrowsAsync<DeviceNotFoundException>(() => manager.LinkDatapointAsync("d9", 0, 1, true, false, null));
             project.GroupAddressStyle = GroupAddressStyle.Two;
             await Assert.ThrowsAsync<InvalidProjectException>(() => manager.LinkDatapointAsync("d1", 0, 1, true, false, null));
+        }
+
+        [Fact]
+        public async Task AFloatParameterIsSetUnderACommaDecimalCulture()
+        {
+            Project project = EtsTestProject.Create();
+            IEtsProjectManager manager = EtsProjectManagerFactory.Create();
+            await manager.AddDeviceAsync("d1", EtsTestProject.H2P, null, null, 0x11, "TP", 1, null, false);
+            project.DefaultInstallation.AllDevices.Single().ParameterInstanceRefs[1].ParameterRef.Parameter.ParameterType = new ParameterTypeFloat { MaxInclusive = 60 };
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                await manager.SetParameterAsync("d1", "P-2", "1.5");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Equal(1.5f, project.DefaultInstallation.AllDevices.Single().ParameterInstanceRefs[1].Value);
         }
     }
 }

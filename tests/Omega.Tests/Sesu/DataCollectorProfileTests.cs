@@ -1,5 +1,6 @@
 using System;
 using JaldeMex.SesuDataCollectorBrick;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Omega.Tests.Sesu
@@ -50,6 +51,21 @@ namespace Omega.Tests.Sesu
             SesuDataCollectorProfile sesu = Profile(new Guid("{5F8E992A-9492-471C-A412-684A0CAFAE44}"));
             sesu.CreateProfileData("SesuSettings", "a", "b");
             Assert.Equal("b", sesu.GetProfileDataValue("SesuSettings", "a"));
+        }
+
+        [Fact]
+        public void WithoutTheUpdateKeyTheProductionServerIsUsed()
+        {
+            SesuDataCollectorProfile profile = Profile(Guid.NewGuid());
+            Registry.LocalMachine.DeleteSubKeyTree(SesuDataCollectorProfile.FncUrlRegistryKeyName, false);
+            try
+            {
+                Assert.Equal(SesuDataCollectorProfile.ProductionFncUrl, profile.GetServer());
+            }
+            finally
+            {
+                SesuFixture.SetServerUrl(_fixture.Server.Url);
+            }
         }
     }
 }

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using JaldeMex.Omega.Services.AppSettings;
 using JaldeMex.Omega.Services.ProjectManagement;
 using JaldeMex.Omega.Services.Tracking;
+using JaldeMex.Omega.Services.Tracking.Helpers;
 using JaldeMex.Omega.Services.Tracking.Local;
 using Omega.Tests.Topology;
 using Xunit;
@@ -124,6 +125,21 @@ namespace Omega.Tests.Tracking
                 Assert.True(await Eventually(() => LocalTrackingService.Instance.GetActionByProjectId(projectGuid) != null));
                 Assert.DoesNotContain(server.Requests, r => r.StartsWith("POST /api/device/" + projectGuid));
                 Assert.Contains(server.Requests, r => r.StartsWith("POST /api/user ") && r.Contains(Preferences.Instance.Infos.UserId));
+            }
+        }
+
+        [Fact]
+        public void AFailedOpenFreesTheLockForTheNextAccess()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                Assert.ThrowsAny<IOException>(() => new SynchronizedAccess(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "a.json")));
+                Assert.True(Task.Run(() => { using (new SynchronizedAccess(file)) { } }).Wait(TimeSpan.FromSeconds(5)));
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
     }
