@@ -1024,7 +1024,7 @@ namespace JaldeMex.Omega.UI.Design
         {
             // Check the same polyzone overlap
 
-            if (DesignZoneHelper.PointCollectionsOverlap(GetLastLine(), polygonPointsOfSameZone) == true)
+            if (DesignZoneHelper.PointCollectionsOverlap(GetLastLine(), polygonPointsOfSameZone, false) == true)
             {
                 return true;
             }
@@ -2525,6 +2525,7 @@ namespace JaldeMex.Omega.UI.Design
                     //if zone not pasted then not paste products in it
                     if (!pastedSuccessfully)
                     {
+                        EndPaste();
                         return;
                     }
                 }
