@@ -1,5 +1,5 @@
 // Stand-in for the native layer of the JalraNia connect client (its handles): native handles are keys of the in-process
-// handle table of NativeApi. Compiled into 010_JalraNia (see JalraNia.csproj), as the native layer's managed face was.
+// handle table of NativeApi. Compiled into JalraNia (see JalraNia.csproj), as the native layer's managed face was.
 using System;
 
 namespace NativeInterop
