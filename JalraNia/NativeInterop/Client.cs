@@ -325,7 +325,7 @@ namespace NativeInterop
             {
                 SlotHolder073.Invoke(serviceClient);
                 serviceClient.MemoryUsage -= new ConnectionWrapper.MemoryUsageHandler(UpdateCachedValues);
-                serviceClient = SlotHolder053.Pending;
+                serviceClient = ConnectionWrapperHolder.Pending;
             }
 
             disposed = EmbeddedResources.ReadInt32(84) != 0;

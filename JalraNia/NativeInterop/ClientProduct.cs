@@ -65,28 +65,28 @@ namespace NativeInterop {
         public String Code {
             get {
                 try {
-                    String code = SlotHolder013.Text;
+                    String code = TextHolder.Text;
                     CodeQuery query = new CodeQuery();
                     query.Code = code;
                     query.Product = this;
                     Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(query.Execute), this);
                     return query.Code;
                 } catch (VelriVia.PersistAttributeNotFoundException) {
-                    return SlotHolder013.Text;
+                    return TextHolder.Text;
                 }
             }
         }
         public String Version {
             get {
                 try {
-                    String version = SlotHolder013.Text;
+                    String version = TextHolder.Text;
                     VersionQuery query = new VersionQuery();
                     query.Version = version;
                     query.Product = this;
                     Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(query.Execute), this);
                     return query.Version;
                 } catch (VelriVia.PersistAttributeNotFoundException) {
-                    return SlotHolder013.Text;
+                    return TextHolder.Text;
                 }
             }
             set {
@@ -100,21 +100,21 @@ namespace NativeInterop {
         public String Language {
             get {
                 try {
-                    String language = SlotHolder013.Text;
+                    String language = TextHolder.Text;
                     LanguageQuery query = new LanguageQuery();
                     query.Language = language;
                     query.Product = this;
                     Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(query.Execute), this);
                     return query.Language;
                 } catch (VelriVia.PersistAttributeNotFoundException) {
-                    return SlotHolder013.Text;
+                    return TextHolder.Text;
                 }
             }
             set {
                 ErrorDispatcher.BoolCallback readCallback = null;
                 LanguageSetter setter = new LanguageSetter();
                 setter.Product = this;
-                setter.Language = String.IsNullOrEmpty(value) ? SlotHolder013.Text : value;
+                setter.Language = String.IsNullOrEmpty(value) ? TextHolder.Text : value;
                 Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(setter.SetLanguage), this);
                 if (null == setter.Language) {
                     if (null == readCallback) {
@@ -128,21 +128,21 @@ namespace NativeInterop {
         public string Platform {
             get {
                 try {
-                    String platform = SlotHolder013.Text;
+                    String platform = TextHolder.Text;
                     PlatformQuery query = new PlatformQuery();
                     query.Platform = platform;
                     query.Product = this;
                     Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(query.Execute), this);
                     return query.Platform;
                 } catch (VelriVia.PersistAttributeNotFoundException) {
-                    return SlotHolder013.Text;
+                    return TextHolder.Text;
                 }
             }
             set {
                 ErrorDispatcher.BoolCallback readCallback = null;
                 PlatformSetter setter = new PlatformSetter();
                 setter.Product = this;
-                setter.Platform = String.IsNullOrEmpty(value) ? SlotHolder013.Text : value;
+                setter.Platform = String.IsNullOrEmpty(value) ? TextHolder.Text : value;
                 Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(setter.SetPlatform), this);
                 if (null == setter.Platform) {
                     if (null == readCallback) {
@@ -156,14 +156,14 @@ namespace NativeInterop {
         public string NotificationServer {
             get {
                 try {
-                    String server = SlotHolder013.Text;
+                    String server = TextHolder.Text;
                     NotificationServerQuery query = new NotificationServerQuery();
                     query.Server = server;
                     query.Product = this;
                     Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(query.Execute), this);
                     return query.Server;
                 } catch (VelriVia.PersistAttributeNotFoundException) {
-                    return SlotHolder013.Text;
+                    return TextHolder.Text;
                 }
             }
             set {
@@ -184,11 +184,11 @@ namespace NativeInterop {
             try {
                 ConfigurationQuery query = new ConfigurationQuery();
                 query.Key = key;
-                query.Result = SlotHolder013.Text;
+                query.Result = TextHolder.Text;
                 Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(query.Execute), this);
                 return query.Result;
             } catch (VelriVia.PersistAttributeNotFoundException) {
-                return SlotHolder013.Text;
+                return TextHolder.Text;
             }
         }
         public void SetConfiguration(String group, String name, String value) {
@@ -328,7 +328,7 @@ namespace NativeInterop {
                 request.Force = force;
                 request.Product = this;
                 if (request.Force) {
-                    notifications = SlotHolder036.Notifications;
+                    notifications = NotificationsHolder.Notifications;
                 }
                 if (null == notifications) {
                     NotificationPayload payload = new NotificationPayload();
@@ -336,7 +336,7 @@ namespace NativeInterop {
                     payload.Config = BytesHolder.Bytes;
                     payload.RequestData = BytesHolder.Bytes;
                     payload.ResponseData = BytesHolder.Bytes;
-                    payload.StatusClient = SlotHolder027.Active;
+                    payload.StatusClient = StatusClientHolder.Active;
                     payload.StatusCode = EmbeddedResources.ReadInt32(1761);
                     ProfileAdapter profileAdapter = ReferencedTypeSevenCaster.TryCastAs(DefaultHolder02.Invoke(this));
                     SlotHolder095.Call(profileAdapter);
@@ -384,7 +384,7 @@ namespace NativeInterop {
                             }
                         }
                     } catch {
-                        notifications = SlotHolder036.Notifications;
+                        notifications = NotificationsHolder.Notifications;
                         throw;
                     }
                 }
@@ -430,7 +430,7 @@ namespace NativeInterop {
                     FetchState fetch = new FetchState();
                     fetch.Range = range;
                     fetch.Context = context;
-                    fetch.First = fetch.Second = fetch.Third = fetch.Fourth = SlotHolder013.Text;
+                    fetch.First = fetch.Second = fetch.Third = fetch.Fourth = TextHolder.Text;
                     Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(fetch.ReadRecord), this);
                     Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(fetch.Validate), this);
                     Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(range.SetEnabled), this);
@@ -442,7 +442,7 @@ namespace NativeInterop {
             return EmbeddedResources.ReadInt32(1817) != 0;
         }
         public VelriVia.IFileUploadTask CreateFileUploadTask(String clientFileName, String targetServer) {
-            return DefaultHolder15.Invoke(this, clientFileName, targetServer, SlotHolder059.Channel);
+            return DefaultHolder15.Invoke(this, clientFileName, targetServer, ChannelHolder.Channel);
         }
         public VelriVia.IFileUploadTask CreateFileUploadTask(String clientFileName, String targetServer, VelriVia.IComm comm) {
             return new FileUploadTask(Connection, this, comm, targetServer, clientFileName);
@@ -452,9 +452,9 @@ namespace NativeInterop {
                 if (disposing) {
                     if (null != comm) {
                         comm.Dispose();
-                        comm = SlotHolder059.Channel;
+                        comm = ChannelHolder.Channel;
                     }
-                    notifications = SlotHolder036.Notifications;
+                    notifications = NotificationsHolder.Notifications;
                     foreach (WeakReference reference in instrumentationEvents) {
                         if (reference.IsAlive) {
                             Uploader instrumentationEvent = ReferencedTypeTwoCaster.TryCastAs(reference.Target);

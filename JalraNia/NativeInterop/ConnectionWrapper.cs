@@ -134,7 +134,7 @@ namespace NativeInterop
 			{
 				return;
 			}
-			this.Location = SlotHolder013.Text;
+			this.Location = TextHolder.Text;
 			if (this.settings != null)
 			{
 				InstanceHolder05.Invoke(this.settings);
@@ -148,7 +148,7 @@ namespace NativeInterop
 			if (this.transport != null)
 			{
 				SlotHolder024.Invoke(this.transport);
-				this.transport = SlotHolder107.Handler;
+				this.transport = DispatcherHolder.Handler;
 			}
 			if (this.store != null)
 			{

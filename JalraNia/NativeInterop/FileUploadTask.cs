@@ -200,7 +200,7 @@ namespace NativeInterop {
                 }
                 using (UploadSession file = new UploadSession(this.context, ReferencedTypeEightCaster.CastTo(DefaultHolder48.Invoke(this)), this.LocalFileName, InstanceHolder38.Call(k), InstanceHolder09.Call(k), this.CustomAttributes))
                 {
-                    this.serverLocation = SlotHolder013.Text;
+                    this.serverLocation = TextHolder.Text;
                     if (!string.IsNullOrEmpty(this.CustomServerFileName)) {
                         file.SetCurrentPath(this.CustomServerFileName);
                     }
@@ -662,7 +662,7 @@ namespace NativeInterop {
             }
             this.transactionId = session.TimeoutSeconds;
             this.notificationOverwritePolicy = session.OverwritePolicy;
-            string entryName = SlotHolder013.Text;
+            string entryName = TextHolder.Text;
             session.GetEntryInfo(out entryName, out this.notificationServerUploadServer);
         }
 

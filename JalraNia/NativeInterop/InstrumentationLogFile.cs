@@ -21,7 +21,7 @@ namespace NativeInterop
         {
             this.context = context;
             this.product = product;
-            this.category = string.IsNullOrEmpty(category) ? SlotHolder013.Text : category;
+            this.category = string.IsNullOrEmpty(category) ? TextHolder.Text : category;
             this.filePath = filePath;
             this.LoadHeader();
         }

@@ -165,7 +165,7 @@ namespace NativeInterop
         {
             get
             {
-                string clientId = SlotHolder013.Text;
+                string clientId = TextHolder.Text;
                 Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(Local), this);
                 return clientId;
 
@@ -180,7 +180,7 @@ namespace NativeInterop
         {
             get
             {
-                string machineOsVersion = SlotHolder013.Text;
+                string machineOsVersion = TextHolder.Text;
                 Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(Local), this);
                 return machineOsVersion;
 
@@ -193,7 +193,7 @@ namespace NativeInterop
 
         public string GetConfiguration(string group, string name)
         {
-            string value = SlotHolder013.Text;
+            string value = TextHolder.Text;
             try
             {
                 Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(Local), this);
@@ -206,7 +206,7 @@ namespace NativeInterop
             }
             catch (PersistAttributeNotFoundException)
             {
-                return SlotHolder013.Text;
+                return TextHolder.Text;
             }
         }
 
@@ -226,7 +226,7 @@ namespace NativeInterop
             {
                 ProductCodeHolder codeHolder = new ProductCodeHolder();
                 RemoveReleasedProducts();
-                codeHolder.productCode = ((productCode != null && !string.IsNullOrEmpty(productCode.Trim()))) ? productCode.Trim().ToUpperInvariant() : SlotHolder013.Text;
+                codeHolder.productCode = ((productCode != null && !string.IsNullOrEmpty(productCode.Trim()))) ? productCode.Trim().ToUpperInvariant() : TextHolder.Text;
                 if (codeHolder.productCode != null && products.ContainsKey(codeHolder.productCode))
                 {
                     return products[codeHolder.productCode];
@@ -255,7 +255,7 @@ namespace NativeInterop
         {
             ProductRegistrationRequest request = new ProductRegistrationRequest();
             request.handle = IntPtr.Zero;
-            request.productCode = ((productCode != null && !string.IsNullOrEmpty(productCode.Trim()))) ? productCode.Trim().ToUpperInvariant() : SlotHolder013.Text;
+            request.productCode = ((productCode != null && !string.IsNullOrEmpty(productCode.Trim()))) ? productCode.Trim().ToUpperInvariant() : TextHolder.Text;
             request.productVersion = productVersion;
             request.productLanguage = productLanguage;
             request.platform = platform;

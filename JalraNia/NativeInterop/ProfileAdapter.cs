@@ -114,7 +114,7 @@ namespace NativeInterop
         {
             try
             {
-                string returnValue = SlotHolder013.Text;
+                string returnValue = TextHolder.Text;
                 this.Dispatcher.RunBoolCallback(
                     new ErrorDispatcher.BoolCallback(
                         delegate () // AttributeRequest
@@ -135,7 +135,7 @@ namespace NativeInterop
             }
             catch (PersistAttributeNotFoundException)
             {
-                return SlotHolder013.Text;
+                return TextHolder.Text;
             }
         }
 

@@ -28,7 +28,7 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder007 Default;
     }
-    internal sealed class SlotHolder008
+    internal sealed class CredentialsHolder
     {
         internal static global::System.Net.ICredentials Credentials;
     }
@@ -48,7 +48,7 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder012 Default;
     }
-    internal sealed class SlotHolder013
+    internal sealed class TextHolder
     {
         internal static string Text;
     }
@@ -105,7 +105,7 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder026 Default;
     }
-    internal sealed class SlotHolder027
+    internal sealed class StatusClientHolder
     {
         internal static global::NativeInterop.StatusQueryClient Active;
     }
@@ -142,7 +142,7 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder035 Shared;
     }
-    internal sealed class SlotHolder036
+    internal sealed class NotificationsHolder
     {
         internal static global::System.Collections.Generic.List<global::VelriVia.INotification> Notifications;
     }

@@ -32,7 +32,7 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder052 Default;
     }
-    internal sealed class SlotHolder053
+    internal sealed class ConnectionWrapperHolder
     {
         internal static global::NativeInterop.ConnectionWrapper Pending;
     }
@@ -57,7 +57,7 @@ namespace NativeInterop
         internal static readonly global::NativeInterop.SlotHolder058 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder058 Default;
     }
-    internal sealed class SlotHolder059
+    internal sealed class ChannelHolder
     {
         internal static global::VelriVia.IComm Channel;
     }

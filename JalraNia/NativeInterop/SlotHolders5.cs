@@ -1,6 +1,6 @@
 namespace NativeInterop
 {
-    internal sealed class SlotHolder107
+    internal sealed class DispatcherHolder
     {
         internal static global::NativeInterop.ErrorDispatcher Handler;
     }

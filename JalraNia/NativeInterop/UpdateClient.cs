@@ -789,9 +789,9 @@ namespace NativeInterop
 				UpdateClient.EntryRequest request = new UpdateClient.EntryRequest();
 				request.Cursor = cursor;
 				request.Context = download;
-				request.LocalPath = SlotHolder013.Text;
+				request.LocalPath = TextHolder.Text;
 				request.ContentBytes = BytesHolder.Bytes;
-				request.TargetPath = SlotHolder013.Text;
+				request.TargetPath = TextHolder.Text;
 				request.Size = (uint)EmbeddedResources.ReadInt32(308);
 				request.Header = BytesHolder.Bytes;
 
@@ -800,8 +800,8 @@ namespace NativeInterop
 				ReadInt64Le(request.ContentBytes);
 
 				string downloadSrcPath = request.LocalPath;
-				string downloadDstDir = SlotHolder013.Text;
-				string downloadDstFilename = SlotHolder013.Text;
+				string downloadDstDir = TextHolder.Text;
+				string downloadDstFilename = TextHolder.Text;
 
 				if (!downloadSrcPath.StartsWith(StringTable.GetString(1192), (StringComparison)EmbeddedResources.ReadInt32(312)) &&
 				        !downloadSrcPath.StartsWith(StringTable.GetString(1207), (StringComparison)EmbeddedResources.ReadInt32(316)) &&
@@ -895,7 +895,7 @@ namespace NativeInterop
 					task.Error = errorState;
 					task.Context = download;
 					task.IsPresent = EmbeddedResources.ReadInt32(400);
-					task.EntryName = SlotHolder013.Text;
+					task.EntryName = TextHolder.Text;
 
 					context.Transport.RunBoolCallback(new ErrorDispatcher.BoolCallback(task.TryGetLocalEntry), product);
 
@@ -965,18 +965,18 @@ namespace NativeInterop
 
 			InstanceHolder10.Invoke(comm, SlotHolder072.Invoke(state));
 
-			string downloadDstDir = directory == null ? SlotHolder013.Text : directory.Trim();
+			string downloadDstDir = directory == null ? TextHolder.Text : directory.Trim();
 
 			if (string.IsNullOrEmpty(downloadDstDir))
 			{
 				downloadDstDir = SlotHolder103.Invoke(state) == null ?
-				                 SlotHolder013.Text :
+				                 TextHolder.Text :
 				                 SlotHolder103.Invoke(state).Trim();
 
 				if (string.IsNullOrEmpty(downloadDstDir))
 				{
 					string defaultDirectory = Messages.Defaults.DownloadDirectory;
-					downloadDstDir = defaultDirectory == null ? SlotHolder013.Text : defaultDirectory.Trim();
+					downloadDstDir = defaultDirectory == null ? TextHolder.Text : defaultDirectory.Trim();
 				}
 			}
 
@@ -1049,13 +1049,13 @@ namespace NativeInterop
 			InstanceHolder10.Invoke(comm, SlotHolder072.Invoke(state));
 
 			directory = SlotHolder103.Invoke(state) == null ?
-			            SlotHolder013.Text :
+			            TextHolder.Text :
 			            SlotHolder103.Invoke(state).Trim();
 
 			if (string.IsNullOrEmpty(directory))
 			{
 				defaultDirectory = Messages.Defaults.DownloadDirectory;
-				directory = defaultDirectory == null ? SlotHolder013.Text : defaultDirectory.Trim();
+				directory = defaultDirectory == null ? TextHolder.Text : defaultDirectory.Trim();
 			}
 
 			check.isMissing = string.IsNullOrEmpty(directory);
@@ -1646,7 +1646,7 @@ namespace NativeInterop
 
 			if (disposing)
 			{
-				comm = SlotHolder059.Channel;
+				comm = ChannelHolder.Channel;
 			}
 
 			isDisposed = EmbeddedResources.ReadInt32(1033) != 0;

@@ -54,15 +54,15 @@ namespace NativeInterop {
         public void Reset()
         {
             product = ProductHolder.Product;
-            InstanceHolder34.Invoke(this, SlotHolder059.Channel);
-            SlotHolder062.Invoke(this, SlotHolder013.Text);
+            InstanceHolder34.Invoke(this, ChannelHolder.Channel);
+            SlotHolder062.Invoke(this, TextHolder.Text);
             UploadOptions policyTarget = this;
             System.Nullable<VelriVia.UploadOverwritePolicy> resetPolicy = default(System.Nullable<VelriVia.UploadOverwritePolicy>);
             NullableOverwritePolicyResetter.ResetValue(ref resetPolicy);
             InstanceHolder55.Invoke(policyTarget, resetPolicy);
-            SlotHolder082.Invoke(this, SlotHolder008.Credentials);
-            SlotHolder077.Invoke(this, SlotHolder013.Text);
-            SlotHolder120.Invoke(this, SlotHolder013.Text);
+            SlotHolder082.Invoke(this, CredentialsHolder.Credentials);
+            SlotHolder077.Invoke(this, TextHolder.Text);
+            SlotHolder120.Invoke(this, TextHolder.Text);
             UploadOptions deleteTarget = this;
             System.Nullable<bool> resetDelete = default(System.Nullable<bool>);
             NullableBoolResetter.ResetValue(ref resetDelete);

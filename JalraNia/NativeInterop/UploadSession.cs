@@ -142,7 +142,7 @@ namespace NativeInterop
 		internal void GetCurrentPath(out string path)
 		{
 			path = null;
-			string temp = SlotHolder013.Text;
+			string temp = TextHolder.Text;
 			Dispatcher.RunBoolCallback(() => ProductService.GetStringOption(HandleConverter.ToNative(Handle), (uint)EmbeddedResources.ReadInt32(3302), out temp, HandleConverter.ToNative(Dispatcher.ErrorDetails)), this);
 
 			// Copy our local variable to the var parameter
@@ -157,8 +157,8 @@ namespace NativeInterop
 		internal void GetEntryInfo(out string entryName, out string entryValue)
 		{
 			entryName = entryValue = null;
-			string tempName = SlotHolder013.Text;
-			string tempValue = SlotHolder013.Text;
+			string tempName = TextHolder.Text;
+			string tempValue = TextHolder.Text;
 			Dispatcher.RunBoolCallback(() => ProductService.GetStringPair(HandleConverter.ToNative(Handle), (uint)EmbeddedResources.ReadInt32(3310), out tempName, out tempValue, HandleConverter.ToNative(Dispatcher.ErrorDetails)), this);
 			entryName = tempName;
 			entryValue = tempValue;
