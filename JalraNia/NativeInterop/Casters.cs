@@ -38,16 +38,16 @@ namespace NativeInterop
     internal static class ServerResponseExceptionCastHelper { internal static ServerResponseException CastTo(Exception e) => (ServerResponseException)e; }
     internal static class UploadPolicyExceptionCaster { internal static UploadPolicyException TryCastAs(Exception e) => e as UploadPolicyException; }
     internal static class FileUploadOptionsCaster { internal static IFileUploadOptions TryCastAs(object value) => value as IFileUploadOptions; }
-    internal static class OpaqueTypeCaster { internal static NativeHandle CastTo(NativeHandleBase handle) => (NativeHandle)handle; }
-    internal static class ReferencedCaster { internal static UploadOptions CastTo(object value) => (UploadOptions)value; }
-    internal static class ReferencedTypeCaster { internal static ClientProduct TryCastAs(IProduct value) => value as ClientProduct; }
-    internal static class ReferencedTypeEightCaster { internal static ClientProduct CastTo(IProduct value) => (ClientProduct)value; }
-    internal static class ReferencedTypeSevenCaster { internal static ProfileAdapter TryCastAs(IProfile value) => value as ProfileAdapter; }
-    internal static class ReferencedTypeSixCaster { internal static ClientContext TryCastAs(object value) => value as ClientContext; }
-    internal static class ReferencedTypeTwoCaster { internal static Uploader TryCastAs(object value) => value as Uploader; }
-    internal static class SharedRecordCaster { internal static ITaskStatusListener TryCastAs(ITaskManager value) => value as ITaskStatusListener; }
-    internal static class SharedTypeTryCaster { internal static IUploadService TryCastAs(IComm value) => value as IUploadService; }
-    internal static class SharedTypeCaster { internal static IUploadService CastTo(IComm value) => (IUploadService)value; }
+    internal static class NativeHandleCaster { internal static NativeHandle CastTo(NativeHandleBase handle) => (NativeHandle)handle; }
+    internal static class UploadOptionsCaster { internal static UploadOptions CastTo(object value) => (UploadOptions)value; }
+    internal static class ClientProductCaster { internal static ClientProduct TryCastAs(IProduct value) => value as ClientProduct; }
+    internal static class ClientProductCastHelper { internal static ClientProduct CastTo(IProduct value) => (ClientProduct)value; }
+    internal static class ProfileAdapterCaster { internal static ProfileAdapter TryCastAs(IProfile value) => value as ProfileAdapter; }
+    internal static class ClientContextCaster { internal static ClientContext TryCastAs(object value) => value as ClientContext; }
+    internal static class UploaderCaster { internal static Uploader TryCastAs(object value) => value as Uploader; }
+    internal static class TaskStatusListenerCaster { internal static ITaskStatusListener TryCastAs(ITaskManager value) => value as ITaskStatusListener; }
+    internal static class UploadServiceCaster { internal static IUploadService TryCastAs(IComm value) => value as IUploadService; }
+    internal static class UploadServiceCastHelper { internal static IUploadService CastTo(IComm value) => (IUploadService)value; }
     internal static class InvalidProductLanguageExceptionAccess { internal static RuntimeTypeHandle GetTypeHandle() => typeof(InvalidProductLanguageException).TypeHandle; }
     internal static class InstrumentationLogFullExceptionAccess { internal static RuntimeTypeHandle GetTypeHandle() => typeof(InstrumentationLogFullException).TypeHandle; }
     internal static class ServerInvalidMessageTypeExceptionAccess { internal static RuntimeTypeHandle GetTypeHandle() => typeof(ServerInvalidMessageTypeException).TypeHandle; }
@@ -70,5 +70,5 @@ namespace NativeInterop
     internal static class PersistParseExceptionAccess { internal static RuntimeTypeHandle GetTypeHandle() => typeof(PersistParseException).TypeHandle; }
     internal static class PersistStorageExceptionAccess { internal static RuntimeTypeHandle GetTypeHandle() => typeof(PersistStorageException).TypeHandle; }
     internal static class ErrorCodeAccess { internal static RuntimeTypeHandle GetTypeHandle() => typeof(ErrorCode).TypeHandle; }
-    internal static class ReferencedTypeNineAccess { internal static RuntimeTypeHandle GetTypeHandle() => typeof(JalraNia.Error).TypeHandle; }
+    internal static class ErrorAccess { internal static RuntimeTypeHandle GetTypeHandle() => typeof(JalraNia.Error).TypeHandle; }
 }

@@ -200,7 +200,7 @@ namespace NativeInterop {
             Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(setter.Execute), this);
         }
         public void Flush() {
-            OpaqueTypeCaster.CastTo(Handle).Release();
+            NativeHandleCaster.CastTo(Handle).Release();
         }
         public uint MaxLogSize {
             set {
@@ -311,7 +311,7 @@ namespace NativeInterop {
                 removed = EmbeddedResources.ReadInt32(1753) != 0;
                 foreach (WeakReference reference in instrumentationEvents) {
                     if (reference.IsAlive) {
-                        Uploader instrumentationEvent = ReferencedTypeTwoCaster.TryCastAs(reference.Target);
+                        Uploader instrumentationEvent = UploaderCaster.TryCastAs(reference.Target);
                         if (null != instrumentationEvent && !instrumentationEvent.IsReleased) {
                             continue;
                         }
@@ -338,7 +338,7 @@ namespace NativeInterop {
                     payload.ResponseData = BytesHolder.Bytes;
                     payload.StatusClient = StatusClientHolder.Active;
                     payload.StatusCode = EmbeddedResources.ReadInt32(1761);
-                    ProfileAdapter profileAdapter = ReferencedTypeSevenCaster.TryCastAs(DefaultHolder02.Invoke(this));
+                    ProfileAdapter profileAdapter = ProfileAdapterCaster.TryCastAs(DefaultHolder02.Invoke(this));
                     SlotHolder095.Call(profileAdapter);
                     Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(payload.ReadConfig), this);
                     SlotHolder079.Call(SlotHolder094.Invoke(this), payload.Config, ref payload.RequestData);
@@ -457,7 +457,7 @@ namespace NativeInterop {
                     notifications = NotificationsHolder.Notifications;
                     foreach (WeakReference reference in instrumentationEvents) {
                         if (reference.IsAlive) {
-                            Uploader instrumentationEvent = ReferencedTypeTwoCaster.TryCastAs(reference.Target);
+                            Uploader instrumentationEvent = UploaderCaster.TryCastAs(reference.Target);
                             if (null != instrumentationEvent && !instrumentationEvent.IsReleased) {
                                 InstanceHolder05.Call(instrumentationEvent);
                             }

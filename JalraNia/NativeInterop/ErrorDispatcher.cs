@@ -179,7 +179,7 @@ namespace NativeInterop
                     if (_exceptionMap.ContainsKey(errorCode))
                     {
                         var exceptionType = _exceptionMap[errorCode];
-                        var errorConstructor = exceptionType.GetConstructor((System.Reflection.BindingFlags)EmbeddedResources.ReadInt32(2137), null, new Type[] { Type.GetTypeFromHandle(ReferencedTypeNineAccess.GetTypeHandle()) }, null);
+                        var errorConstructor = exceptionType.GetConstructor((System.Reflection.BindingFlags)EmbeddedResources.ReadInt32(2137), null, new Type[] { Type.GetTypeFromHandle(ErrorAccess.GetTypeHandle()) }, null);
                         if (errorConstructor == null)
                         {
                             var codeConstructor = exceptionType.GetConstructor((System.Reflection.BindingFlags)EmbeddedResources.ReadInt32(2157), null, new Type[] { typeof(Int32) }, null);

@@ -191,14 +191,14 @@ namespace NativeInterop {
             }
             else
             {
-                UploadOptions k = ReferencedCaster.CastTo(InstanceHolder07.Call(this.options));
+                UploadOptions k = UploadOptionsCaster.CastTo(InstanceHolder07.Call(this.options));
                 if (taskManager != null) {
                     k.MergeFrom(FileUploadOptionsCaster.TryCastAs(SlotHolder054.Call(taskManager, this)));
                 }
                 if (flag) {
                     InstanceHolder55.Call(k, new UploadOverwritePolicy?((UploadOverwritePolicy) EmbeddedResources.ReadInt32(1865)));
                 }
-                using (UploadSession file = new UploadSession(this.context, ReferencedTypeEightCaster.CastTo(DefaultHolder48.Invoke(this)), this.LocalFileName, InstanceHolder38.Call(k), InstanceHolder09.Call(k), this.CustomAttributes))
+                using (UploadSession file = new UploadSession(this.context, ClientProductCastHelper.CastTo(DefaultHolder48.Invoke(this)), this.LocalFileName, InstanceHolder38.Call(k), InstanceHolder09.Call(k), this.CustomAttributes))
                 {
                     this.serverLocation = TextHolder.Text;
                     if (!string.IsNullOrEmpty(this.CustomServerFileName)) {
@@ -371,7 +371,7 @@ namespace NativeInterop {
                 {
                     this.statusChanged(args);
                 }
-                ITaskStatusListener jobMgr = SharedRecordCaster.TryCastAs(taskManager);
+                ITaskStatusListener jobMgr = TaskStatusListenerCaster.TryCastAs(taskManager);
                 if (jobMgr != null)
                 {
                     jobMgr.OnStatusChanged(args);
@@ -560,9 +560,9 @@ namespace NativeInterop {
                 try
                 {
                     InstanceHolder10.Call(SlotHolder012.Call(uploadOptions), str3);
-                    if (SharedTypeTryCaster.TryCastAs(SlotHolder012.Call(uploadOptions)) != null)
+                    if (UploadServiceCaster.TryCastAs(SlotHolder012.Call(uploadOptions)) != null)
                     {
-                        IUploadService service = SharedTypeCaster.CastTo(SlotHolder012.Call(uploadOptions));
+                        IUploadService service = UploadServiceCastHelper.CastTo(SlotHolder012.Call(uploadOptions));
                         UploadOverwritePolicy? policy = InstanceHolder04.Call(uploadOptions);
                         service.Upload(fileName, localFileName, this.CustomServerFileName, policy ?? (UploadOverwritePolicy) EmbeddedResources.ReadInt32(1997), new UploadStatusDelegate(OnUploadStatus), new ClientContext(taskManager, this), out this.serverLocation);
                     }
@@ -629,7 +629,7 @@ namespace NativeInterop {
         private static UploadStatus OnUploadStatus(long progress, long total, object userData, Exception error)
         {
             UploadStatus status = (UploadStatus) EmbeddedResources.ReadInt32(2041);
-            ClientContext tag = ReferencedTypeSixCaster.TryCastAs(userData);
+            ClientContext tag = ClientContextCaster.TryCastAs(userData);
             if (tag != null)
             {
                 SlotHolder014.Call(tag.State, total);

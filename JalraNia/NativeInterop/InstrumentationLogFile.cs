@@ -122,7 +122,7 @@ namespace NativeInterop
         {
             WriteContext writeContext = new WriteContext();
             writeContext.owner = this;
-            writeContext.entry = ReferencedTypeTwoCaster.TryCastAs(instEvent);
+            writeContext.entry = UploaderCaster.TryCastAs(instEvent);
             if (writeContext.entry == null)
             {
                 throw DefaultHolder36.CreateException(Messages.ResourceStrings.GetMessage(StringTable.GetString(1924)));

@@ -279,7 +279,7 @@ namespace NativeInterop
 
         public void UnregisterProduct(IProduct product)
         {
-            ClientProduct clientProduct = ReferencedTypeCaster.TryCastAs(product);
+            ClientProduct clientProduct = ClientProductCaster.TryCastAs(product);
             lock (products)
             {
                 if (clientProduct == null)
