@@ -68,7 +68,7 @@ namespace VelriVia
         /// <summary>Statuses the server sent with the failed request.</summary>
         public List<StatusInformation> Statuses { get; set; }
 
-        internal List<StatusInformation> c872694f1e849e7042803280c1fa9f5b0 { get { return Statuses; } set { Statuses = value; } }
+        internal List<StatusInformation> ServerStatuses { get { return Statuses; } set { Statuses = value; } }
 
         public sealed class ProgrammingErrorException : FlxException { internal ProgrammingErrorException(JalraNia.Error e) : base(e) { } }
         public sealed class UnknownErrorException : FlxException { internal UnknownErrorException(JalraNia.Error e) : base(e) { } }

@@ -352,7 +352,7 @@ namespace NativeInterop {
                                 }
                             }
                         } catch (VelriVia.FlxException fe) {
-                            fe.c872694f1e849e7042803280c1fa9f5b0 = payload.StatusClient.Statuses;
+                            fe.ServerStatuses = payload.StatusClient.Statuses;
                             throw;
                         }
                     }

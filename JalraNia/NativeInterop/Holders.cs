@@ -55,7 +55,7 @@ namespace NativeInterop
     internal sealed partial class SlotHolder073 { internal static void Invoke(ConnectionWrapper w) => w.Dispose(); }
     internal sealed partial class SlotHolder077 { internal static void Invoke(IFileUploadOptions o, string v) => o.Server = v; internal static void Call(IFileUploadOptions o, string v) => o.Server = v; }
     internal sealed partial class SlotHolder078 { internal static uint Invoke(UpdateClient.ZipSyncInfo z) => z.CentralDirectoryEntries; }
-    internal sealed partial class SlotHolder079 { internal static void Call(NativeHandleBase product, byte[] input, ref byte[] output) => output = product.Native.Convert(HandleConverter.ToNative(product), input); internal static void Invoke(NativeHandleBase product, byte[] input, ref byte[] output) => Call(product, input, ref output); internal static void ce7e0d32ebab5059bd31daa93d502819e(NativeHandleBase product, byte[] input, ref byte[] output) => Call(product, input, ref output); }
+    internal sealed partial class SlotHolder079 { internal static void Call(NativeHandleBase product, byte[] input, ref byte[] output) => output = product.Native.Convert(HandleConverter.ToNative(product), input); internal static void Invoke(NativeHandleBase product, byte[] input, ref byte[] output) => Call(product, input, ref output); internal static void Convert(NativeHandleBase product, byte[] input, ref byte[] output) => Call(product, input, ref output); }
     internal sealed partial class SlotHolder080 { internal static void Invoke(UpdateClient.ManifestInfo2 m, long v) => m.CurrentSize = v; }
     internal sealed partial class SlotHolder081 { internal static string Invoke(UpdateClient.DownloadItem i) => i.DownloadFileName; }
     internal sealed partial class SlotHolder082 { internal static void Invoke(IFileUploadOptions o, ICredentials v) => o.Credentials = v; internal static void Call(IFileUploadOptions o, ICredentials v) => o.Credentials = v; }
@@ -67,7 +67,7 @@ namespace NativeInterop
     internal sealed partial class SlotHolder090 { internal static UpdateClient.ZipSyncInfo Invoke(UpdateClient.DownloadItem i) => i.FileSyncInfo; }
     internal sealed partial class SlotHolder092 { internal static string Invoke(LicenseClient c) => c.MachineOSVersion; }
     internal sealed partial class SlotHolder093 { internal static Exception Call(string message) => new UpdateCanceledException(message); }
-    internal sealed partial class SlotHolder094 { internal static NativeHandleBase Invoke(ClientProduct p) => p.Handle; internal static NativeHandleBase Call(ClientProduct p) => p.Handle; internal static NativeHandleBase ce7e0d32ebab5059bd31daa93d502819e(ClientProduct p) => p.Handle; }
+    internal sealed partial class SlotHolder094 { internal static NativeHandleBase Invoke(ClientProduct p) => p.Handle; internal static NativeHandleBase Call(ClientProduct p) => p.Handle; internal static NativeHandleBase Get(ClientProduct p) => p.Handle; }
     internal sealed partial class SlotHolder095 { internal static void Call(ProfileAdapter p) => p.Upload(false); }
     internal sealed partial class SlotHolder096 { internal static uint Invoke(UpdateClient.ZipSyncInfo z) => z.CurrentEntry; }
     internal sealed partial class SlotHolder098 { internal static string Get(IFileUploadOptions o) => o.Server; internal static string Call(IFileUploadOptions o) => o.Server; }

@@ -216,7 +216,7 @@ namespace NativeInterop
                     {
                         lock (this.product.SyncRoot)
                         {
-                            SlotHolder079.ce7e0d32ebab5059bd31daa93d502819e(SlotHolder094.ce7e0d32ebab5059bd31daa93d502819e(this.product),
+                            SlotHolder079.Convert(SlotHolder094.Get(this.product),
                                                                             outHash,
                                                                             ref convertedHash);
                         }
@@ -241,7 +241,7 @@ namespace NativeInterop
                         }
                         catch (FlxException ex)
                         {
-                            ex.c872694f1e849e7042803280c1fa9f5b0 = statusQuery.Statuses;
+                            ex.ServerStatuses = statusQuery.Statuses;
                             throw;
                         }
                     }
@@ -276,7 +276,7 @@ namespace NativeInterop
                 // We have to convert FlxC to FlxS format for upload (server only)
                 lock (this.product.SyncRoot)
                 {
-                    SlotHolder079.ce7e0d32ebab5059bd31daa93d502819e(SlotHolder094.ce7e0d32ebab5059bd31daa93d502819e(this.product),
+                    SlotHolder079.Convert(SlotHolder094.Get(this.product),
                                                                     outHash,
                                                                     ref convertedHash);
                 }
@@ -300,7 +300,7 @@ namespace NativeInterop
                 }
                 catch (FlxException ex)
                 {
-                    ex.c872694f1e849e7042803280c1fa9f5b0 = statusQuery.Statuses;
+                    ex.ServerStatuses = statusQuery.Statuses;
                     throw;
                 }
             }
