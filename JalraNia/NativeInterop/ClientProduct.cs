@@ -374,7 +374,7 @@ namespace NativeInterop {
                             } else if (item.State == 0) {
                                 UpdateNotification notification = CreateUpdateNotification(index.Value);
                                 if (IsApplicable(index.Value)) {
-                                    if ((uint) SlotHolder106.Call(notification) == EmbeddedResources.ReadInt32(1785)) {
+                                    if ((uint) NotificationPackageTypeGetter.Call(notification) == EmbeddedResources.ReadInt32(1785)) {
                                         if (!IsManifestAvailable(notification)) {
                                             continue;
                                         }

@@ -24,9 +24,9 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder006 Default;
     }
-    internal sealed partial class SlotHolder007
+    internal sealed partial class ZipSyncCentralDirectorySizeGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder007 Default;
+        protected internal static readonly global::NativeInterop.ZipSyncCentralDirectorySizeGetter Default;
     }
     internal sealed class CredentialsHolder
     {
@@ -65,9 +65,9 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder016 Shared;
     }
-    internal sealed partial class SlotHolder017
+    internal sealed partial class DownloadItemFilePathSetter
     {
-        internal static readonly global::NativeInterop.SlotHolder017 Shared;
+        internal static readonly global::NativeInterop.DownloadItemFilePathSetter Shared;
     }
     internal sealed partial class SlotHolder018
     {
@@ -138,9 +138,9 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder034 Shared;
     }
-    internal sealed partial class SlotHolder035
+    internal sealed partial class ManifestExceptionFactory
     {
-        internal static readonly global::NativeInterop.SlotHolder035 Shared;
+        internal static readonly global::NativeInterop.ManifestExceptionFactory Shared;
     }
     internal sealed class NotificationsHolder
     {
@@ -150,13 +150,13 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder037 Shared;
     }
-    internal sealed partial class SlotHolder038
+    internal sealed partial class UnsupportedPackageExceptionFactory
     {
-        internal static readonly global::NativeInterop.SlotHolder038 Shared;
+        internal static readonly global::NativeInterop.UnsupportedPackageExceptionFactory Shared;
     }
-    internal sealed partial class SlotHolder039
+    internal sealed partial class ZipSyncFileNamesSetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder039 Default;
+        protected internal static readonly global::NativeInterop.ZipSyncFileNamesSetter Default;
     }
     internal sealed class SlotHolder040
     {
@@ -170,12 +170,12 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder042 Default;
     }
-    internal sealed partial class SlotHolder043
+    internal sealed partial class DownloadItemManifestInfoGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder043 Default;
+        protected internal static readonly global::NativeInterop.DownloadItemManifestInfoGetter Default;
     }
-    internal sealed partial class SlotHolder044
+    internal sealed partial class NotificationCommandLineGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder044 Default;
+        protected internal static readonly global::NativeInterop.NotificationCommandLineGetter Default;
     }
 }

@@ -28,9 +28,9 @@ namespace NativeInterop
     {
         internal static global::System.Type[] SupportedTypes;
     }
-    internal sealed partial class SlotHolder052
+    internal sealed partial class ManifestCurrentSetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder052 Default;
+        protected internal static readonly global::NativeInterop.ManifestCurrentSetter Default;
     }
     internal sealed class ConnectionWrapperHolder
     {
@@ -40,17 +40,17 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder054 Default;
     }
-    internal sealed partial class SlotHolder055
+    internal sealed partial class ZipSyncLastEntryGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder055 Default;
+        protected internal static readonly global::NativeInterop.ZipSyncLastEntryGetter Default;
     }
     internal sealed class SlotHolder056
     {
         internal static global::NativeInterop.ClientConnection Registry;
     }
-    internal sealed partial class SlotHolder057
+    internal sealed partial class ManifestProcessedGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder057 Default;
+        protected internal static readonly global::NativeInterop.ManifestProcessedGetter Default;
     }
     internal sealed partial class SlotHolder058
     {
@@ -74,9 +74,9 @@ namespace NativeInterop
         internal static readonly global::NativeInterop.SlotHolder062 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder062 Default;
     }
-    internal sealed partial class SlotHolder063
+    internal sealed partial class ManifestFileSetter
     {
-        internal static readonly global::NativeInterop.SlotHolder063 Shared;
+        internal static readonly global::NativeInterop.ManifestFileSetter Shared;
     }
     internal sealed partial class SlotHolder064
     {

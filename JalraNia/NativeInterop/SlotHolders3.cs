@@ -12,17 +12,17 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder069 Default;
     }
-    internal sealed partial class SlotHolder070
+    internal sealed partial class ManifestTotalSizeSetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder070 Default;
+        protected internal static readonly global::NativeInterop.ManifestTotalSizeSetter Default;
     }
-    internal sealed partial class SlotHolder071
+    internal sealed partial class DownloadStateUserContextGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder071 Default;
+        protected internal static readonly global::NativeInterop.DownloadStateUserContextGetter Default;
     }
-    internal sealed partial class SlotHolder072
+    internal sealed partial class NotificationDownloadUrlGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder072 Default;
+        protected internal static readonly global::NativeInterop.NotificationDownloadUrlGetter Default;
     }
     internal sealed partial class SlotHolder073
     {
@@ -45,42 +45,42 @@ namespace NativeInterop
         internal static readonly global::NativeInterop.SlotHolder077 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder077 Default;
     }
-    internal sealed partial class SlotHolder078
+    internal sealed partial class ZipSyncCentralDirectoryEntriesGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder078 Default;
+        protected internal static readonly global::NativeInterop.ZipSyncCentralDirectoryEntriesGetter Default;
     }
     internal sealed partial class SlotHolder079
     {
         protected internal static readonly global::NativeInterop.SlotHolder079 Default;
     }
-    internal sealed partial class SlotHolder080
+    internal sealed partial class ManifestCurrentSizeSetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder080 Default;
+        protected internal static readonly global::NativeInterop.ManifestCurrentSizeSetter Default;
     }
-    internal sealed partial class SlotHolder081
+    internal sealed partial class DownloadItemFileNameGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder081 Default;
+        protected internal static readonly global::NativeInterop.DownloadItemFileNameGetter Default;
     }
     internal sealed partial class SlotHolder082
     {
         internal static readonly global::NativeInterop.SlotHolder082 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder082 Default;
     }
-    internal sealed partial class SlotHolder083
+    internal sealed partial class ManifestPreviousGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder083 Default;
+        protected internal static readonly global::NativeInterop.ManifestPreviousGetter Default;
     }
-    internal sealed partial class SlotHolder084
+    internal sealed partial class ZipSyncCentralDirectorySetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder084 Default;
+        protected internal static readonly global::NativeInterop.ZipSyncCentralDirectorySetter Default;
     }
-    internal sealed partial class SlotHolder085
+    internal sealed partial class ManifestLastSizeGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder085 Default;
+        protected internal static readonly global::NativeInterop.ManifestLastSizeGetter Default;
     }
-    internal sealed partial class SlotHolder086
+    internal sealed partial class ZipSyncLastEntrySetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder086 Default;
+        protected internal static readonly global::NativeInterop.ZipSyncLastEntrySetter Default;
     }
     internal sealed class SlotHolder087
     {
@@ -90,8 +90,8 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder088 Shared;
     }
-    internal sealed partial class SlotHolder089
+    internal sealed partial class ZipSyncCurrentSizeSetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder089 Default;
+        protected internal static readonly global::NativeInterop.ZipSyncCurrentSizeSetter Default;
     }
 }

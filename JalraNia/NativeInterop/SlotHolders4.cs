@@ -1,8 +1,8 @@
 namespace NativeInterop
 {
-    internal sealed partial class SlotHolder090
+    internal sealed partial class DownloadItemFileSyncInfoGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder090 Default;
+        protected internal static readonly global::NativeInterop.DownloadItemFileSyncInfoGetter Default;
     }
     internal sealed class SlotHolder091
     {
@@ -12,9 +12,9 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder092 Default;
     }
-    internal sealed partial class SlotHolder093
+    internal sealed partial class UpdateCanceledExceptionFactory
     {
-        internal static readonly global::NativeInterop.SlotHolder093 Shared;
+        internal static readonly global::NativeInterop.UpdateCanceledExceptionFactory Shared;
     }
     internal sealed partial class SlotHolder094
     {
@@ -25,9 +25,9 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder095 Default;
     }
-    internal sealed partial class SlotHolder096
+    internal sealed partial class ZipSyncCurrentEntryGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder096 Default;
+        protected internal static readonly global::NativeInterop.ZipSyncCurrentEntryGetter Default;
     }
     internal sealed class SlotHolder097
     {
@@ -41,21 +41,21 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder099 Default;
     }
-    internal sealed partial class SlotHolder100
+    internal sealed partial class ZipSyncTotalSizeSetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder100 Default;
+        protected internal static readonly global::NativeInterop.ZipSyncTotalSizeSetter Default;
     }
     internal sealed partial class SlotHolder101
     {
         internal static readonly global::NativeInterop.SlotHolder101 Shared;
     }
-    internal sealed partial class SlotHolder102
+    internal sealed partial class ManifestUrlGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder102 Default;
+        protected internal static readonly global::NativeInterop.ManifestUrlGetter Default;
     }
-    internal sealed partial class SlotHolder103
+    internal sealed partial class NotificationLocalDirectoryGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder103 Default;
+        protected internal static readonly global::NativeInterop.NotificationLocalDirectoryGetter Default;
     }
     internal sealed class SlotHolder104
     {
@@ -65,8 +65,8 @@ namespace NativeInterop
     {
         internal static global::System.IO.MemoryStream Buffer;
     }
-    internal sealed partial class SlotHolder106
+    internal sealed partial class NotificationPackageTypeGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder106 Default;
+        protected internal static readonly global::NativeInterop.NotificationPackageTypeGetter Default;
     }
 }

@@ -12,9 +12,9 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder109 Shared;
     }
-    internal sealed partial class SlotHolder110
+    internal sealed partial class DownloadItemExecuteAfterDownloadSetter
     {
-        internal static readonly global::NativeInterop.SlotHolder110 Shared;
+        internal static readonly global::NativeInterop.DownloadItemExecuteAfterDownloadSetter Shared;
     }
     internal sealed class SlotHolder111
     {
@@ -29,9 +29,9 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder113 Shared;
     }
-    internal sealed partial class SlotHolder114
+    internal sealed partial class ZipSyncCentralDirectoryGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder114 Default;
+        protected internal static readonly global::NativeInterop.ZipSyncCentralDirectoryGetter Default;
     }
     internal sealed partial class SlotHolder115
     {

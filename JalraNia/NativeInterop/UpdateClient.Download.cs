@@ -24,9 +24,9 @@ namespace NativeInterop
 				try
 				{
 					if (callback != null &&
-					        InstanceHolder14.Invoke(callback, NotificationUpdateStage.DOWNLOAD_START, 0, state.Notification.DownloadSize, state, null) != NotificationUpdateStatus.CONTINUE)
+					        StatusCallbackInvoker.Invoke(callback, NotificationUpdateStage.DOWNLOAD_START, 0, state.Notification.DownloadSize, state, null) != NotificationUpdateStatus.CONTINUE)
 					{
-						throw SlotHolder093.Call(Messages.ResourceStrings.Translate(StringTable.GetString(1252)));
+						throw UpdateCanceledExceptionFactory.Call(Messages.ResourceStrings.Translate(StringTable.GetString(1252)));
 					}
 					string target = null;
 					bool resumeFile = resume;

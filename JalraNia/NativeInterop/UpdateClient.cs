@@ -36,9 +36,9 @@ namespace NativeInterop
 			}
 			public DownloadItem(string downloadFilePath, string downloadFileName, bool executeAfterDownload)
 			{
-				SlotHolder017.Call(this, downloadFilePath);
-				DefaultHolder56.Call(this, downloadFileName);
-				SlotHolder110.Call(this, executeAfterDownload);
+				DownloadItemFilePathSetter.Call(this, downloadFilePath);
+				DownloadItemFileNameSetter.Call(this, downloadFileName);
+				DownloadItemExecuteAfterDownloadSetter.Call(this, executeAfterDownload);
 			}
 
 			public string DownloadFilePath
@@ -132,7 +132,7 @@ namespace NativeInterop
 			}
 			public ManifestInfo2(string manifest)
 			{
-				SlotHolder063.Call(this, manifest);
+				ManifestFileSetter.Call(this, manifest);
 			}
 
 			public string ManifestURL
@@ -445,7 +445,7 @@ namespace NativeInterop
 				return owner.context.Store.ReadLocalEntry(
 				           HandleConverter.ToNative(owner.context.Session.Handle),
 				           HandleConverter.ToNative(owner.product.Handle),
-				           InstanceHolder71.Invoke(owner.state),
+				           NotificationIndexGetter.Invoke(owner.state),
 				           Cursor.Offset,
 				           out LocalPath,
 				           out ContentBytes,
@@ -458,7 +458,7 @@ namespace NativeInterop
 				return owner.context.Store.ReadCentralEntry(
 				           HandleConverter.ToNative(owner.context.Session.Handle),
 				           HandleConverter.ToNative(owner.product.Handle),
-				           InstanceHolder71.Invoke(owner.state),
+				           NotificationIndexGetter.Invoke(owner.state),
 				           Cursor.Offset,
 				           out Size,
 				           out Header,
@@ -502,7 +502,7 @@ namespace NativeInterop
 				return owner.context.Store.GetLocalEntry(
 				           HandleConverter.ToNative(owner.context.Session.Handle),
 				           HandleConverter.ToNative(owner.product.Handle),
-				           InstanceHolder71.Invoke(owner.state),
+				           NotificationIndexGetter.Invoke(owner.state),
 				           Position.Offset,
 				           out IsPresent,
 				           out EntryName,
@@ -515,7 +515,7 @@ namespace NativeInterop
 				return owner.context.Store.GetCentralEntry(
 				           HandleConverter.ToNative(owner.context.Session.Handle),
 				           HandleConverter.ToNative(owner.product.Handle),
-				           InstanceHolder71.Invoke(owner.state),
+				           NotificationIndexGetter.Invoke(owner.state),
 				           Context.Manifest.Entries[Position.Offset],
 				           EntryName,
 				           out Error.ErrorCode,
@@ -530,13 +530,13 @@ namespace NativeInterop
 
 			public bool OnEntry(uint entryIndex, uint entryOffset, string fileName)
 			{
-				if (entryIndex >= SlotHolder096.Invoke(archive))
+				if (entryIndex >= ZipSyncCurrentEntryGetter.Invoke(archive))
 				{
-					InstanceHolder63.Invoke(archive, entryIndex);
-					if (InstanceHolder40.Invoke(archive).Contains(fileName))
+					ZipSyncCurrentEntrySetter.Invoke(archive, entryIndex);
+					if (ZipSyncFileNamesGetter.Invoke(archive).Contains(fileName))
 					{
 						owner.ExtractEntry(archive, entryOffset, fileName);
-						InstanceHolder40.Invoke(archive).Remove(fileName);
+						ZipSyncFileNamesGetter.Invoke(archive).Remove(fileName);
 					}
 				}
 				return EmbeddedResources.ReadInt32(3266) != 0;
@@ -550,15 +550,15 @@ namespace NativeInterop
 
 			public bool CollectMatch(uint entryIndex, uint entryOffset, string fileName)
 			{
-				ulong size = BitConverter.ToUInt32(SlotHolder114.Invoke(reader.archive), (int)entryOffset + EmbeddedResources.ReadInt32(3270));
-				uint checksum = BitConverter.ToUInt32(SlotHolder114.Invoke(reader.archive), (int)entryOffset + EmbeddedResources.ReadInt32(3274));
+				ulong size = BitConverter.ToUInt32(ZipSyncCentralDirectoryGetter.Invoke(reader.archive), (int)entryOffset + EmbeddedResources.ReadInt32(3270));
+				uint checksum = BitConverter.ToUInt32(ZipSyncCentralDirectoryGetter.Invoke(reader.archive), (int)entryOffset + EmbeddedResources.ReadInt32(3274));
 
 				if (UpdateClient.IsFileMatch(fileName, (long)size, checksum))
 				{
 					UpdateClient.ZipSyncInfo archive = reader.archive;
-					long total = InstanceHolder62.Invoke(archive);
-					uint length = BitConverter.ToUInt32(SlotHolder114.Invoke(reader.archive), (int)entryOffset + EmbeddedResources.ReadInt32(3278));
-					SlotHolder100.Invoke(archive, total + length);
+					long total = ZipSyncTotalSizeGetter.Invoke(archive);
+					uint length = BitConverter.ToUInt32(ZipSyncCentralDirectoryGetter.Invoke(reader.archive), (int)entryOffset + EmbeddedResources.ReadInt32(3278));
+					ZipSyncTotalSizeSetter.Invoke(archive, total + length);
 
 					/* add the file name to sync list. */
 					Matches.Add(fileName);
@@ -576,8 +576,8 @@ namespace NativeInterop
 
 			public bool CheckEntry(uint entryIndex, uint entryOffset, string fileName)
 			{
-				ulong size = BitConverter.ToUInt32(SlotHolder114.Invoke(archive), (int)entryOffset + EmbeddedResources.ReadInt32(3286));
-				uint checksum = BitConverter.ToUInt32(SlotHolder114.Invoke(archive), (int)entryOffset + EmbeddedResources.ReadInt32(3290));
+				ulong size = BitConverter.ToUInt32(ZipSyncCentralDirectoryGetter.Invoke(archive), (int)entryOffset + EmbeddedResources.ReadInt32(3286));
+				uint checksum = BitConverter.ToUInt32(ZipSyncCentralDirectoryGetter.Invoke(archive), (int)entryOffset + EmbeddedResources.ReadInt32(3290));
 				isMissing = UpdateClient.IsFileMatch(fileName, (long)size, checksum);
 				return (isMissing ? 1 : 0) == EmbeddedResources.ReadInt32(3294);
 			}
@@ -593,9 +593,9 @@ namespace NativeInterop
 				return owner.context.Store.GetCentralEntry(
 				           HandleConverter.ToNative(owner.context.Session.Handle),
 				           HandleConverter.ToNative(owner.product.Handle),
-				           InstanceHolder71.Invoke(owner.state),
-				           InstanceHolder75.Invoke(owner.state),
-				           SlotHolder044.Invoke(owner.state),
+				           NotificationIndexGetter.Invoke(owner.state),
+				           DownloadStateLocalFileGetter.Invoke(owner.state),
+				           NotificationCommandLineGetter.Invoke(owner.state),
 				           out errorCode,
 				           HandleConverter.ToNative(owner.context.Transport.ErrorDetails));
 			}
@@ -613,8 +613,8 @@ namespace NativeInterop
 				return owner.context.Store.GetManifestInfo(
 				           HandleConverter.ToNative(owner.context.Session.Handle),
 				           HandleConverter.ToNative(owner.product.Handle),
-				           InstanceHolder71.Invoke(owner.state),
-				           InstanceHolder51.Invoke(SlotHolder043.Invoke(Item)),
+				           NotificationIndexGetter.Invoke(owner.state),
+				           ManifestFileGetter.Invoke(DownloadItemManifestInfoGetter.Invoke(Item)),
 				           out Length,
 				           out Bytes,
 				           HandleConverter.ToNative(owner.context.Transport.ErrorDetails));
@@ -667,18 +667,18 @@ namespace NativeInterop
 		public void StartUpdate(UpdateStatusDelegate callback)
 		{
 			UpdateClient.DownloadItem userCtx = null;
-			if (!InstanceHolder69.Invoke(state) ||
-			        (userCtx = SlotHolder071.Invoke(state) as UpdateClient.DownloadItem) == null)
+			if (!DownloadStatePausedGetter.Invoke(state) ||
+			        (userCtx = DownloadStateUserContextGetter.Invoke(state) as UpdateClient.DownloadItem) == null)
 			{
 				throw SlotHolder046.Call(Messages.ResourceStrings.Translate(StringTable.GetString(871)));
 			}
 
 			ProcessDownload(
-			    InstanceHolder60.Invoke(userCtx),
-			    SlotHolder081.Invoke(userCtx),
+			    DownloadItemFilePathGetter.Invoke(userCtx),
+			    DownloadItemFileNameGetter.Invoke(userCtx),
 			    callback,
 			    EmbeddedResources.ReadInt32(152) != 0,
-			    InstanceHolder01.Invoke(userCtx));
+			    DownloadItemExecuteAfterDownloadGetter.Invoke(userCtx));
 		}
 
 		/// <summary>
@@ -686,8 +686,8 @@ namespace NativeInterop
 		/// </summary>
 		public void DownloadFile(string path, string fileName, UpdateStatusDelegate callback, bool executeAfterDownload)
 		{
-			InstanceHolder47.Invoke(state, EmbeddedResources.ReadInt32(156) != 0);
-			InstanceHolder21.Invoke(state, PayloadHolder.Payload);
+			DownloadStatePausedSetter.Invoke(state, EmbeddedResources.ReadInt32(156) != 0);
+			DownloadStateUserContextSetter.Invoke(state, PayloadHolder.Payload);
 
 			ProcessDownload(
 			    path,
@@ -712,15 +712,15 @@ namespace NativeInterop
 
 		private void HandleNotification(string directory)
 		{
-			UpdateClient.DownloadItem userCtx = SlotHolder071.Invoke(state) as UpdateClient.DownloadItem;
-			NotificationPackageType packageType = SlotHolder106.Invoke(state);
+			UpdateClient.DownloadItem userCtx = DownloadStateUserContextGetter.Invoke(state) as UpdateClient.DownloadItem;
+			NotificationPackageType packageType = NotificationPackageTypeGetter.Invoke(state);
 			switch ((int)packageType - EmbeddedResources.ReadInt32(272))
 			{
 			case 10:
-				InstanceHolder49.Invoke(SlotHolder043.Invoke(userCtx), InstanceHolder75.Invoke(state));
+				ManifestUrlSetter.Invoke(DownloadItemManifestInfoGetter.Invoke(userCtx), DownloadStateLocalFileGetter.Invoke(state));
 				if (null == userCtx ||
-				        null == SlotHolder043.Invoke(userCtx) ||
-				        string.IsNullOrEmpty(InstanceHolder51.Invoke(SlotHolder043.Invoke(userCtx))))
+				        null == DownloadItemManifestInfoGetter.Invoke(userCtx) ||
+				        string.IsNullOrEmpty(ManifestFileGetter.Invoke(DownloadItemManifestInfoGetter.Invoke(userCtx))))
 				{
 					throw SlotHolder033.Call(Messages.ResourceStrings.Translate(StringTable.GetString(1086)));
 				}
@@ -737,7 +737,7 @@ namespace NativeInterop
 				if (null != statusCallback)
 				{
 					NotificationUpdateStatus retStatus =
-					    InstanceHolder14.Invoke(statusCallback,
+					    StatusCallbackInvoker.Invoke(statusCallback,
 					                            (NotificationUpdateStage)EmbeddedResources.ReadInt32(284),
 					                            EmbeddedResources.ReadInt32(288),
 					                            EmbeddedResources.ReadInt32(292),
@@ -754,21 +754,21 @@ namespace NativeInterop
 
 				context.Transport.RunBoolCallback(new ErrorDispatcher.BoolCallback(QueryStatus), product);
 
-				InstanceHolder65.Invoke(state,
+				NotificationStatusSender.Invoke(state,
 				                        (NotificationStatusType)EmbeddedResources.ReadInt32(300),
 				                        (uint)EmbeddedResources.ReadInt32(304));
 
-				if (InstanceHolder01.Invoke(userCtx))
+				if (DownloadItemExecuteAfterDownloadGetter.Invoke(userCtx))
 				{
 					RunSync();
 					return;
 				}
 				break;
 			default:
-				Exception e = SlotHolder038.Call(
-				                  (int)SlotHolder106.Invoke(state),
+				Exception e = UnsupportedPackageExceptionFactory.Call(
+				                  (int)NotificationPackageTypeGetter.Invoke(state),
 				                  string.Format(Messages.ResourceStrings.Translate(StringTable.GetString(958)),
-				                                (int)SlotHolder106.Invoke(state)));
+				                                (int)NotificationPackageTypeGetter.Invoke(state)));
 				HandleError(e);
 				break;
 			}
@@ -778,11 +778,11 @@ namespace NativeInterop
 		{
 			UpdateClient.DownloadContext download = new UpdateClient.DownloadContext();
 			download.Owner = this;
-			UpdateClient.DownloadItem userCtx = SlotHolder071.Invoke(state) as UpdateClient.DownloadItem;
-			download.Manifest = SlotHolder043.Invoke(userCtx);
+			UpdateClient.DownloadItem userCtx = DownloadStateUserContextGetter.Invoke(state) as UpdateClient.DownloadItem;
+			download.Manifest = DownloadItemManifestInfoGetter.Invoke(userCtx);
 
 			UpdateClient.ByteCursor cursor = new UpdateClient.ByteCursor();
-			cursor.Offset = SlotHolder057.Invoke(download.Manifest);
+			cursor.Offset = ManifestProcessedGetter.Invoke(download.Manifest);
 
 			while (cursor.Offset < download.Manifest.EntryCount)
 			{
@@ -808,7 +808,7 @@ namespace NativeInterop
 				        !downloadSrcPath.StartsWith(StringTable.GetString(1224), (StringComparison)EmbeddedResources.ReadInt32(320)) &&
 				        !downloadSrcPath.StartsWith(StringTable.GetString(1237), (StringComparison)EmbeddedResources.ReadInt32(324)))
 				{
-					Uri manifestUri = new Uri(SlotHolder102.Invoke(SlotHolder043.Invoke(userCtx)));
+					Uri manifestUri = new Uri(ManifestUrlGetter.Invoke(DownloadItemManifestInfoGetter.Invoke(userCtx)));
 					downloadSrcPath = manifestUri.GetLeftPart((UriPartial)EmbeddedResources.ReadInt32(328));
 					int lastSeparatorIdx;
 
@@ -819,7 +819,7 @@ namespace NativeInterop
 						                                            lastSeparatorIdx + EmbeddedResources.ReadInt32(352)) +
 						                  request.LocalPath;
 
-						downloadDstDir = Path.GetDirectoryName(InstanceHolder51.Invoke(download.Manifest));
+						downloadDstDir = Path.GetDirectoryName(ManifestFileGetter.Invoke(download.Manifest));
 
 						if (!string.IsNullOrEmpty(Path.GetDirectoryName(request.LocalPath)))
 						{
@@ -833,7 +833,7 @@ namespace NativeInterop
 				downloadDstDir = downloadDstDir ?? directory;
 				bool isContinueDownload = EmbeddedResources.ReadInt32(356) != 0;
 
-				SlotHolder052.Invoke(download.Manifest, cursor.Offset + (uint)EmbeddedResources.ReadInt32(360));
+				ManifestCurrentSetter.Invoke(download.Manifest, cursor.Offset + (uint)EmbeddedResources.ReadInt32(360));
 
 				InstanceHolder10.Invoke(comm, downloadSrcPath);
 
@@ -851,18 +851,18 @@ namespace NativeInterop
 				}
 
 				download.Manifest.Entries[cursor.Offset] = request.TargetPath;
-				InstanceHolder68.Invoke(download.Manifest, InstanceHolder06.Invoke(download.Manifest));
+				ManifestProcessedSetter.Invoke(download.Manifest, ManifestCurrentGetter.Invoke(download.Manifest));
 
 				cursor.Offset += (uint)EmbeddedResources.ReadInt32(368);
 			}
 
 			if (null != statusCallback)
 			{
-				NotificationUpdateStatus retStatus = InstanceHolder14.Invoke(
+				NotificationUpdateStatus retStatus = StatusCallbackInvoker.Invoke(
 				            statusCallback,
 				            (NotificationUpdateStage)EmbeddedResources.ReadInt32(372),
-				            InstanceHolder22.Invoke(download.Manifest),
-				            InstanceHolder50.Invoke(download.Manifest),
+				            ManifestCurrentSizeGetter.Invoke(download.Manifest),
+				            ManifestTotalSizeGetter.Invoke(download.Manifest),
 				            state,
 				            FailureHolder.Failure);
 
@@ -874,11 +874,11 @@ namespace NativeInterop
 				}
 			}
 
-			InstanceHolder65.Invoke(state,
+			NotificationStatusSender.Invoke(state,
 			                        (NotificationStatusType)EmbeddedResources.ReadInt32(380),
 			                        (uint)EmbeddedResources.ReadInt32(384));
 
-			if (InstanceHolder01.Invoke(userCtx))
+			if (DownloadItemExecuteAfterDownloadGetter.Invoke(userCtx))
 			{
 				UpdateClient.ErrorState errorState = new UpdateClient.ErrorState();
 
@@ -905,7 +905,7 @@ namespace NativeInterop
 						{
 							if (statusCallback != null)
 							{
-								if (InstanceHolder14.Invoke(statusCallback,
+								if (StatusCallbackInvoker.Invoke(statusCallback,
 								                            (NotificationUpdateStage)EmbeddedResources.ReadInt32(404),
 								                            EmbeddedResources.ReadInt32(408),
 								                            EmbeddedResources.ReadInt32(412),
@@ -913,15 +913,15 @@ namespace NativeInterop
 								                            FailureHolder.Failure) != NotificationUpdateStatus.CONTINUE)
 								{
 									// abort
-									InstanceHolder21.Invoke(state, PayloadHolder.Payload);
+									DownloadStateUserContextSetter.Invoke(state, PayloadHolder.Payload);
 
-									throw SlotHolder093.Call(Messages.ResourceStrings.Translate(StringTable.GetString(1252)));
+									throw UpdateCanceledExceptionFactory.Call(Messages.ResourceStrings.Translate(StringTable.GetString(1252)));
 								}
 							}
 
 							started = (byte)EmbeddedResources.ReadInt32(416) != 0;
 
-							InstanceHolder65.Invoke(state,
+							NotificationStatusSender.Invoke(state,
 							                        (NotificationStatusType)EmbeddedResources.ReadInt32(420),
 							                        (uint)EmbeddedResources.ReadInt32(424));
 						}
@@ -933,7 +933,7 @@ namespace NativeInterop
 						catch (Exception ex)
 						{
 							ReportCompletion(errorState.ErrorCode, ex);
-							InstanceHolder21.Invoke(state, PayloadHolder.Payload);
+							DownloadStateUserContextSetter.Invoke(state, PayloadHolder.Payload);
 							throw;
 						}
 					}
@@ -947,31 +947,31 @@ namespace NativeInterop
 				}
 			}
 
-			InstanceHolder21.Invoke(state, PayloadHolder.Payload);
+			DownloadStateUserContextSetter.Invoke(state, PayloadHolder.Payload);
 		}
 
 		private void SyncArchive(string directory, bool downloadOnly)
 		{
 			UpdateClient.ArchiveEntryHandler handler = new UpdateClient.ArchiveEntryHandler();
 			handler.owner = this;
-			UpdateClient.DownloadItem userCtx = SlotHolder071.Invoke(state) as UpdateClient.DownloadItem;
+			UpdateClient.DownloadItem userCtx = DownloadStateUserContextGetter.Invoke(state) as UpdateClient.DownloadItem;
 
 			if (!downloadOnly)
 			{
-				InstanceHolder31.Invoke(userCtx, new UpdateClient.ZipSyncInfo());
+				DownloadItemFileSyncInfoSetter.Invoke(userCtx, new UpdateClient.ZipSyncInfo());
 			}
 
-			handler.archive = SlotHolder090.Invoke(userCtx);
+			handler.archive = DownloadItemFileSyncInfoGetter.Invoke(userCtx);
 
-			InstanceHolder10.Invoke(comm, SlotHolder072.Invoke(state));
+			InstanceHolder10.Invoke(comm, NotificationDownloadUrlGetter.Invoke(state));
 
 			string downloadDstDir = directory == null ? TextHolder.Text : directory.Trim();
 
 			if (string.IsNullOrEmpty(downloadDstDir))
 			{
-				downloadDstDir = SlotHolder103.Invoke(state) == null ?
+				downloadDstDir = NotificationLocalDirectoryGetter.Invoke(state) == null ?
 				                 TextHolder.Text :
-				                 SlotHolder103.Invoke(state).Trim();
+				                 NotificationLocalDirectoryGetter.Invoke(state).Trim();
 
 				if (string.IsNullOrEmpty(downloadDstDir))
 				{
@@ -998,7 +998,7 @@ namespace NativeInterop
 					                 downloadDstDir,
 					                 new EntryVisitor(builder.CollectMatch));
 
-					SlotHolder039.Invoke(handler.archive, builder.Matches);
+					ZipSyncFileNamesSetter.Invoke(handler.archive, builder.Matches);
 				}
 				else
 				{
@@ -1013,7 +1013,7 @@ namespace NativeInterop
 			if (statusCallback != null)
 			{
 				NotificationUpdateStatus retStatus =
-				    InstanceHolder14.Invoke(statusCallback,
+				    StatusCallbackInvoker.Invoke(statusCallback,
 				                            (NotificationUpdateStage)EmbeddedResources.ReadInt32(432),
 				                            EmbeddedResources.ReadInt32(436),
 				                            EmbeddedResources.ReadInt32(440),
@@ -1028,11 +1028,11 @@ namespace NativeInterop
 				}
 			}
 
-			InstanceHolder65.Invoke(state,
+			NotificationStatusSender.Invoke(state,
 			                        (NotificationStatusType)EmbeddedResources.ReadInt32(448),
 			                        (uint)EmbeddedResources.ReadInt32(452));
 
-			InstanceHolder21.Invoke(state, PayloadHolder.Payload);
+			DownloadStateUserContextSetter.Invoke(state, PayloadHolder.Payload);
 		}
 
 		public bool TryLoadManifest()
@@ -1042,15 +1042,15 @@ namespace NativeInterop
 			UpdateClient.CheckEntryState check = new UpdateClient.CheckEntryState();
 			check.owner = this;
 
-			InstanceHolder21.Invoke(state, PayloadHolder.Payload);
+			DownloadStateUserContextSetter.Invoke(state, PayloadHolder.Payload);
 
 			check.archive = new UpdateClient.ZipSyncInfo();
 
-			InstanceHolder10.Invoke(comm, SlotHolder072.Invoke(state));
+			InstanceHolder10.Invoke(comm, NotificationDownloadUrlGetter.Invoke(state));
 
-			directory = SlotHolder103.Invoke(state) == null ?
+			directory = NotificationLocalDirectoryGetter.Invoke(state) == null ?
 			            TextHolder.Text :
-			            SlotHolder103.Invoke(state).Trim();
+			            NotificationLocalDirectoryGetter.Invoke(state).Trim();
 
 			if (string.IsNullOrEmpty(directory))
 			{
@@ -1086,30 +1086,30 @@ namespace NativeInterop
 			uint nameLength = (uint)EmbeddedResources.ReadInt32(464);
 			uint index = (uint)EmbeddedResources.ReadInt32(468);
 
-			while (index < SlotHolder078.Invoke(archive))
+			while (index < ZipSyncCentralDirectoryEntriesGetter.Invoke(archive))
 			{
-				nameLength = BitConverter.ToUInt16(SlotHolder114.Invoke(archive), (int)offset + EmbeddedResources.ReadInt32(472));
+				nameLength = BitConverter.ToUInt16(ZipSyncCentralDirectoryGetter.Invoke(archive), (int)offset + EmbeddedResources.ReadInt32(472));
 
 				// Skip directories; only files are of interest.
-				if (SlotHolder114.Invoke(archive)[(uint)((int)offset + EmbeddedResources.ReadInt32(476) + (int)nameLength - EmbeddedResources.ReadInt32(480))] != EmbeddedResources.ReadInt32(484))
+				if (ZipSyncCentralDirectoryGetter.Invoke(archive)[(uint)((int)offset + EmbeddedResources.ReadInt32(476) + (int)nameLength - EmbeddedResources.ReadInt32(480))] != EmbeddedResources.ReadInt32(484))
 				{
 					string name = Path.Combine(directory,
-					                           Encoding.UTF8.GetString(SlotHolder114.Invoke(archive),
+					                           Encoding.UTF8.GetString(ZipSyncCentralDirectoryGetter.Invoke(archive),
 					                                                   (int)offset + EmbeddedResources.ReadInt32(488),
 					                                                   (int)nameLength));
 
 					if (visitor != null &&
 					        IsUnderDirectory(name, directory) &&
-					        !InstanceHolder35.Invoke(visitor, index, offset, name))
+					        !EntryVisitorInvoker.Invoke(visitor, index, offset, name))
 					{
 						return;
 					}
 				}
 
 				offset += (uint)(EmbeddedResources.ReadInt32(492) +
-				                 BitConverter.ToUInt16(SlotHolder114.Invoke(archive), (int)offset + EmbeddedResources.ReadInt32(496)) +
-				                 BitConverter.ToUInt16(SlotHolder114.Invoke(archive), (int)offset + EmbeddedResources.ReadInt32(500)) +
-				                 BitConverter.ToUInt16(SlotHolder114.Invoke(archive), (int)offset + EmbeddedResources.ReadInt32(504)));
+				                 BitConverter.ToUInt16(ZipSyncCentralDirectoryGetter.Invoke(archive), (int)offset + EmbeddedResources.ReadInt32(496)) +
+				                 BitConverter.ToUInt16(ZipSyncCentralDirectoryGetter.Invoke(archive), (int)offset + EmbeddedResources.ReadInt32(500)) +
+				                 BitConverter.ToUInt16(ZipSyncCentralDirectoryGetter.Invoke(archive), (int)offset + EmbeddedResources.ReadInt32(504)));
 
 				index += (uint)EmbeddedResources.ReadInt32(508);
 			}
@@ -1124,7 +1124,7 @@ namespace NativeInterop
 		private void ExtractEntry(UpdateClient.ZipSyncInfo archive, uint entryOffset, string fileName)
 		{
 			byte[] header = BytesHolder.Bytes;
-			uint localHeaderOffset = BitConverter.ToUInt32(SlotHolder114.Invoke(archive), (int)entryOffset + EmbeddedResources.ReadInt32(512));
+			uint localHeaderOffset = BitConverter.ToUInt32(ZipSyncCentralDirectoryGetter.Invoke(archive), (int)entryOffset + EmbeddedResources.ReadInt32(512));
 			uint localHeaderEnd = localHeaderOffset + (uint)EmbeddedResources.ReadInt32(516) - (uint)EmbeddedResources.ReadInt32(520);
 
 			SlotHolder026.Invoke(comm,
@@ -1274,18 +1274,18 @@ namespace NativeInterop
 				if (found)
 				{
 					centralDirectory = BytesHolder.Bytes;
-					InstanceHolder66.Invoke(archive, BitConverter.ToUInt16(tail, position + EmbeddedResources.ReadInt32(737)));
-					InstanceHolder03.Invoke(archive, BitConverter.ToUInt32(tail, position + EmbeddedResources.ReadInt32(741)));
-					InstanceHolder59.Invoke(archive, BitConverter.ToUInt32(tail, position + EmbeddedResources.ReadInt32(745)));
+					ZipSyncCentralDirectoryEntriesSetter.Invoke(archive, BitConverter.ToUInt16(tail, position + EmbeddedResources.ReadInt32(737)));
+					ZipSyncCentralDirectorySizeSetter.Invoke(archive, BitConverter.ToUInt32(tail, position + EmbeddedResources.ReadInt32(741)));
+					ZipSyncCentralDirectoryOffsetSetter.Invoke(archive, BitConverter.ToUInt32(tail, position + EmbeddedResources.ReadInt32(745)));
 
 					SlotHolder026.Invoke(comm,
-					                     new long?((long)InstanceHolder19.Invoke(archive)),
-					                     new long?((long)(uint)((int)(InstanceHolder19.Invoke(archive) + SlotHolder007.Invoke(archive)) - EmbeddedResources.ReadInt32(749))),
+					                     new long?((long)ZipSyncCentralDirectoryOffsetGetter.Invoke(archive)),
+					                     new long?((long)(uint)((int)(ZipSyncCentralDirectoryOffsetGetter.Invoke(archive) + ZipSyncCentralDirectorySizeGetter.Invoke(archive)) - EmbeddedResources.ReadInt32(749))),
 					                     null,
 					                     null,
 					                     ref centralDirectory);
 
-					SlotHolder084.Invoke(archive, centralDirectory);
+					ZipSyncCentralDirectorySetter.Invoke(archive, centralDirectory);
 				}
 
 				result = found;
@@ -1299,7 +1299,7 @@ namespace NativeInterop
 					throw;
 				}
 
-				throw SlotHolder035.Call(Messages.ResourceStrings.Translate(StringTable.GetString(1624)), ex);
+				throw ManifestExceptionFactory.Call(Messages.ResourceStrings.Translate(StringTable.GetString(1624)), ex);
 			}
 
 			return result;
@@ -1386,20 +1386,20 @@ namespace NativeInterop
 
 			if (statusCallback != null)
 			{
-				if (InstanceHolder14.Invoke(statusCallback,
+				if (StatusCallbackInvoker.Invoke(statusCallback,
 				                            (NotificationUpdateStage)EmbeddedResources.ReadInt32(857),
 				                            EmbeddedResources.ReadInt32(861),
 				                            EmbeddedResources.ReadInt32(865),
 				                            state,
 				                            FailureHolder.Failure) != NotificationUpdateStatus.CONTINUE)
 				{
-					InstanceHolder21.Invoke(state, PayloadHolder.Payload);
+					DownloadStateUserContextSetter.Invoke(state, PayloadHolder.Payload);
 
-					throw SlotHolder093.Call(Messages.ResourceStrings.Translate(StringTable.GetString(1252)));
+					throw UpdateCanceledExceptionFactory.Call(Messages.ResourceStrings.Translate(StringTable.GetString(1252)));
 				}
 			}
 
-			InstanceHolder65.Invoke(state,
+			NotificationStatusSender.Invoke(state,
 			                        (NotificationStatusType)EmbeddedResources.ReadInt32(869),
 			                        (uint)EmbeddedResources.ReadInt32(873));
 
@@ -1415,7 +1415,7 @@ namespace NativeInterop
 			}
 			finally
 			{
-				InstanceHolder21.Invoke(state, PayloadHolder.Payload);
+				DownloadStateUserContextSetter.Invoke(state, PayloadHolder.Payload);
 			}
 		}
 
@@ -1423,13 +1423,13 @@ namespace NativeInterop
 		{
 			try
 			{
-				InstanceHolder65.Invoke(state,
+				NotificationStatusSender.Invoke(state,
 				                        (NotificationStatusType)EmbeddedResources.ReadInt32(881),
 				                        (null != error) ? (uint)EmbeddedResources.ReadInt32(885) : errorCode);
 
 				if (null != statusCallback)
 				{
-					InstanceHolder14.Invoke(statusCallback,
+					StatusCallbackInvoker.Invoke(statusCallback,
 					                        (NotificationUpdateStage)EmbeddedResources.ReadInt32(889),
 					                        EmbeddedResources.ReadInt32(893),
 					                        EmbeddedResources.ReadInt32(897),
@@ -1449,25 +1449,25 @@ namespace NativeInterop
 			fetch.owner = this;
 			fetch.Length = (uint)EmbeddedResources.ReadInt32(901);
 			fetch.Bytes = BytesHolder.Bytes;
-			fetch.Item = SlotHolder071.Invoke(state) as UpdateClient.DownloadItem;
+			fetch.Item = DownloadStateUserContextGetter.Invoke(state) as UpdateClient.DownloadItem;
 
 			context.Transport.RunBoolCallback(new ErrorDispatcher.BoolCallback(fetch.TryGetCentralEntryPath), product);
 
-			SlotHolder043.Invoke(fetch.Item).EntryCount = fetch.Length;
-			SlotHolder070.Invoke(SlotHolder043.Invoke(fetch.Item), ReadInt64Le(fetch.Bytes));
+			DownloadItemManifestInfoGetter.Invoke(fetch.Item).EntryCount = fetch.Length;
+			ManifestTotalSizeSetter.Invoke(DownloadItemManifestInfoGetter.Invoke(fetch.Item), ReadInt64Le(fetch.Bytes));
 		}
 
 		private void ReportFinished()
 		{
 			try
 			{
-				InstanceHolder65.Invoke(state,
+				NotificationStatusSender.Invoke(state,
 				                        (NotificationStatusType)EmbeddedResources.ReadInt32(905),
 				                        (uint)EmbeddedResources.ReadInt32(909));
 
 				if (null != statusCallback)
 				{
-					InstanceHolder14.Invoke(statusCallback,
+					StatusCallbackInvoker.Invoke(statusCallback,
 					                        (NotificationUpdateStage)EmbeddedResources.ReadInt32(913),
 					                        EmbeddedResources.ReadInt32(917),
 					                        EmbeddedResources.ReadInt32(921),
@@ -1485,26 +1485,26 @@ namespace NativeInterop
 				if (ServerInvalidMessageTypeExceptionCaster.TryCastAs(error) != null ||
 				        ManifestExceptionCaster.TryCastAs(error) != null)
 				{
-					InstanceHolder65.Invoke(state,
+					NotificationStatusSender.Invoke(state,
 					                        (NotificationStatusType)EmbeddedResources.ReadInt32(925),
 					                        (uint)EmbeddedResources.ReadInt32(929));
 				}
 				else if (InvalidSignatureExceptionCaster.TryCastAs(error) != null)
 				{
-					InstanceHolder65.Invoke(state,
+					NotificationStatusSender.Invoke(state,
 					                        (NotificationStatusType)EmbeddedResources.ReadInt32(933),
 					                        (uint)EmbeddedResources.ReadInt32(937));
 				}
 				else
 				{
-					InstanceHolder65.Invoke(state,
+					NotificationStatusSender.Invoke(state,
 					                        (NotificationStatusType)EmbeddedResources.ReadInt32(941),
 					                        (uint)EmbeddedResources.ReadInt32(945));
 				}
 
 				if (null != statusCallback)
 				{
-					InstanceHolder14.Invoke(statusCallback,
+					StatusCallbackInvoker.Invoke(statusCallback,
 					                        (NotificationUpdateStage)EmbeddedResources.ReadInt32(949),
 					                        EmbeddedResources.ReadInt32(953),
 					                        EmbeddedResources.ReadInt32(957),
@@ -1536,67 +1536,67 @@ namespace NativeInterop
 
 			if (total > EmbeddedResources.ReadInt32(969))
 			{
-				UpdateClient.DownloadItem userCtx = SlotHolder071.Invoke(state) as UpdateClient.DownloadItem;
+				UpdateClient.DownloadItem userCtx = DownloadStateUserContextGetter.Invoke(state) as UpdateClient.DownloadItem;
 
-				if ((int)SlotHolder106.Invoke(state) == EmbeddedResources.ReadInt32(973))
+				if ((int)NotificationPackageTypeGetter.Invoke(state) == EmbeddedResources.ReadInt32(973))
 				{
 					if (!manifestLoaded)
 					{
 						UpdateClient.ManifestInfo2 manifest = null;
 						if (userCtx != null)
 						{
-							if ((manifest = SlotHolder043.Invoke(userCtx)) != null)
+							if ((manifest = DownloadItemManifestInfoGetter.Invoke(userCtx)) != null)
 							{
-								if (InstanceHolder50.Invoke(manifest) > EmbeddedResources.ReadInt32(977))
+								if (ManifestTotalSizeGetter.Invoke(manifest) > EmbeddedResources.ReadInt32(977))
 								{
-									if (InstanceHolder06.Invoke(manifest) != SlotHolder083.Invoke(manifest))
+									if (ManifestCurrentGetter.Invoke(manifest) != ManifestPreviousGetter.Invoke(manifest))
 									{
-										InstanceHolder43.Invoke(manifest, InstanceHolder06.Invoke(manifest));
-										InstanceHolder57.Invoke(manifest, EmbeddedResources.ReadInt32(981));
+										ManifestPreviousSetter.Invoke(manifest, ManifestCurrentGetter.Invoke(manifest));
+										ManifestLastSizeSetter.Invoke(manifest, EmbeddedResources.ReadInt32(981));
 									}
 
-									long delta = progress - SlotHolder085.Invoke(manifest);
-									InstanceHolder57.Invoke(manifest, progress);
-									SlotHolder080.Invoke(manifest, InstanceHolder22.Invoke(manifest) + delta);
+									long delta = progress - ManifestLastSizeGetter.Invoke(manifest);
+									ManifestLastSizeSetter.Invoke(manifest, progress);
+									ManifestCurrentSizeSetter.Invoke(manifest, ManifestCurrentSizeGetter.Invoke(manifest) + delta);
 								}
 							}
 						}
 
 						if (statusCallback != null)
 						{
-							retStatus = InstanceHolder14.Invoke(statusCallback,
+							retStatus = StatusCallbackInvoker.Invoke(statusCallback,
 							                                    (NotificationUpdateStage)EmbeddedResources.ReadInt32(985),
-							                                    InstanceHolder22.Invoke(manifest),
-							                                    InstanceHolder50.Invoke(manifest),
+							                                    ManifestCurrentSizeGetter.Invoke(manifest),
+							                                    ManifestTotalSizeGetter.Invoke(manifest),
 							                                    state,
 							                                    FailureHolder.Failure);
 						}
 					}
 				}
-				else if ((int)SlotHolder106.Invoke(state) == EmbeddedResources.ReadInt32(989))
+				else if ((int)NotificationPackageTypeGetter.Invoke(state) == EmbeddedResources.ReadInt32(989))
 				{
 					UpdateClient.ZipSyncInfo syncInfo = null;
 					if (userCtx != null)
 					{
-						syncInfo = SlotHolder090.Invoke(userCtx);
-						if (syncInfo != null && InstanceHolder62.Invoke(syncInfo) > EmbeddedResources.ReadInt32(993))
+						syncInfo = DownloadItemFileSyncInfoGetter.Invoke(userCtx);
+						if (syncInfo != null && ZipSyncTotalSizeGetter.Invoke(syncInfo) > EmbeddedResources.ReadInt32(993))
 						{
-							if (SlotHolder096.Invoke(syncInfo) != SlotHolder055.Invoke(syncInfo))
+							if (ZipSyncCurrentEntryGetter.Invoke(syncInfo) != ZipSyncLastEntryGetter.Invoke(syncInfo))
 							{
-								SlotHolder086.Invoke(syncInfo, SlotHolder096.Invoke(syncInfo));
-								InstanceHolder11.Invoke(syncInfo, EmbeddedResources.ReadInt32(997));
+								ZipSyncLastEntrySetter.Invoke(syncInfo, ZipSyncCurrentEntryGetter.Invoke(syncInfo));
+								ZipSyncLastSizeSetter.Invoke(syncInfo, EmbeddedResources.ReadInt32(997));
 							}
 
-							long delta = progress - InstanceHolder28.Invoke(syncInfo);
-							InstanceHolder11.Invoke(syncInfo, progress);
-							SlotHolder089.Invoke(syncInfo, InstanceHolder18.Invoke(syncInfo) + delta);
+							long delta = progress - ZipSyncLastSizeGetter.Invoke(syncInfo);
+							ZipSyncLastSizeSetter.Invoke(syncInfo, progress);
+							ZipSyncCurrentSizeSetter.Invoke(syncInfo, ZipSyncCurrentSizeGetter.Invoke(syncInfo) + delta);
 
 							if (statusCallback != null)
 							{
-								retStatus = InstanceHolder14.Invoke(statusCallback,
+								retStatus = StatusCallbackInvoker.Invoke(statusCallback,
 								                                    (NotificationUpdateStage)EmbeddedResources.ReadInt32(1001),
-								                                    InstanceHolder18.Invoke(syncInfo),
-								                                    InstanceHolder62.Invoke(syncInfo),
+								                                    ZipSyncCurrentSizeGetter.Invoke(syncInfo),
+								                                    ZipSyncTotalSizeGetter.Invoke(syncInfo),
 								                                    state,
 								                                    FailureHolder.Failure);
 							}
@@ -1605,7 +1605,7 @@ namespace NativeInterop
 				}
 				else if (statusCallback != null)
 				{
-					retStatus = InstanceHolder14.Invoke(statusCallback,
+					retStatus = StatusCallbackInvoker.Invoke(statusCallback,
 					                                    (NotificationUpdateStage)EmbeddedResources.ReadInt32(1005),
 					                                    progress,
 					                                    total,
@@ -1667,8 +1667,8 @@ namespace NativeInterop
 			return context.Store.CheckStatus(
 			           HandleConverter.ToNative(context.Session.Handle),
 			           HandleConverter.ToNative(product.Handle),
-			           InstanceHolder71.Invoke(state),
-			           InstanceHolder75.Invoke(state),
+			           NotificationIndexGetter.Invoke(state),
+			           DownloadStateLocalFileGetter.Invoke(state),
 			           HandleConverter.ToNative(context.Transport.ErrorDetails));
 		}
 	}
