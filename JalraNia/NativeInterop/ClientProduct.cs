@@ -25,7 +25,7 @@ namespace NativeInterop {
                 if (null == comm) {
                     lock (commLock) {
                         if (null == comm) {
-                            comm = DefaultHolder42.Invoke(StringPairConcatenator.Concat(DefaultHolder64.Invoke(this), StringTable.GetString(2005)));
+                            comm = UrlCommCreator.Invoke(StringPairConcatenator.Concat(DefaultHolder64.Invoke(this), StringTable.GetString(2005)));
                         }
                     }
                 }
@@ -34,13 +34,13 @@ namespace NativeInterop {
             set {
                 lock (commLock) {
                     if (null != comm) {
-                        if (comm != value && false == InstanceHolder17.Call(comm)) {
+                        if (comm != value && false == CommIsUserDefinedGetter.Call(comm)) {
                             comm.Dispose();
                         }
                     }
                     comm = value;
                     if (null != comm) {
-                        InstanceHolder10.Call(comm, StringPairConcatenator.Concat(DefaultHolder64.Invoke(this), StringTable.GetString(2005)));
+                        CommUrlSetter.Call(comm, StringPairConcatenator.Concat(DefaultHolder64.Invoke(this), StringTable.GetString(2005)));
                     }
                 }
             }
@@ -172,7 +172,7 @@ namespace NativeInterop {
                 setter.Product = this;
                 Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(setter.Execute), this);
                 if (null != comm) {
-                    InstanceHolder10.Call(comm, StringPairConcatenator.Concat(setter.Value, StringTable.GetString(2005)));
+                    CommUrlSetter.Call(comm, StringPairConcatenator.Concat(setter.Value, StringTable.GetString(2005)));
                 }
             }
         }
@@ -402,7 +402,7 @@ namespace NativeInterop {
             return notification;
         }
         private bool IsManifestAvailable(UpdateNotification notification) {
-            using (VelriVia.IComm updateComm = SlotHolder016.Invoke()) {
+            using (VelriVia.IComm updateComm = CommCreator.Invoke()) {
                 UpdateClient updateClient = new UpdateClient(Connection, this, updateComm, notification.State);
                 try {
                     return updateClient.TryLoadManifest();

@@ -40,10 +40,10 @@ namespace NativeInterop {
             this.customAttributes = new Dictionary<string, object>();
             this.options = new UploadOptions();
             this.context = context;
-            SlotHolder109.Invoke(this, localFileName);
-            SlotHolder077.Call(this.options, server);
+            UploadTaskLocalFileNameSetter.Invoke(this, localFileName);
+            UploadOptionsServerSetter.Call(this.options, server);
             this.options.InitialProduct = product;
-            SlotHolder101.Invoke(this, comm);
+            UploadTaskCommSetter.Invoke(this, comm);
         }
 
         public object CreateOptions()
@@ -191,14 +191,14 @@ namespace NativeInterop {
             }
             else
             {
-                UploadOptions k = UploadOptionsCaster.CastTo(InstanceHolder07.Call(this.options));
+                UploadOptions k = UploadOptionsCaster.CastTo(UploadOptionsCloner.Call(this.options));
                 if (taskManager != null) {
-                    k.MergeFrom(FileUploadOptionsCaster.TryCastAs(SlotHolder054.Call(taskManager, this)));
+                    k.MergeFrom(FileUploadOptionsCaster.TryCastAs(TaskOptionsGetter.Call(taskManager, this)));
                 }
                 if (flag) {
-                    InstanceHolder55.Call(k, new UploadOverwritePolicy?((UploadOverwritePolicy) EmbeddedResources.ReadInt32(1865)));
+                    UploadOptionsOverwritePolicySetter.Call(k, new UploadOverwritePolicy?((UploadOverwritePolicy) EmbeddedResources.ReadInt32(1865)));
                 }
-                using (UploadSession file = new UploadSession(this.context, ClientProductCastHelper.CastTo(DefaultHolder48.Invoke(this)), this.LocalFileName, InstanceHolder38.Call(k), InstanceHolder09.Call(k), this.CustomAttributes))
+                using (UploadSession file = new UploadSession(this.context, ClientProductCastHelper.CastTo(UploadTaskProductGetter.Invoke(this)), this.LocalFileName, InstanceHolder38.Call(k), InstanceHolder09.Call(k), this.CustomAttributes))
                 {
                     this.serverLocation = TextHolder.Text;
                     if (!string.IsNullOrEmpty(this.CustomServerFileName)) {
@@ -219,12 +219,12 @@ namespace NativeInterop {
                         }
                     }
                     if (!SlotHolder064.Call(k).HasValue) {
-                        InstanceHolder55.Call(k, this.notificationOverwritePolicy);
+                        UploadOptionsOverwritePolicySetter.Call(k, this.notificationOverwritePolicy);
                     }
                     if (SlotHolder117.Call(k) == null) {
-                        using (var comm = SlotHolder016.Invoke())
+                        using (var comm = CommCreator.Invoke())
                         {
-                            InstanceHolder34.Call(k, comm);
+                            UploadOptionsCommSetter.Call(k, comm);
                             this.UploadToServers(k, fullServerFilePath, this.notificationServerUploadServer, taskManager);
                         }
                     }
@@ -296,8 +296,8 @@ namespace NativeInterop {
         public void ResetProgress()
         {
             long progress = EmbeddedResources.ReadInt32(1921);
-            SlotHolder014.Invoke(this, progress);
-            SlotHolder028.Invoke(this, progress);
+            UploadTaskTotalProgressSetter.Invoke(this, progress);
+            UploadTaskCurrentProgressSetter.Invoke(this, progress);
         }
 
         public bool CanCancel
@@ -364,9 +364,9 @@ namespace NativeInterop {
         {
             if ((this.statusChanged != null) || (taskManager != null))
             {
-                long newProgress = (this.state == (TaskState) EmbeddedResources.ReadInt32(1925)) ? EmbeddedResources.ReadInt32(1929) : DefaultHolder24.Invoke(this);
-                long newTotalProgress = (this.state == (TaskState) EmbeddedResources.ReadInt32(1933)) ? EmbeddedResources.ReadInt32(1937) : DefaultHolder74.Invoke(this);
-                TaskStatusEventArgs args = SlotHolder018.Invoke(taskManager, this, this.state, newProgress, newTotalProgress, this.taskException);
+                long newProgress = (this.state == (TaskState) EmbeddedResources.ReadInt32(1925)) ? EmbeddedResources.ReadInt32(1929) : UploadTaskCurrentProgressGetter.Invoke(this);
+                long newTotalProgress = (this.state == (TaskState) EmbeddedResources.ReadInt32(1933)) ? EmbeddedResources.ReadInt32(1937) : UploadTaskTotalProgressGetter.Invoke(this);
+                TaskStatusEventArgs args = TaskStatusEventArgsFactory.Invoke(taskManager, this, this.state, newProgress, newTotalProgress, this.taskException);
                 if (this.statusChanged != null)
                 {
                     this.statusChanged(args);
@@ -397,7 +397,7 @@ namespace NativeInterop {
             }
             set
             {
-                SlotHolder120.Call(this.options, value);
+                UploadOptionsCustomServerFilePathSetter.Call(this.options, value);
             }
         }
 
@@ -445,7 +445,7 @@ namespace NativeInterop {
             }
             set
             {
-                InstanceHolder34.Call(this.options, value);
+                UploadOptionsCommSetter.Call(this.options, value);
             }
         }
 
@@ -457,7 +457,7 @@ namespace NativeInterop {
             }
             set
             {
-                SlotHolder062.Call(this.options, value);
+                UploadOptionsTypeSetter.Call(this.options, value);
             }
         }
 
@@ -469,7 +469,7 @@ namespace NativeInterop {
             }
             set
             {
-                InstanceHolder55.Call(this.options, value);
+                UploadOptionsOverwritePolicySetter.Call(this.options, value);
             }
         }
 
@@ -481,7 +481,7 @@ namespace NativeInterop {
             }
             set
             {
-                SlotHolder082.Call(this.options, value);
+                UploadOptionsCredentialsSetter.Call(this.options, value);
             }
         }
 
@@ -493,7 +493,7 @@ namespace NativeInterop {
             }
             set
             {
-                SlotHolder077.Call(this.options, value);
+                UploadOptionsServerSetter.Call(this.options, value);
             }
         }
 
@@ -505,26 +505,26 @@ namespace NativeInterop {
             }
             set
             {
-                SlotHolder058.Call(this.options, value);
+                UploadOptionsDeleteOnCompletionSetter.Call(this.options, value);
             }
         }
 
         public void Reset()
         {
-            InstanceHolder61.Call(this.options);
+            UploadOptionsResetter.Call(this.options);
         }
 
         private void UploadToServers(IFileUploadOptions uploadOptions, string serverFilePath, string notificationServer, ITaskManager taskManager)
         {
-            if (InstanceHolder26.Call(SlotHolder012.Call(uploadOptions)) == null)
+            if (CommCredentialsGetter.Call(SlotHolder012.Call(uploadOptions)) == null)
             {
-                InstanceHolder52.Call(SlotHolder012.Call(uploadOptions), SlotHolder004.Call(uploadOptions));
+                CommCredentialsSetter.Call(SlotHolder012.Call(uploadOptions), SlotHolder004.Call(uploadOptions));
             }
             if (!string.IsNullOrEmpty(SlotHolder098.Call(uploadOptions)))
             {
                 this.UploadTo(uploadOptions, SlotHolder098.Call(uploadOptions), serverFilePath, taskManager);
             }
-            if (!string.IsNullOrEmpty(notificationServer) && (((this.state == TaskState.Starting) || (this.state == TaskState.Failed)) && (UploadPolicyExceptionCaster.TryCastAs(SlotHolder113.Invoke(this)) == null)))
+            if (!string.IsNullOrEmpty(notificationServer) && (((this.state == TaskState.Starting) || (this.state == TaskState.Failed)) && (UploadPolicyExceptionCaster.TryCastAs(UploadTaskExceptionGetter.Invoke(this)) == null)))
             {
                 this.state = (TaskState) EmbeddedResources.ReadInt32(1957);
                 this.ForceException = FailureHolder.Failure;
@@ -537,7 +537,7 @@ namespace NativeInterop {
                 bool flag2 = flag;
                 if (flag2)
                 {
-                    SlotHolder042.Call(SlotHolder012.Call(uploadOptions), StringTable.GetString(2528));
+                    CommUploadMethodSetter.Call(SlotHolder012.Call(uploadOptions), StringTable.GetString(2528));
                 }
                 this.UploadTo(uploadOptions, notificationServer, flag2 ? null : serverFilePath, taskManager);
             }
@@ -559,7 +559,7 @@ namespace NativeInterop {
                 str3 = StringPairConcatenator.Concat(str3, serverFilePath);
                 try
                 {
-                    InstanceHolder10.Call(SlotHolder012.Call(uploadOptions), str3);
+                    CommUrlSetter.Call(SlotHolder012.Call(uploadOptions), str3);
                     if (UploadServiceCaster.TryCastAs(SlotHolder012.Call(uploadOptions)) != null)
                     {
                         IUploadService service = UploadServiceCastHelper.CastTo(SlotHolder012.Call(uploadOptions));
@@ -570,7 +570,7 @@ namespace NativeInterop {
                     {
                         IComm comm = SlotHolder012.Call(uploadOptions);
                         UploadOverwritePolicy? policy = InstanceHolder04.Call(uploadOptions);
-                        SlotHolder031.Call(comm, fileName, localFileName, policy ?? (UploadOverwritePolicy) EmbeddedResources.ReadInt32(2001), new UploadStatusDelegate(OnUploadStatus), new ClientContext(taskManager, this), ref this.serverLocation);
+                        CommUploadInvoker.Call(comm, fileName, localFileName, policy ?? (UploadOverwritePolicy) EmbeddedResources.ReadInt32(2001), new UploadStatusDelegate(OnUploadStatus), new ClientContext(taskManager, this), ref this.serverLocation);
                     }
                     this.state = TaskState.Completed;
                 }
@@ -585,7 +585,7 @@ namespace NativeInterop {
                 catch (Exception exception2)
                 {
                     this.taskException = exception2;
-                    if ((ServerResponseExceptionCaster.TryCastAs(exception2) != null) && SlotHolder099.Call(ServerResponseExceptionCastHelper.CastTo(exception2)))
+                    if ((ServerResponseExceptionCaster.TryCastAs(exception2) != null) && ServerResponseIsClientErrorGetter.Call(ServerResponseExceptionCastHelper.CastTo(exception2)))
                     {
                         this.state = (TaskState) EmbeddedResources.ReadInt32(2021);
                     }
@@ -632,8 +632,8 @@ namespace NativeInterop {
             ClientContext tag = ClientContextCaster.TryCastAs(userData);
             if (tag != null)
             {
-                SlotHolder014.Call(tag.State, total);
-                SlotHolder028.Call(tag.State, progress);
+                UploadTaskTotalProgressSetter.Call(tag.State, total);
+                UploadTaskCurrentProgressSetter.Call(tag.State, progress);
                 tag.State.ProcessStatus(tag.TaskManager);
                 if (tag.State.State != (TaskState) EmbeddedResources.ReadInt32(2045))
                 {
@@ -647,7 +647,7 @@ namespace NativeInterop {
         {
             byte[] buffer = session.ResponseBytes;
             byte[] requestBytes = BytesHolder.Bytes;
-            SlotHolder079.Call(InstanceHolder23.Call(DefaultHolder48.Invoke(this)), buffer, ref requestBytes);
+            SlotHolder079.Call(InstanceHolder23.Call(UploadTaskProductGetter.Invoke(this)), buffer, ref requestBytes);
             using (StatusQueryClient connectData = new StatusQueryClient(this.context))
             {
                 try
@@ -671,7 +671,7 @@ namespace NativeInterop {
             byte[] requestBytes = BytesHolder.Bytes;
             byte[] buffer2 = BytesHolder.Bytes;
             requestBytes = session.ReadFile(this.serverLocation ?? string.Empty, succeeded);
-            SlotHolder079.Call(InstanceHolder23.Call(DefaultHolder48.Invoke(this)), requestBytes, ref buffer2);
+            SlotHolder079.Call(InstanceHolder23.Call(UploadTaskProductGetter.Invoke(this)), requestBytes, ref buffer2);
         }
     }
 }

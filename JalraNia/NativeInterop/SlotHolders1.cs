@@ -52,26 +52,26 @@ namespace NativeInterop
     {
         internal static string Text;
     }
-    internal sealed partial class SlotHolder014
+    internal sealed partial class UploadTaskTotalProgressSetter
     {
-        internal static readonly global::NativeInterop.SlotHolder014 Shared;
-        protected internal static readonly global::NativeInterop.SlotHolder014 Default;
+        internal static readonly global::NativeInterop.UploadTaskTotalProgressSetter Shared;
+        protected internal static readonly global::NativeInterop.UploadTaskTotalProgressSetter Default;
     }
     internal sealed class SlotHolder015
     {
         internal static global::NativeInterop.ClientTransport Current;
     }
-    internal sealed partial class SlotHolder016
+    internal sealed partial class CommCreator
     {
-        internal static readonly global::NativeInterop.SlotHolder016 Shared;
+        internal static readonly global::NativeInterop.CommCreator Shared;
     }
     internal sealed partial class DownloadItemFilePathSetter
     {
         internal static readonly global::NativeInterop.DownloadItemFilePathSetter Shared;
     }
-    internal sealed partial class SlotHolder018
+    internal sealed partial class TaskStatusEventArgsFactory
     {
-        internal static readonly global::NativeInterop.SlotHolder018 Shared;
+        internal static readonly global::NativeInterop.TaskStatusEventArgsFactory Shared;
     }
     internal sealed partial class SlotHolder019
     {
@@ -101,30 +101,30 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder025 Shared;
     }
-    internal sealed partial class SlotHolder026
+    internal sealed partial class CommGetBytesInvoker
     {
-        protected internal static readonly global::NativeInterop.SlotHolder026 Default;
+        protected internal static readonly global::NativeInterop.CommGetBytesInvoker Default;
     }
     internal sealed class StatusClientHolder
     {
         internal static global::NativeInterop.StatusQueryClient Active;
     }
-    internal sealed partial class SlotHolder028
+    internal sealed partial class UploadTaskCurrentProgressSetter
     {
-        internal static readonly global::NativeInterop.SlotHolder028 Shared;
-        protected internal static readonly global::NativeInterop.SlotHolder028 Default;
+        internal static readonly global::NativeInterop.UploadTaskCurrentProgressSetter Shared;
+        protected internal static readonly global::NativeInterop.UploadTaskCurrentProgressSetter Default;
     }
     internal sealed partial class SlotHolder029
     {
         protected internal static readonly global::NativeInterop.SlotHolder029 Default;
     }
-    internal sealed partial class SlotHolder030
+    internal sealed partial class CommDownloadRangeInvoker
     {
-        protected internal static readonly global::NativeInterop.SlotHolder030 Default;
+        protected internal static readonly global::NativeInterop.CommDownloadRangeInvoker Default;
     }
-    internal sealed partial class SlotHolder031
+    internal sealed partial class CommUploadInvoker
     {
-        protected internal static readonly global::NativeInterop.SlotHolder031 Default;
+        protected internal static readonly global::NativeInterop.CommUploadInvoker Default;
     }
     internal sealed partial class SlotHolder032
     {
@@ -166,9 +166,9 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder041 Default;
     }
-    internal sealed partial class SlotHolder042
+    internal sealed partial class CommUploadMethodSetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder042 Default;
+        protected internal static readonly global::NativeInterop.CommUploadMethodSetter Default;
     }
     internal sealed partial class DownloadItemManifestInfoGetter
     {

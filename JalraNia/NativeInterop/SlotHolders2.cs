@@ -36,9 +36,9 @@ namespace NativeInterop
     {
         internal static global::NativeInterop.ConnectionWrapper Pending;
     }
-    internal sealed partial class SlotHolder054
+    internal sealed partial class TaskOptionsGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder054 Default;
+        protected internal static readonly global::NativeInterop.TaskOptionsGetter Default;
     }
     internal sealed partial class ZipSyncLastEntryGetter
     {
@@ -52,10 +52,10 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.ManifestProcessedGetter Default;
     }
-    internal sealed partial class SlotHolder058
+    internal sealed partial class UploadOptionsDeleteOnCompletionSetter
     {
-        internal static readonly global::NativeInterop.SlotHolder058 Shared;
-        protected internal static readonly global::NativeInterop.SlotHolder058 Default;
+        internal static readonly global::NativeInterop.UploadOptionsDeleteOnCompletionSetter Shared;
+        protected internal static readonly global::NativeInterop.UploadOptionsDeleteOnCompletionSetter Default;
     }
     internal sealed class ChannelHolder
     {
@@ -69,10 +69,10 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder061 Shared;
     }
-    internal sealed partial class SlotHolder062
+    internal sealed partial class UploadOptionsTypeSetter
     {
-        internal static readonly global::NativeInterop.SlotHolder062 Shared;
-        protected internal static readonly global::NativeInterop.SlotHolder062 Default;
+        internal static readonly global::NativeInterop.UploadOptionsTypeSetter Shared;
+        protected internal static readonly global::NativeInterop.UploadOptionsTypeSetter Default;
     }
     internal sealed partial class ManifestFileSetter
     {

@@ -40,10 +40,10 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder076 Default;
     }
-    internal sealed partial class SlotHolder077
+    internal sealed partial class UploadOptionsServerSetter
     {
-        internal static readonly global::NativeInterop.SlotHolder077 Shared;
-        protected internal static readonly global::NativeInterop.SlotHolder077 Default;
+        internal static readonly global::NativeInterop.UploadOptionsServerSetter Shared;
+        protected internal static readonly global::NativeInterop.UploadOptionsServerSetter Default;
     }
     internal sealed partial class ZipSyncCentralDirectoryEntriesGetter
     {
@@ -61,10 +61,10 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.DownloadItemFileNameGetter Default;
     }
-    internal sealed partial class SlotHolder082
+    internal sealed partial class UploadOptionsCredentialsSetter
     {
-        internal static readonly global::NativeInterop.SlotHolder082 Shared;
-        protected internal static readonly global::NativeInterop.SlotHolder082 Default;
+        internal static readonly global::NativeInterop.UploadOptionsCredentialsSetter Shared;
+        protected internal static readonly global::NativeInterop.UploadOptionsCredentialsSetter Default;
     }
     internal sealed partial class ManifestPreviousGetter
     {

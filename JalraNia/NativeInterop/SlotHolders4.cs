@@ -37,17 +37,17 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder098 Default;
     }
-    internal sealed partial class SlotHolder099
+    internal sealed partial class ServerResponseIsClientErrorGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder099 Default;
+        protected internal static readonly global::NativeInterop.ServerResponseIsClientErrorGetter Default;
     }
     internal sealed partial class ZipSyncTotalSizeSetter
     {
         protected internal static readonly global::NativeInterop.ZipSyncTotalSizeSetter Default;
     }
-    internal sealed partial class SlotHolder101
+    internal sealed partial class UploadTaskCommSetter
     {
-        internal static readonly global::NativeInterop.SlotHolder101 Shared;
+        internal static readonly global::NativeInterop.UploadTaskCommSetter Shared;
     }
     internal sealed partial class ManifestUrlGetter
     {

@@ -8,9 +8,9 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder108 Default;
     }
-    internal sealed partial class SlotHolder109
+    internal sealed partial class UploadTaskLocalFileNameSetter
     {
-        internal static readonly global::NativeInterop.SlotHolder109 Shared;
+        internal static readonly global::NativeInterop.UploadTaskLocalFileNameSetter Shared;
     }
     internal sealed partial class DownloadItemExecuteAfterDownloadSetter
     {
@@ -25,9 +25,9 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder112 Shared;
     }
-    internal sealed partial class SlotHolder113
+    internal sealed partial class UploadTaskExceptionGetter
     {
-        internal static readonly global::NativeInterop.SlotHolder113 Shared;
+        internal static readonly global::NativeInterop.UploadTaskExceptionGetter Shared;
     }
     internal sealed partial class ZipSyncCentralDirectoryGetter
     {
@@ -57,10 +57,10 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder119 Default;
     }
-    internal sealed partial class SlotHolder120
+    internal sealed partial class UploadOptionsCustomServerFilePathSetter
     {
-        internal static readonly global::NativeInterop.SlotHolder120 Shared;
-        protected internal static readonly global::NativeInterop.SlotHolder120 Default;
+        internal static readonly global::NativeInterop.UploadOptionsCustomServerFilePathSetter Shared;
+        protected internal static readonly global::NativeInterop.UploadOptionsCustomServerFilePathSetter Default;
     }
     internal interface IClientContext
     {

@@ -835,9 +835,9 @@ namespace NativeInterop
 
 				ManifestCurrentSetter.Invoke(download.Manifest, cursor.Offset + (uint)EmbeddedResources.ReadInt32(360));
 
-				InstanceHolder10.Invoke(comm, downloadSrcPath);
+				CommUrlSetter.Invoke(comm, downloadSrcPath);
 
-				InstanceHolder70.Invoke(comm,
+				CommDownloadInvoker.Invoke(comm,
 				                        downloadDstDir,
 				                        downloadDstFilename,
 				                        new DownloadStatusDelegate(OnDownloadProgress),
@@ -963,7 +963,7 @@ namespace NativeInterop
 
 			handler.archive = DownloadItemFileSyncInfoGetter.Invoke(userCtx);
 
-			InstanceHolder10.Invoke(comm, NotificationDownloadUrlGetter.Invoke(state));
+			CommUrlSetter.Invoke(comm, NotificationDownloadUrlGetter.Invoke(state));
 
 			string downloadDstDir = directory == null ? TextHolder.Text : directory.Trim();
 
@@ -1046,7 +1046,7 @@ namespace NativeInterop
 
 			check.archive = new UpdateClient.ZipSyncInfo();
 
-			InstanceHolder10.Invoke(comm, NotificationDownloadUrlGetter.Invoke(state));
+			CommUrlSetter.Invoke(comm, NotificationDownloadUrlGetter.Invoke(state));
 
 			directory = NotificationLocalDirectoryGetter.Invoke(state) == null ?
 			            TextHolder.Text :
@@ -1127,7 +1127,7 @@ namespace NativeInterop
 			uint localHeaderOffset = BitConverter.ToUInt32(ZipSyncCentralDirectoryGetter.Invoke(archive), (int)entryOffset + EmbeddedResources.ReadInt32(512));
 			uint localHeaderEnd = localHeaderOffset + (uint)EmbeddedResources.ReadInt32(516) - (uint)EmbeddedResources.ReadInt32(520);
 
-			SlotHolder026.Invoke(comm,
+			CommGetBytesInvoker.Invoke(comm,
 			                     new long?(localHeaderOffset),
 			                     new long?(localHeaderEnd),
 			                     new DownloadStatusDelegate(OnDownloadProgress),
@@ -1149,7 +1149,7 @@ namespace NativeInterop
 					                                      BitConverter.ToUInt16(header, EmbeddedResources.ReadInt32(584)));
 					string tempPath = fileName + StringTable.GetString(1475);
 
-					SlotHolder030.Invoke(comm,
+					CommDownloadRangeInvoker.Invoke(comm,
 					                     tempPath,
 					                     new long?(dataStart),
 					                     new long?(dataEnd),
@@ -1237,7 +1237,7 @@ namespace NativeInterop
 				while (!exhausted && !found)
 				{
 					rangeEnd = null;
-					SlotHolder026.Invoke(comm, new long?(probeOffsets[attempt]), rangeEnd, null, null, ref tail);
+					CommGetBytesInvoker.Invoke(comm, new long?(probeOffsets[attempt]), rangeEnd, null, null, ref tail);
 
 					if (attempt > EmbeddedResources.ReadInt32(677))
 					{
@@ -1278,7 +1278,7 @@ namespace NativeInterop
 					ZipSyncCentralDirectorySizeSetter.Invoke(archive, BitConverter.ToUInt32(tail, position + EmbeddedResources.ReadInt32(741)));
 					ZipSyncCentralDirectoryOffsetSetter.Invoke(archive, BitConverter.ToUInt32(tail, position + EmbeddedResources.ReadInt32(745)));
 
-					SlotHolder026.Invoke(comm,
+					CommGetBytesInvoker.Invoke(comm,
 					                     new long?((long)ZipSyncCentralDirectoryOffsetGetter.Invoke(archive)),
 					                     new long?((long)(uint)((int)(ZipSyncCentralDirectoryOffsetGetter.Invoke(archive) + ZipSyncCentralDirectorySizeGetter.Invoke(archive)) - EmbeddedResources.ReadInt32(749))),
 					                     null,

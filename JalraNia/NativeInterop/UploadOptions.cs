@@ -13,13 +13,13 @@ namespace NativeInterop {
         {
             if (source != null) {
                 product = SlotHolder020.Get(source);
-                InstanceHolder34.Invoke(this, SlotHolder012.Get(source));
-                SlotHolder062.Invoke(this, InstanceHolder33.Get(source));
-                InstanceHolder55.Invoke(this, InstanceHolder04.Get(source));
-                SlotHolder082.Invoke(this, SlotHolder004.Get(source));
-                SlotHolder077.Invoke(this, SlotHolder098.Get(source));
-                SlotHolder120.Invoke(this, SlotHolder119.Get(source));
-                SlotHolder058.Invoke(this, InstanceHolder39.Get(source));
+                UploadOptionsCommSetter.Invoke(this, SlotHolder012.Get(source));
+                UploadOptionsTypeSetter.Invoke(this, InstanceHolder33.Get(source));
+                UploadOptionsOverwritePolicySetter.Invoke(this, InstanceHolder04.Get(source));
+                UploadOptionsCredentialsSetter.Invoke(this, SlotHolder004.Get(source));
+                UploadOptionsServerSetter.Invoke(this, SlotHolder098.Get(source));
+                UploadOptionsCustomServerFilePathSetter.Invoke(this, SlotHolder119.Get(source));
+                UploadOptionsDeleteOnCompletionSetter.Invoke(this, InstanceHolder39.Get(source));
             }
         }
         public VelriVia.IComm Comm { get { return comm; } set { comm = value; } }
@@ -38,15 +38,15 @@ namespace NativeInterop {
                 if (currentComm == null) {
                     currentComm = SlotHolder012.Get(source);
                 }
-                InstanceHolder34.Invoke(commTarget, currentComm);
-                SlotHolder062.Invoke(this, string.IsNullOrEmpty(InstanceHolder38.Invoke(this)) ? InstanceHolder33.Get(source) : InstanceHolder38.Invoke(this));
+                UploadOptionsCommSetter.Invoke(commTarget, currentComm);
+                UploadOptionsTypeSetter.Invoke(this, string.IsNullOrEmpty(InstanceHolder38.Invoke(this)) ? InstanceHolder33.Get(source) : InstanceHolder38.Invoke(this));
                 UploadOptions policyTarget = this;
                 System.Nullable<VelriVia.UploadOverwritePolicy> currentPolicy = SlotHolder064.Invoke(this);
-                InstanceHolder55.Invoke(policyTarget, currentPolicy.HasValue ? new System.Nullable<VelriVia.UploadOverwritePolicy>(currentPolicy.GetValueOrDefault()) : InstanceHolder04.Get(source));
-                SlotHolder082.Invoke(this, InstanceHolder29.Invoke(this) ?? SlotHolder004.Get(source));
-                SlotHolder077.Invoke(this, string.IsNullOrEmpty(InstanceHolder09.Invoke(this)) ? SlotHolder098.Get(source) : InstanceHolder09.Invoke(this));
-                SlotHolder120.Invoke(this, string.IsNullOrEmpty(SlotHolder115.Invoke(this)) ? SlotHolder119.Get(source) : SlotHolder115.Invoke(this));
-                SlotHolder058.Invoke(this, InstanceHolder32.Invoke(this).HasValue ? InstanceHolder32.Invoke(this) : InstanceHolder39.Get(source));
+                UploadOptionsOverwritePolicySetter.Invoke(policyTarget, currentPolicy.HasValue ? new System.Nullable<VelriVia.UploadOverwritePolicy>(currentPolicy.GetValueOrDefault()) : InstanceHolder04.Get(source));
+                UploadOptionsCredentialsSetter.Invoke(this, InstanceHolder29.Invoke(this) ?? SlotHolder004.Get(source));
+                UploadOptionsServerSetter.Invoke(this, string.IsNullOrEmpty(InstanceHolder09.Invoke(this)) ? SlotHolder098.Get(source) : InstanceHolder09.Invoke(this));
+                UploadOptionsCustomServerFilePathSetter.Invoke(this, string.IsNullOrEmpty(SlotHolder115.Invoke(this)) ? SlotHolder119.Get(source) : SlotHolder115.Invoke(this));
+                UploadOptionsDeleteOnCompletionSetter.Invoke(this, InstanceHolder32.Invoke(this).HasValue ? InstanceHolder32.Invoke(this) : InstanceHolder39.Get(source));
             }
         }
         internal VelriVia.IProduct InitialProduct { set { product = value; } }
@@ -54,19 +54,19 @@ namespace NativeInterop {
         public void Reset()
         {
             product = ProductHolder.Product;
-            InstanceHolder34.Invoke(this, ChannelHolder.Channel);
-            SlotHolder062.Invoke(this, TextHolder.Text);
+            UploadOptionsCommSetter.Invoke(this, ChannelHolder.Channel);
+            UploadOptionsTypeSetter.Invoke(this, TextHolder.Text);
             UploadOptions policyTarget = this;
             System.Nullable<VelriVia.UploadOverwritePolicy> resetPolicy = default(System.Nullable<VelriVia.UploadOverwritePolicy>);
             NullableOverwritePolicyResetter.ResetValue(ref resetPolicy);
-            InstanceHolder55.Invoke(policyTarget, resetPolicy);
-            SlotHolder082.Invoke(this, CredentialsHolder.Credentials);
-            SlotHolder077.Invoke(this, TextHolder.Text);
-            SlotHolder120.Invoke(this, TextHolder.Text);
+            UploadOptionsOverwritePolicySetter.Invoke(policyTarget, resetPolicy);
+            UploadOptionsCredentialsSetter.Invoke(this, CredentialsHolder.Credentials);
+            UploadOptionsServerSetter.Invoke(this, TextHolder.Text);
+            UploadOptionsCustomServerFilePathSetter.Invoke(this, TextHolder.Text);
             UploadOptions deleteTarget = this;
             System.Nullable<bool> resetDelete = default(System.Nullable<bool>);
             NullableBoolResetter.ResetValue(ref resetDelete);
-            SlotHolder058.Invoke(deleteTarget, resetDelete);
+            UploadOptionsDeleteOnCompletionSetter.Invoke(deleteTarget, resetDelete);
         }
         public object Clone()
         {
