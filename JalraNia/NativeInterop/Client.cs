@@ -214,7 +214,7 @@ namespace NativeInterop
 
         public string ClientId
         {
-            get { CheckUnion(); return SlotHolder032.Invoke(Session.Session); }
+            get { CheckUnion(); return ClientIdGetter.Invoke(Session.Session); }
         }
 
         public string StoragePath
@@ -236,7 +236,7 @@ namespace NativeInterop
             get
             {
                 CheckUnion();
-                return SlotHolder092.Invoke(Session.Session);
+                return MachineOSVersionGetter.Invoke(Session.Session);
             }
         }
 
@@ -246,38 +246,38 @@ namespace NativeInterop
         public string GetConfiguration(string group, string name)
         {
             CheckUnion();
-            return InstanceHolder16.Invoke(Session.Session, group, name);
+            return ClientConfigurationGetter.Invoke(Session.Session, group, name);
         }
 
         public void SetConfiguration(string group, string name, string value)
         {
             CheckUnion();
-            InstanceHolder72.Invoke(Session.Session, group, name, value);
+            ClientConfigurationSetter.Invoke(Session.Session, group, name, value);
         }
 
         public IProduct GetProduct(string productCode)
         {
             CheckUnion();
-            return SlotHolder010.Invoke(Session.Session, productCode);
+            return ClientProductGetter.Invoke(Session.Session, productCode);
         }
 
         public IProduct RegisterProduct(string productCode, string productVersion, string productLanguage, string platform)
         {
             CheckUnion();
-            return SlotHolder067.Invoke(Session.Session, productCode, productVersion, productLanguage, platform);
+            return ClientProductRegistrar.Invoke(Session.Session, productCode, productVersion, productLanguage, platform);
         }
 
         public void UnregisterProduct(IProduct product)
         {
             CheckUnion();
-            SlotHolder029.Invoke(Session.Session, product);
+            ClientProductUnregistrar.Invoke(Session.Session, product);
         }
 
         public string GetErrorDescription(int code)
         {
             if(Enum.IsDefined(Type.GetTypeFromHandle(ErrorCodeAccess.GetTypeHandle()), code))
             {
-                return DefaultHolder76.Call(this, (ErrorCode)code);
+                return ErrorDescriptionGetter.Call(this, (ErrorCode)code);
             }
 
             return Messages.ResourceStrings.Lookup(StringTable.GetString(575));
@@ -293,7 +293,7 @@ namespace NativeInterop
 
         public void Close()
         {
-            SlotHolder116.Call(this);
+            ClientConnectionDisposer.Call(this);
         }
 
         public void Dispose()
@@ -303,7 +303,7 @@ namespace NativeInterop
 
             if (stateChanged != null)
             {
-                SlotHolder019.Invoke(stateChanged, this);
+                StateChangedInvoker.Invoke(stateChanged, this);
             }
             else
             {
@@ -323,7 +323,7 @@ namespace NativeInterop
 
             if(disposeServiceMechanism && serviceClient != null)
             {
-                SlotHolder073.Invoke(serviceClient);
+                ConnectionWrapperDisposer.Invoke(serviceClient);
                 serviceClient.MemoryUsage -= new ConnectionWrapper.MemoryUsageHandler(UpdateCachedValues);
                 serviceClient = ConnectionWrapperHolder.Pending;
             }

@@ -25,7 +25,7 @@ namespace NativeInterop {
                 if (null == comm) {
                     lock (commLock) {
                         if (null == comm) {
-                            comm = UrlCommCreator.Invoke(StringPairConcatenator.Concat(DefaultHolder64.Invoke(this), StringTable.GetString(2005)));
+                            comm = UrlCommCreator.Invoke(StringPairConcatenator.Concat(ProductNotificationServerGetter.Invoke(this), StringTable.GetString(2005)));
                         }
                     }
                 }
@@ -40,7 +40,7 @@ namespace NativeInterop {
                     }
                     comm = value;
                     if (null != comm) {
-                        CommUrlSetter.Call(comm, StringPairConcatenator.Concat(DefaultHolder64.Invoke(this), StringTable.GetString(2005)));
+                        CommUrlSetter.Call(comm, StringPairConcatenator.Concat(ProductNotificationServerGetter.Invoke(this), StringTable.GetString(2005)));
                     }
                 }
             }
@@ -233,9 +233,9 @@ namespace NativeInterop {
                 }
                 VelriVia.IInstrumentationLog log;
                 if (String.Empty == key) {
-                   log = new InstrumentationLogFile(Connection, this, key, Path.Combine(SlotHolder108.Call(Connect), string.Format(StringTable.GetString(2046), SlotHolder037.Invoke(this), key)));
+                   log = new InstrumentationLogFile(Connection, this, key, Path.Combine(StoragePathGetter.Call(Connect), string.Format(StringTable.GetString(2046), ProductCodeGetter.Invoke(this), key)));
                 } else {
-                   log = new InstrumentationLogFile(Connection, this, key, Path.Combine(SlotHolder108.Call(Connect), string.Format(StringTable.GetString(2071), SlotHolder037.Invoke(this), key)));
+                   log = new InstrumentationLogFile(Connection, this, key, Path.Combine(StoragePathGetter.Call(Connect), string.Format(StringTable.GetString(2071), ProductCodeGetter.Invoke(this), key)));
                 }
                 instrumentationLogs.Add(key, log);
                 return log;
@@ -253,7 +253,7 @@ namespace NativeInterop {
                 if (instrumentationLogs.ContainsKey(key)) {
                     InstrumentationLogFile logFile = ObjectCast.AsTarget(instrumentationLogs[key]);
                     if (null != logFile) {
-                        File.Delete(SlotHolder047.Call(logFile));
+                        File.Delete(LogFilePathGetter.Call(logFile));
                     }
                     instrumentationLogs.Remove(key);
                 }
@@ -261,10 +261,10 @@ namespace NativeInterop {
         }
         private void ReloadInstrumentationLogs() {
             instrumentationLogs.Clear();
-            String directory = SlotHolder108.Call(Connect);
+            String directory = StoragePathGetter.Call(Connect);
             if (Directory.Exists(directory)) {
-                String defaultPattern = String.Format(StringTable.GetString(2104), SlotHolder037.Invoke(this));
-                String namedPattern = String.Format(StringTable.GetString(2139), SlotHolder037.Invoke(this));
+                String defaultPattern = String.Format(StringTable.GetString(2104), ProductCodeGetter.Invoke(this));
+                String namedPattern = String.Format(StringTable.GetString(2139), ProductCodeGetter.Invoke(this));
                 String[] files = Directory.GetFiles(directory);
                 String filePath;
                 String fileName;
@@ -338,17 +338,17 @@ namespace NativeInterop {
                     payload.ResponseData = BytesHolder.Bytes;
                     payload.StatusClient = StatusClientHolder.Active;
                     payload.StatusCode = EmbeddedResources.ReadInt32(1761);
-                    ProfileAdapter profileAdapter = ProfileAdapterCaster.TryCastAs(DefaultHolder02.Invoke(this));
-                    SlotHolder095.Call(profileAdapter);
+                    ProfileAdapter profileAdapter = ProfileAdapterCaster.TryCastAs(ProductProfileGetter.Invoke(this));
+                    ProfileChangesUploader.Call(profileAdapter);
                     Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(payload.ReadConfig), this);
-                    SlotHolder079.Call(SlotHolder094.Invoke(this), payload.Config, ref payload.RequestData);
+                    PayloadConverter.Call(ProductHandleGetter.Invoke(this), payload.Config, ref payload.RequestData);
                     using (StatusQueryClient statusClient = payload.StatusClient = new StatusQueryClient(Connection)) {
                         try {
                             Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(payload.Exchange), this);
                             if (null != payload.ResponseData) {
                                 if (ByteArrayLengthReader.GetLength(payload.ResponseData) > EmbeddedResources.ReadInt32(1765)) {
                                     payload.RequestData = BytesHolder.Bytes;
-                                    SlotHolder079.Call(SlotHolder094.Invoke(this), payload.ResponseData, ref payload.RequestData);
+                                    PayloadConverter.Call(ProductHandleGetter.Invoke(this), payload.ResponseData, ref payload.RequestData);
                                 }
                             }
                         } catch (VelriVia.FlxException fe) {
@@ -442,7 +442,7 @@ namespace NativeInterop {
             return EmbeddedResources.ReadInt32(1817) != 0;
         }
         public VelriVia.IFileUploadTask CreateFileUploadTask(String clientFileName, String targetServer) {
-            return DefaultHolder15.Invoke(this, clientFileName, targetServer, ChannelHolder.Channel);
+            return UploadTaskCreator.Invoke(this, clientFileName, targetServer, ChannelHolder.Channel);
         }
         public VelriVia.IFileUploadTask CreateFileUploadTask(String clientFileName, String targetServer, VelriVia.IComm comm) {
             return new FileUploadTask(Connection, this, comm, targetServer, clientFileName);
@@ -459,14 +459,14 @@ namespace NativeInterop {
                         if (reference.IsAlive) {
                             Uploader instrumentationEvent = UploaderCaster.TryCastAs(reference.Target);
                             if (null != instrumentationEvent && !instrumentationEvent.IsReleased) {
-                                InstanceHolder05.Call(instrumentationEvent);
+                                Disposer.Call(instrumentationEvent);
                             }
                         }
                     }
                     instrumentationEvents.Clear();
                 }
             }
-            SlotHolder118.Invoke(this, disposing);
+            SessionBaseDisposer.Invoke(this, disposing);
         }
         private sealed class CodeQuery {
             public String Code;

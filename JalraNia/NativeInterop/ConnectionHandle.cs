@@ -29,7 +29,7 @@ namespace NativeInterop
                     return this.Native.CloseSession(ref this.handle, disposing ? this.Provider.ErrorDetails.DangerousGetHandle() : System.IntPtr.Zero);
                 }, (object)this);
             }
-            SlotHolder049.Invoke(this, disposing);
+            HandleBaseDisposer.Invoke(this, disposing);
         }
     }
 }

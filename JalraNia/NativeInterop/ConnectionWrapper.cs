@@ -137,26 +137,26 @@ namespace NativeInterop
 			this.Location = TextHolder.Text;
 			if (this.settings != null)
 			{
-				InstanceHolder05.Invoke(this.settings);
+				Disposer.Invoke(this.settings);
 				this.settings = HandlerHolder.ActiveHandler;
 			}
 			if (this.session != null)
 			{
-				InstanceHolder05.Invoke(this.session);
+				Disposer.Invoke(this.session);
 				this.session = ReaderHolder.ActiveReader;
 			}
 			if (this.transport != null)
 			{
-				SlotHolder024.Invoke(this.transport);
+				ErrorDispatcherDisposer.Invoke(this.transport);
 				this.transport = DispatcherHolder.Handler;
 			}
 			if (this.store != null)
 			{
 				if (this.MemoryUsage != null)
 				{
-					SlotHolder006.Invoke(this.MemoryUsage, this, this.store.GetRevision(), this.store.GetBuildNumber(), this.store.GetCapacity(), this.store.GetTimeout(), this.store.GetVersion());
+					MemoryUsageInvoker.Invoke(this.MemoryUsage, this, this.store.GetRevision(), this.store.GetBuildNumber(), this.store.GetCapacity(), this.store.GetTimeout(), this.store.GetVersion());
 				}
-				InstanceHolder20.Invoke(this.store);
+				RemoteSessionDisposer.Invoke(this.store);
 				this.store = WriterHolder.ActiveWriter;
 			}
 			this.connection = ConnectionHolder.Connection;

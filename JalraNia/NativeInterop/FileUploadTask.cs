@@ -207,7 +207,7 @@ namespace NativeInterop {
                     this.RegisterUpload(file, taskManager);
                     string serverDirPath = SlotHolder115.Call(k);
                     if (serverDirPath == null) {
-                        serverDirPath = ThreeStringConcatenator.Concat(SlotHolder032.Call(this.context.Session).Replace((char) EmbeddedResources.ReadInt32(1869), (char) EmbeddedResources.ReadInt32(1873)), StringTable.GetString(2216), this.transactionId.ToString());
+                        serverDirPath = ThreeStringConcatenator.Concat(ClientIdGetter.Call(this.context.Session).Replace((char) EmbeddedResources.ReadInt32(1869), (char) EmbeddedResources.ReadInt32(1873)), StringTable.GetString(2216), this.transactionId.ToString());
                     }
                     string fullServerFilePath = ThreeStringConcatenator.Concat(serverDirPath, StringTable.GetString(2216), this.CustomServerFileName ?? Path.GetFileName(this.LocalFileName));
                     if (string.IsNullOrEmpty(InstanceHolder09.Call(k))) {
@@ -647,7 +647,7 @@ namespace NativeInterop {
         {
             byte[] buffer = session.ResponseBytes;
             byte[] requestBytes = BytesHolder.Bytes;
-            SlotHolder079.Call(InstanceHolder23.Call(UploadTaskProductGetter.Invoke(this)), buffer, ref requestBytes);
+            PayloadConverter.Call(InstanceHolder23.Call(UploadTaskProductGetter.Invoke(this)), buffer, ref requestBytes);
             using (StatusQueryClient connectData = new StatusQueryClient(this.context))
             {
                 try
@@ -671,7 +671,7 @@ namespace NativeInterop {
             byte[] requestBytes = BytesHolder.Bytes;
             byte[] buffer2 = BytesHolder.Bytes;
             requestBytes = session.ReadFile(this.serverLocation ?? string.Empty, succeeded);
-            SlotHolder079.Call(InstanceHolder23.Call(UploadTaskProductGetter.Invoke(this)), requestBytes, ref buffer2);
+            PayloadConverter.Call(InstanceHolder23.Call(UploadTaskProductGetter.Invoke(this)), requestBytes, ref buffer2);
         }
     }
 }

@@ -168,7 +168,7 @@ namespace NativeInterop
                         }
                         catch (FlxException ex)
                         {
-                            if (SlotHolder068.Invoke(ex) == EmbeddedResources.ReadInt32(1169) && request.maxSize > blockState.blockSize)
+                            if (FlxExceptionCodeGetter.Invoke(ex) == EmbeddedResources.ReadInt32(1169) && request.maxSize > blockState.blockSize)
                             {
                                 this.Storage.RunBoolCallback(readChunkCallback ?? (readChunkCallback = new ErrorDispatcher.BoolCallback(chunkState.TryReadChunk)), this.product);
                             }
@@ -179,7 +179,7 @@ namespace NativeInterop
                         }
                         lock (this.product.SyncRoot)
                         {
-                            SlotHolder079.Invoke(SlotHolder094.Invoke(this.product), chunkState.buffer, ref chunkState.payload);
+                            PayloadConverter.Invoke(ProductHandleGetter.Invoke(this.product), chunkState.buffer, ref chunkState.payload);
                         }
                         try
                         {

@@ -135,7 +135,7 @@ namespace NativeInterop
 
         public void Dispose()
         {
-            SlotHolder118.InvokeDispose(this, EmbeddedResources.ReadInt32(24) != 0);
+            SessionBaseDisposer.InvokeDispose(this, EmbeddedResources.ReadInt32(24) != 0);
         }
     }
 
@@ -266,7 +266,7 @@ namespace NativeInterop
             {
                 if (products.ContainsKey(request.productCode))
                 {
-                    InstanceHolder05.InvokeDispose(products[request.productCode]);
+                    Disposer.InvokeDispose(products[request.productCode]);
                     products.Remove(request.productCode);
                 }
                 RemoveReleasedProducts();
@@ -299,7 +299,7 @@ namespace NativeInterop
             }
             finally
             {
-                InstanceHolder05.InvokeDispose(clientProduct);
+                Disposer.InvokeDispose(clientProduct);
             }
         }
 
@@ -328,11 +328,11 @@ namespace NativeInterop
             {
                 if (disposing)
                 {
-                    foreach (ClientProduct product in products.Values) InstanceHolder05.InvokeDispose(product);
+                    foreach (ClientProduct product in products.Values) Disposer.InvokeDispose(product);
                     products.Clear();
                 }
             }
-            SlotHolder118.InvokeBaseDispose(this, disposing);
+            SessionBaseDisposer.InvokeBaseDispose(this, disposing);
         }
 
         private sealed class ClientIdRequest

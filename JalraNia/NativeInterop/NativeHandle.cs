@@ -40,7 +40,7 @@ namespace NativeInterop
                     bool released = dispatcher.RunBoolCallback(callback, this);
                 }
             }
-            SlotHolder049.DisposeBase(this, context.Disposing);
+            HandleBaseDisposer.DisposeBase(this, context.Disposing);
         }
 
 

@@ -32,7 +32,7 @@ internal sealed class NativeResourceHandle
       provider.RunBoolCallback(
         new ErrorDispatcher.BoolCallback(releaseState.TryRelease), this);
     }
-    SlotHolder049.DisposeBase(
+    HandleBaseDisposer.DisposeBase(
       this, 
       releaseState.Disposing
     );

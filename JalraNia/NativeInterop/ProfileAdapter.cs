@@ -216,7 +216,7 @@ namespace NativeInterop
                     {
                         lock (this.product.SyncRoot)
                         {
-                            SlotHolder079.Convert(SlotHolder094.Get(this.product),
+                            PayloadConverter.Convert(ProductHandleGetter.Get(this.product),
                                                                             outHash,
                                                                             ref convertedHash);
                         }
@@ -276,7 +276,7 @@ namespace NativeInterop
                 // We have to convert FlxC to FlxS format for upload (server only)
                 lock (this.product.SyncRoot)
                 {
-                    SlotHolder079.Convert(SlotHolder094.Get(this.product),
+                    PayloadConverter.Convert(ProductHandleGetter.Get(this.product),
                                                                     outHash,
                                                                     ref convertedHash);
                 }

@@ -21,7 +21,7 @@ namespace NativeInterop
                     return this.Native.TryRefreshHandle(ref this.handle, disposing ? this.Provider.ErrorDetails.DangerousGetHandle() : System.IntPtr.Zero);
                 }, (object)this);
             }
-            SlotHolder049.Invoke(this, disposing);
+            HandleBaseDisposer.Invoke(this, disposing);
         }
     }
 }

@@ -20,9 +20,9 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder005 Default;
     }
-    internal sealed partial class SlotHolder006
+    internal sealed partial class MemoryUsageInvoker
     {
-        protected internal static readonly global::NativeInterop.SlotHolder006 Default;
+        protected internal static readonly global::NativeInterop.MemoryUsageInvoker Default;
     }
     internal sealed partial class ZipSyncCentralDirectorySizeGetter
     {
@@ -36,9 +36,9 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder009 Default;
     }
-    internal sealed partial class SlotHolder010
+    internal sealed partial class ClientProductGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder010 Default;
+        protected internal static readonly global::NativeInterop.ClientProductGetter Default;
     }
     internal sealed class SlotHolder011
     {
@@ -73,9 +73,9 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.TaskStatusEventArgsFactory Shared;
     }
-    internal sealed partial class SlotHolder019
+    internal sealed partial class StateChangedInvoker
     {
-        protected internal static readonly global::NativeInterop.SlotHolder019 Default;
+        protected internal static readonly global::NativeInterop.StateChangedInvoker Default;
     }
     internal sealed partial class SlotHolder020
     {
@@ -93,9 +93,9 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder023 Shared;
     }
-    internal sealed partial class SlotHolder024
+    internal sealed partial class ErrorDispatcherDisposer
     {
-        protected internal static readonly global::NativeInterop.SlotHolder024 Default;
+        protected internal static readonly global::NativeInterop.ErrorDispatcherDisposer Default;
     }
     internal sealed partial class SlotHolder025
     {
@@ -114,9 +114,9 @@ namespace NativeInterop
         internal static readonly global::NativeInterop.UploadTaskCurrentProgressSetter Shared;
         protected internal static readonly global::NativeInterop.UploadTaskCurrentProgressSetter Default;
     }
-    internal sealed partial class SlotHolder029
+    internal sealed partial class ClientProductUnregistrar
     {
-        protected internal static readonly global::NativeInterop.SlotHolder029 Default;
+        protected internal static readonly global::NativeInterop.ClientProductUnregistrar Default;
     }
     internal sealed partial class CommDownloadRangeInvoker
     {
@@ -126,9 +126,9 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.CommUploadInvoker Default;
     }
-    internal sealed partial class SlotHolder032
+    internal sealed partial class ClientIdGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder032 Default;
+        protected internal static readonly global::NativeInterop.ClientIdGetter Default;
     }
     internal sealed partial class SlotHolder033
     {
@@ -146,9 +146,9 @@ namespace NativeInterop
     {
         internal static global::System.Collections.Generic.List<global::VelriVia.INotification> Notifications;
     }
-    internal sealed partial class SlotHolder037
+    internal sealed partial class ProductCodeGetter
     {
-        internal static readonly global::NativeInterop.SlotHolder037 Shared;
+        internal static readonly global::NativeInterop.ProductCodeGetter Shared;
     }
     internal sealed partial class UnsupportedPackageExceptionFactory
     {

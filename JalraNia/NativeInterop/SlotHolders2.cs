@@ -8,17 +8,17 @@ namespace NativeInterop
     {
         internal static readonly global::NativeInterop.SlotHolder046 Shared;
     }
-    internal sealed partial class SlotHolder047
+    internal sealed partial class LogFilePathGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder047 Default;
+        protected internal static readonly global::NativeInterop.LogFilePathGetter Default;
     }
     internal sealed class SlotHolder048
     {
         protected internal static readonly global::NativeInterop.SlotHolder048 Default;
     }
-    internal sealed partial class SlotHolder049
+    internal sealed partial class HandleBaseDisposer
     {
-        internal static readonly global::NativeInterop.SlotHolder049 Shared;
+        internal static readonly global::NativeInterop.HandleBaseDisposer Shared;
     }
     internal sealed class SlotHolder050
     {

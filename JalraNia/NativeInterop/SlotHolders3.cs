@@ -1,12 +1,12 @@
 namespace NativeInterop
 {
-    internal sealed partial class SlotHolder067
+    internal sealed partial class ClientProductRegistrar
     {
-        protected internal static readonly global::NativeInterop.SlotHolder067 Default;
+        protected internal static readonly global::NativeInterop.ClientProductRegistrar Default;
     }
-    internal sealed partial class SlotHolder068
+    internal sealed partial class FlxExceptionCodeGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder068 Default;
+        protected internal static readonly global::NativeInterop.FlxExceptionCodeGetter Default;
     }
     internal sealed class SlotHolder069
     {
@@ -24,9 +24,9 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.NotificationDownloadUrlGetter Default;
     }
-    internal sealed partial class SlotHolder073
+    internal sealed partial class ConnectionWrapperDisposer
     {
-        protected internal static readonly global::NativeInterop.SlotHolder073 Default;
+        protected internal static readonly global::NativeInterop.ConnectionWrapperDisposer Default;
     }
     internal sealed class SlotHolder074
     {
@@ -49,9 +49,9 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.ZipSyncCentralDirectoryEntriesGetter Default;
     }
-    internal sealed partial class SlotHolder079
+    internal sealed partial class PayloadConverter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder079 Default;
+        protected internal static readonly global::NativeInterop.PayloadConverter Default;
     }
     internal sealed partial class ManifestCurrentSizeSetter
     {

@@ -8,22 +8,22 @@ namespace NativeInterop
     {
         protected internal static readonly global::NativeInterop.SlotHolder091 Default;
     }
-    internal sealed partial class SlotHolder092
+    internal sealed partial class MachineOSVersionGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder092 Default;
+        protected internal static readonly global::NativeInterop.MachineOSVersionGetter Default;
     }
     internal sealed partial class UpdateCanceledExceptionFactory
     {
         internal static readonly global::NativeInterop.UpdateCanceledExceptionFactory Shared;
     }
-    internal sealed partial class SlotHolder094
+    internal sealed partial class ProductHandleGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder094 Default;
-        internal static readonly global::NativeInterop.SlotHolder094 Shared;
+        protected internal static readonly global::NativeInterop.ProductHandleGetter Default;
+        internal static readonly global::NativeInterop.ProductHandleGetter Shared;
     }
-    internal sealed partial class SlotHolder095
+    internal sealed partial class ProfileChangesUploader
     {
-        protected internal static readonly global::NativeInterop.SlotHolder095 Default;
+        protected internal static readonly global::NativeInterop.ProfileChangesUploader Default;
     }
     internal sealed partial class ZipSyncCurrentEntryGetter
     {

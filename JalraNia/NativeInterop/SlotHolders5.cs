@@ -4,9 +4,9 @@ namespace NativeInterop
     {
         internal static global::NativeInterop.ErrorDispatcher Handler;
     }
-    internal sealed partial class SlotHolder108
+    internal sealed partial class StoragePathGetter
     {
-        protected internal static readonly global::NativeInterop.SlotHolder108 Default;
+        protected internal static readonly global::NativeInterop.StoragePathGetter Default;
     }
     internal sealed partial class UploadTaskLocalFileNameSetter
     {
@@ -38,20 +38,20 @@ namespace NativeInterop
         internal static readonly global::NativeInterop.SlotHolder115 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder115 Default;
     }
-    internal sealed partial class SlotHolder116
+    internal sealed partial class ClientConnectionDisposer
     {
-        internal static readonly global::NativeInterop.SlotHolder116 Shared;
-        protected internal static readonly global::NativeInterop.SlotHolder116 Default;
+        internal static readonly global::NativeInterop.ClientConnectionDisposer Shared;
+        protected internal static readonly global::NativeInterop.ClientConnectionDisposer Default;
     }
     internal sealed partial class SlotHolder117
     {
         internal static readonly global::NativeInterop.SlotHolder117 Shared;
         protected internal static readonly global::NativeInterop.SlotHolder117 Default;
     }
-    internal sealed partial class SlotHolder118
+    internal sealed partial class SessionBaseDisposer
     {
-        protected internal static readonly global::NativeInterop.SlotHolder118 Default;
-        internal static readonly global::NativeInterop.SlotHolder118 Shared;
+        protected internal static readonly global::NativeInterop.SessionBaseDisposer Default;
+        internal static readonly global::NativeInterop.SessionBaseDisposer Shared;
     }
     internal sealed partial class SlotHolder119
     {

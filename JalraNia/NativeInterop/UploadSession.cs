@@ -48,7 +48,7 @@ namespace NativeInterop
 				{
 					if (!messageSender.IsReleased)
 					{
-						InstanceHolder05.Release(messageSender);
+						Disposer.Release(messageSender);
 						messageSender = ResolverHolder.ActiveResolver;
 					}
 				}
@@ -183,7 +183,7 @@ namespace NativeInterop
 				{
 					if (!messageSender.IsReleased)
 					{
-						InstanceHolder05.Release(messageSender);
+						Disposer.Release(messageSender);
 						messageSender = ResolverHolder.ActiveResolver;
 					}
 				}

@@ -61,7 +61,7 @@ namespace NativeInterop
                 }, (object)this);
                 lock (this.descriptor.SyncRoot)
                 {
-                    SlotHolder079.Call(SlotHolder094.Call(this.descriptor), reply, ref payload);
+                    PayloadConverter.Call(ProductHandleGetter.Call(this.descriptor), reply, ref payload);
                 }
                 try
                 {
