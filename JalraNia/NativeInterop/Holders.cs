@@ -33,35 +33,35 @@ namespace NativeInterop
     internal sealed partial class UnsupportedPackageExceptionFactory { internal static Exception Call(int packageType, string message) => new UnsupportedPackageException(packageType, message); }
     internal sealed partial class ZipSyncFileNamesSetter { internal static void Invoke(UpdateClient.ZipSyncInfo z, List<string> v) => z.SyncFileNames = v; }
     internal sealed partial class CommUploadMethodSetter { internal static void Call(IComm c, string method) => c.UploadMethod = method; }
-    internal sealed partial class DownloadItemManifestInfoGetter { internal static UpdateClient.ManifestInfo2 Invoke(UpdateClient.DownloadItem i) => i.ManifestInfo; }
+    internal sealed partial class DownloadItemManifestInfoGetter { internal static UpdateClient.ManifestInfo Invoke(UpdateClient.DownloadItem i) => i.ManifestInfo; }
     internal sealed partial class NotificationCommandLineGetter { internal static string Invoke(DownloadState s) => s.Notification.CommandLine; }
     internal sealed partial class SlotHolder045 { internal static Exception Call(string message, Exception e) => new DownloadException(message, e); }
     internal sealed partial class SlotHolder046 { internal static Exception Call(string message) => new InvalidParameterException(message); }
     internal sealed partial class LogFilePathGetter { internal static string Call(InstrumentationLogFile f) => f.FilePath; }
     internal sealed partial class HandleBaseDisposer { internal static void Invoke(NativeHandleBase h, bool disposing) => h.DisposeBase(disposing); internal static void DisposeBase(NativeHandleBase h, bool disposing) => h.DisposeBase(disposing); }
-    internal sealed partial class ManifestCurrentSetter { internal static void Invoke(UpdateClient.ManifestInfo2 m, uint v) => m.Current = v; }
+    internal sealed partial class ManifestCurrentSetter { internal static void Invoke(UpdateClient.ManifestInfo m, uint v) => m.Current = v; }
     internal sealed partial class TaskOptionsGetter { internal static object Call(ITaskManager m, ITask t) => m.GetOptions(t); }
     internal sealed partial class ZipSyncLastEntryGetter { internal static uint Invoke(UpdateClient.ZipSyncInfo z) => z.LastEntry; }
-    internal sealed partial class ManifestProcessedGetter { internal static uint Invoke(UpdateClient.ManifestInfo2 m) => m.Processed; }
+    internal sealed partial class ManifestProcessedGetter { internal static uint Invoke(UpdateClient.ManifestInfo m) => m.Processed; }
     internal sealed partial class UploadOptionsDeleteOnCompletionSetter { internal static void Invoke(IFileUploadOptions o, bool? v) => o.DeleteOnCompletion = v; internal static void Call(IFileUploadOptions o, bool? v) => o.DeleteOnCompletion = v; }
     internal sealed partial class UploadOptionsTypeSetter { internal static void Invoke(IFileUploadOptions o, string v) => o.Type = v; internal static void Call(IFileUploadOptions o, string v) => o.Type = v; }
-    internal sealed partial class ManifestFileSetter { internal static void Call(UpdateClient.ManifestInfo2 m, string v) => m.ManifestFile = v; }
+    internal sealed partial class ManifestFileSetter { internal static void Call(UpdateClient.ManifestInfo m, string v) => m.ManifestFile = v; }
     internal sealed partial class SlotHolder064 { internal static UploadOverwritePolicy? Invoke(IFileUploadOptions o) => o.OverwritePolicy; internal static UploadOverwritePolicy? Call(IFileUploadOptions o) => o.OverwritePolicy; }
     internal sealed partial class ClientProductRegistrar { internal static IProduct Invoke(LicenseClient c, string code, string version, string language, string platform) => c.RegisterProduct(code, version, language, platform); }
     internal sealed partial class FlxExceptionCodeGetter { internal static int Invoke(FlxException e) => e.Code; }
-    internal sealed partial class ManifestTotalSizeSetter { internal static void Invoke(UpdateClient.ManifestInfo2 m, long v) => m.TotalSize = v; }
+    internal sealed partial class ManifestTotalSizeSetter { internal static void Invoke(UpdateClient.ManifestInfo m, long v) => m.TotalSize = v; }
     internal sealed partial class DownloadStateUserContextGetter { internal static object Invoke(DownloadState s) => s.UserContext; }
     internal sealed partial class NotificationDownloadUrlGetter { internal static string Invoke(DownloadState s) => s.Notification.DownloadURL; }
     internal sealed partial class ConnectionWrapperDisposer { internal static void Invoke(ConnectionWrapper w) => w.Dispose(); }
     internal sealed partial class UploadOptionsServerSetter { internal static void Invoke(IFileUploadOptions o, string v) => o.Server = v; internal static void Call(IFileUploadOptions o, string v) => o.Server = v; }
     internal sealed partial class ZipSyncCentralDirectoryEntriesGetter { internal static uint Invoke(UpdateClient.ZipSyncInfo z) => z.CentralDirectoryEntries; }
     internal sealed partial class PayloadConverter { internal static void Call(NativeHandleBase product, byte[] input, ref byte[] output) => output = product.Native.Convert(HandleConverter.ToNative(product), input); internal static void Invoke(NativeHandleBase product, byte[] input, ref byte[] output) => Call(product, input, ref output); internal static void Convert(NativeHandleBase product, byte[] input, ref byte[] output) => Call(product, input, ref output); }
-    internal sealed partial class ManifestCurrentSizeSetter { internal static void Invoke(UpdateClient.ManifestInfo2 m, long v) => m.CurrentSize = v; }
+    internal sealed partial class ManifestCurrentSizeSetter { internal static void Invoke(UpdateClient.ManifestInfo m, long v) => m.CurrentSize = v; }
     internal sealed partial class DownloadItemFileNameGetter { internal static string Invoke(UpdateClient.DownloadItem i) => i.DownloadFileName; }
     internal sealed partial class UploadOptionsCredentialsSetter { internal static void Invoke(IFileUploadOptions o, ICredentials v) => o.Credentials = v; internal static void Call(IFileUploadOptions o, ICredentials v) => o.Credentials = v; }
-    internal sealed partial class ManifestPreviousGetter { internal static uint Invoke(UpdateClient.ManifestInfo2 m) => m.Previous; }
+    internal sealed partial class ManifestPreviousGetter { internal static uint Invoke(UpdateClient.ManifestInfo m) => m.Previous; }
     internal sealed partial class ZipSyncCentralDirectorySetter { internal static void Invoke(UpdateClient.ZipSyncInfo z, byte[] v) => z.CentralDirectory = v; }
-    internal sealed partial class ManifestLastSizeGetter { internal static long Invoke(UpdateClient.ManifestInfo2 m) => m.LastSize; }
+    internal sealed partial class ManifestLastSizeGetter { internal static long Invoke(UpdateClient.ManifestInfo m) => m.LastSize; }
     internal sealed partial class ZipSyncLastEntrySetter { internal static void Invoke(UpdateClient.ZipSyncInfo z, uint v) => z.LastEntry = v; }
     internal sealed partial class ZipSyncCurrentSizeSetter { internal static void Invoke(UpdateClient.ZipSyncInfo z, long v) => z.CurrentSize = v; }
     internal sealed partial class DownloadItemFileSyncInfoGetter { internal static UpdateClient.ZipSyncInfo Invoke(UpdateClient.DownloadItem i) => i.FileSyncInfo; }
@@ -74,7 +74,7 @@ namespace NativeInterop
     internal sealed partial class ServerResponseIsClientErrorGetter { internal static bool Call(ServerResponseException e) => e.IsClientError; }
     internal sealed partial class ZipSyncTotalSizeSetter { internal static void Invoke(UpdateClient.ZipSyncInfo z, long v) => z.TotalSize = v; }
     internal sealed partial class UploadTaskCommSetter { internal static void Invoke(FileUploadTask t, IComm c) => t.Comm = c; }
-    internal sealed partial class ManifestUrlGetter { internal static string Invoke(UpdateClient.ManifestInfo2 m) => m.ManifestURL; }
+    internal sealed partial class ManifestUrlGetter { internal static string Invoke(UpdateClient.ManifestInfo m) => m.ManifestURL; }
     internal sealed partial class NotificationLocalDirectoryGetter { internal static string Invoke(DownloadState s) => s.Notification.LocalDirectory; }
     internal sealed partial class NotificationPackageTypeGetter { internal static NotificationPackageType Invoke(DownloadState s) => s.Notification.PackageType; internal static NotificationPackageType Call(UpdateNotification n) => n.PackageType; }
     internal sealed partial class StoragePathGetter { internal static string Call(IConnect c) => c.StoragePath; }
@@ -93,7 +93,7 @@ namespace NativeInterop
     internal static class ZipSyncCentralDirectorySizeSetter { internal static void Invoke(UpdateClient.ZipSyncInfo z, uint v) => z.CentralDirectorySize = v; }
     internal static class InstanceHolder04 { internal static UploadOverwritePolicy? Get(IFileUploadOptions o) => o.OverwritePolicy; internal static UploadOverwritePolicy? Call(IFileUploadOptions o) => o.OverwritePolicy; }
     internal static class Disposer { internal static void Invoke(IDisposable d) => d.Dispose(); internal static void Call(IDisposable d) => d.Dispose(); internal static void InvokeDispose(IDisposable d) => d.Dispose(); internal static void Release(IDisposable d) => d.Dispose(); }
-    internal static class ManifestCurrentGetter { internal static uint Invoke(UpdateClient.ManifestInfo2 m) => m.Current; }
+    internal static class ManifestCurrentGetter { internal static uint Invoke(UpdateClient.ManifestInfo m) => m.Current; }
     internal static class UploadOptionsCloner { internal static object Call(UploadOptions o) => o.Clone(); }
     internal static class InstanceHolder09 { internal static string Invoke(IFileUploadOptions o) => o.Server; internal static string Call(IFileUploadOptions o) => o.Server; }
     internal static class CommUrlSetter { internal static void Invoke(IComm c, string url) => c.Url = url; internal static void Call(IComm c, string url) => c.Url = url; }
@@ -105,7 +105,7 @@ namespace NativeInterop
     internal static class ZipSyncCentralDirectoryOffsetGetter { internal static uint Invoke(UpdateClient.ZipSyncInfo z) => z.CentralDirectoryOffset; }
     internal static class RemoteSessionDisposer { internal static void Invoke(RemoteSession s) => s.Dispose(); }
     internal static class DownloadStateUserContextSetter { internal static void Invoke(DownloadState s, object v) => s.UserContext = v; }
-    internal static class ManifestCurrentSizeGetter { internal static long Invoke(UpdateClient.ManifestInfo2 m) => m.CurrentSize; }
+    internal static class ManifestCurrentSizeGetter { internal static long Invoke(UpdateClient.ManifestInfo m) => m.CurrentSize; }
     internal static class InstanceHolder23 { internal static NativeHandleBase Call(IProduct p) => ((ClientProduct)p).Handle; }
     internal static class CommCredentialsGetter { internal static ICredentials Call(IComm c) => c.Credentials; }
     internal static class ZipSyncLastSizeGetter { internal static long Invoke(UpdateClient.ZipSyncInfo z) => z.LastSize; }
@@ -118,16 +118,16 @@ namespace NativeInterop
     internal static class InstanceHolder38 { internal static string Invoke(IFileUploadOptions o) => o.Type; internal static string Call(IFileUploadOptions o) => o.Type; }
     internal static class InstanceHolder39 { internal static bool? Get(IFileUploadOptions o) => o.DeleteOnCompletion; }
     internal static class ZipSyncFileNamesGetter { internal static List<string> Invoke(UpdateClient.ZipSyncInfo z) => z.SyncFileNames; }
-    internal static class ManifestPreviousSetter { internal static void Invoke(UpdateClient.ManifestInfo2 m, uint v) => m.Previous = v; }
+    internal static class ManifestPreviousSetter { internal static void Invoke(UpdateClient.ManifestInfo m, uint v) => m.Previous = v; }
     internal static class InstanceHolder45 { internal static string GetProductCode(IProduct p) => p.Code; }
     internal static class InstanceHolder46 { internal static IProduct Call(UploadOptions o) => o.Product; }
     internal static class DownloadStatePausedSetter { internal static void Invoke(DownloadState s, bool v) => s.Paused = v; }
-    internal static class ManifestUrlSetter { internal static void Invoke(UpdateClient.ManifestInfo2 m, string v) => m.ManifestURL = v; }
-    internal static class ManifestTotalSizeGetter { internal static long Invoke(UpdateClient.ManifestInfo2 m) => m.TotalSize; }
-    internal static class ManifestFileGetter { internal static string Invoke(UpdateClient.ManifestInfo2 m) => m.ManifestFile; }
+    internal static class ManifestUrlSetter { internal static void Invoke(UpdateClient.ManifestInfo m, string v) => m.ManifestURL = v; }
+    internal static class ManifestTotalSizeGetter { internal static long Invoke(UpdateClient.ManifestInfo m) => m.TotalSize; }
+    internal static class ManifestFileGetter { internal static string Invoke(UpdateClient.ManifestInfo m) => m.ManifestFile; }
     internal static class CommCredentialsSetter { internal static void Call(IComm c, ICredentials v) => c.Credentials = v; }
     internal static class UploadOptionsOverwritePolicySetter { internal static void Invoke(IFileUploadOptions o, UploadOverwritePolicy? v) => o.OverwritePolicy = v; internal static void Call(IFileUploadOptions o, UploadOverwritePolicy? v) => o.OverwritePolicy = v; }
-    internal static class ManifestLastSizeSetter { internal static void Invoke(UpdateClient.ManifestInfo2 m, long v) => m.LastSize = v; }
+    internal static class ManifestLastSizeSetter { internal static void Invoke(UpdateClient.ManifestInfo m, long v) => m.LastSize = v; }
     internal static class ZipSyncCentralDirectoryOffsetSetter { internal static void Invoke(UpdateClient.ZipSyncInfo z, uint v) => z.CentralDirectoryOffset = v; }
     internal static class DownloadItemFilePathGetter { internal static string Invoke(UpdateClient.DownloadItem i) => i.DownloadFilePath; }
     internal static class UploadOptionsResetter { internal static void Call(UploadOptions o) => o.Reset(); }
@@ -135,7 +135,7 @@ namespace NativeInterop
     internal static class ZipSyncCurrentEntrySetter { internal static void Invoke(UpdateClient.ZipSyncInfo z, uint v) => z.CurrentEntry = v; }
     internal static class NotificationStatusSender { internal static void Invoke(DownloadState s, NotificationStatusType type, uint error) => s.Notification.SendStatusMessage(type, error); }
     internal static class ZipSyncCentralDirectoryEntriesSetter { internal static void Invoke(UpdateClient.ZipSyncInfo z, ushort v) => z.CentralDirectoryEntries = v; }
-    internal static class ManifestProcessedSetter { internal static void Invoke(UpdateClient.ManifestInfo2 m, uint v) => m.Processed = v; }
+    internal static class ManifestProcessedSetter { internal static void Invoke(UpdateClient.ManifestInfo m, uint v) => m.Processed = v; }
     internal static class DownloadStatePausedGetter { internal static bool Invoke(DownloadState s) => s.Paused; }
     internal static class CommDownloadInvoker { internal static void Invoke(IComm c, string folder, string file, DownloadStatusDelegate s, object user, ref string path, ref bool resume) => c.Download(folder, file, s, user, ref path, ref resume); }
     internal static class NotificationIndexGetter { internal static uint Invoke(DownloadState s) => s.Notification.Index; }

@@ -36,7 +36,7 @@ namespace NativeInterop
 					state.Paused = false;
 					if (state.Notification.PackageType == NotificationPackageType.MANIFEST)
 					{
-						item.ManifestInfo = new UpdateClient.ManifestInfo2(target);
+						item.ManifestInfo = new UpdateClient.ManifestInfo(target);
 					}
 				}
 				catch (Exception e)

@@ -28,7 +28,7 @@ namespace NativeInterop
 			private string downloadFilePath;
 			private string downloadFileName;
 			private bool executeAfterDownload;
-			private UpdateClient.ManifestInfo2 manifestInfo;
+			private UpdateClient.ManifestInfo manifestInfo;
 			private UpdateClient.ZipSyncInfo fileSyncInfo;
 
 			public DownloadItem()
@@ -77,7 +77,7 @@ namespace NativeInterop
 				}
 			}
 
-			public UpdateClient.ManifestInfo2 ManifestInfo
+			public UpdateClient.ManifestInfo ManifestInfo
 			{
 				get
 				{
@@ -114,7 +114,7 @@ namespace NativeInterop
 			}
 		}
 
-		internal sealed class ManifestInfo2
+		internal sealed class ManifestInfo
 		{
 			private uint entryCount;
 			private string[] entries;
@@ -127,10 +127,10 @@ namespace NativeInterop
 			private uint current;
 			private uint previous;
 
-			public ManifestInfo2()
+			public ManifestInfo()
 			{
 			}
-			public ManifestInfo2(string manifest)
+			public ManifestInfo(string manifest)
 			{
 				ManifestFileSetter.Call(this, manifest);
 			}
@@ -420,7 +420,7 @@ namespace NativeInterop
 
 		private sealed class DownloadContext
 		{
-			public UpdateClient.ManifestInfo2 Manifest;
+			public UpdateClient.ManifestInfo Manifest;
 			public UpdateClient Owner;
 		}
 
@@ -1542,7 +1542,7 @@ namespace NativeInterop
 				{
 					if (!manifestLoaded)
 					{
-						UpdateClient.ManifestInfo2 manifest = null;
+						UpdateClient.ManifestInfo manifest = null;
 						if (userCtx != null)
 						{
 							if ((manifest = DownloadItemManifestInfoGetter.Invoke(userCtx)) != null)
