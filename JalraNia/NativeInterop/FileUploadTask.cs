@@ -179,7 +179,7 @@ namespace NativeInterop {
 
         private void RunUpload(ITaskManager taskManager)
         {
-            bool flag = this.state == TaskState.Restarting;
+            bool restarting = this.state == TaskState.Restarting;
             this.state = TaskState.Starting;
             this.taskException = FailureHolder.Failure;
             this.ResetProgress();
@@ -191,26 +191,26 @@ namespace NativeInterop {
             }
             else
             {
-                UploadOptions k = UploadOptionsCaster.CastTo(UploadOptionsCloner.Call(this.options));
+                UploadOptions uploadOptions = UploadOptionsCaster.CastTo(UploadOptionsCloner.Call(this.options));
                 if (taskManager != null) {
-                    k.MergeFrom(FileUploadOptionsCaster.TryCastAs(TaskOptionsGetter.Call(taskManager, this)));
+                    uploadOptions.MergeFrom(FileUploadOptionsCaster.TryCastAs(TaskOptionsGetter.Call(taskManager, this)));
                 }
-                if (flag) {
-                    UploadOptionsOverwritePolicySetter.Call(k, new UploadOverwritePolicy?((UploadOverwritePolicy) EmbeddedResources.ReadInt32(1865)));
+                if (restarting) {
+                    UploadOptionsOverwritePolicySetter.Call(uploadOptions, new UploadOverwritePolicy?((UploadOverwritePolicy) EmbeddedResources.ReadInt32(1865)));
                 }
-                using (UploadSession file = new UploadSession(this.context, ClientProductCastHelper.CastTo(UploadTaskProductGetter.Invoke(this)), this.LocalFileName, InstanceHolder38.Call(k), InstanceHolder09.Call(k), this.CustomAttributes))
+                using (UploadSession file = new UploadSession(this.context, ClientProductCastHelper.CastTo(UploadTaskProductGetter.Invoke(this)), this.LocalFileName, InstanceHolder38.Call(uploadOptions), InstanceHolder09.Call(uploadOptions), this.CustomAttributes))
                 {
                     this.serverLocation = TextHolder.Text;
                     if (!string.IsNullOrEmpty(this.CustomServerFileName)) {
                         file.SetCurrentPath(this.CustomServerFileName);
                     }
                     this.RegisterUpload(file, taskManager);
-                    string serverDirPath = SlotHolder115.Call(k);
+                    string serverDirPath = SlotHolder115.Call(uploadOptions);
                     if (serverDirPath == null) {
                         serverDirPath = ThreeStringConcatenator.Concat(ClientIdGetter.Call(this.context.Session).Replace((char) EmbeddedResources.ReadInt32(1869), (char) EmbeddedResources.ReadInt32(1873)), StringTable.GetString(2216), this.transactionId.ToString());
                     }
                     string fullServerFilePath = ThreeStringConcatenator.Concat(serverDirPath, StringTable.GetString(2216), this.CustomServerFileName ?? Path.GetFileName(this.LocalFileName));
-                    if (string.IsNullOrEmpty(InstanceHolder09.Call(k))) {
+                    if (string.IsNullOrEmpty(InstanceHolder09.Call(uploadOptions))) {
                         if (string.IsNullOrEmpty(this.notificationServerUploadServer)) {
                             this.CompleteUpload(file, false);
                             this.taskException = SlotHolder034.Invoke(Strings.GetMessage(StringTable.GetString(2219)));
@@ -218,25 +218,25 @@ namespace NativeInterop {
                             return;
                         }
                     }
-                    if (!SlotHolder064.Call(k).HasValue) {
-                        UploadOptionsOverwritePolicySetter.Call(k, this.notificationOverwritePolicy);
+                    if (!SlotHolder064.Call(uploadOptions).HasValue) {
+                        UploadOptionsOverwritePolicySetter.Call(uploadOptions, this.notificationOverwritePolicy);
                     }
-                    if (SlotHolder117.Call(k) == null) {
+                    if (SlotHolder117.Call(uploadOptions) == null) {
                         using (var comm = CommCreator.Invoke())
                         {
-                            UploadOptionsCommSetter.Call(k, comm);
-                            this.UploadToServers(k, fullServerFilePath, this.notificationServerUploadServer, taskManager);
+                            UploadOptionsCommSetter.Call(uploadOptions, comm);
+                            this.UploadToServers(uploadOptions, fullServerFilePath, this.notificationServerUploadServer, taskManager);
                         }
                     }
                     else
                     {
-                        this.UploadToServers(k, fullServerFilePath, this.notificationServerUploadServer, taskManager);
+                        this.UploadToServers(uploadOptions, fullServerFilePath, this.notificationServerUploadServer, taskManager);
                     }
                     if (this.state == TaskState.Completed)
                     {
                         this.CompleteUpload(file, true);
                         this.ProcessStatus(taskManager);
-                        bool? deleteOnCompletion = InstanceHolder32.Call(k);
+                        bool? deleteOnCompletion = InstanceHolder32.Call(uploadOptions);
                         if (deleteOnCompletion.HasValue && deleteOnCompletion.Value)
                         {
                             try
@@ -528,13 +528,13 @@ namespace NativeInterop {
             {
                 this.state = (TaskState) EmbeddedResources.ReadInt32(1957);
                 this.ForceException = FailureHolder.Failure;
-                bool flag = false;
-                int num = 1;
-                if (!notificationServer.StartsWith(StringTable.GetString(2521), false, CultureInfo.InvariantCulture) && (num = notificationServer.LastIndexOf('/')) > EmbeddedResources.ReadInt32(1973))
+                bool serverIsFile = false;
+                int lastSlash = 1;
+                if (!notificationServer.StartsWith(StringTable.GetString(2521), false, CultureInfo.InvariantCulture) && (lastSlash = notificationServer.LastIndexOf('/')) > EmbeddedResources.ReadInt32(1973))
                 {
-                    flag = notificationServer.Substring(num).LastIndexOf('.') > 0;
+                    serverIsFile = notificationServer.Substring(lastSlash).LastIndexOf('.') > 0;
                 }
-                bool flag2 = flag;
+                bool flag2 = serverIsFile;
                 if (flag2)
                 {
                     CommUploadMethodSetter.Call(SlotHolder012.Call(uploadOptions), StringTable.GetString(2528));
@@ -549,28 +549,28 @@ namespace NativeInterop {
             {
                 this.state = TaskState.Started;
                 TaskAction action = this.RaiseStatusChanged(taskManager);
-                string fileName = Path.GetDirectoryName(this.LocalFileName);
+                string folder = Path.GetDirectoryName(this.LocalFileName);
                 string localFileName = Path.GetFileName(this.LocalFileName);
-                string str3 = server;
-                if (!str3.EndsWith(StringTable.GetString(2216)))
+                string url = server;
+                if (!url.EndsWith(StringTable.GetString(2216)))
                 {
-                    str3 = StringPairConcatenator.Concat(str3, StringTable.GetString(2216));
+                    url = StringPairConcatenator.Concat(url, StringTable.GetString(2216));
                 }
-                str3 = StringPairConcatenator.Concat(str3, serverFilePath);
+                url = StringPairConcatenator.Concat(url, serverFilePath);
                 try
                 {
-                    CommUrlSetter.Call(SlotHolder012.Call(uploadOptions), str3);
+                    CommUrlSetter.Call(SlotHolder012.Call(uploadOptions), url);
                     if (UploadServiceCaster.TryCastAs(SlotHolder012.Call(uploadOptions)) != null)
                     {
                         IUploadService service = UploadServiceCastHelper.CastTo(SlotHolder012.Call(uploadOptions));
                         UploadOverwritePolicy? policy = InstanceHolder04.Call(uploadOptions);
-                        service.Upload(fileName, localFileName, this.CustomServerFileName, policy ?? (UploadOverwritePolicy) EmbeddedResources.ReadInt32(1997), new UploadStatusDelegate(OnUploadStatus), new ClientContext(taskManager, this), out this.serverLocation);
+                        service.Upload(folder, localFileName, this.CustomServerFileName, policy ?? (UploadOverwritePolicy) EmbeddedResources.ReadInt32(1997), new UploadStatusDelegate(OnUploadStatus), new ClientContext(taskManager, this), out this.serverLocation);
                     }
                     else
                     {
                         IComm comm = SlotHolder012.Call(uploadOptions);
                         UploadOverwritePolicy? policy = InstanceHolder04.Call(uploadOptions);
-                        CommUploadInvoker.Call(comm, fileName, localFileName, policy ?? (UploadOverwritePolicy) EmbeddedResources.ReadInt32(2001), new UploadStatusDelegate(OnUploadStatus), new ClientContext(taskManager, this), ref this.serverLocation);
+                        CommUploadInvoker.Call(comm, folder, localFileName, policy ?? (UploadOverwritePolicy) EmbeddedResources.ReadInt32(2001), new UploadStatusDelegate(OnUploadStatus), new ClientContext(taskManager, this), ref this.serverLocation);
                     }
                     this.state = TaskState.Completed;
                 }
@@ -669,9 +669,9 @@ namespace NativeInterop {
         private void CompleteUpload(UploadSession session, bool succeeded)
         {
             byte[] requestBytes = BytesHolder.Bytes;
-            byte[] buffer2 = BytesHolder.Bytes;
+            byte[] convertedBytes = BytesHolder.Bytes;
             requestBytes = session.ReadFile(this.serverLocation ?? string.Empty, succeeded);
-            PayloadConverter.Call(InstanceHolder23.Call(UploadTaskProductGetter.Invoke(this)), requestBytes, ref buffer2);
+            PayloadConverter.Call(InstanceHolder23.Call(UploadTaskProductGetter.Invoke(this)), requestBytes, ref convertedBytes);
         }
     }
 }
