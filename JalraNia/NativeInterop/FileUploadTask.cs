@@ -534,12 +534,11 @@ namespace NativeInterop {
                 {
                     serverIsFile = notificationServer.Substring(lastSlash).LastIndexOf('.') > 0;
                 }
-                bool flag2 = serverIsFile;
-                if (flag2)
+                if (serverIsFile)
                 {
                     CommUploadMethodSetter.Call(SlotHolder012.Call(uploadOptions), StringTable.GetString(2528));
                 }
-                this.UploadTo(uploadOptions, notificationServer, flag2 ? null : serverFilePath, taskManager);
+                this.UploadTo(uploadOptions, notificationServer, serverIsFile ? null : serverFilePath, taskManager);
             }
         }
 
