@@ -10,7 +10,7 @@ namespace NativeInterop
 
         private void Initialize(ClientProduct descriptor, string serverAddress, string userName, string passphrase, MessageSender extra)
         {
-            bool flag = Provider.RunBoolCallback(delegate
+            Provider.RunBoolCallback(delegate
             {
                 return this.Native.OpenSession(out this.handle, HandleConverter.ToNative(this.Resources.Handle), HandleConverter.ToNative(descriptor.Handle), serverAddress, userName, passphrase, (extra != null) ? HandleConverter.ToNative(extra.Handle) : System.IntPtr.Zero, HandleConverter.ToNative(this.Provider.ErrorDetails));
             }, (object)this);
@@ -24,7 +24,7 @@ namespace NativeInterop
             }
             if (!base.IsInvalid && !base.IsClosed)
             {
-                bool flag = Provider.RunBoolCallback(delegate
+                Provider.RunBoolCallback(delegate
                 {
                     return this.Native.CloseSession(ref this.handle, disposing ? this.Provider.ErrorDetails.DangerousGetHandle() : System.IntPtr.Zero);
                 }, (object)this);

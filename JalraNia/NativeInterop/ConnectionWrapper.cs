@@ -76,7 +76,7 @@ namespace NativeInterop
 			{
 				this.ThrowIfDisposed(StringTable.GetString(779));
 				this.endpoint = value;
-				bool submitted = this.Transport.RunBoolCallback(new ErrorDispatcher.BoolCallback(this.SubmitEndpoint), this);
+				this.Transport.RunBoolCallback(new ErrorDispatcher.BoolCallback(this.SubmitEndpoint), this);
 			}
 		}
 

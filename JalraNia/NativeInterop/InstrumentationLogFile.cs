@@ -112,7 +112,7 @@ namespace NativeInterop
             headerState.owner = this;
             headerState.totalSize = (uint)EmbeddedResources.ReadInt32(1117);
             headerState.totalEntries = (uint)EmbeddedResources.ReadInt32(1121);
-            bool loaded = this.Storage.RunBoolCallback(new ErrorDispatcher.BoolCallback(headerState.TryLoadHeader), this.product);
+            this.Storage.RunBoolCallback(new ErrorDispatcher.BoolCallback(headerState.TryLoadHeader), this.product);
             this.size = headerState.totalSize;
             this.entryCount = headerState.totalEntries;
             this.headerLoaded = (EmbeddedResources.ReadInt32(1125) != 0);
@@ -191,7 +191,7 @@ namespace NativeInterop
                             blockUpload.uploadedSize = (uint)EmbeddedResources.ReadInt32(1173);
                             blockUpload.uploadedEntryCount = (uint)EmbeddedResources.ReadInt32(1177);
                             chunkState.chunkSize = (uint)EmbeddedResources.ReadInt32(1181);
-                            bool sent = this.Storage.RunBoolCallback(new ErrorDispatcher.BoolCallback(blockUpload.TrySendBlock), this.product);
+                            this.Storage.RunBoolCallback(new ErrorDispatcher.BoolCallback(blockUpload.TrySendBlock), this.product);
                             this.lastUploadSize += blockUpload.uploadedSize;
                             this.lastUploadEntryCount += blockUpload.uploadedEntryCount;
                         }

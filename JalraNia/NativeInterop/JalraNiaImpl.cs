@@ -238,7 +238,7 @@ namespace NativeInterop
                 try
                 {
                     ErrorDispatcher dispatcher = Dispatcher;
-                    bool loaded = dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(loadRequest.TryLoadProduct), this);
+                    dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(loadRequest.TryLoadProduct), this);
                 }
                 catch
                 {
@@ -290,7 +290,7 @@ namespace NativeInterop
                 {
                     throw DefaultHolder36.CreateException(Messages.ResourceStrings.GetMessage(StringTable.GetString(216)));
                 }
-                bool removed = products.Remove(InstanceHolder45.GetProductCode(product));
+                products.Remove(InstanceHolder45.GetProductCode(product));
                 RemoveReleasedProducts();
             }
             try

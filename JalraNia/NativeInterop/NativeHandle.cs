@@ -17,7 +17,7 @@ namespace NativeInterop
                     ErrorDispatcher dispatcher = Provider;
                     if (callback == null)
                         callback = new ErrorDispatcher.BoolCallback(ReleaseNative);
-                    bool released = dispatcher.RunBoolCallback(callback, this);
+                    dispatcher.RunBoolCallback(callback, this);
                 }
             }
         }
@@ -37,7 +37,7 @@ namespace NativeInterop
                     ErrorDispatcher dispatcher = Provider;
                     if (callback == null)
                         callback = new ErrorDispatcher.BoolCallback(context.TryReleaseHandle);
-                    bool released = dispatcher.RunBoolCallback(callback, this);
+                    dispatcher.RunBoolCallback(callback, this);
                 }
             }
             HandleBaseDisposer.DisposeBase(this, context.Disposing);

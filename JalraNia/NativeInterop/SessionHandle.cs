@@ -16,7 +16,7 @@ namespace NativeInterop
             }
             if (!this.IsInvalid && !this.IsClosed)
             {
-                bool flag = Provider.RunBoolCallback(delegate
+                Provider.RunBoolCallback(delegate
                 {
                     return this.Native.TryRefreshHandle(ref this.handle, disposing ? this.Provider.ErrorDetails.DangerousGetHandle() : System.IntPtr.Zero);
                 }, (object)this);

@@ -106,8 +106,7 @@ namespace NativeInterop
 
 				if (!Enum.IsDefined(typeof(VelriVia.UploadOverwritePolicy), (int)temp))
 				{
-					UploadOverwritePolicy? dummy = null;
-					return dummy;
+					return null;
 				}
 
 				return (UploadOverwritePolicy)(int)temp;

@@ -30,7 +30,7 @@ namespace NativeInterop
             {
                 valueBytes = System.Text.Encoding.UTF8.GetBytes(value);
             }
-            bool flag = Dispatcher.RunBoolCallback(delegate
+            Dispatcher.RunBoolCallback(delegate
             {
                 return this.ProductService.TryWriteData(HandleConverter.ToNative(this.Handle), name, valueBytes, (uint)EmbeddedResources.ReadInt32(0x00000CF6), HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
             }, (object)this);
@@ -38,7 +38,7 @@ namespace NativeInterop
 
         public void AddDictionaryItem(string name, byte[] value)
         {
-            bool flag = Dispatcher.RunBoolCallback(delegate
+            Dispatcher.RunBoolCallback(delegate
             {
                 return this.ProductService.TryWriteData(HandleConverter.ToNative(this.Handle), name, value, (uint)EmbeddedResources.ReadInt32(0x00000CFA), HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
             }, (object)this);
@@ -55,7 +55,7 @@ namespace NativeInterop
             StatusQueryClient scope = new StatusQueryClient(Connection);
             try
             {
-                bool flag = Dispatcher.RunBoolCallback(delegate
+                Dispatcher.RunBoolCallback(delegate
                 {
                     return this.ProductService.TryReadData(HandleConverter.ToNative(this.Handle), HandleConverter.ToNative(this.descriptor.Handle), HandleConverter.ToNative(this.Connection.Session.Handle), out reply, HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
                 }, (object)this);
@@ -65,7 +65,7 @@ namespace NativeInterop
                 }
                 try
                 {
-                    bool flag2 = Dispatcher.RunBoolCallback(delegate
+                    Dispatcher.RunBoolCallback(delegate
                     {
                         return this.ProductService.TrySetAttributes(HandleConverter.ToNative(this.descriptor.Handle), HandleConverter.ToNative(this.Connection.Session.Handle), null, payload, out limit, out offset, out length, out flags, HandleConverter.ToNative(scope.Handle), HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
                     }, (object)this);
