@@ -33,16 +33,14 @@ namespace NativeInterop {
         {
             if (source != null) {
                 product = product ?? SlotHolder020.Get(source);
-                UploadOptions commTarget = this;
                 VelriVia.IComm currentComm = SlotHolder117.Invoke(this);
                 if (currentComm == null) {
                     currentComm = SlotHolder012.Get(source);
                 }
-                UploadOptionsCommSetter.Invoke(commTarget, currentComm);
+                UploadOptionsCommSetter.Invoke(this, currentComm);
                 UploadOptionsTypeSetter.Invoke(this, string.IsNullOrEmpty(InstanceHolder38.Invoke(this)) ? InstanceHolder33.Get(source) : InstanceHolder38.Invoke(this));
-                UploadOptions policyTarget = this;
                 System.Nullable<VelriVia.UploadOverwritePolicy> currentPolicy = SlotHolder064.Invoke(this);
-                UploadOptionsOverwritePolicySetter.Invoke(policyTarget, currentPolicy.HasValue ? new System.Nullable<VelriVia.UploadOverwritePolicy>(currentPolicy.GetValueOrDefault()) : InstanceHolder04.Get(source));
+                UploadOptionsOverwritePolicySetter.Invoke(this, currentPolicy.HasValue ? new System.Nullable<VelriVia.UploadOverwritePolicy>(currentPolicy.GetValueOrDefault()) : InstanceHolder04.Get(source));
                 UploadOptionsCredentialsSetter.Invoke(this, InstanceHolder29.Invoke(this) ?? SlotHolder004.Get(source));
                 UploadOptionsServerSetter.Invoke(this, string.IsNullOrEmpty(InstanceHolder09.Invoke(this)) ? SlotHolder098.Get(source) : InstanceHolder09.Invoke(this));
                 UploadOptionsCustomServerFilePathSetter.Invoke(this, string.IsNullOrEmpty(SlotHolder115.Invoke(this)) ? SlotHolder119.Get(source) : SlotHolder115.Invoke(this));
@@ -56,17 +54,15 @@ namespace NativeInterop {
             product = ProductHolder.Product;
             UploadOptionsCommSetter.Invoke(this, ChannelHolder.Channel);
             UploadOptionsTypeSetter.Invoke(this, TextHolder.Text);
-            UploadOptions policyTarget = this;
             System.Nullable<VelriVia.UploadOverwritePolicy> resetPolicy = default(System.Nullable<VelriVia.UploadOverwritePolicy>);
             NullableOverwritePolicyResetter.ResetValue(ref resetPolicy);
-            UploadOptionsOverwritePolicySetter.Invoke(policyTarget, resetPolicy);
+            UploadOptionsOverwritePolicySetter.Invoke(this, resetPolicy);
             UploadOptionsCredentialsSetter.Invoke(this, CredentialsHolder.Credentials);
             UploadOptionsServerSetter.Invoke(this, TextHolder.Text);
             UploadOptionsCustomServerFilePathSetter.Invoke(this, TextHolder.Text);
-            UploadOptions deleteTarget = this;
             System.Nullable<bool> resetDelete = default(System.Nullable<bool>);
             NullableBoolResetter.ResetValue(ref resetDelete);
-            UploadOptionsDeleteOnCompletionSetter.Invoke(deleteTarget, resetDelete);
+            UploadOptionsDeleteOnCompletionSetter.Invoke(this, resetDelete);
         }
         public object Clone()
         {
