@@ -13,7 +13,7 @@ namespace NativeInterop
             Provider.RunBoolCallback(delegate
             {
                 return this.Native.OpenSession(out this.handle, HandleConverter.ToNative(this.Resources.Handle), HandleConverter.ToNative(descriptor.Handle), serverAddress, userName, passphrase, (extra != null) ? HandleConverter.ToNative(extra.Handle) : System.IntPtr.Zero, HandleConverter.ToNative(this.Provider.ErrorDetails));
-            }, (object)this);
+            }, this);
         }
 
         protected override void Dispose(bool disposing)
@@ -27,7 +27,7 @@ namespace NativeInterop
                 Provider.RunBoolCallback(delegate
                 {
                     return this.Native.CloseSession(ref this.handle, disposing ? this.Provider.ErrorDetails.DangerousGetHandle() : System.IntPtr.Zero);
-                }, (object)this);
+                }, this);
             }
             HandleBaseDisposer.Invoke(this, disposing);
         }

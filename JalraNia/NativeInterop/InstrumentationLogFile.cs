@@ -207,7 +207,7 @@ namespace NativeInterop
                 {
                     if (streamHolder.reader != null)
                     {
-                        ((IDisposable)streamHolder.reader).Dispose();
+                        streamHolder.reader.Dispose();
                     }
                 }
             }

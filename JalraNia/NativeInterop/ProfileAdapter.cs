@@ -212,7 +212,7 @@ namespace NativeInterop
                 // We have to convert FlxC to FlxS format for upload (server only)
                 if (outHash != null)
                 {
-                    if ((int)ByteArrayLengthReader.GetLength(outHash) > EmbeddedResources.ReadInt32(1833))
+                    if (ByteArrayLengthReader.GetLength(outHash) > EmbeddedResources.ReadInt32(1833))
                     {
                         lock (this.product.SyncRoot)
                         {

@@ -19,7 +19,7 @@ namespace NativeInterop
                 Provider.RunBoolCallback(delegate
                 {
                     return this.Native.TryRefreshHandle(ref this.handle, disposing ? this.Provider.ErrorDetails.DangerousGetHandle() : System.IntPtr.Zero);
-                }, (object)this);
+                }, this);
             }
             HandleBaseDisposer.Invoke(this, disposing);
         }

@@ -21,7 +21,7 @@ namespace NativeInterop
 		{
 			get
 			{
-				return Dispatcher.RunStringCallback(new ErrorDispatcher.StringCallback(GetLabelCore), (object)this);
+				return Dispatcher.RunStringCallback(new ErrorDispatcher.StringCallback(GetLabelCore), this);
 			}
 		}
 
@@ -29,7 +29,7 @@ namespace NativeInterop
 		{
 			get
 			{
-				return (VelriVia.IdentityType)Dispatcher.RunUIntCallback(new ErrorDispatcher.UIntCallback(GetIdentityKindCore), (object)this);
+				return (VelriVia.IdentityType)Dispatcher.RunUIntCallback(new ErrorDispatcher.UIntCallback(GetIdentityKindCore), this);
 			}
 		}
 

@@ -66,7 +66,7 @@ namespace NativeInterop {
         }
         public object Clone()
         {
-            return new UploadOptions((VelriVia.IFileUploadOptions)this);
+            return new UploadOptions(this);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace NativeInterop
             Dispatcher.RunBoolCallback(delegate
             {
                 return this.ProductService.TryWriteData(HandleConverter.ToNative(this.Handle), name, valueBytes, (uint)EmbeddedResources.ReadInt32(0x00000CF6), HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
-            }, (object)this);
+            }, this);
         }
 
         public void AddDictionaryItem(string name, byte[] value)
@@ -41,7 +41,7 @@ namespace NativeInterop
             Dispatcher.RunBoolCallback(delegate
             {
                 return this.ProductService.TryWriteData(HandleConverter.ToNative(this.Handle), name, value, (uint)EmbeddedResources.ReadInt32(0x00000CFA), HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
-            }, (object)this);
+            }, this);
         }
 
         public void Upload()
@@ -58,7 +58,7 @@ namespace NativeInterop
                 Dispatcher.RunBoolCallback(delegate
                 {
                     return this.ProductService.TryReadData(HandleConverter.ToNative(this.Handle), HandleConverter.ToNative(this.descriptor.Handle), HandleConverter.ToNative(this.Connection.Session.Handle), out reply, HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
-                }, (object)this);
+                }, this);
                 lock (this.descriptor.SyncRoot)
                 {
                     PayloadConverter.Call(ProductHandleGetter.Call(this.descriptor), reply, ref payload);
@@ -68,7 +68,7 @@ namespace NativeInterop
                     Dispatcher.RunBoolCallback(delegate
                     {
                         return this.ProductService.TrySetAttributes(HandleConverter.ToNative(this.descriptor.Handle), HandleConverter.ToNative(this.Connection.Session.Handle), null, payload, out limit, out offset, out length, out flags, HandleConverter.ToNative(scope.Handle), HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
-                    }, (object)this);
+                    }, this);
                 }
                 catch (VelriVia.FlxException ex)
                 {
@@ -80,7 +80,7 @@ namespace NativeInterop
             {
                 if (scope != null)
                 {
-                    ((System.IDisposable)scope).Dispose();
+                    scope.Dispose();
                 }
             }
         }
