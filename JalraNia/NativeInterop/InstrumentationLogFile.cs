@@ -26,7 +26,7 @@ namespace NativeInterop
             this.LoadHeader();
         }
 
-        internal LicenseClient Header
+        internal LicenseClient Session
         {
             get
             {
@@ -34,7 +34,7 @@ namespace NativeInterop
             }
         }
 
-        internal ErrorDispatcher Storage
+        internal ErrorDispatcher Dispatcher
         {
             get
             {
@@ -42,7 +42,7 @@ namespace NativeInterop
             }
         }
 
-        internal RemoteSession Serializer
+        internal RemoteSession Store
         {
             get
             {
@@ -112,7 +112,7 @@ namespace NativeInterop
             headerState.owner = this;
             headerState.totalSize = (uint)EmbeddedResources.ReadInt32(1117);
             headerState.totalEntries = (uint)EmbeddedResources.ReadInt32(1121);
-            this.Storage.RunBoolCallback(new ErrorDispatcher.BoolCallback(headerState.TryLoadHeader), this.product);
+            this.Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(headerState.TryLoadHeader), this.product);
             this.size = headerState.totalSize;
             this.entryCount = headerState.totalEntries;
             this.headerLoaded = (EmbeddedResources.ReadInt32(1125) != 0);
@@ -127,7 +127,7 @@ namespace NativeInterop
             {
                 throw DefaultHolder36.CreateException(Messages.ResourceStrings.GetMessage(StringTable.GetString(1924)));
             }
-            this.Storage.RunBoolCallback(new ErrorDispatcher.BoolCallback(writeContext.TryWriteEntry), this.product);
+            this.Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(writeContext.TryWriteEntry), this.product);
             this.headerLoaded = (EmbeddedResources.ReadInt32(1129) != 0);
         }
 
@@ -164,13 +164,13 @@ namespace NativeInterop
                         chunkState.payload = BytesHolder.Bytes;
                         try
                         {
-                            this.Storage.RunBoolCallback(readBlockCallback ?? (readBlockCallback = new ErrorDispatcher.BoolCallback(blockState.TryReadBlock)), this.product);
+                            this.Dispatcher.RunBoolCallback(readBlockCallback ?? (readBlockCallback = new ErrorDispatcher.BoolCallback(blockState.TryReadBlock)), this.product);
                         }
                         catch (FlxException ex)
                         {
                             if (FlxExceptionCodeGetter.Invoke(ex) == EmbeddedResources.ReadInt32(1169) && request.maxSize > blockState.blockSize)
                             {
-                                this.Storage.RunBoolCallback(readChunkCallback ?? (readChunkCallback = new ErrorDispatcher.BoolCallback(chunkState.TryReadChunk)), this.product);
+                                this.Dispatcher.RunBoolCallback(readChunkCallback ?? (readChunkCallback = new ErrorDispatcher.BoolCallback(chunkState.TryReadChunk)), this.product);
                             }
                             else
                             {
@@ -191,7 +191,7 @@ namespace NativeInterop
                             blockUpload.uploadedSize = (uint)EmbeddedResources.ReadInt32(1173);
                             blockUpload.uploadedEntryCount = (uint)EmbeddedResources.ReadInt32(1177);
                             chunkState.chunkSize = (uint)EmbeddedResources.ReadInt32(1181);
-                            this.Storage.RunBoolCallback(new ErrorDispatcher.BoolCallback(blockUpload.TrySendBlock), this.product);
+                            this.Dispatcher.RunBoolCallback(new ErrorDispatcher.BoolCallback(blockUpload.TrySendBlock), this.product);
                             this.lastUploadSize += blockUpload.uploadedSize;
                             this.lastUploadEntryCount += blockUpload.uploadedEntryCount;
                         }
@@ -225,7 +225,7 @@ namespace NativeInterop
 
             public bool TryLoadHeader()
             {
-                return this.owner.Serializer.TryQueryInfo(HandleConverter.ToNative(this.owner.product.Handle), HandleConverter.ToNative(this.owner.Header.Handle), this.owner.category, out this.totalSize, out this.totalEntries, HandleConverter.ToNative(this.owner.Storage.ErrorDetails));
+                return this.owner.Store.TryQueryInfo(HandleConverter.ToNative(this.owner.product.Handle), HandleConverter.ToNative(this.owner.Session.Handle), this.owner.category, out this.totalSize, out this.totalEntries, HandleConverter.ToNative(this.owner.Dispatcher.ErrorDetails));
             }
         }
 
@@ -236,7 +236,7 @@ namespace NativeInterop
 
             public bool TryWriteEntry()
             {
-                return this.owner.Serializer.TryRemoveItem(HandleConverter.ToNative(this.entry.Handle), HandleConverter.ToNative(this.owner.product.Handle), HandleConverter.ToNative(this.owner.Header.Handle), this.owner.category, HandleConverter.ToNative(this.owner.Storage.ErrorDetails));
+                return this.owner.Store.TryRemoveItem(HandleConverter.ToNative(this.entry.Handle), HandleConverter.ToNative(this.owner.product.Handle), HandleConverter.ToNative(this.owner.Session.Handle), this.owner.category, HandleConverter.ToNative(this.owner.Dispatcher.ErrorDetails));
             }
         }
 
@@ -256,7 +256,7 @@ namespace NativeInterop
 
             public bool TryReadChunk()
             {
-                return this.request.owner.Serializer.TryReadDataAt(HandleConverter.ToNative(this.request.owner.product.Handle), HandleConverter.ToNative(this.request.owner.Header.Handle), this.request.owner.category, out this.buffer, this.request.maxSize, HandleConverter.ToNative(this.request.owner.Storage.ErrorDetails));
+                return this.request.owner.Store.TryReadDataAt(HandleConverter.ToNative(this.request.owner.product.Handle), HandleConverter.ToNative(this.request.owner.Session.Handle), this.request.owner.category, out this.buffer, this.request.maxSize, HandleConverter.ToNative(this.request.owner.Dispatcher.ErrorDetails));
             }
         }
 
@@ -274,7 +274,7 @@ namespace NativeInterop
 
             public bool TryReadBlock()
             {
-                return this.request.owner.Serializer.TryReadDataAt(HandleConverter.ToNative(this.request.owner.product.Handle), HandleConverter.ToNative(this.request.owner.Header.Handle), this.request.owner.category, out this.chunkState.buffer, this.blockSize, HandleConverter.ToNative(this.request.owner.Storage.ErrorDetails));
+                return this.request.owner.Store.TryReadDataAt(HandleConverter.ToNative(this.request.owner.product.Handle), HandleConverter.ToNative(this.request.owner.Session.Handle), this.request.owner.category, out this.chunkState.buffer, this.blockSize, HandleConverter.ToNative(this.request.owner.Dispatcher.ErrorDetails));
             }
         }
 
@@ -289,7 +289,7 @@ namespace NativeInterop
 
             public bool TrySendBlock()
             {
-                return this.request.owner.Serializer.TryGetAttributes(HandleConverter.ToNative(this.request.owner.product.Handle), HandleConverter.ToNative(this.request.owner.Header.Handle), this.request.owner.category, this.chunkState.payload, out this.chunkState.position, out this.uploadedSize, out this.chunkState.chunkSize, out this.uploadedEntryCount, HandleConverter.ToNative(this.streamHolder.reader.Handle), HandleConverter.ToNative(this.request.owner.Storage.ErrorDetails));
+                return this.request.owner.Store.TryGetAttributes(HandleConverter.ToNative(this.request.owner.product.Handle), HandleConverter.ToNative(this.request.owner.Session.Handle), this.request.owner.category, this.chunkState.payload, out this.chunkState.position, out this.uploadedSize, out this.chunkState.chunkSize, out this.uploadedEntryCount, HandleConverter.ToNative(this.streamHolder.reader.Handle), HandleConverter.ToNative(this.request.owner.Dispatcher.ErrorDetails));
             }
         }
     }
