@@ -148,13 +148,13 @@ namespace NativeInterop
                 this.lastUploadSize = (ulong)EmbeddedResources.ReadInt32(1141);
                 chunkState.chunkSize = (uint)EmbeddedResources.ReadInt32(1145);
                 this.headerLoaded = (EmbeddedResources.ReadInt32(1149) != 0);
-                StreamHolder streamHolder = new StreamHolder();
-                streamHolder.reader = new StatusQueryClient(this.context);
+                StatusQueryHolder statusQueryHolder = new StatusQueryHolder();
+                statusQueryHolder.statusQuery = new StatusQueryClient(this.context);
                 try
                 {
                     ErrorDispatcher.BoolCallback readBlockCallback = null;
                     BlockState blockState = new BlockState();
-                    blockState.streamHolder = streamHolder;
+                    blockState.statusQueryHolder = statusQueryHolder;
                     blockState.chunkState = chunkState;
                     blockState.request = request;
                     blockState.blockSize = ((long)size != EmbeddedResources.ReadInt32(1153)) ? ((size > (uint)EmbeddedResources.ReadInt32(1157)) ? (uint)EmbeddedResources.ReadInt32(1161) : (uint)size) : (uint)EmbeddedResources.ReadInt32(1165);
@@ -185,7 +185,7 @@ namespace NativeInterop
                         {
                             BlockUpload blockUpload = new BlockUpload();
                             blockUpload.blockState = blockState;
-                            blockUpload.streamHolder = streamHolder;
+                            blockUpload.statusQueryHolder = statusQueryHolder;
                             blockUpload.chunkState = chunkState;
                             blockUpload.request = request;
                             blockUpload.uploadedSize = (uint)EmbeddedResources.ReadInt32(1173);
@@ -197,7 +197,7 @@ namespace NativeInterop
                         }
                         catch (FlxException ex2)
                         {
-                            ex2.Statuses = streamHolder.reader.Statuses;
+                            ex2.Statuses = statusQueryHolder.statusQuery.Statuses;
                             throw;
                         }
                     }
@@ -205,9 +205,9 @@ namespace NativeInterop
                 }
                 finally
                 {
-                    if (streamHolder.reader != null)
+                    if (statusQueryHolder.statusQuery != null)
                     {
-                        streamHolder.reader.Dispose();
+                        statusQueryHolder.statusQuery.Dispose();
                     }
                 }
             }
@@ -260,14 +260,14 @@ namespace NativeInterop
             }
         }
 
-        private sealed class StreamHolder
+        private sealed class StatusQueryHolder
         {
-            public StatusQueryClient reader;
+            public StatusQueryClient statusQuery;
         }
 
         private sealed class BlockState
         {
-            public StreamHolder streamHolder;
+            public StatusQueryHolder statusQueryHolder;
             public ChunkState chunkState;
             public UploadRequest request;
             public uint blockSize;
@@ -281,7 +281,7 @@ namespace NativeInterop
         private sealed class BlockUpload
         {
             public BlockState blockState;
-            public StreamHolder streamHolder;
+            public StatusQueryHolder statusQueryHolder;
             public ChunkState chunkState;
             public UploadRequest request;
             public uint uploadedSize;
@@ -289,7 +289,7 @@ namespace NativeInterop
 
             public bool TrySendBlock()
             {
-                return this.request.owner.Store.TryGetAttributes(HandleConverter.ToNative(this.request.owner.product.Handle), HandleConverter.ToNative(this.request.owner.Session.Handle), this.request.owner.category, this.chunkState.payload, out this.chunkState.position, out this.uploadedSize, out this.chunkState.chunkSize, out this.uploadedEntryCount, HandleConverter.ToNative(this.streamHolder.reader.Handle), HandleConverter.ToNative(this.request.owner.Dispatcher.ErrorDetails));
+                return this.request.owner.Store.TryGetAttributes(HandleConverter.ToNative(this.request.owner.product.Handle), HandleConverter.ToNative(this.request.owner.Session.Handle), this.request.owner.category, this.chunkState.payload, out this.chunkState.position, out this.uploadedSize, out this.chunkState.chunkSize, out this.uploadedEntryCount, HandleConverter.ToNative(this.statusQueryHolder.statusQuery.Handle), HandleConverter.ToNative(this.request.owner.Dispatcher.ErrorDetails));
             }
         }
     }
