@@ -2,17 +2,17 @@ namespace NativeInterop
 {
     internal sealed class ConnectionHandle : NativeHandleBase
     {
-        public ConnectionHandle(IClientContext context, ClientProduct descriptor, string serverAddress, string userName, string passphrase, MessageSender extra) : base(context)
+        public ConnectionHandle(IClientContext context, ClientProduct product, string serverAddress, string userName, string passphrase, MessageSender extra) : base(context)
         {
-            Initialize(descriptor, serverAddress, userName, passphrase, extra);
+            Initialize(product, serverAddress, userName, passphrase, extra);
         }
 
 
-        private void Initialize(ClientProduct descriptor, string serverAddress, string userName, string passphrase, MessageSender extra)
+        private void Initialize(ClientProduct product, string serverAddress, string userName, string passphrase, MessageSender extra)
         {
             Provider.RunBoolCallback(delegate
             {
-                return this.Native.OpenSession(out this.handle, HandleConverter.ToNative(this.Resources.Handle), HandleConverter.ToNative(descriptor.Handle), serverAddress, userName, passphrase, (extra != null) ? HandleConverter.ToNative(extra.Handle) : System.IntPtr.Zero, HandleConverter.ToNative(this.Provider.ErrorDetails));
+                return this.Native.OpenSession(out this.handle, HandleConverter.ToNative(this.Resources.Handle), HandleConverter.ToNative(product.Handle), serverAddress, userName, passphrase, (extra != null) ? HandleConverter.ToNative(extra.Handle) : System.IntPtr.Zero, HandleConverter.ToNative(this.Provider.ErrorDetails));
             }, this);
         }
 

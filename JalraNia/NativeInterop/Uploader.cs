@@ -2,13 +2,13 @@ namespace NativeInterop
 {
     internal sealed class Uploader : SessionBase, VelriVia.IInstrumentationEvent, System.IDisposable
     {
-        public Uploader(IClientContext context, System.IntPtr nativeHandle, ClientProduct descriptor) : base(context)
+        public Uploader(IClientContext context, System.IntPtr nativeHandle, ClientProduct product) : base(context)
         {
-            if (descriptor == null)
+            if (product == null)
             {
                 throw new VelriVia.InvalidParameterException(Messages.ResourceStrings.GetMessage(StringTable.GetString(0x000000d8)));
             }
-            this.descriptor = descriptor;
+            this.product = product;
             Initialize(nativeHandle);
         }
 
@@ -57,17 +57,17 @@ namespace NativeInterop
             {
                 Dispatcher.RunBoolCallback(delegate
                 {
-                    return this.ProductService.TryReadData(HandleConverter.ToNative(this.Handle), HandleConverter.ToNative(this.descriptor.Handle), HandleConverter.ToNative(this.Connection.Session.Handle), out reply, HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
+                    return this.ProductService.TryReadData(HandleConverter.ToNative(this.Handle), HandleConverter.ToNative(this.product.Handle), HandleConverter.ToNative(this.Connection.Session.Handle), out reply, HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
                 }, this);
-                lock (this.descriptor.SyncRoot)
+                lock (this.product.SyncRoot)
                 {
-                    PayloadConverter.Call(ProductHandleGetter.Call(this.descriptor), reply, ref payload);
+                    PayloadConverter.Call(ProductHandleGetter.Call(this.product), reply, ref payload);
                 }
                 try
                 {
                     Dispatcher.RunBoolCallback(delegate
                     {
-                        return this.ProductService.TrySetAttributes(HandleConverter.ToNative(this.descriptor.Handle), HandleConverter.ToNative(this.Connection.Session.Handle), null, payload, out limit, out offset, out length, out flags, HandleConverter.ToNative(scope.Handle), HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
+                        return this.ProductService.TrySetAttributes(HandleConverter.ToNative(this.product.Handle), HandleConverter.ToNative(this.Connection.Session.Handle), null, payload, out limit, out offset, out length, out flags, HandleConverter.ToNative(scope.Handle), HandleConverter.ToNative(this.Dispatcher.ErrorDetails));
                     }, this);
                 }
                 catch (VelriVia.FlxException ex)
@@ -85,7 +85,7 @@ namespace NativeInterop
             }
         }
 
-        private ClientProduct descriptor;
+        private ClientProduct product;
 
 
         private enum Mode
