@@ -4,12 +4,12 @@ namespace NativeInterop
 	{
 		internal VelriVia.ITaskManager taskManager;
 
-		internal FileUploadTask sessionState;
+		internal FileUploadTask task;
 
-		internal ClientContext(VelriVia.ITaskManager taskManager, FileUploadTask sessionState)
+		internal ClientContext(VelriVia.ITaskManager taskManager, FileUploadTask task)
 		{
 			this.taskManager = taskManager;
-			this.sessionState = sessionState;
+			this.task = task;
 		}
 
 		public VelriVia.ITaskManager TaskManager
@@ -20,11 +20,11 @@ namespace NativeInterop
 			}
 		}
 
-		public FileUploadTask State
+		public FileUploadTask Task
 		{
 			get
 			{
-				return sessionState;
+				return task;
 			}
 		}
 	}

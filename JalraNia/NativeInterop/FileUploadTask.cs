@@ -631,10 +631,10 @@ namespace NativeInterop {
             ClientContext tag = ClientContextCaster.TryCastAs(userData);
             if (tag != null)
             {
-                UploadTaskTotalProgressSetter.Call(tag.State, total);
-                UploadTaskCurrentProgressSetter.Call(tag.State, progress);
-                tag.State.ProcessStatus(tag.TaskManager);
-                if (tag.State.State != (TaskState) EmbeddedResources.ReadInt32(2045))
+                UploadTaskTotalProgressSetter.Call(tag.Task, total);
+                UploadTaskCurrentProgressSetter.Call(tag.Task, progress);
+                tag.Task.ProcessStatus(tag.TaskManager);
+                if (tag.Task.State != (TaskState) EmbeddedResources.ReadInt32(2045))
                 {
                     status = (UploadStatus) EmbeddedResources.ReadInt32(2049);
                 }
