@@ -251,7 +251,7 @@ namespace NativeInterop {
                     ReloadInstrumentationLogs();
                 }
                 if (instrumentationLogs.ContainsKey(key)) {
-                    InstrumentationLogFile logFile = ObjectCast.AsTarget(instrumentationLogs[key]);
+                    InstrumentationLogFile logFile = InstrumentationLogFileCast.AsInstrumentationLogFile(instrumentationLogs[key]);
                     if (null != logFile) {
                         File.Delete(LogFilePathGetter.Call(logFile));
                     }
