@@ -9,10 +9,10 @@ namespace NativeInterop
     internal static class PayloadHolder { internal static readonly object Payload = null; }
     internal static class ProductHolder { internal static readonly IProduct Product = null; }
     internal static class ConnectionHolder { internal static readonly IConnect Connection = null; }
-    internal static class HandlerHolder { internal static readonly TokenClient ActiveHandler = null; }
-    internal static class ReaderHolder { internal static readonly LicenseClient ActiveReader = null; }
-    internal static class WriterHolder { internal static readonly RemoteSession ActiveWriter = null; }
-    internal static class ResolverHolder { internal static readonly MessageSender ActiveResolver = null; }
+    internal static class SettingsHolder { internal static readonly TokenClient Settings = null; }
+    internal static class SessionHolder { internal static readonly LicenseClient Session = null; }
+    internal static class StoreHolder { internal static readonly RemoteSession Store = null; }
+    internal static class MessageSenderHolder { internal static readonly MessageSender Sender = null; }
     internal static class StatusCallbackHolder { internal static readonly UpdateStatusDelegate StatusCallback = null; }
     internal static class TaskManagerHolder { internal static readonly ITaskManager TaskManager = null; }
     internal static class ByteArrayLengthReader { internal static int GetLength(byte[] values) => values.Length; }

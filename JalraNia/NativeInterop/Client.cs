@@ -325,7 +325,7 @@ namespace NativeInterop
             {
                 ConnectionWrapperDisposer.Invoke(serviceClient);
                 serviceClient.MemoryUsage -= new ConnectionWrapper.MemoryUsageHandler(UpdateCachedValues);
-                serviceClient = ConnectionWrapperHolder.Pending;
+                serviceClient = ConnectionWrapperHolder.Wrapper;
             }
 
             disposed = EmbeddedResources.ReadInt32(84) != 0;

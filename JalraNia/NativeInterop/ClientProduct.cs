@@ -336,7 +336,7 @@ namespace NativeInterop {
                     payload.Config = BytesHolder.Bytes;
                     payload.RequestData = BytesHolder.Bytes;
                     payload.ResponseData = BytesHolder.Bytes;
-                    payload.StatusClient = StatusClientHolder.Active;
+                    payload.StatusClient = StatusClientHolder.StatusClient;
                     payload.StatusCode = EmbeddedResources.ReadInt32(1761);
                     ProfileAdapter profileAdapter = ProfileAdapterCaster.TryCastAs(ProductProfileGetter.Invoke(this));
                     ProfileChangesUploader.Call(profileAdapter);

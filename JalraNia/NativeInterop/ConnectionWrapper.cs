@@ -138,17 +138,17 @@ namespace NativeInterop
 			if (this.settings != null)
 			{
 				Disposer.Invoke(this.settings);
-				this.settings = HandlerHolder.ActiveHandler;
+				this.settings = SettingsHolder.Settings;
 			}
 			if (this.session != null)
 			{
 				Disposer.Invoke(this.session);
-				this.session = ReaderHolder.ActiveReader;
+				this.session = SessionHolder.Session;
 			}
 			if (this.transport != null)
 			{
 				ErrorDispatcherDisposer.Invoke(this.transport);
-				this.transport = DispatcherHolder.Handler;
+				this.transport = DispatcherHolder.Dispatcher;
 			}
 			if (this.store != null)
 			{
@@ -157,7 +157,7 @@ namespace NativeInterop
 					MemoryUsageInvoker.Invoke(this.MemoryUsage, this, this.store.GetRevision(), this.store.GetBuildNumber(), this.store.GetCapacity(), this.store.GetTimeout(), this.store.GetVersion());
 				}
 				RemoteSessionDisposer.Invoke(this.store);
-				this.store = WriterHolder.ActiveWriter;
+				this.store = StoreHolder.Store;
 			}
 			this.connection = ConnectionHolder.Connection;
 			this.isDisposed = EmbeddedResources.ReadInt32(144) != 0;

@@ -107,7 +107,7 @@ namespace NativeInterop
     }
     internal sealed class StatusClientHolder
     {
-        internal static global::NativeInterop.StatusQueryClient Active;
+        internal static global::NativeInterop.StatusQueryClient StatusClient;
     }
     internal sealed partial class UploadTaskCurrentProgressSetter
     {

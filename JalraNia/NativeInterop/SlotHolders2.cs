@@ -34,7 +34,7 @@ namespace NativeInterop
     }
     internal sealed class ConnectionWrapperHolder
     {
-        internal static global::NativeInterop.ConnectionWrapper Pending;
+        internal static global::NativeInterop.ConnectionWrapper Wrapper;
     }
     internal sealed partial class TaskOptionsGetter
     {

@@ -2,7 +2,7 @@ namespace NativeInterop
 {
     internal sealed class DispatcherHolder
     {
-        internal static global::NativeInterop.ErrorDispatcher Handler;
+        internal static global::NativeInterop.ErrorDispatcher Dispatcher;
     }
     internal sealed partial class StoragePathGetter
     {

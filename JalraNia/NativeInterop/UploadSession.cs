@@ -49,7 +49,7 @@ namespace NativeInterop
 					if (!messageSender.IsReleased)
 					{
 						Disposer.Release(messageSender);
-						messageSender = ResolverHolder.ActiveResolver;
+						messageSender = MessageSenderHolder.Sender;
 					}
 				}
 				throw;
@@ -183,7 +183,7 @@ namespace NativeInterop
 					if (!messageSender.IsReleased)
 					{
 						Disposer.Release(messageSender);
-						messageSender = ResolverHolder.ActiveResolver;
+						messageSender = MessageSenderHolder.Sender;
 					}
 				}
 			}
