@@ -91,7 +91,7 @@ namespace JaldeMex.Omega.Services.AppSettings.ConfigSettings
             get
             {
                 var path = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-                // OC-7116: Project folder was not added into .zip if not on same disk (fix path for network locations)
+                // Project folder was not added into .zip if not on same disk (fix path for network locations)
                 if (path.StartsWith(@"\\"))
                     path = @"\" + path;
                 return Path.Combine(path, JaldeMexFolder, OmegaFolder, ProjectsFolder);
