@@ -141,22 +141,22 @@ namespace JaldeMex.Omega.Services.KnxTopology
                         }
                     case DomainType.Distribution:
                         {
-                            foreach (BusDevice devices in domain.GetBusDevices(BusType.TP))
+                            foreach (BusDevice device in domain.GetBusDevices(BusType.TP))
                             {
-                                if (devices.BusType != BusType.TP1_POWER_SUPPLY
-                                    && !BusDeviceDesigner.IsLineCoupler(devices) && !BusDeviceDesigner.IsIpCoupler(devices))
+                                if (device.BusType != BusType.TP1_POWER_SUPPLY
+                                    && !BusDeviceDesigner.IsLineCoupler(device) && !BusDeviceDesigner.IsIpCoupler(device))
                                 {
-                                    SModeDevice smodeDevice = (SModeDevice) devices.PhysicalDevice;
+                                    SModeDevice smodeDevice = (SModeDevice) device.PhysicalDevice;
                                     if (smodeDevice.Line.Address == 0 && smodeDevice.Ia == 0)
                                     {
                                         if(smodeDevice.Segment == 1)
                                         {
-                                            SModeDeviceDesigner.UpdateIA(devices, smodeDevice.Line, 4, 0);
+                                            SModeDeviceDesigner.UpdateIA(device, smodeDevice.Line, 4, 0);
                                         }
-                                        NotAssociatedDevices.Add(new KnxDevice(devices.Name, KnxDeviceType.Actuator, devices));
+                                        NotAssociatedDevices.Add(new KnxDevice(device.Name, KnxDeviceType.Actuator, device));
                                     } else
                                     {
-                                        AssociatedDevices.Add(new KnxDevice(devices.Name, KnxDeviceType.Actuator, devices));
+                                        AssociatedDevices.Add(new KnxDevice(device.Name, KnxDeviceType.Actuator, device));
                                     }
                                 }
                             }

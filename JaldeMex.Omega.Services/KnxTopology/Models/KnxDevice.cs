@@ -93,9 +93,9 @@ namespace JaldeMex.Omega.Services.KnxTopology.Models
 
         public void UpdatePhysicalAddress()
         {
-            string l = Welsaria.Omega.Core.Design.LineDesigner.AddressToString(((SModeDevice)BusDevice.PhysicalDevice).Line.Address);
-            string d = ((SModeDevice)BusDevice.PhysicalDevice).Ia.ToString();
-            PhysicalAddress = l + "." + d;
+            string lineAddress = Welsaria.Omega.Core.Design.LineDesigner.AddressToString(((SModeDevice)BusDevice.PhysicalDevice).Line.Address);
+            string deviceAddress = ((SModeDevice)BusDevice.PhysicalDevice).Ia.ToString();
+            PhysicalAddress = lineAddress + "." + deviceAddress;
         }
 
         #region IComparableImplementation
