@@ -199,9 +199,9 @@ namespace JaldeMex.Omega.Services.Controllers
 
 		private void AddPowerSupply(Installation installation)
 		{
-			CatalogProduct controllerProduct = CountryCatalog.Instance.CatalogDIN.FirstOrDefault(p =>
+			CatalogProduct powerSupplyProduct = CountryCatalog.Instance.CatalogDIN.FirstOrDefault(p =>
 				p.BusType == BusType.TP1_POWER_SUPPLY && p.ProductId == controllerPowerSupplyProductId);
-			if (controllerProduct == null)
+			if (powerSupplyProduct == null)
 			{
 				logger.Error($"Add controller power supply error : {controllerPowerSupplyProductId} not found in catalog.");
 				ModalDialogWindow.ShowModalDialog(Application.Current.MainWindow,
@@ -211,7 +211,7 @@ namespace JaldeMex.Omega.Services.Controllers
 			}
 
 			var building = installation.GetBuildings().First();
-			DomainDesigner.CreateBusDevice(building, controllerProduct, "controller power supply");
+			DomainDesigner.CreateBusDevice(building, powerSupplyProduct, "controller power supply");
 			DomainDesigner.ModifyDomain(building);
 		}
 
