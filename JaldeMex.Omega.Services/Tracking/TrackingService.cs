@@ -208,15 +208,15 @@ namespace JaldeMex.Omega.Services.Tracking
                     if (actionNextValue == null)
                         return;
                     UserModel user = actionNextValue.Item2 as UserModel;
-                    ProjectModel objToProject = actionNextValue.Item2 as ProjectModel;
+                    ProjectModel project = actionNextValue.Item2 as ProjectModel;
                     if (user != null)
                     {
                         await ProcessUser(actionNextValue.Item1, user);
                     }
 
-                    if (objToProject != null)
+                    if (project != null)
                     {
-                        await ProcessProject(actionNextValue.Item1, objToProject);
+                        await ProcessProject(actionNextValue.Item1, project);
                     }
                 }
             }
