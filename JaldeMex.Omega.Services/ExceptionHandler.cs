@@ -68,17 +68,17 @@ namespace JaldeMex.Omega.Services
                 //case of ProjectManagement:Empty project
                 if (exception is InvalidProjectException || exception is EmptyProjectException)
                 {
-                    ProjectMetadata projectInvalide4SaveAs;
+                    ProjectMetadata invalidProject;
 
                     if (exception is InvalidProjectException)
-                        projectInvalide4SaveAs = ((InvalidProjectException)exception).ProjectMetadata;
+                        invalidProject = ((InvalidProjectException)exception).ProjectMetadata;
                     else
-                        projectInvalide4SaveAs = ((EmptyProjectException)exception).ProjectMetadata;
+                        invalidProject = ((EmptyProjectException)exception).ProjectMetadata;
 
-                    string msgErrorPrjInvalid = string.Format(Resources_ErrorManagment.msgApplicationCrashDescription, projectInvalide4SaveAs.Name);
+                    string msgErrorPrjInvalid = string.Format(Resources_ErrorManagment.msgApplicationCrashDescription, invalidProject.Name);
                     ModalDialogWindow.ShowModalDialog(Resources_ErrorManagment.msgApplicationCrashWindowTitle, msgErrorPrjInvalid, true, Resources_ErrorManagment.msgApplicationCrashHeader, DialogButtons.OK, DialogIcon.Critical);
 
-                    ProjectManagerService.TagProjectAsCorrupted(projectInvalide4SaveAs);
+                    ProjectManagerService.TagProjectAsCorrupted(invalidProject);
                 }
                 // case by default
                 else
