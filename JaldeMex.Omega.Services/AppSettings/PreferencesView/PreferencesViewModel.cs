@@ -119,12 +119,12 @@ namespace JaldeMex.Omega.Services.AppSettings.PreferencesView
             {
                 try
                 {
-                    string[] tmp = AddrPart(value);
-                    tmp[0] = int.Parse(tmp[0]).ToString();
-                    tmp[1] = int.Parse(tmp[1]).ToString();
-                    tmp[2] = int.Parse(tmp[2]).ToString();
+                    string[] addressParts = AddrPart(value);
+                    addressParts[0] = int.Parse(addressParts[0]).ToString();
+                    addressParts[1] = int.Parse(addressParts[1]).ToString();
+                    addressParts[2] = int.Parse(addressParts[2]).ToString();
 
-                    unusableGaStart = int.Parse(tmp[0]).ToString() + "/" + int.Parse(tmp[1]).ToString() + "/" + int.Parse(tmp[2]).ToString();
+                    unusableGaStart = int.Parse(addressParts[0]).ToString() + "/" + int.Parse(addressParts[1]).ToString() + "/" + int.Parse(addressParts[2]).ToString();
                     OnPropertyChanged("UnusableGaStart");
                     OnPropertyChanged("UnusableGaStop");
                 }
@@ -143,12 +143,12 @@ namespace JaldeMex.Omega.Services.AppSettings.PreferencesView
             {
                 try
                 {
-                    string[] tmp = AddrPart(value);
-                    tmp[0] = int.Parse(tmp[0]).ToString();
-                    tmp[1] = int.Parse(tmp[1]).ToString();
-                    tmp[2] = int.Parse(tmp[2]).ToString();
+                    string[] addressParts = AddrPart(value);
+                    addressParts[0] = int.Parse(addressParts[0]).ToString();
+                    addressParts[1] = int.Parse(addressParts[1]).ToString();
+                    addressParts[2] = int.Parse(addressParts[2]).ToString();
 
-                    unusableGaStop = int.Parse(tmp[0]).ToString() + "/" + int.Parse(tmp[1]).ToString() + "/" + int.Parse(tmp[2]).ToString();
+                    unusableGaStop = int.Parse(addressParts[0]).ToString() + "/" + int.Parse(addressParts[1]).ToString() + "/" + int.Parse(addressParts[2]).ToString();
                     OnPropertyChanged("UnusableGaStart");
                     OnPropertyChanged("UnusableGaStop");
                 }
@@ -398,12 +398,12 @@ namespace JaldeMex.Omega.Services.AppSettings.PreferencesView
         {
             try
             {
-                string[] tmp = AddrPart(addr);
+                string[] addressParts = AddrPart(addr);
                 int calAddr = CalAddr(addr);
-                tmp[0] = int.Parse(tmp[0]).ToString();
-                tmp[1] = int.Parse(tmp[1]).ToString();
-                tmp[2] = int.Parse(tmp[2]).ToString();
-                if (calAddr == 0 || int.Parse(tmp[0]) < 0 || int.Parse(tmp[0]) > 15 || int.Parse(tmp[1]) < 0 || int.Parse(tmp[1]) > 7 || int.Parse(tmp[2]) < 0 || int.Parse(tmp[2]) > 255)
+                addressParts[0] = int.Parse(addressParts[0]).ToString();
+                addressParts[1] = int.Parse(addressParts[1]).ToString();
+                addressParts[2] = int.Parse(addressParts[2]).ToString();
+                if (calAddr == 0 || int.Parse(addressParts[0]) < 0 || int.Parse(addressParts[0]) > 15 || int.Parse(addressParts[1]) < 0 || int.Parse(addressParts[1]) > 7 || int.Parse(addressParts[2]) < 0 || int.Parse(addressParts[2]) > 255)
                 {
                     return false;
                 }
@@ -424,8 +424,8 @@ namespace JaldeMex.Omega.Services.AppSettings.PreferencesView
 
         private int CalAddr(string addr)
         {
-            string[] tmp = AddrPart(addr);
-            return (int.Parse(tmp[0]) * 2048 + int.Parse(tmp[1]) * 256 + int.Parse(tmp[2]));
+            string[] addressParts = AddrPart(addr);
+            return (int.Parse(addressParts[0]) * 2048 + int.Parse(addressParts[1]) * 256 + int.Parse(addressParts[2]));
         }
 
         private void UpSparesExecute()
