@@ -29,8 +29,7 @@ namespace JaldeMex.Omega.Common.Controls
         {
 
             System.Enum myEnum = (System.Enum)value;
-            string description = GetEnumDescription(myEnum);
-            return description;
+            return GetEnumDescription(myEnum);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter,
