@@ -266,17 +266,17 @@ namespace JaldeMex.Omega.Common.Controls.OmegaProduct
                 {
                     bool isNoPreset = true;
 
-                    var preset = isAdmin ? presets : presets.Where(p => !p.Id.Contains(adminPreset));
+                    var availablePresets = isAdmin ? presets : presets.Where(p => !p.Id.Contains(adminPreset));
 
                     if (channelFunction.Preset != null && channelFunction.Preset.IsScene)
                     {
-                        ComboItem noPresetItem = new ComboItem(channelFunction.Preset.Id, LocalizationManager.Label(channelFunction.Preset));
-                        comboChannelPreset.PossibleItems.Add(noPresetItem);
+                        ComboItem scenePresetItem = new ComboItem(channelFunction.Preset.Id, LocalizationManager.Label(channelFunction.Preset));
+                        comboChannelPreset.PossibleItems.Add(scenePresetItem);
                         isNoPreset = false;
                     }
                     else
                     {
-                        foreach (var channelPreset in preset.OrderBy(p => p.Order))
+                        foreach (var channelPreset in availablePresets.OrderBy(p => p.Order))
                         {
                             if (!channelPreset.IsScene)
                             {
@@ -508,10 +508,10 @@ namespace JaldeMex.Omega.Common.Controls.OmegaProduct
             if (device.CatalogProduct.ProductId.StartsWith("MTN6215") && selectedParam.ProcParamDevice.Parameter.Definition.Id.StartsWith("screen-name-"))
             {
                 var functions = device.GetAllFunctions();
-                char n = selectedParam.ProcParamDevice.Parameter.Definition.Id.Last();
+                char screenNumber = selectedParam.ProcParamDevice.Parameter.Definition.Id.Last();
                 foreach (var f in functions)
                 {
-                    if (f.Channel.Id.StartsWith("screen" + n.ToString()))
+                    if (f.Channel.Id.StartsWith("screen" + screenNumber.ToString()))
                     {
                         if (f.Channel.Id.EndsWith("button") || f.Channel.Id.EndsWith("button1"))
                         {
