@@ -87,8 +87,8 @@ namespace JaldeMex.Omega.Common.Controls.Parameters
             if (obj == null)
                 return 1;
 
-            ProductAdvancedParameters otherSection = (ProductAdvancedParameters)obj;
-            return this.Order.CompareTo(otherSection.Order);
+            ProductAdvancedParameters otherParameters = (ProductAdvancedParameters)obj;
+            return this.Order.CompareTo(otherParameters.Order);
         }
     }
 }
