@@ -579,17 +579,17 @@ namespace JaldeMex.Omega.UI.Design
                         // Remove channels from scenes
                         this.RemoveFromScene(selIt as ProductViewModel);
                         this.SelectedFloor.RemoveDeviceFromMap(selIt as ProductViewModel);
-                        if ((vm as ProductViewModel).Load != null)
+                        if (vm.Load != null)
                         {
                             // remove all associated PanelConnector objects (multifloor link related)
-                            foreach (var panelConnector in (vm as ProductViewModel).Load.GetPanelConnectors())
+                            foreach (var panelConnector in vm.Load.GetPanelConnectors())
                             {
                                 PanelDesigner.DeletePanelConnector(panelConnector.Domain, panelConnector);
                             }
                         }
 
                         // remove item from selected items for copy
-                        SelectableItem itemToRemove = SelectedItemsForCopy.FirstOrDefault(p => p is ProductViewModel && (p as ProductViewModel).Id == (vm as ProductViewModel).Id);
+                        SelectableItem itemToRemove = SelectedItemsForCopy.FirstOrDefault(p => p is ProductViewModel && (p as ProductViewModel).Id == vm.Id);
                         if (itemToRemove != null)
                         {
                             SelectedItemsForCopy.Remove(itemToRemove);
@@ -1026,7 +1026,7 @@ namespace JaldeMex.Omega.UI.Design
                 if (!tempSelectedItems.Contains(product))
                 {
                     tempSelectedItems.Add(product);
-                    (product as SelectableItem).IsSelected = true;
+                    product.IsSelected = true;
                 }
             }
         }
@@ -1497,7 +1497,7 @@ namespace JaldeMex.Omega.UI.Design
             SceneDesigner.ModifyScene(scene);
             SceneDesigner.ApplyKnxEngine(scene);
 
-            var knxSceneEngine = SceneDesigner.CreateEngine(scene) as KnxSceneEngine;
+            var knxSceneEngine = SceneDesigner.CreateEngine(scene);
             knxSceneEngine.SetNumber(KnxSceneEngine.GetUnusedSceneNumber(this.installation));
 
             return scene;

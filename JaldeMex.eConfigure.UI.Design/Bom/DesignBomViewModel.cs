@@ -224,7 +224,7 @@ namespace JaldeMex.Omega.UI.Design.Bom
             foreach (var device in installation.GetDevices(DeviceType.Bus))
             {
                 var bus = device as BusDevice;
-                if (bus != null && (bus as BusDevice).BusType != BusType.IP)
+                if (bus != null && bus.BusType != BusType.IP)
                 {
                     BomDevice newBomDevice = new BomDevice(bus);
                     DroppedDevices.Add(newBomDevice);

@@ -27,7 +27,7 @@ namespace JaldeMex.Omega.UI.Design.Catalog
                 foreach (CatalogProductViewModel item in catalog)
                 {
                     var solutionCat = (SolutionCatalogProductViewModel)item;
-                    switch (this.SelectedItem.Tag as string)
+                    switch (this.SelectedItem.Tag)
                     {
                         case "Zallanex":
                             if (solutionCat.IsZallanex)

@@ -82,7 +82,7 @@ namespace JaldeMex.Omega.UI.Design.Multifloor
         /// </param>
         public MultifloorSwitchingControlViewModel(DesignViewModel design)
         {
-            this.floors = design.Floors.Where(f => (object)f != (object)design.SelectedFloor).ToList();
+            this.floors = design.Floors.Where(f => f != design.SelectedFloor).ToList();
             this.SelectedFloor = this.floors.First();
             this.ButtonResult = DialogResult.Cancel;
         }

@@ -75,7 +75,7 @@ namespace JaldeMex.Omega.UI.Design.Parameters
                             Resources_Design.errorModalTitle, DialogButtons.OKCancel, DialogIcon.Error, "", "");
                         if (result == DialogButtonResult.Cancel)
                         {
-                            PowerDesigner.SetPanel(SelectedProduct.Load, (Domain)null);
+                            PowerDesigner.SetPanel(SelectedProduct.Load, null);
                         }
                         else
                         {

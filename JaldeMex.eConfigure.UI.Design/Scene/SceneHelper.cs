@@ -46,7 +46,7 @@ namespace JaldeMex.Omega.UI.Design.Scene
         }
         private static void AddChannelToScene(SceneViewModel scene, ChannelViewModel channel, FloorViewModel selectedFloor)
         {
-            var engine = SceneDesigner.CreateEngine(scene.Scene) as KnxSceneEngine;
+            var engine = SceneDesigner.CreateEngine(scene.Scene);
             var deleteLinks = false;
             IReadOnlyCollection<IFunction> initialChannels = null;
             IReadOnlyCollection<Link> initialLinks = null;

@@ -73,7 +73,7 @@ namespace JaldeMex.Omega.UI.Design.Solution
 
             if (_solution.IconForSerialization != null)
             {
-                this.IconMediumSource = (System.Windows.Media.Imaging.BitmapSource)Import.StringToImage(_solution.IconForSerialization);
+                this.IconMediumSource = Import.StringToImage(_solution.IconForSerialization);
             }
             else
             {

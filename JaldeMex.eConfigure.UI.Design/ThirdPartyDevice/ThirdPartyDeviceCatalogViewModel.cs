@@ -31,7 +31,7 @@ namespace JaldeMex.Omega.UI.Design.ThirdPartyDevice
         {
             designViewModel = parent;
             Products.Clear();
-            ((List<object>)ComparerHelper.NaturalSort(productViewModels, "Label")).ForEach(s => Products.Add(s as CatalogProductViewModel));
+            ComparerHelper.NaturalSort(productViewModels, "Label").ForEach(s => Products.Add(s as CatalogProductViewModel));
 
             AllProducts = this.Products.ToList();
 

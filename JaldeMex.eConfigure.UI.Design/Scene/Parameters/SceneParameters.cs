@@ -75,7 +75,7 @@ namespace JaldeMex.Omega.UI.Design.Scene.Parameters
                     prefix = member.ParentDevice.Load.Domain.Name;
                 }
 
-                this.type = SceneDesigner.GetSceneValueType((IFunction)member.ParentDevice.Load);
+                this.type = SceneDesigner.GetSceneValueType(member.ParentDevice.Load);
                 if (this.type != ChannelTypes.SceneValueType.None)
                 {
                     FillParams(selecteScene, member);
@@ -121,7 +121,7 @@ namespace JaldeMex.Omega.UI.Design.Scene.Parameters
             SceneValue sceneValue;
             if (member.ParentDevice.Load != null)
             {
-                sceneValue = selecteScene.Scene.GetValue((IFunction)member.ParentDevice.Load, 1);
+                sceneValue = selecteScene.Scene.GetValue(member.ParentDevice.Load, 1);
             }
             else
             {
@@ -180,7 +180,7 @@ namespace JaldeMex.Omega.UI.Design.Scene.Parameters
                 SceneValue sceneValue2 = null;
                 if (member.ParentDevice.Load != null)
                 {
-                    sceneValue2 = selecteScene.Scene.GetValue((IFunction)member.ParentDevice.Load, 2);
+                    sceneValue2 = selecteScene.Scene.GetValue(member.ParentDevice.Load, 2);
                 }
                 else
                 {

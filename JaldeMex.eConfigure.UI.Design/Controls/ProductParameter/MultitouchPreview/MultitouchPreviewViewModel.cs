@@ -215,19 +215,19 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                             var dimDesignType = parameters.FirstOrDefault(p => p.Definition.Id == "Which_screen_design_do_you_use-dim");
 
                             symbolType = dimSwitchSymbol == null ? FunctionSymbolSw.Table : (Multitouch.FunctionSymbolSw)Enum.Parse(typeof(Multitouch.FunctionSymbolSw), dimSwitchSymbol.Value);
-                            symbolFunction = dimDesignType == null ? (object)FunctionDesign.Rotary :  (Multitouch.FunctionDesign)Enum.Parse(typeof(Multitouch.FunctionDesign), dimDesignType.Value);
+                            symbolFunction = dimDesignType == null ? FunctionDesign.Rotary :  (Multitouch.FunctionDesign)Enum.Parse(typeof(Multitouch.FunctionDesign), dimDesignType.Value);
 
                             break;
                         case "blind":
                         case "shutter":
                             var blindShutterDesign = parameters.FirstOrDefault(p => p.Definition.Id == "Which_screen_design_do_you_use-shutter");
-                            symbolFunction = blindShutterDesign == null ? (object)FunctionDesign.Rotary : (Multitouch.FunctionDesign)Enum.Parse(typeof(FunctionDesign), blindShutterDesign.Value);
+                            symbolFunction = blindShutterDesign == null ? FunctionDesign.Rotary : (Multitouch.FunctionDesign)Enum.Parse(typeof(FunctionDesign), blindShutterDesign.Value);
                             break;
 
                         case "scene":
                             var design = parameters.FirstOrDefault(p => p.Definition.Id == "Which_design_do_you_use-sc");
                             var sceneButtonPosition = parameters.FirstOrDefault(p => p.Definition.Id == "Position_of_buttons");
-                            symbolFunction = design == null ? (object)SceneRepresentation.ButtonWithSymbol : (SceneRepresentation)Enum.Parse(typeof(SceneRepresentation), design.Value);
+                            symbolFunction = design == null ? SceneRepresentation.ButtonWithSymbol : (SceneRepresentation)Enum.Parse(typeof(SceneRepresentation), design.Value);
 
                             // create the channels symbols based in buttons position
                             if ((SceneRepresentation)symbolFunction == SceneRepresentation.ButtonWithSymbol)
@@ -246,10 +246,10 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                 var modeSymbol4 = parameters.FirstOrDefault(p => p.Definition.Id == "Which_function_symbol_do_you_use-4");
 
 
-                                channel1.SymbolFunction = modeSymbol1 == null ? (object)FunctionSymbolScene.One : (Multitouch.FunctionSymbolScene)Enum.Parse(typeof(Multitouch.FunctionSymbolScene), modeSymbol1.Value);
-                                channel2.SymbolFunction = modeSymbol2 == null ? (object)FunctionSymbolScene.Two : (Multitouch.FunctionSymbolScene)Enum.Parse(typeof(Multitouch.FunctionSymbolScene), modeSymbol2.Value);
-                                channel3.SymbolFunction = modeSymbol3 == null ? (object)FunctionSymbolScene.Three : (Multitouch.FunctionSymbolScene)Enum.Parse(typeof(Multitouch.FunctionSymbolScene), modeSymbol3.Value);
-                                channel4.SymbolFunction = modeSymbol4 == null ? (object)FunctionSymbolScene.Four : (Multitouch.FunctionSymbolScene)Enum.Parse(typeof(Multitouch.FunctionSymbolScene), modeSymbol4.Value);
+                                channel1.SymbolFunction = modeSymbol1 == null ? FunctionSymbolScene.One : (Multitouch.FunctionSymbolScene)Enum.Parse(typeof(Multitouch.FunctionSymbolScene), modeSymbol1.Value);
+                                channel2.SymbolFunction = modeSymbol2 == null ? FunctionSymbolScene.Two : (Multitouch.FunctionSymbolScene)Enum.Parse(typeof(Multitouch.FunctionSymbolScene), modeSymbol2.Value);
+                                channel3.SymbolFunction = modeSymbol3 == null ? FunctionSymbolScene.Three : (Multitouch.FunctionSymbolScene)Enum.Parse(typeof(Multitouch.FunctionSymbolScene), modeSymbol3.Value);
+                                channel4.SymbolFunction = modeSymbol4 == null ? FunctionSymbolScene.Four : (Multitouch.FunctionSymbolScene)Enum.Parse(typeof(Multitouch.FunctionSymbolScene), modeSymbol4.Value);
 
                                 screen.Channels.Add(channel1);
                                 switch (position)
@@ -407,37 +407,37 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                             case "pb_hm":
                                 var oooff2FunctionSymbol = channelExtP.FirstOrDefault(p => p.Definition.Id == "Which_function_symbol_do_you_use-sw");
                                 var oooff2SymbolType = channelExtP.FirstOrDefault(p => p.Definition.Id == "Which_symbol_type_do_you_use-sw");
-                                symbolFunction = oooff2FunctionSymbol == null ? (object)FunctionSymbolEdge.NightLight : (Multitouch.FunctionSymbolEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolEdge), oooff2FunctionSymbol.Value);
-                                symbolType = oooff2SymbolType == null ? (object)FunctionSymbolTypeEdge.SymbolWithBackground : (Multitouch.FunctionSymbolTypeEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolTypeEdge), oooff2SymbolType.Value);
+                                symbolFunction = oooff2FunctionSymbol == null ? FunctionSymbolEdge.NightLight : (Multitouch.FunctionSymbolEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolEdge), oooff2FunctionSymbol.Value);
+                                symbolType = oooff2SymbolType == null ? FunctionSymbolTypeEdge.SymbolWithBackground : (Multitouch.FunctionSymbolTypeEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolTypeEdge), oooff2SymbolType.Value);
                                 break;
                             case "pb_oo_onoff":
                             case "pb_oo_offon":
                                 var oooff2EdgeFunctionSymbol = channelExtP.FirstOrDefault(p => p.Definition.Id == "Which_function_symbol_do_you_use-edges");
                                 var oooff2EdgeSymbolType = channelExtP.FirstOrDefault(p => p.Definition.Id == "Which_symbol_type_do_you_use-edges");
-                                symbolFunction = oooff2EdgeFunctionSymbol == null ? (object)FunctionSymbolEdge.NightLight : (Multitouch.FunctionSymbolEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolEdge), oooff2EdgeFunctionSymbol.Value);
-                                symbolType = oooff2EdgeSymbolType == null ? (object)FunctionSymbolTypeEdge.SymbolWithBackground : (Multitouch.FunctionSymbolTypeEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolTypeEdge), oooff2EdgeSymbolType.Value);
+                                symbolFunction = oooff2EdgeFunctionSymbol == null ? FunctionSymbolEdge.NightLight : (Multitouch.FunctionSymbolEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolEdge), oooff2EdgeFunctionSymbol.Value);
+                                symbolType = oooff2EdgeSymbolType == null ? FunctionSymbolTypeEdge.SymbolWithBackground : (Multitouch.FunctionSymbolTypeEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolTypeEdge), oooff2EdgeSymbolType.Value);
                                 break;
                             case "pb_dim_toggle":
                             case "pb_dim_inc":
                             case "pb_dim_dec":
                                 var dimmingFunctionSymbol = channelExtP.FirstOrDefault(p => p.Definition.Id == "Which_function_symbol_do_you_use-dim");
                                 var dimmingSymbolType = channelExtP.FirstOrDefault(p => p.Definition.Id == "Which_symbol_type_do_you_use-dim");
-                                symbolFunction = dimmingFunctionSymbol == null ? (object)FunctionSymbolEdge.NightLight : (Multitouch.FunctionSymbolEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolEdge), dimmingFunctionSymbol.Value);
-                                symbolType = dimmingSymbolType == null ? (object)FunctionSymbolTypeEdge.SymbolWithBackground : (Multitouch.FunctionSymbolTypeEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolTypeEdge), dimmingSymbolType.Value);
+                                symbolFunction = dimmingFunctionSymbol == null ? FunctionSymbolEdge.NightLight : (Multitouch.FunctionSymbolEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolEdge), dimmingFunctionSymbol.Value);
+                                symbolType = dimmingSymbolType == null ? FunctionSymbolTypeEdge.SymbolWithBackground : (Multitouch.FunctionSymbolTypeEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolTypeEdge), dimmingSymbolType.Value);
                                 break;
                             case "pb_blind_toggle":
                             case "pb_blind_up":
                             case "pb_blind_down":
                                 var blindShutterSwitchFunctionSymbol = channelExtP.FirstOrDefault(p => p.Definition.Id == "Which_function_symbol_do_you_use-blind");
                                 var blindShutterSwitchSymbolType = channelExtP.FirstOrDefault(p => p.Definition.Id == "Which_symbol_type_do_you_use-blind");
-                                symbolFunction = blindShutterSwitchFunctionSymbol == null ? (object)FunctionSymbolEdge.NightLight : (Multitouch.FunctionSymbolEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolEdge), blindShutterSwitchFunctionSymbol.Value);
-                                symbolType = blindShutterSwitchSymbolType == null ? (object)FunctionSymbolTypeEdge.SymbolWithBackground : (Multitouch.FunctionSymbolTypeEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolTypeEdge), blindShutterSwitchSymbolType.Value);
+                                symbolFunction = blindShutterSwitchFunctionSymbol == null ? FunctionSymbolEdge.NightLight : (Multitouch.FunctionSymbolEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolEdge), blindShutterSwitchFunctionSymbol.Value);
+                                symbolType = blindShutterSwitchSymbolType == null ? FunctionSymbolTypeEdge.SymbolWithBackground : (Multitouch.FunctionSymbolTypeEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolTypeEdge), blindShutterSwitchSymbolType.Value);
                                 break;
                             case "pb_scene":
                                 var sceneSwitchFunctionSymbol = channelExtP.FirstOrDefault(p => p.Definition.Id == "Which_function_symbol_do_you_use-scene");
                                 var sceneSwitchSymbolType = channelExtP.FirstOrDefault(p => p.Definition.Id == "Which_symbol_type_do_you_use-scene");
-                                symbolFunction = sceneSwitchFunctionSymbol == null ? (object)FunctionSymbolEdge.NightLight : (Multitouch.FunctionSymbolEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolEdge), sceneSwitchFunctionSymbol.Value);
-                                symbolType = sceneSwitchSymbolType == null ? (object)FunctionSymbolTypeEdge.SymbolWithBackground : (Multitouch.FunctionSymbolTypeEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolTypeEdge), sceneSwitchSymbolType.Value);
+                                symbolFunction = sceneSwitchFunctionSymbol == null ? FunctionSymbolEdge.NightLight : (Multitouch.FunctionSymbolEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolEdge), sceneSwitchFunctionSymbol.Value);
+                                symbolType = sceneSwitchSymbolType == null ? FunctionSymbolTypeEdge.SymbolWithBackground : (Multitouch.FunctionSymbolTypeEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolTypeEdge), sceneSwitchSymbolType.Value);
                                 break;
                             case "pb_oo_toggle":
                             case "pb_lck_toggle":
@@ -445,8 +445,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                             case "pb_lv_toggle":
                                 var switchFunctionSymbol = channelExtP.FirstOrDefault(p => p.Definition.Id == "Which_function_symbol_do_you_use-toggle");
                                 var switchSymbolType = channelExtP.FirstOrDefault(p => p.Definition.Id == "Which_symbol_type_do_you_use-toggle");
-                                symbolFunction = switchFunctionSymbol == null ? (object)FunctionSymbolEdge.NightLight : (Multitouch.FunctionSymbolEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolEdge), switchFunctionSymbol.Value);
-                                symbolType = switchSymbolType == null ? (object)FunctionSymbolTypeEdge.SymbolWithBackground : (Multitouch.FunctionSymbolTypeEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolTypeEdge), switchSymbolType.Value);
+                                symbolFunction = switchFunctionSymbol == null ? FunctionSymbolEdge.NightLight : (Multitouch.FunctionSymbolEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolEdge), switchFunctionSymbol.Value);
+                                symbolType = switchSymbolType == null ? FunctionSymbolTypeEdge.SymbolWithBackground : (Multitouch.FunctionSymbolTypeEdge)Enum.Parse(typeof(Multitouch.FunctionSymbolTypeEdge), switchSymbolType.Value);
                                 break;
                             
                         }
@@ -712,7 +712,7 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                     var buttonIndex = 0;
                                     foreach (var sceneChannel in screen.Channels)
                                     {
-                                        var type = (FunctionSymbolTypeEdge)FunctionSymbolTypeEdge.SymbolWithIndicationRing;
+                                        var type = FunctionSymbolTypeEdge.SymbolWithIndicationRing;
                                         var multitouchChanel = new MultitouchChannelRender
                                         {
                                             Icon = GetIconFromSceneEnum((FunctionSymbolScene)sceneChannel.SymbolFunction),
