@@ -923,16 +923,16 @@ namespace JaldeMex.Omega.UI.Design
             {
                 foreach (ProductViewModel product in SelectedFloor.GetAllProducts())
                 {
-                    product.IconRepresentation.Width = 16;
-                    product.IconRepresentation.Height = 16;
+                    product.IconRepresentation.Width = ProductIconRepresentation.XSmallWidth;
+                    product.IconRepresentation.Height = ProductIconRepresentation.XSmallHeight;
                 }
             }
             else
             {
                 foreach (ProductViewModel product in SelectedFloor.GetAllProducts())
                 {
-                    product.IconRepresentation.Width = 21;
-                    product.IconRepresentation.Height = 21;
+                    product.IconRepresentation.Width = ProductIconRepresentation.XNormalWidth;
+                    product.IconRepresentation.Height = ProductIconRepresentation.XNormalHeight;
                 }
             }
         }
@@ -1268,8 +1268,8 @@ namespace JaldeMex.Omega.UI.Design
 
                 if (this.IsZoomOut)
                 {
-                    pastedProduct.IconRepresentation.Width = 16;
-                    pastedProduct.IconRepresentation.Height = 16;
+                    pastedProduct.IconRepresentation.Width = ProductIconRepresentation.XSmallWidth;
+                    pastedProduct.IconRepresentation.Height = ProductIconRepresentation.XSmallHeight;
                 }
                 this.SelectedFloor.AddDeviceToMap(this.projectType, pastedProduct, x, y, this.IsZoomOut, this.IsEyeChecked, true);
                 EventAggregator.Instance.Publish(new UpdateBomDevicesCountEventMessage());
@@ -1301,8 +1301,8 @@ namespace JaldeMex.Omega.UI.Design
 
                 if (this.IsZoomOut)
                 {
-                    pastedProduct.IconRepresentation.Width = 16;
-                    pastedProduct.IconRepresentation.Height = 16;
+                    pastedProduct.IconRepresentation.Width = ProductIconRepresentation.XSmallWidth;
+                    pastedProduct.IconRepresentation.Height = ProductIconRepresentation.XSmallHeight;
                 }
                 this.SelectedFloor.AddDeviceToMap(this.projectType, pastedProduct, x, y, this.IsZoomOut, this.IsEyeChecked, true);
                 CopiedLoads.Add(new Tuple<ProductViewModel, int>(pastedProduct, copiedProduct.Load.Id));

@@ -1499,8 +1499,8 @@ namespace JaldeMex.Omega.UI.Design.Domains
                 device.InitializeIconRepresentation();
                 if (isZoomOut)
                 {
-                    device.IconRepresentation.Width = 16;
-                    device.IconRepresentation.Height = 16;
+                    device.IconRepresentation.Width = ProductIconRepresentation.XSmallWidth;
+                    device.IconRepresentation.Height = ProductIconRepresentation.XSmallHeight;
                 }
                 stopWatch.Stop();
                 Console.WriteLine("__ Init icon takes {0} ms", stopWatch.ElapsedMilliseconds);
@@ -1605,8 +1605,8 @@ namespace JaldeMex.Omega.UI.Design.Domains
                 device.IconRepresentation.IconSource = ProductImageHelper.LoadIcon(device.Load.Product.Channels.First().Type.Presets.First(p => p.Id == device.Load.PresetId).Icon.ImageMedium, true);
                 if (isZoomOut)
                 {
-                    device.IconRepresentation.Width = 16;
-                    device.IconRepresentation.Height = 16;
+                    device.IconRepresentation.Width = ProductIconRepresentation.XSmallWidth;
+                    device.IconRepresentation.Height = ProductIconRepresentation.XSmallHeight;
                 }
 
                 var channel = new ChannelViewModel(device.Load.GetFunctions().FirstOrDefault(), device) { CanShow = !isEyeChecked };
@@ -1690,8 +1690,8 @@ namespace JaldeMex.Omega.UI.Design.Domains
             };
             if (isZoomOut)
             {
-                device.IconRepresentation.Width = 16;
-                device.IconRepresentation.Height = 16;
+                device.IconRepresentation.Width = ProductIconRepresentation.XSmallWidth;
+                device.IconRepresentation.Height = ProductIconRepresentation.XSmallHeight;
             }
 
             if (product.DeviceModel != null)
