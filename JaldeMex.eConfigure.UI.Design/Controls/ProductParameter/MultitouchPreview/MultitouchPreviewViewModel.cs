@@ -500,8 +500,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                 Icon = GetIconFromSwEnum((FunctionSymbolSw)channel.SymbolType, FunctionState.Off, FunctionSize.Large),
                                 Stroke = Multitouch.BlackBrush,
                                 IconBrush = Multitouch.GreyBrush,
-                                EllipseSize = 100,
-                                IconSize = 50
+                                EllipseSize = Multitouch.LargeEllipseSize,
+                                IconSize = Multitouch.LargeSymbolSize
                             };
                             break;
                         case "switch-off":
@@ -510,8 +510,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                 Icon = GetIconFromSwEnum((FunctionSymbolSw)channel.SymbolType, FunctionState.On, FunctionSize.Large),
                                 Stroke = Multitouch.BlackBrush,
                                 IconBrush = Multitouch.WhiteBrush,
-                                EllipseSize = 100,
-                                IconSize = 50
+                                EllipseSize = Multitouch.LargeEllipseSize,
+                                IconSize = Multitouch.LargeSymbolSize
                             };
 
                             break;
@@ -526,8 +526,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                         Icon = GetIconFromSwEnum((FunctionSymbolSw)channel.SymbolType, FunctionState.Off, FunctionSize.Small),
                                         Stroke = Multitouch.BlackBrush,
                                         IconBrush = Multitouch.GreyBrush,
-                                        EllipseSize = 50,
-                                        IconSize = 25
+                                        EllipseSize = Multitouch.SmallEllipseSize,
+                                        IconSize = Multitouch.SmallSymbolSize
                                     };
 
                                     // Create backgrounds
@@ -540,8 +540,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                         Icon = GetIconFromSwEnum((FunctionSymbolSw)channel.SymbolType, FunctionState.Off, FunctionSize.Large),
                                         Stroke = Multitouch.BlackBrush,
                                         IconBrush = Multitouch.GreyBrush,
-                                        EllipseSize = 100,
-                                        IconSize = 50
+                                        EllipseSize = Multitouch.LargeEllipseSize,
+                                        IconSize = Multitouch.LargeSymbolSize
                                     };
                                     // Create backgrounds
                                     screen.CircleMiddleBackground = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.VCIRGREYLG);
@@ -562,8 +562,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                         Icon = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.SMALL_HEIGHT4),
                                         Stroke = Multitouch.BlackBrush,
                                         IconBrush = Multitouch.GreenBrush,
-                                        EllipseSize = 50,
-                                        IconSize = 25
+                                        EllipseSize = Multitouch.SmallEllipseSize,
+                                        IconSize = Multitouch.SmallSymbolSize
                                     };
 
                                     // Create backgrounds
@@ -575,8 +575,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                         Icon = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.SMALL_SLATS0),
                                         Stroke = Multitouch.BlackBrush,
                                         IconBrush = Multitouch.GreenBrush,
-                                        EllipseSize = 50,
-                                        IconSize = 25
+                                        EllipseSize = Multitouch.SmallEllipseSize,
+                                        IconSize = Multitouch.SmallSymbolSize
                                     };
 
                                     // Create backgrounds
@@ -592,8 +592,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                         Icon = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.LARGE_HEIGHT0),
                                         Stroke = Multitouch.BlackBrush,
                                         IconBrush = Multitouch.WhiteBrush,
-                                        EllipseSize = 100,
-                                        IconSize = 50
+                                        EllipseSize = Multitouch.LargeEllipseSize,
+                                        IconSize = Multitouch.LargeSymbolSize
                                     };
                                     // Create backgrounds
                                     screen.CircleMiddleBackground = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.VCIRGREYLG);
@@ -611,8 +611,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                             Icon = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.LARGE_SLATS0),
                                             Stroke = Multitouch.BlackBrush,
                                             IconBrush = Multitouch.BlackBrush,
-                                            EllipseSize = 50,
-                                            IconSize = 25
+                                            EllipseSize = Multitouch.SmallEllipseSize,
+                                            IconSize = Multitouch.SmallSymbolSize
                                         }
                                     };
                                     screen.SubScreens.Add(subScreen);
@@ -633,8 +633,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                         Icon = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.SMALL_HEIGHT4),
                                         Stroke = Multitouch.BlackBrush,
                                         IconBrush = Multitouch.GreenBrush,
-                                        EllipseSize = 50,
-                                        IconSize = 25
+                                        EllipseSize = Multitouch.SmallEllipseSize,
+                                        IconSize = Multitouch.SmallSymbolSize
                                     };
 
                                     // Create backgrounds
@@ -649,8 +649,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                         Icon = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.LARGE_HEIGHT4),
                                         Stroke = Multitouch.BlackBrush,
                                         IconBrush = Multitouch.WhiteBrush,
-                                        EllipseSize = 100,
-                                        IconSize = 50
+                                        EllipseSize = Multitouch.LargeEllipseSize,
+                                        IconSize = Multitouch.LargeSymbolSize
                                     };
                                     // Create backgrounds
                                     screen.CircleMiddleBackground = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.VCIRGREYLG);
@@ -665,8 +665,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                 Icon = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.SMALL_HEIGHT4B),
                                 Stroke = Multitouch.WhiteBrush,
                                 IconBrush = Multitouch.BlackBrush,
-                                EllipseSize = 50,
-                                IconSize = 25
+                                EllipseSize = Multitouch.SmallEllipseSize,
+                                IconSize = Multitouch.SmallSymbolSize
                             };
 
                             // Bottom icon generation
@@ -675,8 +675,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                 Icon = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.SMALL_HEIGHT0B),
                                 Stroke = Multitouch.WhiteBrush,
                                 IconBrush = Multitouch.BlackBrush,
-                                EllipseSize = 50,
-                                IconSize = 25
+                                EllipseSize = Multitouch.SmallEllipseSize,
+                                IconSize = Multitouch.SmallSymbolSize
                             };
 
                             break;
@@ -718,8 +718,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                             Icon = GetIconFromSceneEnum((FunctionSymbolScene)sceneChannel.SymbolFunction),
                                             Stroke = type == FunctionSymbolTypeEdge.SymbolWithBackground ? Multitouch.BlackBrush : Multitouch.WhiteBrush,
                                             IconBrush = type == FunctionSymbolTypeEdge.SymbolWithBackground ? Multitouch.GreyBrush : Multitouch.BlackBrush,
-                                            EllipseSize = 50,
-                                            IconSize = 25
+                                            EllipseSize = Multitouch.SmallEllipseSize,
+                                            IconSize = Multitouch.SmallSymbolSize
                                         };
                                         switch (position)
                                         {
@@ -850,8 +850,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                     Icon = GetIconFromSwEnum((FunctionSymbolSw)multitouchChannel.SymbolType, FunctionState.Off, FunctionSize.Small),
                                     Stroke = Multitouch.BlackBrush,
                                     IconBrush = Multitouch.GreyBrush,
-                                    EllipseSize = 50,
-                                    IconSize = 25
+                                    EllipseSize = Multitouch.SmallEllipseSize,
+                                    IconSize = Multitouch.SmallSymbolSize
                                 };
 
                                 if (channelIndex2Commands == 0)
@@ -872,8 +872,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                     Icon = GetIconFromSwEnum((FunctionSymbolSw)multitouchChannel.SymbolType, FunctionState.On, FunctionSize.Small),
                                     Stroke = Multitouch.BlackBrush,
                                     IconBrush = Multitouch.WhiteBrush,
-                                    EllipseSize = 50,
-                                    IconSize = 25
+                                    EllipseSize = Multitouch.SmallEllipseSize,
+                                    IconSize = Multitouch.SmallSymbolSize
                                 };
 
                                 if (channelIndex2Commands == 0)
@@ -893,8 +893,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                     Icon = GetIconFromSwEnum((FunctionSymbolSw)multitouchChannel.SymbolType, FunctionState.Off, FunctionSize.Small),
                                     Stroke = Multitouch.BlackBrush,
                                     IconBrush = Multitouch.GreyBrush,
-                                    EllipseSize = 50,
-                                    IconSize = 25
+                                    EllipseSize = Multitouch.SmallEllipseSize,
+                                    IconSize = Multitouch.SmallSymbolSize
                                 };
                                 var iconBackground13 = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.VVERTGRE);
 
@@ -917,8 +917,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                     Icon = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.SMALL_HEIGHT4),
                                     Stroke = Multitouch.BlackBrush,
                                     IconBrush = Multitouch.GreenBrush,
-                                    EllipseSize = 50,
-                                    IconSize = 25
+                                    EllipseSize = Multitouch.SmallEllipseSize,
+                                    IconSize = Multitouch.SmallSymbolSize
                                 };
 
                                 // Create backgrounds
@@ -944,8 +944,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                     Icon = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.SMALL_HEIGHT4B),
                                     Stroke = Multitouch.WhiteBrush,
                                     IconBrush = Multitouch.BlackBrush,
-                                    EllipseSize = 50,
-                                    IconSize = 25
+                                    EllipseSize = Multitouch.SmallEllipseSize,
+                                    IconSize = Multitouch.SmallSymbolSize
                                 };
 
                                 // Bottom icon generation
@@ -954,8 +954,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                     Icon = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.SMALL_HEIGHT0B),
                                     Stroke = Multitouch.WhiteBrush,
                                     IconBrush = Multitouch.BlackBrush,
-                                    EllipseSize = 50,
-                                    IconSize = 25
+                                    EllipseSize = Multitouch.SmallEllipseSize,
+                                    IconSize = Multitouch.SmallSymbolSize
                                 };
 
                                 if (channelIndex2Commands == 0)
@@ -979,8 +979,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                         Icon = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.SMALL_SLATS0),
                                         Stroke = Multitouch.BlackBrush,
                                         IconBrush = Multitouch.GreenBrush,
-                                        EllipseSize = 50,
-                                        IconSize = 25
+                                        EllipseSize = Multitouch.SmallEllipseSize,
+                                        IconSize = Multitouch.SmallSymbolSize
                                     };
 
                                 // Create backgrounds
@@ -1016,8 +1016,8 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                             Icon = GetIconFromEdgeEnum((FunctionSymbolEdge)channelExt.SymbolFunction, type),
                             Stroke = type == FunctionSymbolTypeEdge.SymbolWithBackground ? Multitouch.BlackBrush : Multitouch.WhiteBrush,
                             IconBrush = type == FunctionSymbolTypeEdge.SymbolWithBackground ? Multitouch.GreyBrush : Multitouch.BlackBrush,
-                            EllipseSize = 50,
-                            IconSize = 25
+                            EllipseSize = Multitouch.SmallEllipseSize,
+                            IconSize = Multitouch.SmallSymbolSize
                         };
                         switch (position2)
                         {
@@ -1135,9 +1135,9 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                         {
                             case (FunctionDesign.Vertical):
 
-                                var plusSymbol = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_PLUSON2), Stroke = Multitouch.WhiteBrush, IconBrush = Multitouch.BlackBrush, IconSize = 34, EllipseSize = 50 };
-                                var minusSymbol = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_MINUSON2), Stroke = Multitouch.WhiteBrush, IconBrush = Multitouch.BlackBrush, IconSize = 34, EllipseSize = 50 };
-                                var middleTemperatureSymbol = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.MIDDLETEMP), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.BlackBrush, IconSize = 50, EllipseSize = 50 };
+                                var plusSymbol = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_PLUSON2), Stroke = Multitouch.WhiteBrush, IconBrush = Multitouch.BlackBrush, IconSize = 34, EllipseSize = Multitouch.SmallEllipseSize };
+                                var minusSymbol = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_MINUSON2), Stroke = Multitouch.WhiteBrush, IconBrush = Multitouch.BlackBrush, IconSize = 34, EllipseSize = Multitouch.SmallEllipseSize };
+                                var middleTemperatureSymbol = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.MIDDLETEMP), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.BlackBrush, IconSize = 50, EllipseSize = Multitouch.SmallEllipseSize };
 
                                 if (isFanUsed)
                                 {
@@ -1149,7 +1149,7 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
 
                                     screen.TopRightIcon = plusSymbol;
                                     screen.BottomRightIcom = minusSymbol;
-                                    screen.MiddleRightIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_FANOFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.BlackBrush, IconSize = 25, EllipseSize = 50 };
+                                    screen.MiddleRightIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_FANOFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.BlackBrush, IconSize = Multitouch.SmallSymbolSize, EllipseSize = Multitouch.SmallEllipseSize };
                                 }
                                 else
                                 {
@@ -1167,7 +1167,7 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                     ParentScreen = screen,
                                     TopMiddleIcon = plusSymbol,
                                     BottomMiddleIcon = minusSymbol,
-                                    CenterIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_TMROFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.BlackBrush, EllipseSize = 50, IconSize = 25 }
+                                    CenterIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_TMROFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.BlackBrush, EllipseSize = Multitouch.SmallEllipseSize, IconSize = Multitouch.SmallSymbolSize }
                                 };
 
                                 screen.SubScreens.Add(subScreenNormal);
@@ -1176,7 +1176,7 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
 
                             case FunctionDesign.Rotary:
 
-                                var fanSymbol = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_ENEFFON), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.BlackBrush, IconSize = 25, EllipseSize = 50 };
+                                var fanSymbol = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_ENEFFON), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.BlackBrush, IconSize = Multitouch.SmallSymbolSize, EllipseSize = Multitouch.SmallEllipseSize };
                                 screen.BottomRightIcom = fanSymbol;
                                 screen.CircleMiddleBackground = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.VCIRHVACGT);
 
@@ -1185,20 +1185,20 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                                     Name = screen.Name,
                                     ParentScreen = screen,
                                     CircleMiddleBackground = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.VCIRGREYLG),
-                                    CenterIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.LARGE_TMROFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.GreyBrush, IconSize = 50, EllipseSize = 100 }
+                                    CenterIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.LARGE_TMROFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.GreyBrush, IconSize = Multitouch.LargeSymbolSize, EllipseSize = Multitouch.LargeEllipseSize }
                                 };
                                 screen.SubScreens.Add(subScreenRotaryFlatten);
 
                                 if (isFanUsed)
                                 {
-                                    screen.BottomLeftIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_FANOFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.BlackBrush, IconSize = 25, EllipseSize = 50 };
+                                    screen.BottomLeftIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_FANOFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.BlackBrush, IconSize = Multitouch.SmallSymbolSize, EllipseSize = Multitouch.SmallEllipseSize };
 
                                     var subScreenRotaryFan = new MultitouchScreen
                                     {
                                         Name = screen.Name,
                                         ParentScreen = screen,
                                         CircleMiddleBackground = ProductImageHelper.ToBitmapImage(Resources_MultitouchImages.VCIRFAN),
-                                        CenterIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.LARGE_FANOFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.GreyBrush, EllipseSize = 100, IconSize = 50 }
+                                        CenterIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.LARGE_FANOFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.GreyBrush, EllipseSize = Multitouch.LargeEllipseSize, IconSize = Multitouch.LargeSymbolSize }
                                     };
 
                                     screen.SubScreens.Add(subScreenRotaryFan);
@@ -1211,10 +1211,10 @@ namespace JaldeMex.Omega.UI.Design.Controls.ProductParameter.MultitouchPreview
                         {
                             Name = screen.Name,
                             ParentScreen = screen,
-                            TopLeftIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_DAYOFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.GreyBrush, IconSize = 25, EllipseSize = 50 },
-                            TopRightIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_ECOON), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.WhiteBrush, IconSize = 25, EllipseSize = 50 },
-                            BottomLeftIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_NIGHTOFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.GreyBrush, IconSize = 25, EllipseSize = 50 },
-                            BottomRightIcom = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_HVACOFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.GreyBrush, IconSize = 25, EllipseSize = 50 }
+                            TopLeftIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_DAYOFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.GreyBrush, IconSize = Multitouch.SmallSymbolSize, EllipseSize = Multitouch.SmallEllipseSize },
+                            TopRightIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_ECOON), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.WhiteBrush, IconSize = Multitouch.SmallSymbolSize, EllipseSize = Multitouch.SmallEllipseSize },
+                            BottomLeftIcon = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_NIGHTOFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.GreyBrush, IconSize = Multitouch.SmallSymbolSize, EllipseSize = Multitouch.SmallEllipseSize },
+                            BottomRightIcom = new MultitouchChannelRender { Icon = ProductImageHelper.ToBitmapImage( Resources_MultitouchImages.SMALL_HVACOFF), Stroke = Multitouch.BlackBrush, IconBrush = Multitouch.GreyBrush, IconSize = Multitouch.SmallSymbolSize, EllipseSize = Multitouch.SmallEllipseSize }
                         };
 
                         screen.SubScreens.Add(subScreenTemperature);
