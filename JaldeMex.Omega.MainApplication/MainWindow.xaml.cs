@@ -201,7 +201,7 @@ namespace JaldeMex.Omega.MainApplication
                 // Changes need to properly display the maximize/unmaximize 
                 ParentMainWindow.StateChanged += MainWindow_StateChanged;
                 this.Loaded += MainWindow_Loaded;
-                // #3121: Third party tool exception after components list is updated.
+                // Unsubscribes when unloaded: avoids a third party tool exception after the components list is updated.
                 Unloaded += OnUnloaded;
             }
             catch (Exception exception)
@@ -254,7 +254,7 @@ namespace JaldeMex.Omega.MainApplication
             updateBomCountToken = EventAggregator.Instance.Subscribe<UpdateBomDevicesCountEventMessage>(ViewModel.ComputeProductsCount);
         }
 
-        // #3121: Third party tool exception after components list is updated.
+        // Unsubscribes when unloaded: avoids a third party tool exception after the components list is updated.
         private void OnUnloaded(object sender, RoutedEventArgs routedEventArgs)
         {
             EventAggregator.Instance.UnSubscribe(openThirdPartyToolToken);
@@ -436,7 +436,7 @@ namespace JaldeMex.Omega.MainApplication
                                 {
                                     foreach (TabItem tabItem in e.RemovedItems)
                                     {
-                                        // Ignore ApplicationMenu tabItem (#158): it keeps its menu
+                                        // Ignore ApplicationMenu tabItem: it keeps its menu
                                         if (GetTabIndex(tabItem) == 4) continue;
                                         var disposable = tabItem.Content as IDisposable;
                                         var releaseEvent = tabItem.Content as IReleaseEvents;
@@ -497,7 +497,7 @@ namespace JaldeMex.Omega.MainApplication
             {
                 int addedTabIndex = GetTabIndex(addedItem);
 
-                // Ignore ApplicationMenu tabItem (#158)
+                // Ignore ApplicationMenu tabItem
                 if (addedTabIndex == 4) 
                     return;
 
