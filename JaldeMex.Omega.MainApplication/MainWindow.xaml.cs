@@ -650,7 +650,7 @@ namespace JaldeMex.Omega.MainApplication
             }
         }
 
-        public struct MINMAXINFOz
+        public struct MINMAXINFO
         {
             public POINT ptReserved;
 
