@@ -160,26 +160,26 @@ namespace Welsaria.Omega.Core.Configuration.Ets
         {
             LOG.Debug("Adding device {0} with H2P {1} and order number {2} to line {3} with IA {4} and to building part {5} as {6}loaded", id, h2p, orderNumber, line, ia, buildingPart, withConfigurationLoaded ? "" : "not ");
 
-            UnifiedCatalogItem dev = FindProduct(h2p, orderNumber);
+            UnifiedCatalogItem catalogItem = FindProduct(h2p, orderNumber);
             Line l = GetOrCreateLine((UInt16)line, mainLineMedium);
 
-            var dev2 = m_inst.AllDevices.Add(dev, 1, Knx.Ets.Common.Types.Strategies.AddressAllocations.ASCENDING, (UInt16)ia);
-            l.Link(dev2);
-            Device dev3 = dev2.First();
+            var addedDevices = m_inst.AllDevices.Add(catalogItem, 1, Knx.Ets.Common.Types.Strategies.AddressAllocations.ASCENDING, (UInt16)ia);
+            l.Link(addedDevices);
+            Device device = addedDevices.First();
 
-            if (dev3.Address != ia)
+            if (device.Address != ia)
             {
-                dev3.Address = (UInt16)ia;
+                device.Address = (UInt16)ia;
             }
             if (name != null)
             {
-                dev3.Name = name;
+                device.Name = name;
             }
             if (buildingPart != null)
             {
                 if (m_buildingParts.TryGetValue(buildingPart, out var part))
                 {
-                    part.Link(dev3);
+                    part.Link(device);
                 }
                 else
                 {
@@ -188,13 +188,13 @@ namespace Welsaria.Omega.Core.Configuration.Ets
             }
             if (withConfigurationLoaded)
             {
-                dev3.IndividualAddressLoaded = true;
-                dev3.ApplicationProgramLoaded = true;
-                dev3.MediumConfigLoaded = true;
-                dev3.CommunicationPartLoaded = true;
-                dev3.ParametersLoaded = true;
+                device.IndividualAddressLoaded = true;
+                device.ApplicationProgramLoaded = true;
+                device.MediumConfigLoaded = true;
+                device.CommunicationPartLoaded = true;
+                device.ParametersLoaded = true;
             }
-            m_devices[id] = dev3;
+            m_devices[id] = device;
             return Task.CompletedTask;
         }
 
@@ -468,8 +468,8 @@ namespace Welsaria.Omega.Core.Configuration.Ets
                     }
                     else
                     {
-                        var progEvt2 = e as OnlineOperationProgModeEventArgs;
-                        if (progEvt2 != null)
+                        var progModeEvt = e as OnlineOperationProgModeEventArgs;
+                        if (progModeEvt != null)
                         {
                             if (!m_progModeRequested)
                             {
@@ -608,20 +608,20 @@ namespace Welsaria.Omega.Core.Configuration.Ets
                 {
                     range = m_inst.GroupRanges.Add("main" + mIdx, 1, Knx.Ets.Common.Types.Strategies.AddressAllocations.ASCENDING, mIdx).First();
                 }
-                GroupRange range2 = null;
+                GroupRange middleRange = null;
                 foreach (var oga in range.GroupRanges)
                 {
                     if (oga.Address == maIdx)
                     {
-                        range2 = oga;
+                        middleRange = oga;
                         break;
                     }
                 }
-                if (range2 == null)
+                if (middleRange == null)
                 {
-                    range2 = range.GroupRanges.Add("middle" + maIdx, 1, Knx.Ets.Common.Types.Strategies.AddressAllocations.ASCENDING, maIdx).First();
+                    middleRange = range.GroupRanges.Add("middle" + maIdx, 1, Knx.Ets.Common.Types.Strategies.AddressAllocations.ASCENDING, maIdx).First();
                 }
-                foreach (var aga in range2.GroupAddresses)
+                foreach (var aga in middleRange.GroupAddresses)
                 {
                     if (aga.Address == raIdx)
                     {
@@ -631,7 +631,7 @@ namespace Welsaria.Omega.Core.Configuration.Ets
                 }
                 if (coa == null)
                 {
-                    coa = range2.GroupAddresses.Add(name ?? "ga" + raIdx, 1, Knx.Ets.Common.Types.Strategies.AddressAllocations.ASCENDING, raIdx).First();
+                    coa = middleRange.GroupAddresses.Add(name ?? "ga" + raIdx, 1, Knx.Ets.Common.Types.Strategies.AddressAllocations.ASCENDING, raIdx).First();
                 }
                 m_groupAddresses[address] = coa;
             }
