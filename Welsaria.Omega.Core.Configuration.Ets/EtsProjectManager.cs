@@ -484,7 +484,7 @@ namespace Welsaria.Omega.Core.Configuration.Ets
 
         private void OnProgModeRequested()
         {
-            m_progress = -100;
+            m_progress = (int)DownloadProgressState.ProgModeRequested;
         }
 
         private void OnProgressUpdated(UInt32 progress)
