@@ -130,20 +130,20 @@ namespace Welsaria.Omega.Core.Configuration.Ets
             nsManager.AddNamespace("knx", "http://schemas.datacontract.org/2004/07/Knx.Ets.ViewModel.OnlineOperations");
 
             XmlNode sParameters = globalDoc.SelectSingleNode("//knx:ArrayOfFalconOpenParameters/knx:FalconOpenParameters", nsManager);
-            XmlNode node0 = sParameters.SelectSingleNode("knx:IndividualAddress", nsManager);
-            node0.InnerText = intf.IndividualAddress;
+            XmlNode node = sParameters.SelectSingleNode("knx:IndividualAddress", nsManager);
+            node.InnerText = intf.IndividualAddress;
             string mac = string.Join(":", intf.MacAddress.GetAddressBytes().Select(b => b.ToString("X2")));
-            node0 = sParameters.SelectSingleNode("knx:MacAddress", nsManager);
-            node0.InnerText = mac;
+            node = sParameters.SelectSingleNode("knx:MacAddress", nsManager);
+            node.InnerText = mac;
 
             sParameters = sParameters.SelectSingleNode("knx:Parameters", nsManager);
             string name = "Omega KNX/IP";
-            node0 = sParameters.SelectSingleNode("Name", nsManager);
-            node0.InnerText = name;
-            node0 = sParameters.SelectSingleNode("IPAddress", nsManager);
-            node0.InnerText = intf.IpAddress.ToString();
-            node0 = sParameters.SelectSingleNode("IPPort", nsManager);
-            node0.InnerText = intf.IpPort.ToString();
+            node = sParameters.SelectSingleNode("Name", nsManager);
+            node.InnerText = name;
+            node = sParameters.SelectSingleNode("IPAddress", nsManager);
+            node.InnerText = intf.IpAddress.ToString();
+            node = sParameters.SelectSingleNode("IPPort", nsManager);
+            node.InnerText = intf.IpPort.ToString();
 
             globalDoc.Save(connectionPath);
 
@@ -155,18 +155,18 @@ namespace Welsaria.Omega.Core.Configuration.Ets
             nsManager.AddNamespace("knx", "http://schemas.datacontract.org/2004/07/Knx.Ets.ViewModel.OnlineOperations");
 
             sParameters = doc.SelectSingleNode("//knx:FalconOpenParameters.UserSettingsFalconParameters", nsManager);
-            node0 = sParameters.SelectSingleNode("knx:IndividualAddress", nsManager);
-            node0.InnerText = intf.IndividualAddress;
-            node0 = sParameters.SelectSingleNode("knx:MacAddress", nsManager);
-            node0.InnerText = mac;
+            node = sParameters.SelectSingleNode("knx:IndividualAddress", nsManager);
+            node.InnerText = intf.IndividualAddress;
+            node = sParameters.SelectSingleNode("knx:MacAddress", nsManager);
+            node.InnerText = mac;
 
             sParameters = sParameters.SelectSingleNode("knx:Parameters", nsManager);
-            node0 = sParameters.SelectSingleNode("Name", nsManager);
-            node0.InnerText = name;
-            node0 = sParameters.SelectSingleNode("IPAddress", nsManager);
-            node0.InnerText = intf.IpAddress.ToString();
-            node0 = sParameters.SelectSingleNode("IPPort", nsManager);
-            node0.InnerText = intf.IpPort.ToString();
+            node = sParameters.SelectSingleNode("Name", nsManager);
+            node.InnerText = name;
+            node = sParameters.SelectSingleNode("IPAddress", nsManager);
+            node.InnerText = intf.IpAddress.ToString();
+            node = sParameters.SelectSingleNode("IPPort", nsManager);
+            node.InnerText = intf.IpPort.ToString();
 
             connectionParameters.InnerText = doc.OuterXml;
         }
