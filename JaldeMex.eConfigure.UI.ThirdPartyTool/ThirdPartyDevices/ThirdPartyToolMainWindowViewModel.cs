@@ -102,7 +102,7 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ThirdPartyDevices
         {
             string productFileName = product.ProductId + ".zip";
 
-            var fileInfo = (ConfigSettings.ApplicationMode == 0 ? new DirectoryInfo(ConfigSettings.ThirdPartyDevicesFolderPath) : new DirectoryInfo(ConfigSettings.ThirdPartyDevicesDraftFolderPath)).GetFiles("*" + productFileName).FirstOrDefault();
+            var fileInfo = (ConfigSettings.ApplicationMode == ApplicationMode.DesignMode ? new DirectoryInfo(ConfigSettings.ThirdPartyDevicesFolderPath) : new DirectoryInfo(ConfigSettings.ThirdPartyDevicesDraftFolderPath)).GetFiles("*" + productFileName).FirstOrDefault();
 
             if (fileInfo == null)
             {
