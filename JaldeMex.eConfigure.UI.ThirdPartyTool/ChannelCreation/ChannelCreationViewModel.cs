@@ -91,8 +91,7 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ChannelCreation
             {
                 if (ChannelsAdded.Any())
                 {
-                    Channel chan = ChannelsAdded.FirstOrDefault(c => c.Row == row && c.Col == column);
-                    return chan;
+                    return ChannelsAdded.FirstOrDefault(c => c.Row == row && c.Col == column);
                 }
             }
             return null;
