@@ -106,9 +106,9 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ChannelCreation
             {
                 if (!item.IsGeneralChannel)
                 {
-                    DataGridCell t = DataGridHelper.GetDataGridCell(GridChannel, item.Row, item.Col);
-                    t.Content = GetImg(Resources_images.blackDot);
-                    t.ToolTip = "Channel " + item.ChannelNb;
+                    DataGridCell cell = DataGridHelper.GetDataGridCell(GridChannel, item.Row, item.Col);
+                    cell.Content = GetImg(Resources_images.blackDot);
+                    cell.ToolTip = "Channel " + item.ChannelNb;
                 }
             }
         }
@@ -119,9 +119,9 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ChannelCreation
             {
                 for (int j = 0; j < 10; j++)
                 {
-                    DataGridCell t = DataGridHelper.GetDataGridCell(GridChannel, i, j);
-                    t.Content = null;
-                    t.ToolTip = null;
+                    DataGridCell cell = DataGridHelper.GetDataGridCell(GridChannel, i, j);
+                    cell.Content = null;
+                    cell.ToolTip = null;
                 }
             }
         }
@@ -140,16 +140,16 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ChannelCreation
 
         private void ChangeCellContent(int row, int column)
         {
-            DataGridCell t = DataGridHelper.GetDataGridCell(GridChannel, row, column);
+            DataGridCell cell = DataGridHelper.GetDataGridCell(GridChannel, row, column);
 
             //No channel defined yet, add a channel to the GridChannel
-            if (t.Content == null)
+            if (cell.Content == null)
             {
                 if (moveModeSelected && chanSelected)
                 {
                     originCellFromWhereChannelWasMoved.Content = null;
-                    t.Content = GetImg(Resources_images.blackDot);
-                    t.ToolTip = "Channel " + chanSelectedToMove.ChannelNb;
+                    cell.Content = GetImg(Resources_images.blackDot);
+                    cell.ToolTip = "Channel " + chanSelectedToMove.ChannelNb;
                     chanSelectedToMove.Row = row;
                     chanSelectedToMove.Col = column;
                     chanSelected = false;
@@ -159,8 +159,8 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ChannelCreation
                 if (!moveModeSelected && viewModel.CreateChannel(row, column))
                 {
                     int newchanNb = viewModel.GetLastChannelNb();
-                    t.Content = GetImg(Resources_images.blackDot);
-                    t.ToolTip = "Channel " + newchanNb;
+                    cell.Content = GetImg(Resources_images.blackDot);
+                    cell.ToolTip = "Channel " + newchanNb;
                 }
             }
             else
@@ -168,9 +168,9 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ChannelCreation
                 if (moveModeSelected)
                 {
                     chanSelected = true;
-                    t.Content = GetImg(Resources_images.BlueDot);
+                    cell.Content = GetImg(Resources_images.BlueDot);
                     chanSelectedToMove = viewModel.GetChannel(row, column);
-                    originCellFromWhereChannelWasMoved = t;
+                    originCellFromWhereChannelWasMoved = cell;
                 }
                 SelectListBoxFromChannel(row, column);
             }
@@ -236,8 +236,8 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ChannelCreation
             if (ChannelListView.Items != null && ChannelListView.Items.Count > 0 && ChannelListView.SelectedItem != null)
             {
                 BlackCellForEveryDot();
-                DataGridCell t = GetSelectedLineCorrespondingDataCell();
-                t.Content = GetImg(Resources_images.BlueDot);
+                DataGridCell cell = GetSelectedLineCorrespondingDataCell();
+                cell.Content = GetImg(Resources_images.BlueDot);
             }
         }
 
