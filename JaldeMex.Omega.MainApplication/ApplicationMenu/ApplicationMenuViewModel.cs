@@ -310,8 +310,8 @@ namespace JaldeMex.Omega.MainApplication.ApplicationMenu
             }
 
             //Ziped Folder names
-            var ziperFolder = project.Name + ".zip";
-            var filePathZip = Path.Combine(backupFoldeName, ziperFolder);
+            var zipFileName = project.Name + ".zip";
+            var filePathZip = Path.Combine(backupFoldeName, zipFileName);
 
             //new Folder name
             var newFolderName = Path.Combine(backupFoldeName, project.Name);
@@ -357,8 +357,8 @@ namespace JaldeMex.Omega.MainApplication.ApplicationMenu
                 var fileCounter = 0;
                 while (File.Exists(filePathZip))
                 {
-                    var ziperFileCount = project.Name + "(" + fileCounter + ").zip";
-                    filePathZip = Path.Combine(backupFoldeName, ziperFileCount);
+                    var numberedZipFileName = project.Name + "(" + fileCounter + ").zip";
+                    filePathZip = Path.Combine(backupFoldeName, numberedZipFileName);
                     fileCounter++;
                 }
 
@@ -488,7 +488,7 @@ namespace JaldeMex.Omega.MainApplication.ApplicationMenu
         {
             var documentPath = ConfigSettings.SoftwareDocumentFolderPath;
 
-            var backupFoldeName = ConfigSettings.OmegaProjectFolderPath;
+            var projectFolderPath = ConfigSettings.OmegaProjectFolderPath;
             var thirdPartyDevicesFolderPath = ConfigSettings.ThirdPartyDevicesFolderPath;
 
             var thirdPartyDevicesFileNames = Directory.GetFiles(thirdPartyDevicesFolderPath).Select(Path.GetFileName).ToList();
@@ -500,9 +500,9 @@ namespace JaldeMex.Omega.MainApplication.ApplicationMenu
                 return;
             }
 
-            if (!Directory.Exists(backupFoldeName))
+            if (!Directory.Exists(projectFolderPath))
             {
-                Directory.CreateDirectory(backupFoldeName);
+                Directory.CreateDirectory(projectFolderPath);
             }
 
             var documentFolderPath = Path.Combine(documentPath, "tempForCopy");
@@ -542,9 +542,9 @@ namespace JaldeMex.Omega.MainApplication.ApplicationMenu
                             isThirdPartyDeviceImported = true;
                         }
                     }
-                    else if (File.Exists(Path.Combine(backupFoldeName, fileName)))
+                    else if (File.Exists(Path.Combine(projectFolderPath, fileName)))
                     {
-                        var newFilePath = Path.Combine(backupFoldeName, fileName);
+                        var newFilePath = Path.Combine(projectFolderPath, fileName);
                         var fileNameWithoutExtension = Path.GetFileNameWithoutExtension(fileName);
 
                         var counter = 0;
@@ -554,7 +554,7 @@ namespace JaldeMex.Omega.MainApplication.ApplicationMenu
                                 counter < 1 ? fileNameWithoutExtension + "_copied" + extension
                                     : fileNameWithoutExtension + "_copied" + "(" + counter + ")" + extension;
 
-                            newFilePath = Path.Combine(backupFoldeName, newFileName);
+                            newFilePath = Path.Combine(projectFolderPath, newFileName);
                             counter++;
                         }
                         File.Move(filePath, newFilePath);
@@ -567,8 +567,8 @@ namespace JaldeMex.Omega.MainApplication.ApplicationMenu
                     }
                     else
                     {
-                        var newFilePath = Path.Combine(backupFoldeName, fileName);
-                        File.Move(filePath, Path.Combine(backupFoldeName, fileName));
+                        var newFilePath = Path.Combine(projectFolderPath, fileName);
+                        File.Move(filePath, Path.Combine(projectFolderPath, fileName));
 
                         if (extension == ".omd")
                         {
