@@ -386,7 +386,7 @@ namespace JaldeMex.SesuBrick
             // Loop is simulating download
             for (int update = 0; update < 20 && statusDelegate != null; ++update)
             {
-                long downloadedSize = ((update + 1) * totalSize) / (long)20;
+                long downloadedSize = ((update + 1) * totalSize) / 20;
 
                 NotificationUpdateStatus retValue = statusDelegate(NotificationUpdateStage.DOWNLOADING, 
                     downloadedSize, totalSize, this, null);
