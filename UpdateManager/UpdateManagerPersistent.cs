@@ -64,8 +64,8 @@ namespace JaldeMex.SoftwareUpdate {
                     Directory.CreateDirectory(XmlFileDirectory);
                 }
                 var fs = new FileStream(decompressedFilePath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite); 
-                var reader = new XmlSerializer(typeof(UpdateManagerPersistent));
-                reader.Serialize(fs, Instance);
+                var serializer = new XmlSerializer(typeof(UpdateManagerPersistent));
+                serializer.Serialize(fs, Instance);
                 fs.Close();
 
                 //CompressFile
