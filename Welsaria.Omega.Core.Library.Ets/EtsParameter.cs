@@ -24,8 +24,8 @@ namespace Welsaria.Omega.Core.Library.Ets
         {
             DUMMY_TYPE = new ParameterType() { Id = "dummy", Type = ParameterTypeType.LIST };
             DUMMY_TYPE.ListParameter = new ListParameter(DUMMY_TYPE);
-            ListItem dummyItem1 = new ListItem(DUMMY_TYPE, "dummy", 1) { Value = "1" };
-            DUMMY_TYPE.ListParameter.Items.Add(dummyItem1);
+            ListItem dummyItem = new ListItem(DUMMY_TYPE, "dummy", 1) { Value = "1" };
+            DUMMY_TYPE.ListParameter.Items.Add(dummyItem);
         }
 
         public EtsParameter() { }
