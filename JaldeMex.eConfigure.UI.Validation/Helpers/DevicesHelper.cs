@@ -25,7 +25,7 @@ namespace JaldeMex.Omega.UI.Validation.Helpers
             if (topologyModel.BusDevices.Count() <= 1) return device != null ? ProgrammingMode.On : ProgrammingMode.Off;
 
             // If it's not the first scan, compare with current topology model.
-            if (!topologyModel.IsPhysicalDevicePresentZ(deviceMode)) return ProgrammingMode.Off;
+            if (!topologyModel.IsPhysicalDevicePresent(deviceMode)) return ProgrammingMode.Off;
 
             return device == null || device.DiagnosticTool == null ? ProgrammingMode.On : ProgrammingMode.Off;
         }

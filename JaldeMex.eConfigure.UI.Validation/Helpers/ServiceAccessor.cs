@@ -52,7 +52,7 @@ namespace JaldeMex.Omega.UI.Validation.Helpers
         /// <summary>
         /// Was the project device found on the bus
         /// </summary>
-        public bool IsPhysicalDevicePresentZ(SModeDevice device)
+        public bool IsPhysicalDevicePresent(SModeDevice device)
         {
             return busDevices.Any(d => d.PhysicalDevice == device);
         }

@@ -88,7 +88,7 @@ namespace Omega.Tests.Validation
                 Assert.Equal(new[] { "1.1.7 Sensor", "1.1.8 Actuator" }, scan.FoundDevices.Select(d => d.Address + " " + d.Name));
                 Assert.Equal(new[] { "1.1.9 Spare sensor" }, scan.MissingDevices.Select(d => d.Address + " " + d.Name));
                 Assert.Equal(new[] { "1.1.20" }, scan.UnknownDevices.Select(d => d.Address));
-                Assert.True(ServiceAccessor.TopologyDesigner.Topology.IsPhysicalDevicePresentZ((SModeDevice)project.Sensor.PhysicalDevice));
+                Assert.True(ServiceAccessor.TopologyDesigner.Topology.IsPhysicalDevicePresent((SModeDevice)project.Sensor.PhysicalDevice));
 
                 project.Ets.Root.BusInterface = null;
                 await scan.ScanAsync();
