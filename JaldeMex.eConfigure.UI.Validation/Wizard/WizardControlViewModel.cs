@@ -37,7 +37,7 @@ namespace JaldeMex.Omega.UI.Validation.Wizard
                 }
                 selectedStep = value;
                 OnPropertyChanged(nameof(SelectedStep));
-                OnThisFuckingStepChangedOhMyGad();
+                OnSelectedStepChanged();
             }
         }
 
@@ -124,7 +124,7 @@ namespace JaldeMex.Omega.UI.Validation.Wizard
             SelectedStep = SelectedStep.NextStep;
         }
 
-        private void OnThisFuckingStepChangedOhMyGad()
+        private void OnSelectedStepChanged()
         {
             if (selectedStep == null)
             {
