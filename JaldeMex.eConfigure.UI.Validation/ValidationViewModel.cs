@@ -96,7 +96,7 @@ namespace JaldeMex.Omega.UI.Validation
 
         public void Dispose()
         {
-            SaveDateToBlob();
+            SaveDataToBlob();
             EventAggregator.Instance.UnSubscribe(toolSelectionToken);
         }
 
@@ -178,7 +178,7 @@ namespace JaldeMex.Omega.UI.Validation
             }
         }
 
-        private void SaveDateToBlob()
+        private void SaveDataToBlob()
         {
             if (projectName != ProjectManagerService.CurrentProject.Project.ProjectName)
             {
