@@ -1226,27 +1226,27 @@ namespace JaldeMex.Omega.UI.Commissioning
                 {
                     var widget = CreateWidgetForApiFromScene(scene.Name, (int) scene.Id, listOfGrpAddresses, index);
 
-                    var roomName = GetSceneDomain(scene);
+                    var sceneDomain = GetSceneDomain(scene);
 
-                    if (roomName == null)
+                    if (sceneDomain == null)
                     {
                         floors = AddWidgetToRoom(floors, widget, Resources_Commissioning.commonArea, 0, Resources_Commissioning.commonFloor, 0);
                     }
                     else
                     {
-                        if (roomName.DomainType == DomainType.Floor)
+                        if (sceneDomain.DomainType == DomainType.Floor)
                         {
-                            floors = AddWidgetToRoom(floors, widget, Resources_Commissioning.commonArea, 0, roomName.Name, (int) roomName.Id);
+                            floors = AddWidgetToRoom(floors, widget, Resources_Commissioning.commonArea, 0, sceneDomain.Name, (int) sceneDomain.Id);
                         }
-                        else if (roomName.DomainType == DomainType.Zone)
+                        else if (sceneDomain.DomainType == DomainType.Zone)
                         {
-                            floors = AddWidgetToRoom(floors, widget, roomName.Name, 0, roomName.Parent.Parent.Name,
-                                (int) roomName.Id);
+                            floors = AddWidgetToRoom(floors, widget, sceneDomain.Name, 0, sceneDomain.Parent.Parent.Name,
+                                (int) sceneDomain.Id);
                         }
-                        else if (roomName.DomainType == DomainType.Room)
+                        else if (sceneDomain.DomainType == DomainType.Room)
                         {
-                            floors = AddWidgetToRoom(floors, widget, roomName.Name, 0, roomName.Parent.Name,
-                                (int) roomName.Id);
+                            floors = AddWidgetToRoom(floors, widget, sceneDomain.Name, 0, sceneDomain.Parent.Name,
+                                (int) sceneDomain.Id);
                         }
                     }
                 }

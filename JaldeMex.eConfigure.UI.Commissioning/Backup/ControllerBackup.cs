@@ -256,8 +256,8 @@ namespace JaldeMex.Omega.UI.Commissioning.Backup
                         Name = evt.Name,
                     };
 
-                    var responseHoli = await schedApi.SchedulerEventPostAsyncWithHttpInfo(item.Key, newSchedEvent);
-                    if (responseHoli.StatusCode != 201)
+                    var responseEvent = await schedApi.SchedulerEventPostAsyncWithHttpInfo(item.Key, newSchedEvent);
+                    if (responseEvent.StatusCode != 201)
                     {
                         logger.Error("error in commissioning scheduler event " + evt.Value);
                         Console.Write("error in commissioning scheduler event" + evt.Value);
@@ -277,7 +277,7 @@ namespace JaldeMex.Omega.UI.Commissioning.Backup
                 {
                     typePost = (HolidayCreate.TypeEnum)holi.Type;
                 }
-                var newSchedEvent = new HolidayCreate
+                var newHoliday = new HolidayCreate
                 {
                     Name = holi.Name,
                     Year = holi.Year,
@@ -289,7 +289,7 @@ namespace JaldeMex.Omega.UI.Commissioning.Backup
                     Dayweeknr = holi.Dayweeknr
                 };
 
-                await schedApi.SchedulerHolidayPostAsyncWithHttpInfo(newSchedEvent);
+                await schedApi.SchedulerHolidayPostAsyncWithHttpInfo(newHoliday);
             }
         }
 

@@ -279,9 +279,9 @@ namespace JaldeMex.Omega.UI.Commissioning.CommissionHelpers
                 CommonFunctionsHelper.UpdateActionText(device, "Exception while commissioning : The configurator has pending operations. Wait for the configurator to finish or create a new one.", "Exception while commissioning : The configurator has pending operations. Wait for the configurator to finish or create a new one. " + invalidOperationException.ToString(), "");
                 CommonFunctionsHelper.ApplyFailureOnDevice(device, conf);
             }
-            catch (InvalidProjectException invalidOperationException)
+            catch (InvalidProjectException invalidProjectException)
             {
-                CommonFunctionsHelper.UpdateActionText(device, "Exception while commissioning : The project is invalid. This is not recoverable, something is wrong with the way ETS was started.", "Exception while commissioning : The project is invalid. This is not recoverable, something is wrong with the way ETS was started. " + invalidOperationException.ToString(), "");
+                CommonFunctionsHelper.UpdateActionText(device, "Exception while commissioning : The project is invalid. This is not recoverable, something is wrong with the way ETS was started.", "Exception while commissioning : The project is invalid. This is not recoverable, something is wrong with the way ETS was started. " + invalidProjectException.ToString(), "");
                 CommonFunctionsHelper.ApplyFailureOnDevice(device, conf);
             }
             catch (BusInterfaceNotAvailableException busInterfaceNotAvailableException)
@@ -389,9 +389,9 @@ namespace JaldeMex.Omega.UI.Commissioning.CommissionHelpers
                 CommonFunctionsHelper.UpdateActionText(device, "Exception while commissioning : The configurator has pending operations. Wait for the configurator to finish or create a new one.", "Exception while commissioning : The configurator has pending operations. Wait for the configurator to finish or create a new one." + invalidOperationException.ToString(), "");
                 CommonFunctionsHelper.ApplyFailureOnDevice(device, null);
             }
-            catch (InvalidProjectException invalidOperationException)
+            catch (InvalidProjectException invalidProjectException)
             {
-                CommonFunctionsHelper.UpdateActionText(device, "Exception while commissioning : The project is invalid. This is not recoverable, something is wrong with the way ETS was started.", "Exception while commissioning : The project is invalid. This is not recoverable, something is wrong with the way ETS was started." + invalidOperationException.ToString(), "");
+                CommonFunctionsHelper.UpdateActionText(device, "Exception while commissioning : The project is invalid. This is not recoverable, something is wrong with the way ETS was started.", "Exception while commissioning : The project is invalid. This is not recoverable, something is wrong with the way ETS was started." + invalidProjectException.ToString(), "");
                 CommonFunctionsHelper.ApplyFailureOnDevice(device, null);
             }
             catch (BusInterfaceNotAvailableException busInterfaceNotAvailableException)
