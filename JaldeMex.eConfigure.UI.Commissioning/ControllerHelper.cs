@@ -1177,17 +1177,17 @@ namespace JaldeMex.Omega.UI.Commissioning
 
                 if (da.DomainType == DomainType.Room)
                 {
-                    floors = AddWidgetToRoom(floors, widget, da.Name, (int) da.Id, da.Parent.Name,
-                        (int) da.Parent.Id);
+                    floors = AddWidgetToRoom(floors, widget, da.Name, da.Id, da.Parent.Name,
+                        da.Parent.Id);
                 }
                 else if (da.DomainType == DomainType.Zone)
                 {
-                    floors = AddWidgetToRoom(floors, widget, da.Parent.Name, (int) da.Parent.Id, da.Parent.Parent.Name,
-                        (int) da.Parent.Parent.Id);
+                    floors = AddWidgetToRoom(floors, widget, da.Parent.Name, da.Parent.Id, da.Parent.Parent.Name,
+                        da.Parent.Parent.Id);
                 }
                 else
                 {
-                    floors = AddWidgetToRoom(floors, widget, Resources_Commissioning.commonArea, 0, da.Name, (int) da.Id);
+                    floors = AddWidgetToRoom(floors, widget, Resources_Commissioning.commonArea, 0, da.Name, da.Id);
                 }
             }
 
@@ -1220,11 +1220,11 @@ namespace JaldeMex.Omega.UI.Commissioning
                 }
 
                 var indexCreator = SceneDesigner.ApplyKnxEngine(scene);
-                int index = (int) indexCreator.GetNumber() - 1;
+                int index = indexCreator.GetNumber() - 1;
 
                 if (listOfGrpAddresses.Any())
                 {
-                    var widget = CreateWidgetForApiFromScene(scene.Name, (int) scene.Id, listOfGrpAddresses, index);
+                    var widget = CreateWidgetForApiFromScene(scene.Name, scene.Id, listOfGrpAddresses, index);
 
                     var sceneDomain = GetSceneDomain(scene);
 
@@ -1236,17 +1236,17 @@ namespace JaldeMex.Omega.UI.Commissioning
                     {
                         if (sceneDomain.DomainType == DomainType.Floor)
                         {
-                            floors = AddWidgetToRoom(floors, widget, Resources_Commissioning.commonArea, 0, sceneDomain.Name, (int) sceneDomain.Id);
+                            floors = AddWidgetToRoom(floors, widget, Resources_Commissioning.commonArea, 0, sceneDomain.Name, sceneDomain.Id);
                         }
                         else if (sceneDomain.DomainType == DomainType.Zone)
                         {
                             floors = AddWidgetToRoom(floors, widget, sceneDomain.Name, 0, sceneDomain.Parent.Parent.Name,
-                                (int) sceneDomain.Id);
+                                sceneDomain.Id);
                         }
                         else if (sceneDomain.DomainType == DomainType.Room)
                         {
                             floors = AddWidgetToRoom(floors, widget, sceneDomain.Name, 0, sceneDomain.Parent.Name,
-                                (int) sceneDomain.Id);
+                                sceneDomain.Id);
                         }
                     }
                 }
