@@ -1194,11 +1194,7 @@ namespace JaldeMex.Omega.UI.Commissioning
             floors = await AddWidgetScene(floors, knxApi, device, installation);
 
 
-            var configTouchApp = new TouchAppConfig(floors, "eConfigure", themesApi, 2f, settings);
-
-
-
-            return configTouchApp;
+            return new TouchAppConfig(floors, "eConfigure", themesApi, 2f, settings);
         }
 
         private static async Task<List<TouchAppConfigFloors>> AddWidgetScene(List<TouchAppConfigFloors> floors,
@@ -1514,10 +1510,7 @@ namespace JaldeMex.Omega.UI.Commissioning
             var gw = ethernetConfig.GatewayIP;
             var proto = protocol;
 
-            var lanSettings =  new NetworkLanSettings(address, ethernetConfig.NetworkMask, port, proto ,gw,bd,dns);
-
-            
-            return lanSettings;
+            return new NetworkLanSettings(address, ethernetConfig.NetworkMask, port, proto ,gw,bd,dns);
 
         }
 
