@@ -597,7 +597,7 @@ namespace JaldeMex.Omega.UI.Commissioning
                 {
                     var individualAddressChanged = false;
 
-                    if (SelectedInterface.Type != "Ethernet" && SelectedInterface.Address != "1.1.255")
+                    if (SelectedInterface.Type != DisplayConnectionInterface.Ethernet && SelectedInterface.Address != FalconHelper.InterfaceIndividualAddress)
                     {
                         individualAddressChanged = FalconHelper.SetIndividualAddress(SelectedInterface);
                     }
