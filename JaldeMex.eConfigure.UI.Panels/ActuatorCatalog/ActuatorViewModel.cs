@@ -374,7 +374,7 @@ namespace JaldeMex.Omega.UI.Panels.ActuatorCatalog
                 PowerDevice loadDevice;
                 foreach (BusFunction function in this.Functions)
                 {
-                    var testChannel = new ChannelContainer(function, function.Id, this, i);
+                    var channel = new ChannelContainer(function, function.Id, this, i);
                     i++;
                     IEnumerable<PanelConnector> panelConnectors = function.GetPanelConnectors();
                     loadDevice = new PowerDevice();
@@ -397,12 +397,12 @@ namespace JaldeMex.Omega.UI.Panels.ActuatorCatalog
                         if (loadDevice != null && (this.ChannelList != null))
                         {
                             LoadsProductViewModel load = new LoadsProductViewModel(loadDevice);
-                            testChannel.LoadAdded = load;
-                            testChannel.Function = function;
+                            channel.LoadAdded = load;
+                            channel.Function = function;
                         }
                     }
 
-                    this.ChannelList.Add(testChannel);
+                    this.ChannelList.Add(channel);
                 }
 
                 this.TotalChannelNumber = this.ChannelList.Where(c => c.IsVisible).Count().ToString();

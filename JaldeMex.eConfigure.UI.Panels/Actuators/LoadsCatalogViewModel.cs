@@ -118,8 +118,8 @@ namespace JaldeMex.Omega.UI.Panels.Actuators
 
         public void AddDevice(LoadsProductViewModel device)
         {
-            bool b = this.SelectedFloor.Floor.Id == (device.Load.Domain.DomainType == DomainType.Floor ? device.Load.Domain.Id : device.Load.Domain.Parent.DomainType == DomainType.Floor ? device.Load.Domain.Parent.Id : device.Load.Domain.Parent.Parent.Id);
-            if (b)
+            bool isOnSelectedFloor = this.SelectedFloor.Floor.Id == (device.Load.Domain.DomainType == DomainType.Floor ? device.Load.Domain.Id : device.Load.Domain.Parent.DomainType == DomainType.Floor ? device.Load.Domain.Parent.Id : device.Load.Domain.Parent.Parent.Id);
+            if (isOnSelectedFloor)
             {
                 this.Products.AddSorted(device);
                 this.AllProducts.Add(device);

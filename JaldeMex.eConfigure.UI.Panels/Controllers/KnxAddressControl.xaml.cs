@@ -134,29 +134,29 @@ namespace JaldeMex.Omega.UI.Panels.Controllers
         /// <param name="e">The arguments for the event.</param>
         private static void OnFullAddressChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            KnxAddressControl ipAddressControl = (KnxAddressControl)sender;
+            KnxAddressControl knxAddressControl = (KnxAddressControl)sender;
 
-            if (ipAddressControl.FullAddress != null)
+            if (knxAddressControl.FullAddress != null)
             {
-                string[] ipAddressParts = ipAddressControl.FullAddress.Split(knxAddressSeparator);
+                string[] knxAddressParts = knxAddressControl.FullAddress.Split(knxAddressSeparator);
 
-                if (ipAddressParts.Length == 3)
+                if (knxAddressParts.Length == 3)
                 {
                     int value;
 
-                    if (int.TryParse(ipAddressParts[0], out value))
+                    if (int.TryParse(knxAddressParts[0], out value))
                     {
-                        ipAddressControl.Area = value;
+                        knxAddressControl.Area = value;
                     }
 
-                    if (int.TryParse(ipAddressParts[1], out value))
+                    if (int.TryParse(knxAddressParts[1], out value))
                     {
-                        ipAddressControl.Line = value;
+                        knxAddressControl.Line = value;
                     }
 
-                    if (int.TryParse(ipAddressParts[2], out value))
+                    if (int.TryParse(knxAddressParts[2], out value))
                     {
-                        ipAddressControl.Individual = value;
+                        knxAddressControl.Individual = value;
                     }
                 }
             }
