@@ -259,7 +259,7 @@ namespace JaldeMex.Omega.UI.Panels.ActuatorCatalog
 
             this.Actuator = DeviceHelper.CreateDevice(domain, productModel, tempActuatorName, defaultLine, 4, 0);
 
-            this.Functions = (IReadOnlyCollection<BusFunction>)this.Actuator.GetFunctions();
+            this.Functions = this.Actuator.GetFunctions();
 
             this.ChannelList = new ObservableCollection<ChannelContainer>();
 
@@ -361,7 +361,7 @@ namespace JaldeMex.Omega.UI.Panels.ActuatorCatalog
 
                 try
                 {
-                    this.Functions = (IReadOnlyCollection<BusFunction>)this.Actuator.GetFunctions();
+                    this.Functions = this.Actuator.GetFunctions();
                 }
                 catch (Exception e)
                 {

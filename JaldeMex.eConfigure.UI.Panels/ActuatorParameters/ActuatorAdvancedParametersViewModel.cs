@@ -468,7 +468,7 @@ namespace JaldeMex.Omega.UI.Panels.ActuatorParameters
                 {
                     if (f is BusFunction)
                     {
-                        newChannelList.Add(new ChannelContainer((BusFunction)f, ((BusFunction)f).Id, selectedProduct, i));
+                        newChannelList.Add(new ChannelContainer(f, f.Id, selectedProduct, i));
                         i = i + 1;
                     }
                     else

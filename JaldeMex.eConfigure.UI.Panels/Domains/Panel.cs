@@ -159,7 +159,7 @@ namespace JaldeMex.Omega.UI.Panels.Domains
         /// </summary>
         public void UpdatePanelFromCore()
         {
-            Domain core = DomainPanel as Domain;
+            Domain core = DomainPanel;
 
             //Atach the power devices to associates functions
             var devList = core.GetAssociatedPowerDevices();
@@ -173,7 +173,7 @@ namespace JaldeMex.Omega.UI.Panels.Domains
             }
 
             //Atach the bus devices to panel
-            var devListBus = (core as Domain).GetBusDevices(BusType.TP);
+            var devListBus = core.GetBusDevices(BusType.TP);
             foreach (BusDevice device in devListBus)
             {
                 if (device.BusType != BusType.TP1_POWER_SUPPLY && !BusDeviceDesigner.IsLineCoupler(device) && !BusDeviceDesigner.IsIpCoupler(device))
