@@ -738,8 +738,7 @@ namespace JaldeMex.Omega.UI.Panels.Actuators
 			}
 			else
 			{
-				bool expand = SelectedPanel.Actuators.Any(a => a.ShowDetails);
-				ActuatorsExpanded = expand;
+				ActuatorsExpanded = SelectedPanel.Actuators.Any(a => a.ShowDetails);
 			}
 		}
 		private void ActuatorsExpandExecute(bool state)
