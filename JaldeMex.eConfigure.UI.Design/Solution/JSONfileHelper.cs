@@ -154,7 +154,6 @@ namespace JaldeMex.Omega.UI.Design.Solution
             try
             {
                 // Read all files in ./JSONfile directory and look for a solution with solutionToDeleteId id
-                string fileToDelete = "";
                 bool isFileDeleted = false;
 
                 var allSolutionFiles = Directory.GetFiles(SolutionFolderPath);
@@ -174,15 +173,8 @@ namespace JaldeMex.Omega.UI.Design.Solution
                         {
                             File.Delete(f);
                             isFileDeleted = true;
-                            fileToDelete = f;
                         }
                     }
-                }
-
-                if (!String.IsNullOrEmpty(fileToDelete))
-                {
-                    File.Delete(fileToDelete);
-                    isFileDeleted = true;
                 }
 
                 return isFileDeleted;
