@@ -57,7 +57,7 @@ namespace JaldeMex.Omega.Services.AppSettings
                 string[] zipFiles = Directory.GetFiles(thirdPartyCatalogFolderPath, "*.zip");
                 foreach (var zipFile in zipFiles)
                 {
-                    if (Path.GetFileNameWithoutExtension(zipFile).Split('_').Contains(deviceId))
+                    if (IsZipFileOfDevice(zipFile, deviceId))
                     {
                         try
                         {
@@ -80,9 +80,15 @@ namespace JaldeMex.Omega.Services.AppSettings
             if (Directory.Exists(thirdPartyCatalogFolderPath))
             {
                 var zipFiles = Directory.GetFiles(thirdPartyCatalogFolderPath, "*.zip");
-                return zipFiles.FirstOrDefault(zipFile => Path.GetFileNameWithoutExtension(zipFile).Split('_').Contains(deviceId));
+                return zipFiles.FirstOrDefault(zipFile => IsZipFileOfDevice(zipFile, deviceId));
             }
             return null;
+        }
+
+        // a device's zip is named "{Model}_{deviceId}.zip": the id is one whole part of its name
+        private static bool IsZipFileOfDevice(string zipFile, string deviceId)
+        {
+            return Path.GetFileNameWithoutExtension(zipFile).Split('_').Contains(deviceId);
         }
 
         public static void DeleteDrafts()
