@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using IO.Swagger.Api;
@@ -29,6 +30,7 @@ namespace JaldeMex.Omega.UI.Commissioning.Backup
         public static List<ModbusDevice> BackupModbusDevices { get; private set; }
         public static TouchAppConfig BackupWidgets { get; private set; }
         private static List<int> schedulersNotAdded;
+        private static Dictionary<int, int> restoredSchedulerIds;
 
         public static void Init()
         {
@@ -190,6 +192,7 @@ namespace JaldeMex.Omega.UI.Commissioning.Backup
         {
             var schedApi = new SchedulerApi(configuration);
             schedulersNotAdded = new List<int>();
+            restoredSchedulerIds = new Dictionary<int, int>();
             foreach (var sched in BackupSchedulers)
             {
                 if (IsAvailableForCustomer(sched._Object))
@@ -211,6 +214,12 @@ namespace JaldeMex.Omega.UI.Commissioning.Backup
                         logger.Error("error in commissioning scheduler" + sched.Name);
                         Console.Write("error in commissioning scheduler" + sched.Name);
                     }
+                    else if (sched.Id != null)
+                    {
+                        // the reset controller gives it a new id: the one of its schedulers that no restored scheduler has yet
+                        var schedulers = (await schedApi.SchedulerListAsyncWithHttpInfo()).Data;
+                        restoredSchedulerIds[(int)sched.Id] = (int)schedulers.First(s => !restoredSchedulerIds.ContainsValue((int)s.Id)).Id;
+                    }
                 }
                 else
                 {
@@ -226,7 +235,7 @@ namespace JaldeMex.Omega.UI.Commissioning.Backup
 
             foreach (var item in BackupEventList)
             {
-                if (SkippedScheduler(item.Key)) continue;
+                if (SkippedScheduler(item.Key) || !restoredSchedulerIds.ContainsKey(item.Key)) continue;
                 foreach (var evt in item.Value)
                 {
                     var holidaysPost = SchedulerEventCreate.HolidaysEnum.None;
@@ -256,7 +265,7 @@ namespace JaldeMex.Omega.UI.Commissioning.Backup
                         Name = evt.Name,
                     };
 
-                    var responseEvent = await schedApi.SchedulerEventPostAsyncWithHttpInfo(item.Key, newSchedEvent);
+                    var responseEvent = await schedApi.SchedulerEventPostAsyncWithHttpInfo(restoredSchedulerIds[item.Key], newSchedEvent);
                     if (responseEvent.StatusCode != 201)
                     {
                         logger.Error("error in commissioning scheduler event " + evt.Value);

@@ -54,8 +54,8 @@ namespace Omega.Tests.Commissioning
             var schedulerApi = new SchedulerApi(configuration);
             await knxApi.KnxGrpPostAsyncWithHttpInfo(new KnxGrpObjCreate { Address = "14/0/1", Name = "Customer light", Datatype = KnxDt.Value1count });
             await knxApi.KnxGrpPostAsyncWithHttpInfo(new KnxGrpObjCreate { Address = "1/0/1", Name = "Project address" });
-            await schedulerApi.SchedulerPostAsyncWithHttpInfo(new SchedulerCreate { Name = "Heating", _Object = "13/1/1", Active = true });
             await schedulerApi.SchedulerPostAsyncWithHttpInfo(new SchedulerCreate { Name = "Project", _Object = "2/0/1" });
+            await schedulerApi.SchedulerPostAsyncWithHttpInfo(new SchedulerCreate { Name = "Heating", _Object = "13/1/1", Active = true });
             var schedulers = (await schedulerApi.SchedulerListAsyncWithHttpInfo()).Data;
             foreach (var scheduler in schedulers)
             {
@@ -89,9 +89,11 @@ namespace Omega.Tests.Commissioning
                 // only the customer's main groups (13 to 15) come back, and only the events of the schedulers restored
                 Assert.Equal(new[] { "14/0/1" }, reset.Get("knx/grp").Select(g => (string)g["Address"]));
                 Assert.Equal(new[] { "Heating" }, reset.Get("scheduler").Select(s => (string)s["Name"]));
-                var heating = schedulers.Single(s => s.Name == "Heating").Id;
+                // the events follow their scheduler to the id the reset controller gave it, not to the one in the backup
+                var heating = (int)reset.Get("scheduler").Single()["Id"];
+                Assert.NotEqual(heating, schedulers.Single(s => s.Name == "Heating").Id);
                 Assert.Equal(new[] { "Heating at 7" }, reset.Get($"scheduler/{heating}/event").Select(e => (string)e["Name"]));
-                Assert.Null(reset.Get($"scheduler/{schedulers.Single(s => s.Name == "Project").Id}/event"));
+                Assert.Null(reset.Get($"scheduler/{schedulers.Single(s => s.Name == "Heating").Id}/event"));
                 Assert.Equal(new[] { "Christmas" }, reset.Get("scheduler/holiday").Select(h => (string)h["Name"]));
                 Assert.Equal(new[] { "tenant" }, reset.Get("user").Select(u => (string)u["Login"]));
             }
