@@ -568,6 +568,10 @@ namespace JaldeMex.SesuBrick
                 mockupUpdate = new MockupUpdate(productCode, productVersion, "01");
                 mockupNotificationUpdates.Add(new MultiPlatformUpdate(mockupUpdate, _connect, server));
             }
+            else if (productCode == Constants.ProductCodeUnitTestProduct1)
+            {
+                // version 1.1 has no mockup update
+            }
             else
             {
                 throw new InvalidProductCodeException("product code " + productCode + " not supported by Mockup");

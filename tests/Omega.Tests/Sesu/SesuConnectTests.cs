@@ -87,6 +87,8 @@ namespace Omega.Tests.Sesu
             {
                 NoConnectionException e = Assert.Throws<NoConnectionException>(() => Check(_code));
                 Assert.Equal("http://127.0.0.1:1", e.Server);
+                SesuFixture.SetServerUrl(Constants.FncUrlRegistryContentForMockup);
+                Assert.Empty(Check(Constants.ProductCodeUnitTestProduct1, "1.1")); // the mockup's version without update
             }
             finally
             {
