@@ -102,7 +102,8 @@ namespace JaldeMex.Omega.UI.Commissioning
                 device.Progress = 5;
                 CommonFunctionsHelper.UpdateActionText(device, Resources.Resources_Commissioning.SuccessfulConnection);
 
-                ServicePointManager.ServerCertificateValidationCallback = (s, cert, chain, ssl) => true;
+                ServicePointManager.ServerCertificateValidationCallback = (s, cert, chain, ssl) => ssl == SslPolicyErrors.None ||
+                    (s as HttpWebRequest)?.RequestUri.Host == new Uri(NetworkConfigurator.GetControllerApi("192.168.0.10")).Host;
                 if (device.CancellationToken.IsCancellationRequested) throw new OperationCanceledException();
 
                 string hlPass = "admin";
