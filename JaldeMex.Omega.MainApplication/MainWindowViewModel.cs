@@ -326,6 +326,14 @@ namespace JaldeMex.Omega.MainApplication
                     : new ThirdPartyToolMainWindow(LibraryManager.Catalog.First(p => p.ProductId.Contains(draftDeviceId)));
             }
 
+            // the product's zip, or its device, is missing from the third party devices folder
+            if (tool.ViewModel.Device == null)
+            {
+                ModalDialogWindow.ShowModalDialog(Application.Current.MainWindow, string.Format(Resources_Design.errorMsgMissingModel, product?.ProductId ?? draftDeviceId),
+                    true, Resources_Design.errorTitleMissingModel, DialogButtons.OK, DialogIcon.Error);
+                return;
+            }
+
             tool.Width = Application.Current.MainWindow.ActualWidth - Application.Current.MainWindow.ActualWidth / 8;
             tool.Height = Application.Current.MainWindow.ActualHeight - Application.Current.MainWindow.ActualHeight / 16;
 
