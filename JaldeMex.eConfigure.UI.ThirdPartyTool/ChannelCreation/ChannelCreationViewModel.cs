@@ -91,7 +91,7 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ChannelCreation
             {
                 if (ChannelsAdded.Any())
                 {
-                    return ChannelsAdded.FirstOrDefault(c => c.Row == row && c.Col == column);
+                    return ChannelsAdded.FirstOrDefault(c => !c.IsGeneralChannel && c.Row == row && c.Col == column);
                 }
             }
             return null;
@@ -122,7 +122,7 @@ namespace JaldeMex.Omega.UI.ThirdPartyTool.ChannelCreation
             {
                 if (ChannelsAdded.Any())
                 {
-                    chan = ChannelsAdded.Where(c => (c.Row == row && c.Col == column)).FirstOrDefault();
+                    chan = ChannelsAdded.Where(c => (!c.IsGeneralChannel && c.Row == row && c.Col == column)).FirstOrDefault();
                 }
             }
             return chan;
