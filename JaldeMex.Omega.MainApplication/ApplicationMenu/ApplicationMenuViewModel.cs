@@ -511,10 +511,10 @@ namespace JaldeMex.Omega.MainApplication.ApplicationMenu
                 Directory.CreateDirectory(documentFolderPath);
             }
 
-            ZipFile.ExtractToDirectory(sourceName, documentFolderPath);
-
             try
             {
+                ZipFile.ExtractToDirectory(sourceName, documentFolderPath);
+
                 var files = Directory.EnumerateFiles(documentFolderPath).ToList();
                 if (string.IsNullOrEmpty(files.Find(f => Path.GetExtension(f) == ".opf")))
                 {
