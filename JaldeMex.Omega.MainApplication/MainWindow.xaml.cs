@@ -576,40 +576,48 @@ namespace JaldeMex.Omega.MainApplication
             if (designBomView.BomReportFlagPlan)
             {
                 this.fromScreenshotReport = true;
-                //Switch tab to design if needed
-                if (this.MainBar.SelectedIndex != 0)
+                try
                 {
-                    this.MainBar.SelectedIndex = 0;
-                    //Await design view content is loaded
-                    await this.WaitDesignToRender();
-                }
-                else
-                {
-                    this.design = (DesignView)this.DesignTab.Content;
-                }
-
-                //Take screenshot and add zip 
-                if (this.design != null)
-                {
-                    string reportFolder = Path.Combine(System.IO.Path.GetTempPath(), "reportEconfigure");
-                    if (Directory.Exists(reportFolder))
+                    //Switch tab to design if needed
+                    if (this.MainBar.SelectedIndex != 0)
                     {
-                        Directory.Delete(reportFolder, true);
+                        this.MainBar.SelectedIndex = 0;
+                        //Await design view content is loaded
+                        await this.WaitDesignToRender();
                     }
-                    Directory.CreateDirectory(reportFolder);
+                    else
+                    {
+                        this.design = (DesignView)this.DesignTab.Content;
+                    }
 
-                    Mouse.OverrideCursor = Cursors.Wait;
+                    //Take screenshot and add zip 
+                    if (this.design != null)
+                    {
+                        string reportFolder = Path.Combine(System.IO.Path.GetTempPath(), "reportEconfigure");
+                        if (Directory.Exists(reportFolder))
+                        {
+                            Directory.Delete(reportFolder, true);
+                        }
+                        Directory.CreateDirectory(reportFolder);
 
-                    await this.design.PerformScreenshots(reportFolder);
+                        Mouse.OverrideCursor = Cursors.Wait;
 
-                    //Write Report format
-                    ReportCreatorHelper.CreateReportZip(ViewModel.CurrentOmegaProject, reportFolder);
+                        await this.design.PerformScreenshots(reportFolder);
 
-                    Mouse.OverrideCursor = null;
+                        //Write Report format
+                        ReportCreatorHelper.CreateReportZip(ViewModel.CurrentOmegaProject, reportFolder);
+                    }
                 }
-
-                this.designRendered = false;
-                this.fromScreenshotReport = false;
+                catch (Exception exception)
+                {
+                    ExceptionHandler.HandleException(exception);
+                }
+                finally
+                {
+                    Mouse.OverrideCursor = null;
+                    this.designRendered = false;
+                    this.fromScreenshotReport = false;
+                }
             }
 
             if (this.CommissioningTab?.Content != null)
