@@ -162,7 +162,8 @@ namespace JaldeMex.Omega.UI.Design.Scene.Parameters
             
             if (sceneValue != null)
             {
-                comboInput.SelectedItem = comboInput.PossibleItems.Where(i => i.Value == sceneValue.Value).FirstOrDefault();
+                comboInput.SelectedItem = comboInput.PossibleItems.Where(i => i.Value == sceneValue.Value).FirstOrDefault()
+                    ?? (type == ChannelTypes.SceneValueType.BlindIndex1Shutter ? comboInput.PossibleItems.First() : null);
             }
             else
             {
