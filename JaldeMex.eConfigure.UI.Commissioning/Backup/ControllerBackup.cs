@@ -213,6 +213,7 @@ namespace JaldeMex.Omega.UI.Commissioning.Backup
                     {
                         logger.Error("error in commissioning scheduler" + sched.Name);
                         Console.Write("error in commissioning scheduler" + sched.Name);
+                        if (sched.Id != null) schedulersNotAdded.Add((int)sched.Id);
                     }
                     else if (sched.Id != null)
                     {
@@ -235,7 +236,7 @@ namespace JaldeMex.Omega.UI.Commissioning.Backup
 
             foreach (var item in BackupEventList)
             {
-                if (SkippedScheduler(item.Key) || !restoredSchedulerIds.ContainsKey(item.Key)) continue;
+                if (SkippedScheduler(item.Key)) continue;
                 foreach (var evt in item.Value)
                 {
                     var holidaysPost = SchedulerEventCreate.HolidaysEnum.None;
